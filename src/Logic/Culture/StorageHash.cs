@@ -1,0 +1,25 @@
+using Lannono.Base;
+using Hades.Proto;
+using Hades.Proto.Com;
+using Hades.Proto.CS;
+using Hades.Proto.FM;
+using Hades.Battle;
+using Hades.Net;
+using Herm;
+
+namespace Lannono.Logic.Culture
+{
+    /// <summary>
+    /// CurNum and MaxNum are set only inside this class, and the constructor leaves both at 0.
+    /// </summary>
+    public class StorageHash : IObjHash<ulong, Item>
+    {
+        public int CurNum { get; private set; }
+        public int MaxNum { get; private set; }
+        
+        public StorageHash()
+        {
+            Channel = RoleHash.Channel;
+        }
+    }
+}

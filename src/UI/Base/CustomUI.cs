@@ -1,0 +1,46 @@
+using Hades;
+using Lannono.Base;
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+namespace Lannono.UI.Base
+{
+	public class CustomUI : UIMonoBehaviour
+	{
+		/// <summary>
+		/// An empty path builds the prefab path from the namespace without the root name, e.g.
+		/// Hades.UI.Common.Foo gives Prefabs/UI/Common/Foo.
+		/// </summary>
+		public static T Create<T>(string path = "") where T : CustomUI, new()
+		{
+			GameObject gameObject;
+			if (path == "")
+			{
+				Type type = typeof(T);
+				string str = type.Namespace.Replace("Hades", "");
+				str = str.Replace(".", "/");
+				path = "Prefabs" + str + "/" + type.Name;
+			}
+			else
+			{
+				path = "Prefabs/UI/" + path;
+			}
+			gameObject = ResourceMgr.Instantiate(path);
+			T t = Activator.CreateInstance<T>();
+			t.SetGameObject(gameObject);
+			t.OnEnable();
+			return t;
+		}
+		public virtual void Close()
+		{
+			if (base.gameObject == null)
+			{
+				WidgetHotFixMgr.Instance.Destroy(this);
+			}
+			else
+			{
+				WidgetHotFixMgr.Instance.Destroy(base.gameObject);
+			}
+		}
+	}
+}

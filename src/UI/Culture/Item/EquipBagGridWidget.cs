@@ -1,0 +1,10 @@
+namespace Lannono.UI.Culture.Item
+{
+    /// <summary>
+    /// 装备背包网格窗口部件
+    /// </summary>
+    public class EquipBagGridWidget : BaseEquipBagGridWidget<EquipBagGridWidget>, IGrid
+    {
+        
+    }
+}

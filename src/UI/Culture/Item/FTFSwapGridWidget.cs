@@ -1,0 +1,33 @@
+using Lannono.Logic.Culture;
+using Lannono.Proto.Com;
+
+namespace Lannono.UI.Culture.Item
+{
+    /// <summary>
+    /// Reward slot for swapped equipment; InitItemInfo must run before the full info is built,
+    /// since SetFullInfo reads the stored equipment.
+    /// </summary>
+    public class FTFSwapGridWidget : AwardItemGrid
+    {
+        private EquipInfo _itemInfo;
+
+        public void InitItemInfo(EquipInfo itemInfo)
+        {
+            _itemInfo = itemInfo;
+            Id = _itemInfo.item_info.id;
+            Count = _itemInfo.item_info.overlap_count;
+            IsBind = _itemInfo.item_info.is_bind;
+        }
+
+        /// <summary>
+        /// Builds an Equip from the stored equipment so tips include its equipment specifics, not
+        /// just the item data.
+        /// </summary>
+        protected override void SetFullInfo()
+        {
+            _full = new Equip();
+            _full.ItemInfo = _itemInfo.item_info;
+            _full.EquipSpecInfo = _itemInfo.equip_spec_info;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using DG.Tweening;
+using Lannono.Base;
+using Lannono.Logic.Culture;
+using Hades.Proto.CS;
+using Hades.Proto.FM;
+using Lannono.UI.Culture.Item;
+using UnityEngine;
+using UnityEngine.UI;
+using Hades.DataMgr.Wrapper;
+using UnityEngine.Events;
+using Lannono.UI.Base;
+using Lannono.UI.Common;
+using Hades.Proto.Com;
+using Lannono.View;
+using Image = UnityEngine.UI.Image;
+using Text = UnityEngine.UI.Text;
+
+namespace Lannono.UI.Culture.Pet
+{
+    /// <summary>
+    /// Panel on every pet culture tab. It holds only the RoleId its creator assigns.
+    /// </summary>
+    public class PetFeedPanelWidget : Widget<PetFeedPanelWidget>
+    {
+        public ulong RoleId { get; set; }
+    }
+}

@@ -1,0 +1,27 @@
+using Lannono.Base;
+using Lannono.UI.Base;
+using UnityEngine.UI;
+
+namespace Lannono.UI.Culture.Skill
+{
+    /// <summary>
+    /// Read-only tile for the normal info panel: it has no level frame, always the full-colour
+    /// icon, and ignores clicks.
+    /// </summary>
+    public class TipsNormalSkillGridWidget : BaseSkillGridWidget<TipsNormalSkillGridWidget> {
+        protected override void SetSkillLevel(int nLv)
+        {
+            _bgLevel.gameObject.SetActive(false);
+        }
+
+        protected override void SetSkillIcon(string szPath)
+        {
+            _icon.sprite = ResourceMgr.LoadSprite(SkillIconPath + szPath);
+        }
+
+        protected override void OnClick()
+        {
+
+        }
+    }
+}

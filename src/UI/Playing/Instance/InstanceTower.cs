@@ -1,0 +1,28 @@
+using Lannono.Base;
+using Lannono.UI.Common;
+using Hades.Proto.FM;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using Hades.DataMgr;
+using Hades.DataMgr.Wrapper;
+using Hades.Proto.CS;
+using Lannono.UI.Logics;
+using Hades.Proto.Com;
+
+namespace Lannono.UI.Playing.Instance
+{
+	public class InstanceTower
+	{
+        /// <summary>
+        /// Clicking the object calls action with the PlayingData captured here; each call adds one
+        /// more listener.
+        /// </summary>
+        public void InitTower(PlayingData playingData, GameObject gameObject, Action<PlayingData> action)
+        {
+            gameObject.GetComponent<Button>().onClick.AddListener(delegate {
+                action(playingData);
+            });
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using Lannono.Base;
+using Lannono.DataMgr;
+using Lannono.View.Base;
+using Lannono.View;
+using Lannono.Bag;
+using Lannono.UI.Base;
+using Lannono.UI.Base.WND_Base;
+using Lannono.UI.Layer.PopSpecialModel;
+using Lannono.UI.Login;
+using Lannono.UI.Culture.Role;
+using Lannono.Logic;
+using Lannono.Proto;
+using TableTool;
+using UnityEngine;
+using UnityEngine.UI;
+using ConstValue = TableTool.ConstValue;
+using Lannono.Utility;
+using Lannono.UI.Platform.Login;
+using Lannono.Culture;
+using Lannono.Logic.Culture;
+
+namespace Lannono.UI.Welfare
+{
+    // 摇奖类型
+    public enum LottoType
+    {
+        /// <summary>
+        /// Each value equals the number of draws, so it can be used directly as a count.
+        /// </summary>
+        LT_One = 1,
+        LT_Five = 5
+    }
+}
