@@ -39,4 +39,15 @@ public static class Helper
         UIRoot = uiRoot;
     }
 
+    /// <summary>
+    /// The Language table, for callers that reach it through Helper.
+    /// </summary>
+    public static class Language
+    {
+        public static string GetStr(string key)
+        {
+            return Lannono.DataMgr.Wrapper.Language.GetStr(key);
+        }
+    }
+
 }

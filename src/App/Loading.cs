@@ -1,6 +1,5 @@
 using System;
 using Lannono.Base;
-using Hades.ResMgr;
 using Lannono.UI.Base;
 using UnityEngine;
 using UnityEngine.SceneManagement;

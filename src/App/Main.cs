@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using Lannono.Base;
 using Lannono.Logic.Login;
-using Hades.Model;
-using Hades.ResMgr;
 using Lannono.UI.Common;
 using Lannono.UI.Fight;
 using Lannono.UI.Map;
@@ -13,9 +11,11 @@ using Lannono.UI.Social.Chat;
 using Lannono.View;
 using UnityEngine;
 using Lannono.UI.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.UI;
+using Lannono.View.Base;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using System.Diagnostics;
 
 namespace Lannono.App
@@ -96,13 +96,13 @@ namespace Lannono.App
         }
 
         /// <summary>
-        /// Drops "Hades" from the namespace and turns dots into slashes, so Hades.UI.Map.MapWidget
+        /// Drops "Lannono" from the namespace and turns dots into slashes, so Lannono.UI.Map.MapWidget
         /// gives "Prefabs/UI/Map/MapWidget".
         /// </summary>
         private string GetUIPath<T>()
         {
             Type type = typeof(T);
-            string path = type.Namespace.Replace("Hades", "");
+            string path = type.Namespace.Replace("Lannono", "");
             path = path.Replace(".", "/");
             return "Prefabs" + path + "/" + type.Name;
         }

@@ -6,7 +6,6 @@ using Lannono.DataMgr;
 using Lannono.Logic;
 using Lannono.View;
 using Lannono.UI.Base;
-using Lannono.UI.Layer;
 using Lannono.Proto.FM;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;

@@ -4,8 +4,8 @@ using System.Security.Cryptography;
 using Lannono.Base;
 using Lannono.DataMgr;
 using Lannono.UI.Base;
+using Lannono.UI;
 using Lannono.View.Base;
-using Lannono.UI.Platform.Login;
 using Lannono.UI.Login;
 using Lannono.Logic;
 using Lannono.Logic.Culture;
@@ -130,7 +130,10 @@ namespace Lannono.App {
             UIRoot.ResetUISize();
             LastSceneName = TransitSceneName;
             TransitSceneName = name;
-            ((IAsyncTask)ResourceMgr.LoadSceneAsync("Loading", LoadSceneMode.Single)).Start();
+            IAsyncTask loading = ResourceMgr.LoadSceneAsync("Loading", LoadSceneMode.Single);
+            // The loading scene's Loading loads the target scene and calls Transited.
+            loading.OnCompleted += () => new Loading().Start();
+            loading.Start();
         }
 
         /// <summary>

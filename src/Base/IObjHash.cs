@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Hades.Net;
+using Lannono.Net;
 using UnityEngine;
 
 namespace Lannono.Base

@@ -1,5 +1,4 @@
 using ProtoBuf;
-using ProtoBuf.Meta;
 using Lannono.Base;
 using Lannono.Proto ;
 using UnityEngine;
@@ -360,7 +359,59 @@ namespace Lannono.Logic
         /// The payload is the scene id, sent by FightSceneState on enter.
         /// </summary>
         PlayBGM = 16102,      //播放指定场景的音效
-        
+
+        /// <summary>
+        /// Names the code reads under EvtType. An alias carries the id of the event it stands for,
+        /// so its dispatch reaches that event's listeners; the others take free ids in their range.
+        /// </summary>
+        OnLoadGuide = 11697,                //场景加载完成后加载引导
+        PopGuide = 11698,                   //关闭引导
+        CharCreate = 11601,                 //剧情角色模型创建
+        PlayingError = 11223,               //副本错误
+        User_Chat_GuildLevelRly = 11354,    //聊天消息(他人各频道及自己的公会消息)
+        SOCIAL_INFO_GET_RSP = 11335,        //角色社交信息返回
+        CHANGE_NAME_FLAGE = 10805,          //名字旗帜刷新
+        QuestInsertList = 10515,
+        QuestUpdate = 10516,
+        Quest_ActiveAward_Get_Res = 10517,
+        User_Clicked_Transfer_Btn = 10518,
+        EncourageRec = 10519,
+        WeExchangeCardRes = 11566,
+        WelfareExtraRes = 11567,
+        PhaseActPrayFetchRes = 11568,
+        PhaseSevenGiftFetchRes = 11569,
+        ActorDie = FightDie,
+        CREATE_UNIT = FightUnitCreate,
+        DESTROY_UNIT = FightUnitRemove,
+        Level = RoleLevelUp,
+        MainRoleLvUp = RoleLevelUp,
+        QuestTransfer = QuestAuto,
+        User_Play_Story = StoryStart,
+        System_Message = RefineFullScaleTip,
+        User_Chat_Rly = ChatBubbleOther,
+        User_Chat_Self = ChatBubbleSelf,
+        User_EquipView_Res = ChatShowEquip,
+        LogErrorCode = ErrorTips,
+        Message = ErrorTips,
+        QuickBuy = RoleGoldToBindGold,
+        MATERIAL_REFINE_CHANGE = RefineSetID,
+        TeamCaptainReq = TeamListRefresh,
+        TeamLeaveAck = TeamListRefresh,
+        TeamFriendAddAck = FriendListRefresh,
+        SocialInfoGetAck = OnSocialInfoGet,
+        PhaseActGetInfoRes = PhaseGetInfoRes,
+        SetSurvivalCompetitionItem = WelfareSetItemState,
+        WesignInRes = WelfareSignInRes,
+        RefreshMarket = MarketBuyRes,
+        RefreshMySell = MarketPutOn,
+        PullOffMarket = MarketPullOff,
+        PullOffSellMarketSuccess = MarketGetIncome,
+        PullOffSellClearitem = MarketRePutOn,
+        ReqMarketList = MarketGoodsRefresh,
+        FTFSwapStatus = FTFSwapOn,
+        FTFSwapAgreeSuccessfulTrap = FTFSwapTrap,
+        FTFSwapEndding = FTFSwapEnding,
+        RefreshFTFUpdateMoney = FTFSwapItemGoldChange,
     }
 
 }

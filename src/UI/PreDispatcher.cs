@@ -40,5 +40,26 @@ namespace Lannono.UI
             PromptBoxMgr.Open(Language.GetStr(((ErrorCode)obj).ToString()), 1);
         }
 
+        /// <summary>
+        /// Runs for every received message before its handlers: an answer carrying an ErrorCode
+        /// shows that error's prompt. Other status codes are left to the handlers.
+        /// </summary>
+        public static void OnPreDispatch(Herm.MsgBody mb, int extId)
+        {
+            if (mb.err_code != 0 && System.Enum.IsDefined(typeof(ErrorCode), mb.err_code))
+            {
+                EvtDispatcher.Dispatch((int)UIEventType.UI_ErrorTips, (ErrorCode)mb.err_code);
+            }
+        }
+
+        /// <summary>
+        /// Raised true when a request starts waiting for its answer and false when no answer is
+        /// awaited any more; WaitWidgetHandle shows and hides the waiting widget.
+        /// </summary>
+        public static void WaitCMD(bool wait)
+        {
+            EvtDispatcher.Dispatch(wait ? (int)Logic.EvtType.CreateWaitingWidget : (int)Logic.EvtType.WaitCMDBack);
+        }
+
     }
 }

@@ -1,12 +1,11 @@
 using Lannono.Base;
-using Hades.Central;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
 using Lannono.Logic.Login;
-using Hades.Net;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Net;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using Lannono.UI.Culture.Item;
@@ -94,7 +93,7 @@ namespace Lannono.UI
         private void OnLearnSkill(object obj)
         {
             TypeVal val = (TypeVal)obj;
-            SkillData unit = SkillHash.GetUnit(val.type, false);
+            SkillData unit = DataMgr.Wrapper.SkillHash.GetUnit(val.type, false);
             if (unit != null)
             {
                 PromptBoxMgr.Open(string.Format(Language.GetStr("ui_skill_learntips"), Language.GetStr(unit.name)));
@@ -104,7 +103,7 @@ namespace Lannono.UI
         private void OnUpSkill(object obj)
         {
             TypeVal val = (TypeVal)obj;
-            SkillData unit = SkillHash.GetUnit(val.type, false);
+            SkillData unit = DataMgr.Wrapper.SkillHash.GetUnit(val.type, false);
             // Skills of type 1 get no upgrade notice; val.val is shown as the new level in the
             // format string.
             if (unit != null && unit.type != 1)
@@ -199,7 +198,7 @@ namespace Lannono.UI
             {
                 return;
             }
-            ItemData unit = ItemHash.GetUnit(itemInfo.data_id, true);
+            ItemData unit = DataMgr.Wrapper.ItemHash.GetUnit(itemInfo.data_id, true);
             if (unit == null)
             {
                 return;
@@ -235,7 +234,7 @@ namespace Lannono.UI
             {
                 return;
             }
-            ItemData unit = ItemHash.GetUnit(itemInfo.data_id, true);
+            ItemData unit = DataMgr.Wrapper.ItemHash.GetUnit(itemInfo.data_id, true);
             if (unit == null)
             {
                 return;

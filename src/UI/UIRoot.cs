@@ -2,6 +2,7 @@ using Lannono.Base;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Lannono.UI;
+using Lannono.UI.Base;
 using UnityEngine.UI;
 
 namespace Lannono.UI

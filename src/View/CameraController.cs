@@ -1,10 +1,9 @@
 using System;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
 using Lannono.Logic.Fight;
 using Lannono.View.Base;
-using Helper;
 
 namespace Lannono.View
 {

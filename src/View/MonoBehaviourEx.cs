@@ -1,6 +1,6 @@
 using Lannono.Base;
 using Lannono.Logic.Culture;
-using Hades.Net;
+using Lannono.Net;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,7 +1,5 @@
 using Lannono.Base;
 using Lannono.UI.Base;
-using Lannono.UI.Event;
-using MEC;
 using UnityEngine;
 
 namespace Lannono.View

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 
 namespace Lannono.Logic.Culture
 {
@@ -27,7 +27,7 @@ namespace Lannono.Logic.Culture
 
         public EquipData GetEquipData()
         {
-            return EquipHash.GetUnit(ItemInfo.data_id, true);
+            return DataMgr.Wrapper.EquipHash.GetUnit(ItemInfo.data_id, true);
         }
 
         /// <summary>

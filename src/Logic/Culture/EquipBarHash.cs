@@ -1,7 +1,7 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.Com;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.Com;
+using Lannono.Proto.FM;
 using Herm;
 using ProtoBuf;
 using System;
@@ -380,7 +380,7 @@ namespace Lannono.Logic.Culture
         {
             // The id is read as an owned equip id first; otherwise it is cast to int and used as a
             // data id, so large values are truncated.
-            EquipData eq = _equips.Gets().ContainsKey(id) ? _equips.Get(id, true).GetEquipData() : DataHash.EquipHash.GetUnit((int)id, false);
+            EquipData eq = _equips.Gets().ContainsKey(id) ? _equips.Get(id, true).GetEquipData() : DataMgr.Wrapper.EquipHash.GetUnit((int)id, false);
             if (eq == null)
             {
                 return 0;
@@ -426,7 +426,7 @@ namespace Lannono.Logic.Culture
             }
             foreach (KeyValuePair<Hades.Proto.CS.EquipWearPos, DataIdCount> pair in _mountEquipDataIds)
             {
-                if (DataHash.EquipHash.GetUnit(pair.Value.data_id, true).wear_part[0] == 4)
+                if (DataMgr.Wrapper.EquipHash.GetUnit(pair.Value.data_id, true).wear_part[0] == 4)
                 {
                     return pair.Value.data_id;
                 }

@@ -1,16 +1,9 @@
 using System.Collections.Generic;
 
-using Lannono.Color;
 using Lannono.Base;
-using Lannono.Message;
 using Lannono.Net;
-using Lannono.Sound;
-using Lannono.Language;
 using Herm;
 using ProtoBuf;
-using Lannono.UGUI;
-using Lannono.Logic.Battle;
-using Lannono.Net.Protocol;
 using Lannono.DataMgr;
 using Lannono.Proto.CS;
 using Lannono.Proto.Com;

@@ -1,6 +1,6 @@
 using Lannono.Base;
-using Lannono.Logic.Card;
 using Lannono.Proto;
+using CS = Lannono.Proto.CS;
 using Lannono.Proto.Com;
 using Lannono.Proto.FM;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
 using Lannono.Base;
-using Lannono.Logic.Card;
-using Lannono.Logic.Guild;
 using Lannono.Logic.Option;
 using Lannono.Logic.Target;
 using Lannono.Proto;
@@ -13,9 +11,7 @@ using Lannono.Logic.Trade;
 using Lannono.Logic.Social.Rank;
 using Lannono.Logic.Story;
 using Lannono.Logic.Social;
-using Lannono.Logic.Worldgroup;
 using Lannono.Logic.Playing;
-using CodeStage.AntiCheat.Storage;
 using Lannono.Logic.Welfare;
 
 namespace Lannono.Logic.Culture

@@ -1,13 +1,11 @@
 using Lannono.Base;
 using Lannono.Logic.Option;
-using Lannono.Logic.Sound;
 using Lannono.Net;
 using Lannono.Proto;
+using CS = Lannono.Proto.CS;
 using Lannono.Proto.CS;
 using System.Collections.Generic;
 using UnityEngine;
-using Lannono.Logic.Card;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 
 namespace Lannono.Logic.Culture

@@ -1,6 +1,7 @@
 using Lannono.DataMgr;
 using Lannono.Net;
 using Lannono.Proto;
+using CS = Lannono.Proto.CS;
 using Lannono.Proto.Com;
 using Lannono.Proto.FM;
 

@@ -1,4 +1,5 @@
 using Lannono.Proto;
+using CS = Lannono.Proto.CS;
 using Lannono.Proto.Com;
 using Lannono.Net;
 

@@ -3,6 +3,7 @@ using Lannono.Logic.Social;
 using Lannono.Logic.Social.Team;
 using Lannono.Net;
 using Lannono.Proto;
+using CS = Lannono.Proto.CS;
 using Lannono.Proto.Com;
 using Lannono.Proto.FM;
 

@@ -1,12 +1,10 @@
-using Common;
 using Lannono.Base;
-using Hades.Proto;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
-using Hades.Battle;
-using Hades.DataMgr.Wrapper;
-using Hades.Net;
+using Lannono.Proto;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Net;
 using Herm;
 
 namespace Lannono.Logic.Culture

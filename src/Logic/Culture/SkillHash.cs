@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lannono.Base;
-using Hades.Proto;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Hades.Battle;
-using Hades.DataMgr.Wrapper;
-using Hades.Net;
+using Lannono.Proto;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Net;
 using Herm;
 
 namespace Lannono.Logic.Culture

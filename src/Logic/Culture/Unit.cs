@@ -1,7 +1,6 @@
-using Common;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 
 namespace Lannono.Logic.Culture
 {

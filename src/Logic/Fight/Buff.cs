@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.MetaPlan;
-using Hades.Net;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Net;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using ProtoBuf;
 
 namespace Lannono.Logic.Fight

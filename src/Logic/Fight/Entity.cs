@@ -1,12 +1,10 @@
 using Lannono.Base;
-using Hades.DataMgr.MetaPlan;
-using Hades.Net;
-using Hades.Proto.CS;
+using Lannono.Net;
+using Lannono.Proto.CS;
 using UnityEngine;
-using App;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using System;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 
 namespace Lannono.Logic.Fight
 {

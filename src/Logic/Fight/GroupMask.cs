@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using Hades.DataMgr.MetaPlan;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 
 namespace Lannono.Logic.Fight
 {

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using Lannono.Base;
-using Hades.Core.Event;
-using Hades.Core.Ext;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
-using Hades.Net;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Net;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI;
 using Herm;
 using ProtoBuf;
@@ -141,7 +139,7 @@ namespace Lannono.Logic.Fight
 
         public void TriggerSkill(int skillId)
         {
-            _curSkill = SkillHash.GetUnit(skillId);
+            _curSkill = DataMgr.Wrapper.SkillHash.GetUnit(skillId);
             // A skill pressed while the pad is held keeps its state through ResetAttackFlow calls
             // until the pad is released.
             if (_playerMoving)

@@ -1,8 +1,7 @@
 using Lannono.Base;
-using Hades.Core.Event;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
-using Hades.Net;
+using Lannono.Net;
 using UnityEngine;
 
 namespace Lannono.Logic.Fight

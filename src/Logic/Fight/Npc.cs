@@ -1,8 +1,8 @@
 using DG.Tweening;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 
 namespace Lannono.Logic.Fight
 {

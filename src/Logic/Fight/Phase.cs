@@ -1,5 +1,5 @@
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
 
 namespace Lannono.Logic.Fight
 {

@@ -1,7 +1,7 @@
-using Hades.Core.Event;
-using Hades.Net;
-using Hades.Proto.CS;
+using Lannono.Net;
+using Lannono.Proto.CS;
 using Herm;
+using Lannono.Base;
 using ProtoBuf;
 using UnityEngine;
 

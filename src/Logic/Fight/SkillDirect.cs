@@ -1,12 +1,10 @@
 using Lannono.Base;
-using Lannono.Bag;
 using Lannono.DataMgr;
 using Lannono.App;
 using Lannono.UI.Base;
 using Lannono.UI.Fight;
 using Lannono.Logic.Fight;
 using Lannono.View.Fight;
-using Lannono.UI.Culture.Summon;
 using Lannono.Proto;
 
 using UnityEngine;

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
-using Hades.Net;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Net;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI;
 using Herm;
 using ProtoBuf;
@@ -227,7 +227,7 @@ namespace Lannono.Logic.Fight
 
             FightAttackRly msg = mb.GetValue<FightAttackRly>(extId);
             PhaseData dPhase = PhaseHash.GetUnit(msg.phase_id, true);
-            SkillData dSkill = SkillHash.GetUnit(dPhase.skill_id, true);
+            SkillData dSkill = DataMgr.Wrapper.SkillHash.GetUnit(dPhase.skill_id, true);
             // The PLAYER_SKILL event fires only for the first phase of a skill, so multi-phase
             // skills announce once.
             if (dSkill.phase_ids[0] == msg.phase_id)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
 using UnityEngine;
 
 namespace Lannono.Logic.Fight

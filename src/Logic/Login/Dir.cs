@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.Net;
-using Hades.Proto.CS;
+using Lannono.Net;
+using Lannono.Proto.CS;
 using ProtoBuf;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 
 namespace Lannono.Logic.Login
 {

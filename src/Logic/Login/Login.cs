@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using Hades.Net;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
+using Lannono.Net;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
 using Lannono.Base;
 using Lannono.Logic.Culture;
 using ProtoBuf;
@@ -67,7 +67,7 @@ namespace Lannono.Logic.Login
             // goes to the same host and port.
             _dirAddr = Dir.Instance.Address();
             _tcpClient = TcpClient.Create(_dirAddr.First, _dirAddr.Second, TimerHeap,
-                                        PreDispatcher.OnPreDispatch, PreDispatcher.WaitCMD,
+                                        UI.PreDispatcher.OnPreDispatch, UI.PreDispatcher.WaitCMD,
                                         ErrorMsg);
             if (_tcpClient.Channel == null)
             {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.Net;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
+using Lannono.Net;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
 using Herm;
 using ProtoBuf;
 using UnityEngine;

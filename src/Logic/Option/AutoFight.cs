@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Lannono.Base;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
 using Lannono.Logic.Culture;
 using Lannono.Logic.Fight;
-using Hades.Proto.FM;
-using Hades.DataMgr.Wrapper;
-using HadesCommon;
+using Lannono.Proto.FM;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.Logic.Option
 {
@@ -155,7 +154,7 @@ namespace Lannono.Logic.Option
         /// </summary>
         public bool IsBUffSkill(int skillID)
         {
-            SkillData skillData = SkillHash.GetUnit(skillID, false);
+            SkillData skillData = DataMgr.Wrapper.SkillHash.GetUnit(skillID, false);
             for (int i = 0; i < skillData.phase_ids.Count; i++)
             {
                 PhaseData phaseData = PhaseHash.GetUnit(skillData.phase_ids[i]);

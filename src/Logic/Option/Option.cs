@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 
 namespace Lannono.Logic.Option
 {

@@ -2,19 +2,16 @@ using System;
 using System.Collections.Generic;
 using Lannono.Base;
 using Lannono.DataMgr;
-using Lannono.Logic.MainUI;
 using Lannono.Logic.Social;
 using Lannono.Net;
+using Herm;
 using Lannono.Proto.CS;
 using Lannono.Proto.FM;
-using Lannono.Proto.LoadSave;
-using Lannono.Utility;
-using Elravex;
 using ProtoBuf;
 using UnityEngine;
 using Lannono.Proto.Com;
 using UnityEngine.UI;
-using Lannono.Proto.Sys;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.Logic.Playing
 {

@@ -9,6 +9,7 @@ using Lannono.Proto.FM;
 using ProtoBuf;
 using UnityEngine;
 using Lannono.Logic.Culture;
+using Wrapper = Lannono.DataMgr.Wrapper;
 namespace Lannono.Logic.Social
 {
     public class ChatInfoItem

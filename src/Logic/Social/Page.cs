@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.Net;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
+using Lannono.Net;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
 using Herm;
 
 namespace Lannono.Logic.Social

@@ -1,5 +1,5 @@
 using Lannono.Logic.Culture;
-using Hades.Net;
+using Lannono.Net;
 using Herm;
 using System.Collections.Generic;
 

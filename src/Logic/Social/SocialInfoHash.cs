@@ -1,8 +1,8 @@
 using Lannono.Base;
 using Lannono.Logic.Culture;
-using Hades.Net;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
+using Lannono.Net;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
 using Herm;
 using System;
 using System.Collections.Generic;

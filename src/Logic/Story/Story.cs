@@ -5,6 +5,7 @@ using Lannono.DataMgr;
 using Lannono.Proto.Com;
 using Lannono.Proto.FM;
 using UnityEngine;
+using Wrapper = Lannono.DataMgr.Wrapper;
 namespace Lannono.Logic.Story
 {
     public class Story {

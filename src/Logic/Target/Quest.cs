@@ -1,10 +1,11 @@
-using Hades.Net;
-using Hades.Proto.CS;
+using Lannono.Net;
+using Lannono.Proto.CS;
 
 namespace Lannono.Logic.Target
 {
     using Hades.Proto.Com;
     using Herm;
+    using Lannono.Base;
     using ProtoBuf;
     using System;
     using UnityEngine;

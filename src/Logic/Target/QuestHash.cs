@@ -1,4 +1,4 @@
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 
 namespace Lannono.Logic.Target
 {

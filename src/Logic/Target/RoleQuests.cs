@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BestHTTP.JSON;
 using DG.Tweening;
 using Lannono.Base;
 using Lannono.DataMgr;
@@ -13,9 +12,7 @@ using Lannono.Proto.FM;
 using ProtoBuf;
 using UnityEngine;
 using Lannono.Logic.Culture;
-using Lannono.Proto.System.Json;
-using HotFix;
-using UnityEngine.Playables;
+using Wrapper = Lannono.DataMgr.Wrapper;
 namespace Lannono.Logic.Target
 {
     /// <summary>

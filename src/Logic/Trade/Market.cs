@@ -1,12 +1,12 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Logic.Culture;
-using Hades.Net;
-using Hades.Proto;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
+using Lannono.Net;
+using Lannono.Proto;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
 using Herm;
 using ProtoBuf;
 using Lannono.Base;

@@ -1,8 +1,8 @@
-using Hades.DataMgr;
-using Hades.Net;
-using Hades.Proto;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
+using Lannono.DataMgr;
+using Lannono.Net;
+using Lannono.Proto;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
 using Herm;
 using ProtoBuf;
 using System.Collections.Generic;

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using Lannono.Base;
 using Lannono.Logic.Culture;
-using Hades.Net;
-using Hades.Proto.Com;
+using Lannono.Net;
+using Lannono.Proto.Com;
 using Herm;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using ProtoBuf;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 
 namespace Lannono.Logic.Welfare
 {

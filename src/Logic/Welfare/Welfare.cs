@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Lannono.Base;
 using Lannono.Logic.Culture;
-using Hades.Net;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
-using Hades.Proto.FM;
+using Lannono.Net;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
+using Lannono.Proto.FM;
 using Herm;
 using ProtoBuf;
 

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using Lannono.Base;
 using Lannono.Logic.Culture;
-using Hades.Net;
-using Hades.Proto.CS;
+using Lannono.Net;
+using Lannono.Proto.CS;
 using Herm;
 using ProtoBuf;
 

@@ -1,5 +1,6 @@
-using Hades;
+using Lannono;
 using Lannono.Base;
+using Lannono.View;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -9,7 +10,7 @@ namespace Lannono.UI.Base
 	{
 		/// <summary>
 		/// An empty path builds the prefab path from the namespace without the root name, e.g.
-		/// Hades.UI.Common.Foo gives Prefabs/UI/Common/Foo.
+		/// Lannono.UI.Common.Foo gives Prefabs/UI/Common/Foo.
 		/// </summary>
 		public static T Create<T>(string path = "") where T : CustomUI, new()
 		{
@@ -17,7 +18,7 @@ namespace Lannono.UI.Base
 			if (path == "")
 			{
 				Type type = typeof(T);
-				string str = type.Namespace.Replace("Hades", "");
+				string str = type.Namespace.Replace("Lannono", "");
 				str = str.Replace(".", "/");
 				path = "Prefabs" + str + "/" + type.Name;
 			}

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Hades;
+using Lannono;
 using Lannono.Base;
 using System.Collections.Generic;
 

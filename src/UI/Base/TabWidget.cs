@@ -1,10 +1,10 @@
-using Hades;
+using Lannono;
 using Lannono.Base;
 using Lannono.View;
 using System;
 using System.Collections.Generic;
-using Hades.DataMgr;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr;
+using Lannono.DataMgr.Wrapper;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;

@@ -2,7 +2,6 @@ using Lannono.Base;
 using Lannono.View;
 using Lannono.Proto;
 using Lannono.DataMgr;
-using Lannono.Bag;
 using Lannono.Logic;
 using UnityEngine;
 using Lannono.UI.Trade;

@@ -1,12 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Lannono.UI.Base;
-using Lannono.UI.Framework;
-using Lannono.UI.Culture;
-using Lannono.View.Data;
-using Lannono.View.Behaviour;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
+using Lannono.Base;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
 using Lannono.Logic.Culture;
 
 namespace Lannono.UI.Common
@@ -112,7 +109,7 @@ namespace Lannono.UI.Common
             _name.text = role.RoleInfo.name;
             int nClassesData = role.RoleInfo.classes;
             Hades.Proto.FM.ClassesData classesData = DataMgr.Wrapper.Career.GetUnit(nClassesData);
-            _profession.text = Language.GetStr(classesData.name);
+            _profession.text = DataMgr.Wrapper.Language.GetStr(classesData.name);
             _lv.text = role.RoleInfo.level.ToString();
             _fightPower.text = role.RoleAttr.fight_power.ToString();
         }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Lannono.UI.Base;
-using Lannono.UI.Framework;
 
 namespace Lannono.UI.Common
 {

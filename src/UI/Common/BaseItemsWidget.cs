@@ -1,11 +1,11 @@
 using Lannono.UI.Base;
 using System;
 using System.Collections.Generic;
-using Hades.Proto;
-using Hades.Proto.Com;
+using Lannono.Proto;
+using Lannono.Proto.Com;
 using UnityEngine;
 using UnityEngine.UI;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Culture.Item;
 
 namespace Lannono.UI.Common

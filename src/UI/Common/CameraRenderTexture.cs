@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Hades;
+using Lannono;
 using Lannono.UI.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.View;
 using Lannono.View.Base;
 using Lannono.Logic.Culture;

@@ -1,7 +1,7 @@
 using UnityEngine;
-using Hades;
+using Lannono;
 using Lannono.UI.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.View;
 using Lannono.View.Base;
 using Lannono.Logic.Culture;

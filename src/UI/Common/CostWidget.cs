@@ -2,10 +2,10 @@ using UnityEngine.UI;
 using UnityEngine;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
-using Hades.Proto;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 
 namespace Lannono.UI.Common
 {

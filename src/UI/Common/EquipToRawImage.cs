@@ -1,7 +1,7 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Base;
 using UnityEngine;
 

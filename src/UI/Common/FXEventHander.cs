@@ -1,6 +1,6 @@
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Base;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using System;
 using System.Collections.Generic;
 using Lannono.UI.Base;

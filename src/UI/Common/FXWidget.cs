@@ -1,6 +1,6 @@
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Base;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using UnityEngine;
 

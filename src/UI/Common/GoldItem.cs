@@ -1,9 +1,10 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.CS;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.CS;
 using Lannono.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;
+using EvtType = Lannono.Logic.EvtType;
 
 namespace Lannono.UI.Common
 {

@@ -1,10 +1,10 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic;
 using Lannono.Logic.Culture;
-using Hades.Proto;
-using Hades.Proto.Com;
-using Hades.Proto.FM;
+using Lannono.Proto;
+using Lannono.Proto.Com;
+using Lannono.Proto.FM;
 using System.Collections.Generic;
 using Lannono.UI.Base;
 using UnityEngine;

@@ -4,10 +4,11 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using Lannono.Base;
 using Lannono.UI.Base;
-using Hades.Proto.FM;
-using Hades.DataMgr;
-using Hades.Proto.CS;
-using Hades.Proto;
+using Lannono.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.Proto.CS;
+using Lannono.Proto;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Common
 {

@@ -1,4 +1,4 @@
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Common
 {

@@ -3,10 +3,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Lannono.Base;
 using Lannono.UI.Base;
-using Hades.Proto.FM;
-using Hades.DataMgr;
-using Hades.Proto.CS;
-using Hades.Proto;
+using Lannono.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.Proto.CS;
+using Lannono.Proto;
 using Stopwatch = System.Diagnostics.Stopwatch;
 
 namespace Lannono.UI.Common

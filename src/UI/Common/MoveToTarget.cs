@@ -1,6 +1,6 @@
-using Hades.DataMgr;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.Base;
 using Lannono.View.Fight;
 using Lannono.Logic.Fight;
@@ -10,6 +10,7 @@ using Lannono.UI.Scene;
 using Lannono.UI.Base;
 using LogicScene = Lannono.Logic.Fight.Scene;
 using ViewScene = Lannono.View.Fight.Scene;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Common
 {

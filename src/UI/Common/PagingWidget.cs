@@ -5,10 +5,10 @@ using System.Collections;
 using System.Collections.Generic;
 using Lannono.Base;
 using Lannono.UI.Base;
-using Hades.Proto.FM;
-using Hades.DataMgr;
-using Hades.Proto.CS;
-using Hades.Proto;
+using Lannono.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.Proto.CS;
+using Lannono.Proto;
 
 namespace Lannono.UI.Common
 {

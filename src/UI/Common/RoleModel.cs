@@ -1,10 +1,9 @@
 using UnityEngine;
-using Hades;
+using Lannono;
 using Lannono.UI.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.View;
 using Lannono.View.Base;
-using Lannono.View.Data;
 using Lannono.Logic.Culture;
 using Lannono.UI.Login;
 

@@ -1,14 +1,12 @@
 using UnityEngine;
-using Hades;
+using Lannono;
 using Lannono.UI.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.View;
 using Lannono.View.Base;
-using Lannono.View.Data;
-using Hades.Proto;
+using Lannono.Proto;
 using Lannono.Logic;
 using Lannono.Logic.Culture;
-using Lannono.View.Actions;
 namespace Lannono.UI.Common
 {
     /// <summary>

@@ -1,4 +1,4 @@
-using Hades;
+using Lannono;
 using Lannono.Base;
 using System;
 namespace Lannono.UI.Common

@@ -1,4 +1,4 @@
-using Hades;
+using Lannono;
 using Lannono.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using Lannono.Base;
 using Lannono.Logic.Fight;
 using Lannono.View.Fight;
 using UnityEngine;
-using Helper;
 using Object = UnityEngine.Object;
 
 namespace Lannono.UI.Fight

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using Lannono.Base;
 using Lannono.Logic.Fight;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Base;
 using Lannono.UI.Scene;
 using Lannono.View;
 using Lannono.View.Fight;
-using Helper;
-using Plugins.StateMachine;
 using UnityEngine;
 
 namespace Lannono.UI.Fight

@@ -6,8 +6,6 @@ using Lannono.UI.Base;
 using Lannono.UI.Scene;
 using Lannono.View;
 using Lannono.View.Fight;
-using Helper;
-using Plugins.StateMachine;
 using ProtoBuf;
 using UnityEngine;
 

@@ -9,7 +9,6 @@ using Barrier = Lannono.UI.Playing.MainPhaseTask;
 using Tower = Lannono.UI.Playing.Tower;
 using Hell = Lannono.UI.Playing.HellPhase;
 using PhaleGhost = Lannono.UI.Playing.HellPhase.AttackCity.AttackCityBattle;
-using Lannono.UI.Playing.HellPhase.AttackCity;
 using Lannono.Base;
 
 namespace Lannono.UI.Fight

@@ -7,21 +7,20 @@ using System.Net.Sockets;
 
 using Lannono.Logic.Login;
 using Lannono.View;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.UI.Scene;
 using Lannono.UI.Common;
 using Lannono.UI.Base;
 using Lannono.Base;
-using static Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 using DG.Tweening;
 
 using Herm;
 using ProtoBuf;
-using Hades.Proto.CS;
-using Hades.Net;
+using Lannono.Proto.CS;
+using Lannono.Net;
 using Lannono.Logic.Fight;
-using Lannono.Logic.SDK;
 
 namespace Lannono.UI.Login
 {

@@ -4,12 +4,12 @@ using UnityEngine;
 using Lannono.Logic;
 using Lannono.Logic.Culture;
 using Lannono.UI.Base;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Base;
 using Lannono.View.Fight;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
-using Hades.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
+using Lannono.Proto.Com;
 
 namespace Lannono.UI.Login
 {

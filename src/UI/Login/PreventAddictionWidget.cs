@@ -3,9 +3,9 @@ using UnityEngine.UI;
 
 using Lannono.UI.Base;
 using Lannono.Base;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Logic.Login;
-using static Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Login
 {

@@ -1,9 +1,9 @@
 using Lannono.Base;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Logic.Login;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Lannono.Base;
 using Lannono.Logic.Login;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine;

@@ -1,15 +1,16 @@
 using Lannono.Base;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Logic.Fight;
-using Hades.Proto;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Map
 {

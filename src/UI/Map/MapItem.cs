@@ -1,12 +1,13 @@
 using Lannono.Base;
-using Hades.DataMgr;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.View;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Map
 {

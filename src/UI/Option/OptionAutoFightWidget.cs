@@ -8,6 +8,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Utils = Lannono.UI.Base.Utils;
+using Lannono.Proto.FM;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Option
 {

@@ -3,13 +3,14 @@ using Lannono.UI.Common;
 using Lannono.UI.Voice;
 using UnityEngine;
 using UnityEngine.UI;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.Logic.Login;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Base;
 using Lannono.View.Fight;
 using Lannono.Logic;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Option
 {

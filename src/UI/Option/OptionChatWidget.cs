@@ -1,7 +1,7 @@
 using Lannono.UI.Base;
 using Lannono.Base;
 using Lannono.Logic.Social;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using Lannono.UI.Base;
 using Lannono.View;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using UnityEngine;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Option
 {

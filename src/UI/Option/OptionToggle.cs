@@ -1,9 +1,10 @@
 using Lannono.Base;
 using Lannono.UI.Base;
-using Hades.DataMgr;
-using Hades.Proto.CS;
+using Lannono.DataMgr;
+using Lannono.Proto.CS;
 using UnityEngine;
 using UnityEngine.UI;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Option
 {

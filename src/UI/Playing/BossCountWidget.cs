@@ -2,7 +2,6 @@ using Lannono.DataMgr.Wrapper;
 using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using UnityEngine.UI;
-using Helper;
 using Lannono.Proto.CS;
 
 namespace Lannono.UI.Playing

@@ -5,11 +5,9 @@ using Lannono.Proto.FM;
 using Lannono.DataMgr.Wrapper;
 using Lannono.Proto.Com;
 using Lannono.Proto.CS;
-using Helper;
 using Lannono.Base;
 using Lannono.Logic.Fight;
 using Lannono.UI.Culture.Item;
-using Google.Protobuf.Collections;
 
 namespace Lannono.UI.Playing
 {

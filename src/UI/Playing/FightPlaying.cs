@@ -1,18 +1,16 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Lannono.Base;
-using Hades.DataMgr;
-using Hades.DataMgr.Wrapper;
-using Hades.Helper;
-using Hades.Proto;
-using Hades.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto;
+using Lannono.Proto.FM;
 using Lannono.Logic;
-using Hades.Proto.Fight;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using Lannono.UI.Scene;
 using System;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using UnityEngine.UI;
 
 namespace Lannono.UI.Playing

@@ -1,14 +1,12 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Helper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic;
 using Lannono.Logic.Social;
-using Hades.Proto;
-using Hades.Proto.Com;
+using Lannono.Proto;
+using Lannono.Proto.Com;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
-using Lannono.UI.Guild;
 using Lannono.UI.Story;
 using UnityEngine;
 

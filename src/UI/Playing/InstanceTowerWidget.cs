@@ -1,13 +1,10 @@
 using UnityEngine;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Helper;
-using Hades.Proto;
-using Hades.Proto.FM;
-using Hades.Proto.Fight;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto;
+using Lannono.Proto.FM;
 using Lannono.UI.Common;
 using System;
-using Lannono.Logic.Fight.Industry;
 using UnityEngine.UI;
 using Lannono.UI.Base;
 

@@ -1,9 +1,8 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
-using Lannono.UI.Culture;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -35,7 +34,7 @@ namespace Lannono.UI.Playing
         {
             // The class icon path is built from the career table's class_icon with the "_02"
             // suffix.
-            Proto.FM.ClassesData data = ((DataHash<Proto.FM.ClassesData>) DataMgr.Wrapper.Career).GetUnit(role.RoleInfo.classes);
+            Proto.FM.ClassesData data = DataMgr.Wrapper.Career.GetUnit(role.RoleInfo.classes);
             Image icon = Utils.FindComponent<Image>(roleTF, "icon");
             icon.sprite = ResourceMgr.LoadSprite("Login/RoleCreate/Icon/" + data.class_icon + "_02");
 

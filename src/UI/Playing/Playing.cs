@@ -1,12 +1,10 @@
 using Lannono.Base;
-using Hades.DataMgr;
-using Hades.DataMgr.Wrapper;
-using Hades.Helper;
+using Lannono.DataMgr;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Fight;
-using Hades.Proto;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
-using Hades.Proto.Lang;
+using Lannono.Proto;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using Lannono.UI.Playing.Instance;

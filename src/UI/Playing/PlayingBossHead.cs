@@ -1,20 +1,13 @@
 using UnityEngine;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic;
 using Lannono.Logic.Fight;
-using Lannono.Logic.Fight.Actions;
-using Lannono.Logic.Fight.Data.Attrs;
-using Hades.Proto;
-using Hades.Proto.FM;
+using Lannono.Proto;
+using Lannono.Proto.FM;
 using Lannono.UI.Common;
-using Lannono.UI.Effect;
 using Lannono.UI.Scene;
-using Lannono.Logic.Utils;
-using Hades.Proto.Fight;
-using TimerHeap = Hades.Helper.TimerHeap;
-using Hades.Proto.Culture;
-using Hades.DataMgr.Wrapper.CfgMgr;
+using TimerHeap = Lannono.Base.TimerHeap;
 
 namespace Lannono.UI.Playing
 {

@@ -1,6 +1,5 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Helper;
+using Lannono.DataMgr.Wrapper;
 using System;
 
 namespace Lannono.UI.Playing

@@ -1,9 +1,7 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Helper;
-using Hades.Proto;
-using Hades.Proto.FM;
-using Hades.Proto.Lang;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using Lannono.UI.Scene;

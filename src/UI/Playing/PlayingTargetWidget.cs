@@ -6,7 +6,7 @@ using Lannono.UI.Base;
 using Lannono.UI.Scene;
 using UnityEngine;
 using UnityEngine.UI;
-using static Lannono.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Playing
 {

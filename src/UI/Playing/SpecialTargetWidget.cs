@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lannono.Proto.FM;
 using Lannono.UI.Base;
-using static Lannono.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Playing
 {

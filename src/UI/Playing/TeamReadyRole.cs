@@ -4,7 +4,7 @@ using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;
-using static Lannono.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Playing
 {

@@ -1,9 +1,7 @@
 using Lannono.Base;
 using Lannono.DataMgr.Wrapper;
-using Lannono.DataMgr.Wrapper.FM;
 using Lannono.Logic.Fight;
 using Lannono.UI.Base;
-using Lannono.UI.FightFont;
 using Lannono.UI.Scene;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Lannono.Base;
-using Lannono.DataMgr.Wrapper.FM;
 using Lannono.Logic.Fight;
 using Lannono.UI.Base;
 using UnityEngine;
@@ -101,7 +100,7 @@ namespace Lannono.UI.Scene
 
         private void ShowInfomation()
         {
-			Utils.FindComponent<Text>(_info.transform, "Text_info").text = Language.GetStr(Buff.tips);
+			Utils.FindComponent<Text>(_info.transform, "Text_info").text = DataMgr.Wrapper.Language.GetStr(Buff.tips);
 			Utils.FindComponent<Text>(_info.transform, "Text_info").color = Buff.type == 2 ? Color.red: Color.green;
 
             _info.SetActive(true);

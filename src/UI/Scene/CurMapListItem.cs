@@ -1,6 +1,6 @@
 using System;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Fight;
 using Lannono.UI.Common;
 using Lannono.UI.Base;

@@ -1,7 +1,7 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Fight;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using Lannono.UI.Common;
 using Lannono.UI.Playing.Instance;
 using UnityEngine;

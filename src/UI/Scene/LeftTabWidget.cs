@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI;
 using Lannono.UI.Base;
 using Lannono.UI.Common;

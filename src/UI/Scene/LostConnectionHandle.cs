@@ -1,8 +1,8 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Fight;
 using Lannono.Logic.Login;
-using Hades.Net;
+using Lannono.Net;
 using Lannono.UI.Base;
 using Lannono.UI.Login;
 using Lannono.UI.Target;
@@ -67,7 +67,7 @@ namespace Lannono.UI.Scene
             UIRoot.CloseJoystick(true);
             Singleton<Lannono.Logic.Login.Login>.Instance.LogoutReq();
             EvtDispatcher.Dispatch((int)UILoginEvt.EVT_SHOW_BACK_LOGIN,null);
-            EvtDispatcher.Dispatch((int)Hades.Common.WidgetEvtDef.UILoading_OpenMainUI,"Login");
+            EvtDispatcher.Dispatch((int)WidgetEvtDef.UILoading_OpenMainUI,"Login");
         }
 
         private void LostConnection(object obj)

@@ -1,12 +1,11 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.Common;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Fight;
 using Lannono.UI;
 using Lannono.UI.Base;
-using Hades.Proto.FM;
-using Hades.Proto.CS;
+using Lannono.Proto.FM;
+using Lannono.Proto.CS;
 using Herm;
 using UnityEngine;
 using UnityEngine.UI;

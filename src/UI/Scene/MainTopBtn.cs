@@ -1,4 +1,3 @@
-using Hades.Common;
 
 namespace Lannono.UI.Scene
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -1,6 +1,5 @@
 using Lannono.Base;
 using Lannono.DataMgr;
-using Lannono.UI.Skill;
 using UnityEngine;
 
 namespace Lannono.UI.Scene

@@ -1,6 +1,6 @@
 using DG.Tweening;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Fight;
 using Lannono.Logic.Social;
 using Lannono.UI.Base;
@@ -10,7 +10,6 @@ using Lannono.UI.Culture.Role;
 using Lannono.UI.Culture.Skill;
 using Lannono.UI.Fight;
 using Lannono.UI.Option;
-using Lannono.UI.Package;
 using Lannono.UI.Playing.Instance;
 using Lannono.UI.Social.Friend;
 using Lannono.UI.Social.Guild;

@@ -1,8 +1,8 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic;
 using Lannono.Logic.Target;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using Lannono.UI.Culture.Item;

@@ -1,5 +1,5 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;

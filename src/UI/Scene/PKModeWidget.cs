@@ -1,4 +1,3 @@
-using Helper;
 using Lannono.Base;
 using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Fight;

@@ -1,4 +1,3 @@
-using Helper;
 using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
 using Lannono.UI.Common;

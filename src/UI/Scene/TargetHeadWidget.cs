@@ -10,10 +10,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lannono.Proto.Com;
 using Lannono.Proto;
-using Lannono.UI.Tip;
-using Lannono.UI.Team;
-using Lannono.Logic.Data;
-using Helper;
 
 namespace Lannono.UI.Scene
 {

@@ -1,5 +1,3 @@
-using Google.Protobuf.Collections;
-using Helper;
 using Lannono.Base;
 using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Fight;

@@ -1,8 +1,7 @@
 using System;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.Com;
-using Hades.Proto.FM;
-using Hades.Proto.Util;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.Com;
+using Lannono.Proto.FM;
 using UnityEngine;
 
 namespace Lannono.UI.Story

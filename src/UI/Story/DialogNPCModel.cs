@@ -1,6 +1,6 @@
 using Lannono.Base;
 using Lannono.Logic.Fight;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 
 namespace Lannono.UI.Story
 {

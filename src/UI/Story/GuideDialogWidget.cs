@@ -1,8 +1,9 @@
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Story
 {

@@ -1,7 +1,7 @@
 using Lannono.Base;
-using static Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using Lannono.UI.Base;
 using UnityEngine;
 

@@ -1,7 +1,8 @@
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Story
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using Lannono.Base;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using UnityEngine;
 

@@ -3,12 +3,10 @@ using Lannono.Logic.Fight;
 using Lannono.View.Fight;
 using Lannono.UI.Base;
 using UnityEngine;
-using Lannono.Logic.Character;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using UnityEngine.UI;
 using Lannono.UI.Common;
-using Lannono.View.Character;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 
 namespace Lannono.UI.Story
 {

@@ -1,5 +1,6 @@
 using Lannono.Base;
 using UnityEngine;
+using EvtType = Lannono.Logic.EvtType;
 
 namespace Lannono.UI.Story
 {

@@ -1,8 +1,10 @@
 using Lannono.Base;
-using Hades.DataMgr;
-using Hades.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.Proto.FM;
 using Lannono.View.Fight;
 using UnityEngine;
+using EvtType = Lannono.Logic.EvtType;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Story
 {

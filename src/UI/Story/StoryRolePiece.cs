@@ -1,4 +1,4 @@
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using UnityEngine;
 
 namespace Lannono.UI.Story

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Lannono.Base;
 using Lannono.Logic.Target;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Common;
 using Lannono.View.Fight;
 using UnityEngine;

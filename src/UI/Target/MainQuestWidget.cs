@@ -3,7 +3,7 @@ using Lannono.UI.Base;
 using Lannono.View.Fight;
 using UnityEngine;
 using UnityEngine.UI;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Target;
 
 namespace Lannono.UI.Target

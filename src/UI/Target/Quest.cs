@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Lannono.UI.Base;
 using UnityEngine;
 using Lannono.UI.Common;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Target;
 
 namespace Lannono.UI.Target

@@ -5,8 +5,8 @@ using Lannono.UI.Scene;
 using Lannono.UI.Story;
 using Lannono.View.Fight;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
 using Lannono.Logic.Target;
 
 namespace Lannono.UI.Target

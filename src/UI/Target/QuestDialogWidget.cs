@@ -4,17 +4,17 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Lannono.Logic;
 using Lannono.Logic.Target;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
 using Lannono.UI.Base;
+using Lannono.Base;
 using Lannono.UI.Scene;
 using Lannono.UI.Story;
 using Lannono.UI.Culture.Item;
-using Lannono.UI.Culture.Shortcut;
 using Lannono.View.Fight;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 
 namespace Lannono.UI.Target
 {

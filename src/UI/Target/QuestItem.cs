@@ -1,15 +1,16 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Lannono.UI.Base;
+using Lannono.Base;
 using Lannono.UI.Scene;
 using Lannono.UI.Story;
 using Lannono.UI.Culture.Item;
-using Lannono.UI.Culture.Shortcut;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.Logic.Target;
+using EvtType = Lannono.Logic.EvtType;
 
 namespace Lannono.UI.Target
 {

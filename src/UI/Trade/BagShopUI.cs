@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using UnityEngine;
 

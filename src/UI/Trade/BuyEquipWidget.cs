@@ -2,18 +2,16 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lannono.Logic.Social;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
 using Lannono.Logic.Culture;
 using Lannono.UI.Base;
 using Utils = Lannono.UI.Base.Utils;
 using Lannono.UI.Scene;
 using Lannono.UI.Common;
-using Lannono.UI.Mail;
-using Lannono.UI.Culture;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using Lannono.UI.Culture.Item;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 
 namespace Lannono.UI.Trade
 {

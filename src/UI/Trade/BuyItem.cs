@@ -1,14 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using Lannono.UI.Culture.Item;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using Lannono.Base;
 using Lannono.UI.Common;
 using Lannono.Logic.Culture;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Utils = Lannono.UI.Base.Utils;
 using static Lannono.UI.Trade.BuyItemPanel;
 

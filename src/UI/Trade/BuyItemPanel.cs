@@ -1,15 +1,15 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using Lannono.UI.Culture.Item;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using Lannono.Base;
 using Lannono.UI.Common;
 using Lannono.Logic.Culture;
 using System;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Utils = Lannono.UI.Base.Utils;
 using Lannono.Logic.Social;
 using static Lannono.UI.Base.Utils;
@@ -45,7 +45,7 @@ namespace Lannono.UI.Trade
 
         private void OnInit()
         {
-            _itemData = ItemHash.GetUnit(_item.item, true);
+            _itemData = DataMgr.Wrapper.ItemHash.GetUnit(_item.item, true);
             AwardItemGrid awardItemGrid = Widget<AwardItemGrid>.Create("Culture/Item/BagGridWidget");
             awardItemGrid.Id = (ulong)(_item.item);
             awardItemGrid.Count = 0;

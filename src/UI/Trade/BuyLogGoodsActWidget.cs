@@ -1,4 +1,4 @@
-using static Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Trade
 {

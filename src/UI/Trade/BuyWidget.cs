@@ -11,6 +11,7 @@ using Lannono.UI.Common;
 using Lannono.Base;
 using Lannono.Proto.FM;
 using Lannono.Proto.Com;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Trade
 {

@@ -2,8 +2,8 @@ using System;
 using Lannono.Base;
 
 using Lannono.UI.Base;
-using Hades.Proto.CS;
-using static Hades.DataMgr.Wrapper;
+using Lannono.Proto.CS;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Trade
 {

@@ -1,7 +1,7 @@
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
 using Lannono.Logic.Trade;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
 using UnityEngine;
@@ -37,7 +37,7 @@ namespace Lannono.UI.Trade
             Lannono.UI.Base.Utils.DestroyChilds(_itemPos);
             FTFSwapGridWidget widget = AwardItemGrid.CreateDerived<FTFSwapGridWidget>("Culture/Item/BagGridWidget");
             widget.InitItemInfo(item);
-            _itemName.text = Hades.DataMgr.Wrapper.Language.GetStr(ItemHash.GetUnit(item.item_info.data_id).name);
+            _itemName.text = Hades.DataMgr.Wrapper.Language.GetStr(DataMgr.Wrapper.ItemHash.GetUnit(item.item_info.data_id).name);
 
             Lannono.UI.Base.Utils.SetParent(_itemPos, widget.transform);
         }

@@ -1,5 +1,5 @@
 using Lannono.Logic.Social;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

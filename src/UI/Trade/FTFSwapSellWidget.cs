@@ -1,5 +1,5 @@
 using Lannono.Logic.Trade;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
 using System;

@@ -1,17 +1,15 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic;
 using Lannono.Logic.Social;
 using Lannono.Logic.Trade;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using Lannono.UI.Culture.Item;
-using Lannono.UI.Main.Interface;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static Hades.DataMgr.Wrapper.Misc;
 
 namespace Lannono.UI.Trade
 {

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.UI.Base;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Trade;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using Lannono.UI.Trade;
 using UnityEngine;
 using UnityEngine.Events;

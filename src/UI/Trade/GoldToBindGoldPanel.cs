@@ -1,11 +1,11 @@
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Base;
 using Utils = Lannono.UI.Base.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using Lannono.UI.Culture.Item;
 using Lannono.UI.Common;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Trade
 {

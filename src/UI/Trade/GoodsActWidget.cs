@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using UnityEngine.UI;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
@@ -151,7 +151,7 @@ namespace Lannono.UI.Trade
                 return null;
             }
 
-            ItemData itemData = ItemHash.GetUnit(GoodsInfo.item_info.data_id);
+            ItemData itemData = DataMgr.Wrapper.ItemHash.GetUnit(GoodsInfo.item_info.data_id);
             return itemData;
         }
 
@@ -213,7 +213,7 @@ namespace Lannono.UI.Trade
             if (Utils.IsEquipType(itemData.classify))
             {
                 EquipSpecInfo specInfo = GetGoodsEquipSpecInfo();
-                EquipData equipData = EquipHash.GetUnit(itemData.id, false);
+                EquipData equipData = DataMgr.Wrapper.EquipHash.GetUnit(itemData.id, false);
                 _txtItemName.text = GetGoodsFullName();
                 _txtItemType.text = Utils.GetWearPosName(equipData.wear_part[0]);
                 // This overwrites the line above; the final text is the level together with the

@@ -1,13 +1,13 @@
 using System;
 using Lannono.Base;
 using Lannono.Logic.Trade;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using UnityEngine;
 using UnityEngine.UI;
 
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
-using static Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Trade
 {

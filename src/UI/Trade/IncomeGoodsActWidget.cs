@@ -1,7 +1,8 @@
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Trade;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using Lannono.UI.Common;
+using Lannono.UI.Base;
 
 namespace Lannono.UI.Trade
 {

@@ -1,12 +1,12 @@
 using System;
 
 using Lannono.Base;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using UnityEngine;
 using UnityEngine.UI;
 
 using Lannono.UI.Base;
-using static Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Trade
 {

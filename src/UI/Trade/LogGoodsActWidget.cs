@@ -3,7 +3,7 @@ using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using static Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Trade
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using Lannono.UI.Base;
 using Lannono.Base;
-using static Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Trade
 {

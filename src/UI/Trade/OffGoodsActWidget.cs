@@ -1,4 +1,4 @@
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Trade;
 
 namespace Lannono.UI.Trade

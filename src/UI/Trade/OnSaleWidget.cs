@@ -367,7 +367,7 @@ namespace Lannono.UI.Trade
 			Utils.SetParent(_tfItem, aloneBagGridWidget.transform);
 			if (Utils.IsEquipType(goodsItemData.classify))
 			{
-				EquipData unit = EquipHash.GetUnit(goodsItemData.id, notice: false);
+				EquipData unit = DataMgr.Wrapper.EquipHash.GetUnit(goodsItemData.id, notice: false);
 				_txtLeftName.text = GetGoodsFullName();
 				_txtLeftType.text = Utils.GetWearPosName(unit.wear_part[0]);
 				_txtLeftType.text = string.Format(Language.GetStr("ui_tips_part"), unit.level, Utils.GetWearPosName(unit.wear_part[0]));

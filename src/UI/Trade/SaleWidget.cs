@@ -1,6 +1,6 @@
 using System.Linq;
 using Lannono.Base;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lannono.Base;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;

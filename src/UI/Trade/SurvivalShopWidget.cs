@@ -1,8 +1,7 @@
 using Lannono.Base;
-using Hades.Common;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
 using UnityEngine;
@@ -54,7 +53,7 @@ namespace Lannono.UI.Trade
             item.Count = 0;
             item.IsBind = _item.is_bind;
             Utils.SetParent(_icon.transform, item.transform);
-            var itemData = ItemHash.GetUnit((object)_item.item);
+            var itemData = ItemHash.GetUnit(_item.item);
             _name.text = Language.GetStr(itemData.name);
             _price.text = "" + _item.price.val;
 

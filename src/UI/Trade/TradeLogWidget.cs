@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.Com;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.Com;
 using Lannono.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;
-using ExchangeInfo = Hades.Proto.Com.ExchangeInfo;
+using ExchangeInfo = Lannono.Proto.Com.ExchangeInfo;
 
 namespace Lannono.UI.Trade
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Lannono.Base;
 using Lannono.DataMgr;
 using Lannono.Logic;
-using Lannono.ObjectModel;
 using Lannono.Proto.Com;
 using Lannono.Proto.CS;
 using Lannono.Proto.FM;
@@ -67,7 +66,7 @@ namespace Lannono.UI.Welfare
         {
             List<object> list = new List<object>();
             // Rows come from WelfarePhase group 3.
-            list.AddRange(((DataMultiHash<WelfareData>)DataMgr.Wrapper.WelfarePhase).GetUnit(3, true));
+            list.AddRange(DataMgr.Wrapper.WelfarePhase.GetUnit(3, true));
             return list;
         }
 

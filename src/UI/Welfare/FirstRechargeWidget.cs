@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
 using UnityEngine;

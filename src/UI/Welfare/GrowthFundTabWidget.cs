@@ -1,6 +1,6 @@
 using UnityEngine.UI;
-using Hades.Proto.FM;
-using Hades.DataMgr.Wrapper;
+using Lannono.Proto.FM;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Welfare
 {

@@ -2,9 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.FM;
-using Hades.Proto.Com;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
+using Lannono.Proto.Com;
 using Lannono.Logic;
 
 namespace Lannono.UI.Welfare
@@ -115,7 +115,7 @@ namespace Lannono.UI.Welfare
         {
             List<object> datas = new List<object>();
 
-            datas.AddRange(((DataHash<DailyGrowthFundData>)DataMgr.Wrapper.WelfareGrowthFund).GetUnits());
+            datas.AddRange(DataMgr.Wrapper.WelfareGrowthFund.GetUnits());
             return datas;
         }
 

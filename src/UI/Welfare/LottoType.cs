@@ -2,21 +2,14 @@ using Lannono.Base;
 using Lannono.DataMgr;
 using Lannono.View.Base;
 using Lannono.View;
-using Lannono.Bag;
 using Lannono.UI.Base;
-using Lannono.UI.Base.WND_Base;
-using Lannono.UI.Layer.PopSpecialModel;
 using Lannono.UI.Login;
 using Lannono.UI.Culture.Role;
 using Lannono.Logic;
 using Lannono.Proto;
-using TableTool;
 using UnityEngine;
 using UnityEngine.UI;
 using ConstValue = TableTool.ConstValue;
-using Lannono.Utility;
-using Lannono.UI.Platform.Login;
-using Lannono.Culture;
 using Lannono.Logic.Culture;
 
 namespace Lannono.UI.Welfare

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 
 namespace Lannono.UI.Welfare
 {
@@ -52,7 +52,7 @@ namespace Lannono.UI.Welfare
             // The rare badge is set before the item lookup, so it shows even if the item has no
             // data.
             _rare.gameObject.SetActive(IsRare(lottoData));
-            ItemData itemData = ((Lannono.Base.DataHash<ItemData>)DataMgr.Wrapper.ItemHash).GetUnit(lottoData.item.param, false);
+            ItemData itemData = DataMgr.Wrapper.ItemHash.GetUnit(lottoData.item.param, false);
             // An unknown item keeps the name text from the prefab.
             if (itemData == null)
             {

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Welfare
 {

@@ -2,7 +2,7 @@ using UnityEngine.UI;
 using UnityEngine;
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 
 namespace Lannono.UI.Welfare
 {
@@ -101,7 +101,7 @@ namespace Lannono.UI.Welfare
         /// </summary>
         private void GetMaxCount()
         {
-            var welfareDatas = ((DataMultiHash<WelfareData>)DataMgr.Wrapper.WelfarePhase).GetUnit((int)Proto.WelfareType.PhaseLottery, true);
+            var welfareDatas = DataMgr.Wrapper.WelfarePhase.GetUnit((int)Proto.WelfareType.PhaseLottery, true);
             for (var i = 0; i < welfareDatas.Count; i++)
             {
                 if (welfareDatas[i].unit > _maxLottoCount)
@@ -117,7 +117,7 @@ namespace Lannono.UI.Welfare
 
             // One cumulative reward grid is added for each PhaseLottery row, in table order.
             _cumulativeAwardcontent = transform.Find("bg/cumulativeRewards/AddUpPrayCount");
-            var welfareDatas = ((DataMultiHash<WelfareData>)DataMgr.Wrapper.WelfarePhase).GetUnit((int)Proto.WelfareType.PhaseLottery, true);
+            var welfareDatas = DataMgr.Wrapper.WelfarePhase.GetUnit((int)Proto.WelfareType.PhaseLottery, true);
             for (var i = 0; i < welfareDatas.Count; i++)
             {
                 AddCumulativeAwards(welfareDatas[i]);

@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
 using UnityEngine;
 using UnityEngine.UI;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 
 namespace Lannono.UI.Welfare
 {

@@ -1,6 +1,5 @@
 using Lannono.Base;
 using Lannono.DataMgr;
-using Lannono.DataMgr.Base;
 using Lannono.DataMgr.Wrapper;
 using Lannono.Logic;
 using Lannono.Proto;

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic;
-using Hades.Proto;
-using Hades.Proto.Com;
-using Hades.Proto.FM;
+using Lannono.Proto;
+using Lannono.Proto.Com;
+using Lannono.Proto.FM;
 using UnityEngine;
 
 namespace Lannono.UI.Welfare
@@ -69,7 +69,7 @@ namespace Lannono.UI.Welfare
         protected override List<object> GetWDatas()
         {
             List<object> datas= new List<object>();
-            datas.AddRange(((DataMultiHash<WelfareData>)WelfarePhase).GetUnit((int)WelfareType.PhaseDungeon, true));
+            datas.AddRange(WelfarePhase.GetUnit((int)WelfareType.PhaseDungeon, true));
             return datas;
         }
 

@@ -8,6 +8,7 @@ using Lannono.UI.Culture.Item;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Lannono.Proto.FM;
 
 namespace Lannono.UI.Welfare
 {

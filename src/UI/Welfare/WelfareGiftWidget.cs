@@ -9,9 +9,7 @@ using Lannono.Logic;
 using Lannono.Base;
 using Lannono.DataMgr;
 using Lannono.DataMgr.Wrapper;
-using Lannono.DataMgr.Base;
 using Lannono.Proto.FM;
-using Lannono.UI.Mail;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
 

@@ -1,10 +1,9 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.Com;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.Com;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
-using Helper;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

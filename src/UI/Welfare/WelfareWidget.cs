@@ -4,9 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lannono.Base;
 using Lannono.UI.Base;
-using Helper;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
 using Lannono.View;
 
 namespace Lannono.UI.Welfare

@@ -1,13 +1,12 @@
 using System;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.CS;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.CS;
 using UnityEngine;
 using UnityEngine.UI;
-using Hades.Proto;
-using Hades.Proto.FM;
+using Lannono.Proto;
+using Lannono.Proto.FM;
 using Lannono.Base;
 using Lannono.View;
-using Hades.Model;
 
 namespace Lannono.View.Base
 {

@@ -1,16 +1,13 @@
-using Hades.Battle;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Fight;
-using Hades.Proto;
-using Hades.Proto.CS;
+using Lannono.Proto;
+using Lannono.Proto.CS;
 using Lannono.View.Base;
-using Lannono.View.WeaponTrail;
 using Herm;
 using Lannono.Base;
 using Lannono.Logic;
 using Lannono.Logic.Culture;
-using Hades.Proto.FM;
-using Helper;
+using Lannono.Proto.FM;
 
 namespace Lannono.View.Fight
 {
@@ -95,7 +92,7 @@ namespace Lannono.View.Fight
             // Equipped clothes replace the whole path. Female models swap "male" for "female" in
             // the model name.
             if (clothesId != 0) {
-                var clothesData = EquipHash.GetUnit(clothesId);
+                var clothesData = DataMgr.Wrapper.EquipHash.GetUnit(clothesId);
                 if (FightUnit.CltUnit.IsMale()) {
                     path = "Character/Role/" + clothesData.model;
                 } else {

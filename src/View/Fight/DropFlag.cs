@@ -1,5 +1,5 @@
 using Lannono.Base;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using UnityEngine;
 
 namespace Lannono.View.Fight

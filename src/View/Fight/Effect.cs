@@ -1,6 +1,6 @@
 using Lannono.Base;
 using Lannono.Logic;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using Lannono.View.Base;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using DG.Tweening;
 using Lannono.Base;
 using Lannono.Logic.Fight;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using UnityEngine;
 
 namespace Lannono.View.Fight

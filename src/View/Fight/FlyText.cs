@@ -1,6 +1,6 @@
 using Lannono.Base;
 using Lannono.Logic;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using UnityEngine;
 using Lannono.UI.Base;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using UnityEngine;
 
 namespace Lannono.View.Fight

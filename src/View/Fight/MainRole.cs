@@ -1,8 +1,8 @@
 using Lannono.Base;
 using Lannono.Logic;
 using Lannono.Logic.Fight;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.View.Base;
 using System.Collections;
 using UnityEngine;

@@ -315,7 +315,7 @@ namespace Lannono.View.Fight
                 if (string.Empty != dequip.refine_effect)
                 {
                     EquipWearPos oper = (EquipWearPos)dequip.wear_part[0];
-                    Logic.Common.MiscData mdata = DataMgr.Wrapper.MiscHash.GetUnit("ShowEquipEffectByRefineLV");
+                    MiscData mdata = DataMgr.Wrapper.MiscHash.GetUnit("ShowEquipEffectByRefineLV");
                     int nlv = mdata.value;
 
                     if (attachedEquipInfos.EquipDataIdCount.count >= nlv)

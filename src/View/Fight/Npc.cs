@@ -39,7 +39,7 @@ namespace Lannono.View.Fight
             Utils.SetLayer(transform, LayerName.Role);
 
             NpcData dNpc = DataMgr.Wrapper.NpcHash.GetUnit(FightUnit.DataId);
-            Logic.Common.MiscData mdata = DataMgr.Wrapper.MiscHash.GetUnit("MoveSpeed");
+            MiscData mdata = DataMgr.Wrapper.MiscHash.GetUnit("MoveSpeed");
 
             NavMeshAgent.speed = mdata.value;
 
@@ -116,7 +116,7 @@ namespace Lannono.View.Fight
             if (_isSelected)
             {
                 float dis = Vector3.Distance(SingletonBehaviour<Scene>.Instance.MainRole.transform.position, transform.position);
-                Logic.Common.MiscData mdata = DataMgr.Wrapper.MiscHash.GetUnit("npc_approached_distance");
+                MiscData mdata = DataMgr.Wrapper.MiscHash.GetUnit("npc_approached_distance");
                 int dis2 = mdata.value;
                 if (dis < dis2)
                 {

@@ -6,6 +6,7 @@ using Lannono.Proto.Com;
 using Lannono.Proto.CS;
 using UnityEngine;
 using FM = Lannono.Proto.FM;
+using EvtType = Lannono.Logic.EvtType;
 
 namespace Lannono.View.Fight
 {

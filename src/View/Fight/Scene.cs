@@ -6,6 +6,7 @@ using Lannono.Logic.Login;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using EvtType = Lannono.Logic.EvtType;
 
 namespace Lannono.View.Fight
 {

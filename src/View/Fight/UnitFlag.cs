@@ -1,8 +1,8 @@
 using UnityEngine;
 using Lannono.Logic;
 using Lannono.Base;
-using Hades.Proto;
-using Hades.DataMgr;
+using Lannono.Proto;
+using Lannono.DataMgr;
 
 namespace Lannono.View.Fight
 {

@@ -1,17 +1,15 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.XmlDataMgr;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.CS;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.CS;
 using Lannono.UI;
 using UnityEngine;
 using Lannono.Logic.Culture;
 using System;
 using System.Reflection;
-using Hades.Net;
+using Lannono.Net;
 using ProtoBuf;
 using Herm;
-using GameCore;
 
 namespace Lannono.Logic.Social.Friend
 {

@@ -3,7 +3,6 @@ using Herm;
 using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
 
-using DataQuery;
 using Lannono.Proto.CS;
 using Lannono.Proto.Com;
 using Lannono.Proto.FM;
@@ -173,7 +172,7 @@ namespace Lannono.Logic.Social.Guild
                         int skillID = GuildHash.GetSkillIdFromIdx((int)ge.target);
                         // The skill cases assume the skill id lookup always finds a row; unlike
                         // the member cases there is no null check.
-                        SkillData skillData = SkillHash.GetUnit(skillID);
+                        SkillData skillData = DataMgr.Wrapper.SkillHash.GetUnit(skillID);
                         string name = Language.GetStr(skillData.name);
                         str = string.Format("技能[{0}]升级到{1}级", name, ge.param);
                         break;
@@ -196,7 +195,7 @@ namespace Lannono.Logic.Social.Guild
                             return str;
                         }
                         int skillID = GuildHash.GetSkillIdFromIdx((int)ge.target);
-                        SkillData skillData = SkillHash.GetUnit(skillID);
+                        SkillData skillData = DataMgr.Wrapper.SkillHash.GetUnit(skillID);
                         string name = Language.GetStr(skillData.name);
                         str = string.Format("[{0}]开始对技能[{1}]进行升级", member5.name, name);
                         break;

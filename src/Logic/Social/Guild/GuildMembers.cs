@@ -1,17 +1,16 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Logic.Culture;
 using Lannono.Logic.Fight;
-using Hades.Net;
-using Hades.Proto;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
+using Lannono.Net;
+using Lannono.Proto;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
 using Lannono.UI;
-using Hades;
+using Lannono;
 using ProtoBuf;
 using Herm;
-using GameCore;
 
 namespace Lannono.Logic.Social.Guild
 {

@@ -1,19 +1,15 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
-using Lannono.Logic.Market;
-using Lannono.Logic.Mission;
-using Hades.Net;
-using Hades.Proto;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
+using Lannono.Net;
+using Lannono.Proto;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
 using Lannono.UI;
-using HotFix;
 using ProtoBuf;
 using Herm;
-using GameCore;
 
 namespace Lannono.Logic.Social.Guild
 {

@@ -2,7 +2,6 @@ using Lannono.Proto.CS;
 using Lannono.Proto.Com;
 using Lannono.Net;
 using Herm;
-using DataQuery;
 
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using Lannono.Logic.Culture;
-using Hades.Net;
-using Hades.Proto.CS;
+using Lannono.Net;
+using Lannono.Proto.CS;
 using Herm;
 using System.Collections.Generic;
 

@@ -1,5 +1,5 @@
-using Hades.Net;
-using Hades.Proto.CS;
+using Lannono.Net;
+using Lannono.Proto.CS;
 using Herm;
 using Lannono.Base;
 namespace Lannono.Logic.Social.Team

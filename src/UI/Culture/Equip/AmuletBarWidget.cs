@@ -1,8 +1,8 @@
 using System;
 using Lannono.Base;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Logic.Culture;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using UnityEngine.UI;
 

@@ -4,9 +4,9 @@ using Lannono.UI.Culture.Item;
 using UnityEngine;
 using UnityEngine.UI;
 using Lannono.Base;
-using Hades.Proto.FM;
-using Hades.DataMgr;
-using Hades.DataMgr.Wrapper;
+using Lannono.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Culture.Equip
 {

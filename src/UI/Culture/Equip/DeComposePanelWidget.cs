@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using Lannono.Base;
-using Hades.Culture.Item;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
-using Hades.Res;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using Lannono.UI.Culture.Item;
@@ -17,7 +15,7 @@ using Herm;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils = Lannono.UI.Base.Utils;
-using Language = Hades.DataMgr.Wrapper.Language;
+using Language = Lannono.DataMgr.Wrapper.Language;
 
 namespace Lannono.UI.Culture.Equip
 {

@@ -1,5 +1,4 @@
 using Lannono.UI.Base;
-using Hades.Utility;
 using UnityEngine.UI;
 
 namespace Lannono.UI.Culture.Equip

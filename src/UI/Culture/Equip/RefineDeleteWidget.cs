@@ -1,7 +1,7 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine;

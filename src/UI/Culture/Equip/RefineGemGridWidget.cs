@@ -1,5 +1,5 @@
 using Lannono.Base;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
 using UnityEngine.UI;
@@ -30,7 +30,7 @@ namespace Lannono.UI.Culture.Equip
         {
             this._gem = gem;
 
-            var itemInfo = ((DataHash<Proto.FM.ItemData>)(DataMgr.Wrapper.ItemHash)).GetUnit(_gem.data_id);
+            var itemInfo = DataMgr.Wrapper.ItemHash.GetUnit(_gem.data_id);
             Utils.FindComponent<Image>(transform, "icon").sprite = ResourceMgr.LoadSprite("Culture/Item/Icon/" + itemInfo.icon);
             _quality.gameObject.SetActive(true);
             _quality.sprite = ResourceMgr.LoadSprite("Culture/Item/UIcom_item_quality" + itemInfo.color);

@@ -1,11 +1,10 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
-using Lannono.UI.Spynet;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -5,20 +5,17 @@ using UnityEngine.UI;
 using ProtoBuf;
 using Herm;
 using Lannono.Base;
-using Hades.Net;
-using Hades.Proto;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
-using Hades.Proto.FM;
+using Lannono.Net;
+using Lannono.Proto;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
+using Lannono.Proto.FM;
 using Lannono.View;
-using Lannono.UI.Framework;
 using Lannono.UI.Base;
-using Lannono.UI.Culture;
 using Lannono.Logic.Culture;
 using Lannono.UI.Common;
 using Lannono.UI.Culture.Item;
-using Hades.DataMgr.Wrapper;
-using Lannono.UI.Culture.Command;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Culture.Equip
 {

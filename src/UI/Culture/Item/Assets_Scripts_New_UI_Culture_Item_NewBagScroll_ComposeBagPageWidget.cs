@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using DataMgr = Lannono.DataMgr.Wrapper;
-using UIRoot = Lannono.UI.Base.UIRoot;
+using UIRoot = Lannono.UI.UIRoot;
 using GameMgr = Lannono.Logic.GameMgr;
 using EvtDispatcher = Lannono.Base.EvtDispatcher;
 using Utils = Lannono.UI.Base.Utils;
@@ -16,7 +16,6 @@ using Lannono.DataMgr.Wrapper;
 using Lannono.Proto;
 using Hade = Server;
 using Lannono.View;
-using GameLogic;
 
 namespace Lannono.UI.Culture.Item
 {
@@ -106,8 +105,8 @@ namespace Lannono.UI.Culture.Item
         protected override IEnumerable<ulong> GetItems()
         {
             // Keeps recipes whose result is equipment. A classes_limit of -1 fits every class.
-            return DataMgr.ItemComposeHash.GetUnits()
-                .Where(e => DataMgr.EquipHash.GetUnit(e.dataid) != null && (!_bMyJob || DataMgr.EquipHash.GetUnit(e.dataid).classes_limit == -1 || DataMgr.EquipHash.GetUnit(e.dataid).classes_limit == Helper.MainRole.RoleInfo.classes))
+            return DataMgr.Wrapper.ItemComposeHash.GetUnits()
+                .Where(e => DataMgr.Wrapper.EquipHash.GetUnit(e.dataid) != null && (!_bMyJob || DataMgr.Wrapper.EquipHash.GetUnit(e.dataid).classes_limit == -1 || DataMgr.Wrapper.EquipHash.GetUnit(e.dataid).classes_limit == Helper.MainRole.RoleInfo.classes))
                 .Select(e => (ulong)e.id)
                 .ToList();
         }
@@ -118,8 +117,8 @@ namespace Lannono.UI.Culture.Item
         protected override IEnumerable<ulong> GetItems()
         {
             // Keeps recipes whose resulting item has classify 2.
-            return DataMgr.ItemComposeHash.GetUnits()
-                .Where(e => DataMgr.ItemHash.GetUnit(e.dataid) != null && DataMgr.ItemHash.GetUnit(e.dataid).classify == 2)
+            return DataMgr.Wrapper.ItemComposeHash.GetUnits()
+                .Where(e => DataMgr.Wrapper.ItemHash.GetUnit(e.dataid) != null && DataMgr.Wrapper.ItemHash.GetUnit(e.dataid).classify == 2)
                 .Select(e => (ulong)e.id)
                 .ToList();
         }
@@ -130,8 +129,8 @@ namespace Lannono.UI.Culture.Item
         protected override IEnumerable<ulong> GetItems()
         {
             // Keeps recipes whose resulting item has classify 7.
-            return DataMgr.ItemComposeHash.GetUnits()
-                .Where(e => DataMgr.ItemHash.GetUnit(e.dataid) != null && DataMgr.ItemHash.GetUnit(e.dataid).classify == 7)
+            return DataMgr.Wrapper.ItemComposeHash.GetUnits()
+                .Where(e => DataMgr.Wrapper.ItemHash.GetUnit(e.dataid) != null && DataMgr.Wrapper.ItemHash.GetUnit(e.dataid).classify == 7)
                 .Select(e => (ulong)e.id)
                 .ToList();
         }

@@ -1,4 +1,3 @@
-using Lannono.Bag;
 using UnityEngine;
 using Lannono.DataMgr;
 using Lannono.Base;

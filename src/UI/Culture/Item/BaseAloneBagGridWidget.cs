@@ -1,4 +1,3 @@
-using Lannono.UI.Culture.Chat;
 using UnityEngine;
 
 namespace Lannono.UI.Culture.Item

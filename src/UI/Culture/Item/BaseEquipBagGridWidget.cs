@@ -68,8 +68,8 @@ namespace Lannono.UI.Culture.Item
                 return true;
             int dataId = _full.ItemInfo.data_id;
             // Items that are not in the equipment table have no equip limits and always pass.
-            if (EquipHash.GetUnit(dataId, false) == null) return true;
-            EquipData equipData = EquipHash.GetUnit(dataId);
+            if (DataMgr.Wrapper.EquipHash.GetUnit(dataId, false) == null) return true;
+            EquipData equipData = DataMgr.Wrapper.EquipHash.GetUnit(dataId);
             // A role level below level_limit fails. A classes_limit of -1 allows every class; any
             // other value must equal the role's class.
             if (equipData.level_limit > Helper.MainRole.RoleInfo.level ||

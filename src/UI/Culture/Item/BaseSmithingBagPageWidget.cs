@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Lannono.Base;
+using EvtType = Lannono.Logic.EvtType;
 
 namespace Lannono.UI.Culture.Item
 {

@@ -7,11 +7,9 @@ using Lannono.UI.Base;
 using Lannono.Logic.Culture;
 using Lannono.UI.Common;
 using Lannono.UI.Culture.Role;
-using Hades.Proto.CS;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.FM;
-using Lannono.UI.Culture.Talent;
-using Hades.Data.Gun;
+using Lannono.Proto.CS;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
 using Lannono.UI.Trade;
 using Lannono.UI.Social.Chat;
 

@@ -3,6 +3,7 @@ using System.Linq;
 using Lannono.DataMgr;
 using Lannono.Logic.Culture;
 using Lannono.Proto.FM;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Culture.Item
 {

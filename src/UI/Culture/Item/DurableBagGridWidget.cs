@@ -1,7 +1,6 @@
 using System;
 using Lannono.Base;
 using Lannono.UI.Base;
-using Lannono.UI.Culture.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

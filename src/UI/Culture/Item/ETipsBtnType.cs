@@ -1,16 +1,11 @@
 using Lannono.UI.Base;
-using Lannono.Bag;
 using Lannono.Logic;
 using Lannono.Proto;
 using Lannono.DataMgr;
-using Lannono.UI.Culture.Market;
-using TableTool;
 using Lannono.UI.Culture.Role;
 using Lannono.UI.Trade;
-using Lannono.Utility;
 using UnityEngine;
 using UnityEngine.UI;
-using Lannono.Card;
 
 namespace Lannono.UI.Culture.Item
 {

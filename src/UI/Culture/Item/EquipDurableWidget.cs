@@ -1,15 +1,16 @@
 using System.Collections.Generic;
 using System.Linq;
 using Lannono.Base;
-using Hades.DataMgr;
-using Hades.Proto;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.Proto;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using static Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Culture.Item
 {

@@ -404,7 +404,7 @@ namespace Lannono.UI.Culture.Item
         {
             int attrCount = 0;
             var role = GetRole();
-            EquipHash hash = role != null ? role.Equips : Helper.MainRole.Equips;
+            Logic.Culture.EquipHash hash = role != null ? role.Equips : Helper.MainRole.Equips;
             EquipBarHash bar = role != null ? role.EquipBar : Helper.MainRole.EquipBar;
 
             EquipData equipData = FullInfo.GetEquipData();

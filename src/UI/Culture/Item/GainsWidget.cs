@@ -58,7 +58,7 @@ namespace Lannono.UI.Culture.Item
         {
             // An unknown DataId leaves the panel as it was, with no item slot and no entries
             // rebuilt.
-            var item = ItemHash.GetUnit(DataId);
+            var item = DataMgr.Wrapper.ItemHash.GetUnit(DataId);
             if (item == null)
                 return;
             // Old children are destroyed before rebuilding so a repeated refresh does not stack

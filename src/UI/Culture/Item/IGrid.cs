@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using System;
-using Lannono.Bag;
 using Lannono.Base;
 using Lannono.DataMgr;
 using UnityEngine;

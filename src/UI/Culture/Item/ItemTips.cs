@@ -3,9 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lannono.UI.Base;
 using Lannono.Logic.Culture;
-using Hades.Data.Gun;
 using Lannono.UI.Social.Chat;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Culture.Item
 {

@@ -1,4 +1,4 @@
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Logic.Culture;
 
 namespace Lannono.UI.Culture.Item

@@ -61,7 +61,7 @@ namespace Lannono.UI.Culture.Item
         protected override void ShowTips()
         {
             //装备
-            if (EquipHash.GetUnit(GetFullInfo().ItemInfo.data_id, false) != null)
+            if (DataMgr.Wrapper.EquipHash.GetUnit(GetFullInfo().ItemInfo.data_id, false) != null)
                 BagTips.Open(GetFullInfo(), false, false);
             //其它
             else

@@ -3,16 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Lannono.Base;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.Logic.Culture;
 using Lannono.UI.Common;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Trade;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using System.Collections;
-using Hades.DataMgr.Gun;
-using Hades.Data.Gun;
 
 namespace Lannono.UI.Culture.Item
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using DataMgr = Lannono.DataMgr.Wrapper;
-using UIRoot = Lannono.UI.Base.UIRoot;
+using UIRoot = Lannono.UI.UIRoot;
 using GameMgr = Lannono.Logic.GameMgr;
 using EvtDispatcher = Lannono.Base.EvtDispatcher;
 using Utils = Lannono.UI.Base.Utils;
@@ -14,7 +14,6 @@ using Lannono.Proto.Com;
 using Lannono.DataMgr.Wrapper;
 using Lannono.Proto;
 using Lannono.View;
-using GameLogic;
 
 namespace Lannono.UI.Culture.Item
 {

@@ -4,6 +4,7 @@ using Lannono.Logic.Culture;
 using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using UnityEngine.UI;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Culture.Item
 {

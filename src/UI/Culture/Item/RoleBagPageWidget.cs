@@ -5,6 +5,7 @@ using Lannono.DataMgr;
 using Lannono.Logic.Culture;
 using Lannono.UI.Base;
 using UnityEngine;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Culture.Item
 {

@@ -1,6 +1,6 @@
 using System;
 using Lannono.Base;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine;

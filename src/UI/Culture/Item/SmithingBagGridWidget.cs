@@ -2,7 +2,6 @@ using Lannono.Base;
 using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
 using Lannono.UI.Base;
-using Lannono.UI.Culture.Common;
 using Lannono.UI.Culture.Equip;
 using UnityEngine;
 using UnityEngine.UI;

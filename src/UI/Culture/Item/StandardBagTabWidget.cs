@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using DataMgr = Lannono.DataMgr.Wrapper;
 using Utils = Lannono.UI.Base.Utils;
-using GameLogic;
 using DataWrap = Lannono.DataMgr.Wrapper;
 using Lannono.Proto.FM;
 using Lannono.View;
-using Server;
 
 namespace Lannono.UI.Culture.Item
 {
@@ -28,10 +26,10 @@ namespace Lannono.UI.Culture.Item
         /// </summary>
         protected override void OnGetTitles(List<string> titles)
         {
-            titles.Add(DataMgr.Language.GetStr("ui_itemtype_all"));
-            titles.Add(DataMgr.Language.GetStr("ui_itemtype_itequip"));
-            titles.Add(DataMgr.Language.GetStr("ui_itemtype_itmaterial"));
-            titles.Add(DataMgr.Language.GetStr("ui_itemtype_other"));
+            titles.Add(DataMgr.Wrapper.Language.GetStr("ui_itemtype_all"));
+            titles.Add(DataMgr.Wrapper.Language.GetStr("ui_itemtype_itequip"));
+            titles.Add(DataMgr.Wrapper.Language.GetStr("ui_itemtype_itmaterial"));
+            titles.Add(DataMgr.Wrapper.Language.GetStr("ui_itemtype_other"));
         }
 
         protected override string GetItemPath()

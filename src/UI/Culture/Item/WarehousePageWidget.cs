@@ -1,7 +1,8 @@
 using System.Linq;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.UI.Base;
 using UnityEngine;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Culture.Item
 {

@@ -5,7 +5,6 @@ using DataWrap = Lannono.DataMgr.Wrapper;
 using Lannono.Proto.FM;
 using Lannono.UI.Culture.Role;
 using Lannono.Base;
-using Server;
 using Lannono.View;
 
 namespace Lannono.UI.Culture.Item

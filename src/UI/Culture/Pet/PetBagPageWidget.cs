@@ -4,6 +4,7 @@ using Lannono.DataMgr.Wrapper;
 using Lannono.Logic;
 using Lannono.UI.Common;
 using Lannono.Base;
+using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
 using Logic = Lannono.Logic;
 using Utils = Lannono.UI.Base.Utils;

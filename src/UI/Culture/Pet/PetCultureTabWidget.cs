@@ -1,16 +1,16 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using Lannono.UI.Culture.Item;
 using Lannono.Logic.Culture;
-using Hades.Proto.FM;
-using Hades.Proto.Com;
+using Lannono.Proto.FM;
+using Lannono.Proto.Com;
 using Lannono.View;
 
 namespace Lannono.UI.Culture.Pet

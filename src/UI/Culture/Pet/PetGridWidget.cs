@@ -1,9 +1,9 @@
 using DG.Tweening;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
-using Hades.Proto.Com;
-using Hades.Proto.FM;
+using Lannono.Proto.Com;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Equip;
 using Lannono.UI.Culture.Item;
@@ -12,7 +12,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.Serialization;
 using IGrid = Lannono.UI.Culture.Item.IGrid;
 
 namespace Lannono.UI.Culture.Pet
@@ -42,7 +41,7 @@ namespace Lannono.UI.Culture.Pet
     {
         protected override void SetFullInfo()
         {
-            if (Id != 0 && _full == null && PetHash.GetUnit((int)Id, false) != null)
+            if (Id != 0 && _full == null && DataMgr.Wrapper.PetHash.GetUnit((int)Id, false) != null)
             {
                 _full = new Logic.Culture.Equip();
                 ItemInfo itemInfo = new ItemInfo();
@@ -61,7 +60,7 @@ namespace Lannono.UI.Culture.Pet
     {
         protected override void SetFullInfo()
         {
-            if (Id != 0 && _full == null && PetHash.GetUnit((int)Id, false) != null)
+            if (Id != 0 && _full == null && DataMgr.Wrapper.PetHash.GetUnit((int)Id, false) != null)
             {
                 _full = new Logic.Culture.Equip();
                 ItemInfo itemInfo = new ItemInfo();

@@ -1,5 +1,5 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
 using Lannono.UI.Base;
 using UnityEngine;
@@ -53,7 +53,7 @@ namespace Lannono.UI.Culture.Pet
         protected override void OnRefresh()
         {
             // The unchecked cast keeps only the low 32 bits, e.g. Id 4294967297 looks up pet 1.
-            var pd = PetHash.GetUnit((int)Id, false);
+            var pd = DataMgr.Wrapper.PetHash.GetUnit((int)Id, false);
             // With no table row, all fields keep their previous text.
             if (pd == null)
                 return;

@@ -5,7 +5,6 @@ using Lannono.Proto.Com;
 using Lannono.Proto.CS;
 using Lannono.Proto.FM;
 using Lannono.UI.Base;
-using Lannono.UI.Config;
 using Lannono.UI.Culture.Item;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,7 @@
 using Lannono.Base;
-using Hades.DataMgr;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine;

@@ -1,8 +1,8 @@
 using Lannono.Base;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Logic.Fight;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lannono.Logic.Culture;
 
-using DataHash = Hades.DataMgr.Wrapper;
+using DataHash = Lannono.DataMgr.Wrapper;
 namespace Lannono.UI.Culture.Role
 {
     /// <summary>

@@ -1,8 +1,8 @@
 using Lannono.Base;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Logic.Login;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using System.Collections.Generic;
@@ -12,7 +12,7 @@ using UnityEngine.UI;
 using Lannono.Logic.Culture;
 using CRole = Lannono.Logic.Culture.Role;
 
-using DataHash = Hades.DataMgr.Wrapper;
+using DataHash = Lannono.DataMgr.Wrapper;
 namespace Lannono.UI.Culture.Role
 {
     /// <summary>

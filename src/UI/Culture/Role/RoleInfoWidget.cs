@@ -1,7 +1,7 @@
 using Lannono.Base;
-using Hades.DataMgr;
-using Hades.Proto.Com;
-using Hades.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.Proto.Com;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using UnityEngine;
 using Lannono.Logic.Culture;

@@ -1,11 +1,11 @@
 using Lannono.Base;
 using Lannono.Logic.Culture;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Logic.Fight;
 using Lannono.Logic.Login;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using System.Collections.Generic;
 using UnityEngine;

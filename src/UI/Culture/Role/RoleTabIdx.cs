@@ -1,25 +1,17 @@
-using Lannono.Bag;
 using Lannono.Base;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Item;
-using Lannono.UI.Layer;
 using Lannono.View.Fight;
 using Lannono.Logic;
 using Lannono.Proto;
-using Lannono.Utility;
 using Lannono.View.Base;
 using Lannono.DataMgr;
-using TableTool;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Ascensionterms = Lannono.DataMgr.ascension_termsHash.Data;
-using Lannono.UI.Base.WND_Base;
-using Lannono.UI.FestivalActivity;
 using Lannono.UI.Fight;
 using Lannono.UI.Login;
 using Lannono.UI.Welfare;
-using Lannono.UI.Platform.Login;
 
 
 namespace Lannono.UI.Culture.Role

@@ -1,5 +1,5 @@
-using Hades.Proto.CS;
-using Hades.DataMgr.Wrapper;
+using Lannono.Proto.CS;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,15 +1,15 @@
 using Lannono.Base;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using System.Collections.Generic;
 using Lannono.Logic.Culture;
-using Hades.Proto.FM;
-using Hades.Proto.Com;
+using Lannono.Proto.FM;
+using Lannono.Proto.Com;
 
 namespace Lannono.UI.Culture.Role
 {

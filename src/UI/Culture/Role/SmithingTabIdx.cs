@@ -2,13 +2,9 @@ using Lannono.UI.Base;
 using Lannono.Base;
 using Lannono.UI.Culture.Role;
 using Lannono.Logic;
-using Lannono.UI.Layer.PopText;
 using Lannono.Proto;
 using Lannono.DataMgr;
 using Lannono.View.Base;
-using Lannono.Bag;
-using TableTool;
-using Lannono.UI.EasyTouch;
 
 namespace Lannono.UI.Culture.Role
 {

@@ -1,6 +1,6 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.CS;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.CS;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Equip;
 using Lannono.UI.Culture.Item;

@@ -1,6 +1,5 @@
 using Lannono.Base;
 using Lannono.DataMgr;
-using Lannono.Logic.Common;
 using Lannono.Logic.Culture;
 using Lannono.Proto.FM;
 using Lannono.UI.Base;

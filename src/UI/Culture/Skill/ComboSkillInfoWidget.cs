@@ -1,6 +1,5 @@
 using Lannono.Base;
 using Lannono.DataMgr;
-using Lannono.Logic.Common;
 using Lannono.Logic.Culture;
 using Lannono.Proto.Com;
 using Lannono.Proto.CS;

@@ -4,6 +4,7 @@ using Lannono.DataMgr.Wrapper;
 using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.View;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Culture.Skill
 {

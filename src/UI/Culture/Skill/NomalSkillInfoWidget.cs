@@ -115,9 +115,8 @@ namespace Lannono.UI.Culture.Skill
 			// cost leaves the area blank.
 			if (unit.cost_item.data_id != 0 && unit.cost_item.count > 0)
 			{
-				ItemHash itemHash = Wrapper.ItemHash;
 				int data_id = unit.cost_item.data_id;
-				ItemData unit2 = itemHash.GetUnit(data_id, false);
+				ItemData unit2 = DataMgr.Wrapper.ItemHash.GetUnit(data_id, false);
 				int itemCountByDataId = Utils.GetItemCountByDataId(unit.cost_item.data_id, true);
 				Lannono.UI.Culture.Item.ConsumeBagGridWidget consumeBagGridWidget = Widget<Lannono.UI.Culture.Item.ConsumeBagGridWidget>.Create("Culture/Item/BagGridWidget");
 				consumeBagGridWidget.NeedCount = unit.cost_item.count;

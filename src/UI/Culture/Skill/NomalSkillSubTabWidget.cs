@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
-using Lannono.UI.Config;
 using Lannono.View;
 
 namespace Lannono.UI.Culture.Skill

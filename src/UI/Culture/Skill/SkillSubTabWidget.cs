@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Lannono.DataMgr.Wrapper;
 using Lannono.Proto.FM;
 using Lannono.UI.Base;
-using Lannono.UI.Forging;
 using Lannono.View;
 
 namespace Lannono.UI.Culture.Skill

@@ -2,10 +2,9 @@ using System.Collections.Generic;
 using Lannono.Base;
 using Lannono.Proto.FM;
 using Lannono.UI.Base;
-using Lannono.UI.MainMenu;
 using UnityEngine;
 using UnityEngine.UI;
-using static Lannono.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Playing.Instance
 {

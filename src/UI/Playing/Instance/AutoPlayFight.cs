@@ -4,9 +4,6 @@ using Lannono.View;
 using Lannono.Logic;
 using Lannono.Proto;
 using Lannono.DataMgr;
-using Lannono.UI.Layer;
-using Lannono.UI.Playing.LevelTask;
-using TableTool;
 
 namespace Lannono.UI.Playing.Instance
 {

@@ -2,46 +2,24 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Lannono.Base;
-using Lannono.Base.EVTData;
-using Lannono.Base.Net;
-using Lannono.Client;
 using Lannono.DataMgr;
 using Lannono.DataMgr.Wrapper;
-using Lannono.Effect;
 using Lannono.Logic;
-using Lannono.Logic.Avatar;
 using Lannono.Logic.Playing;
-using Lannono.Logic.Space;
 using Lannono.Logic.Target;
 using Lannono.Net;
 using Lannono.Proto;
 using Lannono.Proto.CS;
 using Lannono.Proto.Com;
 using Lannono.Proto.FM;
-using Lannono.Proto.Func;
-using Lannono.Proto.Store;
-using Lannono.Tutorial;
-using Lannono.UI.Appearance;
-using Lannono.UI.Appearance.Equip;
-using Lannono.UI.Appearance.RealEstat;
 using Lannono.UI.Base;
-using Lannono.UI.Battle;
 using Lannono.UI.Common;
-using Lannono.UI.Culture;
-using Lannono.UI.Culture.Effect;
 using Lannono.UI.Culture.Item;
-using Lannono.UI.EffectEditor;
 using Lannono.UI.Fight;
 using Lannono.UI.Login;
-using Lannono.UI.Mail;
-using Lannono.UI.Research;
-using Lannono.UI.Role;
 using Lannono.UI.Scene;
-using Lannono.UI.Store;
-using Lannono.UI.Tool;
 using Lannono.View;
 using Lannono.View.Fight;
-using Lannono.View.Sound;
 
 
 namespace Lannono.UI.Playing.Instance
@@ -142,7 +120,7 @@ namespace Lannono.UI.Playing.Instance
         private void CreateDayTargets()
         {
             _dailyGoalsTabWidgets.Clear();
-            List<QuestData> questDatas = QuestHash.GetDailyGoalsQuests();
+            List<QuestData> questDatas = DataMgr.Wrapper.QuestHash.GetDailyGoalsQuests();
             for (int i = 0; i < questDatas.Count; ++i)
             {
                 DailyGoalsTabWidget playingTabWidget = Widget<DailyGoalsTabWidget>.Create("Playing/Instance/DailyGoalsTabWidget");

@@ -1,12 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Hades.DataMgr;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using Lannono.Base;
-using Lannono.UI.Playing.Alert;
 
 
 namespace Lannono.UI.Playing.Instance

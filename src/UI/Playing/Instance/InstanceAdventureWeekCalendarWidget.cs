@@ -1,10 +1,10 @@
 using UnityEngine;
-using Hades.DataMgr;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
 using Lannono.View;
 using Lannono.UI.Story;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using UnityEngine.UI;
 using Lannono.Base;
 using System.Collections.Generic;

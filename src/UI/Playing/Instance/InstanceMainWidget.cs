@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
 using Lannono.View;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 
 namespace Lannono.UI.Playing.Instance
 {

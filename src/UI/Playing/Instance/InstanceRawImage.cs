@@ -1,6 +1,5 @@
 using UnityEngine;
 using Lannono.UI.Base;
-using Lannono.UI.Logics;
 using Lannono.UI.Common;
 using Lannono.UI.Story;
 

@@ -1,11 +1,11 @@
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.View;
 using UnityEngine;
 using UnityEngine.UI;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using System.Collections.Generic;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Base;
 
 namespace Lannono.UI.Playing.Instance

@@ -1,14 +1,13 @@
 using Lannono.Base;
 using Lannono.UI.Common;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Hades.DataMgr;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.CS;
-using Lannono.UI.Logics;
-using Hades.Proto.Com;
+using Lannono.DataMgr;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
 
 namespace Lannono.UI.Playing.Instance
 {

@@ -1,4 +1,4 @@
-using Hades.DataMgr;
+using Lannono.DataMgr;
 
 namespace Lannono.UI.Playing.Instance
 {

@@ -2,13 +2,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lannono.UI.Base;
 using Lannono.UI.Story;
-using Hades.DataMgr;
-using Hades.DataMgr.Wrapper;
-using Lannono.UI.Logics;
-using Hades.Proto.FM;
+using Lannono.DataMgr;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
 using Lannono.View;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
 
 namespace Lannono.UI.Playing.Instance
 {

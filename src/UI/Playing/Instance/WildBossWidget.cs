@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Playing.Instance
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine.UI;
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using Lannono.Logic;
 using Lannono.Logic.Social;
 using Lannono.View.Fight;

@@ -6,15 +6,12 @@ using Lannono.UI.Base;
 using Lannono.Base;
 using Lannono.Logic.Culture;
 using Lannono.Logic.Social;
-using Lannono.UI.Pack;
 using Lannono.UI.Common;
 using Lannono.UI.Scene;
 using Lannono.UI.Culture.Item;
-using Hades.Proto;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Lannono.View.Culture;
-using Lannono.Base.Contants;
+using Lannono.Proto;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
 
 namespace Lannono.UI.Social.Chat
 {

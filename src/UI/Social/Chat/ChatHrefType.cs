@@ -2,9 +2,6 @@ using Lannono.UI.Base;
 using UnityEngine;
 using Lannono.Base;
 using Lannono.Logic;
-using Lannono.UI.Layer;
-using Lannono.Card;
-using TableTool;
 using Lannono.DataMgr;
 using Lannono.Proto;
 using Lannono.UI.Social.Team;
@@ -16,7 +13,6 @@ using Lannono.UI.Social.Mail;
 using Lannono.UI.Social.Friend;
 using Lannono.UI.Social.Guild;
 using Lannono.UI.Login;
-using Lannono.Utility;
 
 namespace Lannono.UI.Social.Chat
 {

@@ -2,14 +2,12 @@ using System;
 using UnityEngine;
 using Lannono.Base;
 using Lannono.Logic.Social;
-using Lannono.UI.Pack;
 using Lannono.UI.Common;
 using Lannono.UI.Scene;
 using Lannono.UI.Culture.Item;
-using Hades.Proto;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Lannono.View.Culture;
+using Lannono.Proto;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
 using Lannono.Logic.Culture;
 
 namespace Lannono.UI.Social.Chat

@@ -1,10 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.Logic.Social;
 

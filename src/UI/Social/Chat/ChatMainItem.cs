@@ -6,9 +6,9 @@ using Lannono.UI.Base;
 using Lannono.Logic.Social;
 using Lannono.UI.Common;
 using Lannono.UI.Scene;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.FM;
-using Hades.Proto.CS;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
+using Lannono.Proto.CS;
 
 namespace Lannono.UI.Social.Chat
 {

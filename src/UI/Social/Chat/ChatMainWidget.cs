@@ -8,18 +8,16 @@ using System.Text.RegularExpressions;
 using DG.Tweening;
 using Lannono.Base;
 using Lannono.Logic.Culture;
-using Lannono.Logic.Mail;
 using Lannono.Logic.Social;
-using Hades.Proto;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using Lannono.UI.Scene;
-using Helper;
 using UnityEngine;
 using UnityEngine.UI;
-using Data = Hades.DataMgr.Wrapper;
+using Data = Lannono.DataMgr.Wrapper;
 
 #endregion
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lannono.Base;
 using Lannono.UI.Base;
-using Lannono.Logic.Msg;
 using Lannono.Logic.Social;
 using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Common;

@@ -9,7 +9,6 @@ using Lannono.UI.Base;
 using Lannono.Logic.Social;
 using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Scene;
-using Lannono.UI.FmLang;
 using Lannono.Proto.FM;
 using Lannono.Proto.CS;
 

@@ -1,5 +1,5 @@
 using Lannono.Base;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Base;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Common;
 
 namespace Lannono.UI.Social.Friend

@@ -1,5 +1,5 @@
 using Lannono.Base;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Base;
 using Lannono.UI.Social.Chat;
 using System.Collections.Generic;
@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Lannono.Logic.Social;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Social.Friend
 {

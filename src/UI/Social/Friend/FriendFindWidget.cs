@@ -1,17 +1,17 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
 using Lannono.Logic.Social;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Hades.Proto.Com;
+using Lannono.Proto.Com;
 
 namespace Lannono.UI.Social.Friend
 {

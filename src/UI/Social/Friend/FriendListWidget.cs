@@ -1,10 +1,10 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
 using Lannono.Logic.Social;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
-using Hades.Proto.FM;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using System.Collections.Generic;

@@ -1,10 +1,10 @@
 using Lannono.Base;
 using Lannono.Logic.Social;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine;
-using DataWrapper = Hades.DataMgr.Wrapper.Language;
+using DataWrapper = Lannono.DataMgr.Wrapper.Language;
 namespace Lannono.UI.Social.Friend
 {
     /// <summary>

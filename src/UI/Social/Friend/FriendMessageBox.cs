@@ -1,8 +1,8 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Social;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
 using Lannono.UI.Common;
 using UnityEngine;
 

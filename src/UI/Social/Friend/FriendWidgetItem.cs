@@ -1,14 +1,14 @@
 using System;
 using UnityEngine;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using UnityEngine.UI;
 using Lannono.Base;
 using Lannono.UI.Common;
 using Lannono.UI.Base;
 using Lannono.Logic.Social;
-using Hades.Proto;
-using Hades.Proto.Com;
-using Hades.Proto.CS;
+using Lannono.Proto;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
 
 namespace Lannono.UI.Social.Friend
 {

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
 using Lannono.Logic.Social;
 using Lannono.UI.Common;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
 
 namespace Lannono.UI.Social.Friend
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Lannono.UI.Base;
+using Lannono.Base;
 using Lannono.UI.Common;
 using Lannono.DataMgr;
 using Lannono.Proto;

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using ProtoBuf;
@@ -64,7 +64,7 @@ namespace Lannono.UI.Social.Guild
             var point     = Utils.FindComponent<Image>(t,  "point");
             var gold      = Utils.FindComponent<Image>(t,  "gold");
             var max_level =
-                MiscHash.GetUnit<int>("guild_max_level").value;
+                MiscHash.GetUnit("guild_max_level").value;
             // At max level nothing can be upgraded, so the cost icons and button are hidden and no
             // listener is attached.
             if (level < max_level)
@@ -91,7 +91,7 @@ namespace Lannono.UI.Social.Guild
                     point.gameObject.SetActive(true);
                     var count = GetCountDownTime(idx);
                     var minpoint =
-                        MiscHash.GetUnit<int>("guild_imm_uplevel_cost")
+                        MiscHash.GetUnit("guild_imm_uplevel_cost")
                             .value;
                     // Each started minute costs minpoint; for example 125 seconds left with
                     // minpoint 10 gives ceil(2.08) = 3, so 30 points.
@@ -210,7 +210,7 @@ namespace Lannono.UI.Social.Guild
             var point =
                 Utils.FindComponent<Image>(_builds[idx],"point");
             var minpoint =
-                MiscHash.GetUnit<int>("guild_imm_uplevel_cost").value;
+                MiscHash.GetUnit("guild_imm_uplevel_cost").value;
             // Same per-minute rounding as in UpdateBuild, recomputed each second so the shown cost
             // falls as time passes.
             _cost_total_point = (int) Mathf.Ceil(l / 60.0f) * minpoint;

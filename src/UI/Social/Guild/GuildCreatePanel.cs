@@ -1,5 +1,5 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine;
@@ -41,16 +41,16 @@ namespace Lannono.UI.Social.Guild
 
             _acceptBtn.onClick.AddListener(OnAcceptClicked);
             _backBtn.onClick.AddListener(OnBackClicked);
-            _level.text = MiscHash.GetUnit<int>("guildLevelLimit").value.ToString();
+            _level.text = MiscHash.GetUnit("guildLevelLimit").value.ToString();
             _moneyIcon.sprite = Utils.GetItemIconByDataId(GuildMoneyItemId);
-            _consume.text = MiscHash.GetUnit<int>("createGuildConsume").value.ToString();
+            _consume.text = MiscHash.GetUnit("createGuildConsume").value.ToString();
             // Only colours the cost text; the request is still allowed, so the requirement is left
             // for the server to enforce.
-            if (MiscHash.GetUnit<int>("createGuildConsume").value >  Utils.GetCurrencyByType(GuildMoneyItemId))
+            if (MiscHash.GetUnit("createGuildConsume").value >  Utils.GetCurrencyByType(GuildMoneyItemId))
             {
                 _consume.color = Color.red;
             }
-            if (MiscHash.GetUnit<int>("guildLevelLimit").value > MainRole.RoleInfo.level)
+            if (MiscHash.GetUnit("guildLevelLimit").value > MainRole.RoleInfo.level)
             {
                 _level.color = Color.red;
             }

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Social;
 using Lannono.Logic.Social.Guild;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
 using Lannono.UI.Base;
 
 using UnityEngine;

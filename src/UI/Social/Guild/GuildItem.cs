@@ -1,8 +1,8 @@
 using System;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Fight;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using Herm;
@@ -54,7 +54,7 @@ namespace Lannono.UI.Social.Guild
             // Capacity comes from the GuildData row for the guild's current level, for example
             // "12/30".
             _number.text   = guildExInfo.member_count + "/" +
-                             GuildHash.GetUnit<GuildData>(guildExInfo.guild_info.level)
+                             GuildHash.GetUnit<Proto.FM.GuildData>(guildExInfo.guild_info.level)
                                  .num;
             _chairMan.text = guildExInfo.guild_info.chair_man;
             _status.text = Language.GetStr(guildExInfo.guild_info.auto_agree ? 

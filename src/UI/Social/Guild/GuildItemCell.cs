@@ -1,7 +1,7 @@
-using Hades.Proto.FM;
+using Lannono.Proto.FM;
 using UnityEngine;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
 using UnityEngine.UI;
 

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using Herm;

@@ -1,11 +1,11 @@
 using System;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Fight;
 using Lannono.Logic.Social;
-using Hades.Proto.CS;
-using Hades.Proto.Com;
-using Hades.Proto.FM;
+using Lannono.Proto.CS;
+using Lannono.Proto.Com;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine;

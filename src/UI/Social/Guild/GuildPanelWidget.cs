@@ -1,4 +1,3 @@
-using Lannono.Common;
 using Lannono.UI.Common;
 using Lannono.UI.Base;
 using Lannono.Proto.FM;

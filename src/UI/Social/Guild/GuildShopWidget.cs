@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Ecs;
-using Lannono.Logic.Stage;
-using Hades.Proto.FM;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
-using Helper;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,16 +1,11 @@
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Ecs;
-using Lannono.Logic.Stage;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
-using Hades.Proto.NW;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
-using Helper;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 namespace Lannono.UI.Social.Guild

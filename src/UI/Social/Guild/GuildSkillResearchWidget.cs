@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
-using Hades.Ecs;
-using Lannono.Logic.Stage;
-using Hades.Net;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
-using Hades.Proto.MW;
-using Hades.Proto.NW;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Net;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
-using Helper;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,5 @@
 using Lannono.Base;
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Common;
 
 namespace Lannono.UI.Social.Guild
@@ -7,7 +7,6 @@ namespace Lannono.UI.Social.Guild
     using System.Collections.Generic;
     using Hades.DataMgr.Wrapper;
     using Lannono.UI.Base;
-    using Lannono.Base.Language;
     using Lannono.View;
 
     /// <summary>

@@ -1,7 +1,5 @@
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Culture.Skill;
-using Hades.Utility;
-using Helper;
 using UnityEngine;
 
 namespace Lannono.UI.Social.Guild

@@ -1,16 +1,9 @@
 using Lannono.Base;
-using Hades.DataMgr.Language;
-using Hades.DataMgr.Wrapper;
-using Hades.Drama.UI;
-using Hades.Ecs;
-using Lannono.Logic.Stage;
-using Hades.Net;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
-using Hades.Proto.NW;
+using Lannono.DataMgr.Wrapper;
+using Lannono.Net;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using Lannono.UI.Common;
-using Lannono.UI.World;
-using Helper;
 using UnityEngine;
 
 namespace Lannono.UI.Social.Guild

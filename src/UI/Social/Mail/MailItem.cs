@@ -3,7 +3,6 @@ using Proto = Lannono.Proto;
 using Lannono.View;
 using Lannono.Proto.CS;
 using Lannono.DataMgr.Wrapper;
-using UIEx;
 using Lannono.Base;
 using Utils = Lannono.UI.Base.Utils;
 

@@ -12,11 +12,9 @@ using Lannono.Proto;
 using Lannono.Proto.CS;
 using Lannono.Proto.Com;
 using Lannono.Proto.FM;
-using Lannono.Logic.Custom;
 using Lannono.Logic.Social;
 using Lannono.Logic.Culture;
 using Lannono.UI.Common;
-using Lannono.UI.Mess;
 using Utils = Lannono.UI.Base.Utils;
 
 namespace Lannono.UI.Social.Mail

@@ -1,13 +1,10 @@
 using Lannono.Base;
-using Lannono.Card;
 using Lannono.DataMgr;
 using Lannono.UI.Base;
 using Lannono.UI.Culture.Role;
 using Lannono.View.Fight;
 using Lannono.Logic;
 using Lannono.Proto;
-using Lannono.UI.Layer;
-using TableTool;
 using UnityEngine;
 using UnityEngine.UI;
 

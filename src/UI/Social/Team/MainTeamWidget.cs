@@ -1,12 +1,12 @@
 using Lannono.UI.Base;
 using Lannono.View;
 using Lannono.Base;
-using Hades.DataMgr;
-using Hades.Proto.CS;
+using Lannono.DataMgr;
+using Lannono.Proto.CS;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Wrapper = Hades.DataMgr.Wrapper;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Social.Team
 {

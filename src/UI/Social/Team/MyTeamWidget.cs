@@ -1,14 +1,14 @@
 using Lannono.Base;
-using Lannono.Logic.Character;
 using Lannono.Logic.Social;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Wrapper = Hades.DataMgr.Wrapper;
+using Wrapper = Lannono.DataMgr.Wrapper;
+using EvtType = Lannono.Logic.EvtType;
 
 namespace Lannono.UI.Social.Team
 {

@@ -1,13 +1,13 @@
 using Lannono.Base;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Logic.Fight;
 using Lannono.Logic.Social;
 using Lannono.UI.Base;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.View.Fight;
 using UnityEngine;
 using UnityEngine.UI;
-using Wrapper = Hades.DataMgr.Wrapper;
+using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Social.Team
 {

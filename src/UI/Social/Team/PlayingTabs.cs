@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Lannono.Base;
-using Hades.DataMgr;
+using Lannono.DataMgr;
 using Lannono.Logic.Social;
 using Lannono.UI.Base;
-using Hades.Proto.CS;
-using Hades.Proto.FM;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
 using UnityEngine;
 using UnityEngine.UI;
-using Wrapper = Hades.DataMgr.Wrapper;
+using Wrapper = Lannono.DataMgr.Wrapper;
 using Lannono.UI.Common;
 
 namespace Lannono.UI.Social.Team

@@ -1,5 +1,5 @@
 using Lannono.Logic.Culture;
-using Hades.Proto.CS;
+using Lannono.Proto.CS;
 using Lannono.UI.Base;
 using Lannono.UI.Common;
 using UnityEngine.Events;

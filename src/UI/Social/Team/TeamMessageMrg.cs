@@ -1,4 +1,4 @@
-using Hades.DataMgr.Wrapper;
+using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Culture;
 using Lannono.Logic.Social;
 using Lannono.UI.Base;

@@ -1,0 +1,50 @@
+namespace Lannono.Proto.CS
+{
+    /// <summary>
+    /// Guild, rank and guild-skill message ids. Message ids come from MsgNo, the one numbering.
+    /// </summary>
+    public enum CSAction
+    {
+        CmdCsGuildGetReq = MsgNo.GuildGetReq,
+        CmdCsGuildGetRes = MsgNo.GuildGetRes,
+        CmdCsGuildCreateReq = MsgNo.GuildCreateReq,
+        CmdCsGuildCreateRes = MsgNo.GuildCreateRes,
+        CmdCsGuildMemberGetReq = MsgNo.GuildMemberGetReq,
+        CmdCsGuildMemberGetRes = MsgNo.GuildMemberGetRes,
+        CmdCsGuildEnrollListGetReq = MsgNo.GuildEnrollListGetReq,
+        CmdCsGuildEnrollListGetRes = MsgNo.GuildEnrollListGetRes,
+        CmdCsGuildEnrollListClearNtf = MsgNo.GuildEnrollListClearNtf,
+        CmdCsGuildEnrollReq = MsgNo.GuildEnrollReq,
+        CmdCsGuildEnrollRes = MsgNo.GuildEnrollRes,
+        CmdCsGuildEnrollTrap = MsgNo.GuildEnrollTrap,
+        CmdCsGuildApprovalReq = MsgNo.GuildApprovalReq,
+        CmdCsGuildApprovalRes = MsgNo.GuildApprovalRes,
+        ptGuildApprovalTrap = MsgNo.GuildApprovalTrap,
+        CmdCsGuildKickoffReq = MsgNo.GuildKickoffReq,
+        CmdCsGuildKickoffRes = MsgNo.GuildKickoffRes,
+        CmdCsGuildKickoffTrap = MsgNo.GuildKickoffTrap,
+        CmdCsGuildLeaveReq = MsgNo.GuildLeaveReq,
+        CmdCsGuildLeaveRes = MsgNo.GuildLeaveRes,
+        CmdCsGuildOfficialAppointReq = MsgNo.GuildOfficialAppointReq,
+        CmdCsGuildOfficialAppointRes = MsgNo.GuildOfficialAppointRes,
+        CmdCsGuildAutoAgreeSetReq = MsgNo.GuildAutoAgreeSetReq,
+        CmdCsGuildAutoAgreeSetRes = MsgNo.GuildAutoAgreeSetRes,
+        CmdCsGuildNoticePublishNtf = MsgNo.GuildNoticePublishNtf,
+        CmdCsGuildBuildUpLevelRes = MsgNo.GuildBuildUpLevelRes,
+        CmdCsGuildBuildUpLevelNtf = MsgNo.GuildBuildUpLevelNtf,
+        CmdCsGuildSkillUpLevelRes = MsgNo.GuildSkillUpLevelRes,
+        CmdCsGuildSkillUpLevelNtf = MsgNo.GuildSkillUpLevelNtf,
+        cmdCsSkillLearnRes = MsgNo.SkillLearnRes,
+        cmdCsSkillUpRes = MsgNo.SkillUpRes,
+        cmdCsGuildQuestSubmitRes = MsgNo.GuildQuestSubmitRes,
+        cmdCsGuildInfoTrap = MsgNo.GuildInfoTrap,
+        cmdCsGuildEventTrap = MsgNo.GuildEventTrap,
+        cmdCsGuildGetAwardRes = MsgNo.GuildGetAwardRes,
+        cmdCsGuildShopBuyRes = MsgNo.GuildShopBuyRes,
+        CmdCsRankFetchReq = MsgNo.RankFetchReq,
+        CmdCsRankFetchRes = MsgNo.RankFetchRes,
+        CmdCsRankFetchSelfReq = MsgNo.RankFetchSelfReq,
+        CmdCsRankFetchSelfRes = MsgNo.RankFetchSelfRes,
+        CmdCsScocialInfoGetReq = MsgNo.SocialInfoGetReq,
+    }
+}

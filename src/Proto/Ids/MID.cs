@@ -1,0 +1,56 @@
+namespace Lannono.Proto.CS
+{
+    /// <summary>
+    /// Shop, market, face-to-face swap and quest message ids. Message ids come from MsgNo, the one
+    /// numbering.
+    /// </summary>
+    public enum MID
+    {
+        ShopGetReq = MsgNo.ShopGetReq,
+        ShopGetRes = MsgNo.ShopGetRes,
+        ShopBuyRes = MsgNo.ShopBuyRes,
+        ShopRefreshReq = MsgNo.ShopRefreshReq,
+        ShopRefreshRes = MsgNo.ShopRefreshRes,
+        NPCShopBuyReq = MsgNo.NPCShopBuyReq,
+        NPCShopBuyRes = MsgNo.NPCShopBuyRes,
+        RoleGoldToBindGoldReq = MsgNo.RoleGoldToBindGoldReq,
+        ExchangeListReq = MsgNo.ExchangeListReq,
+        ExchangeListRes = MsgNo.ExchangeListRes,
+        ExchangeListSelfReq = MsgNo.ExchangeListSelfReq,
+        ExchangeListSelfRes = MsgNo.ExchangeListSelfRes,
+        ExchangeListLogReq = MsgNo.ExchangeListLogReq,
+        ExchangeListLogRes = MsgNo.ExchangeListLogRes,
+        ExchangePutOnReq = MsgNo.ExchangePutOnReq,
+        ExchangePutOnRes = MsgNo.ExchangePutOnRes,
+        ExchangePullOffReq = MsgNo.ExchangePullOffReq,
+        ExchangePullOffRes = MsgNo.ExchangePullOffRes,
+        ExchangeBuyReq = MsgNo.ExchangeBuyReq,
+        ExchangeBuyRes = MsgNo.ExchangeBuyRes,
+        FTFSwapStartUpReq = MsgNo.FTFSwapStartUpReq,
+        FTFSwapStartUpTrap = MsgNo.FTFSwapStartUpTrap,
+        FTFSwapAgreeReq = MsgNo.FTFSwapAgreeReq,
+        FTFSwapAgreeRes = MsgNo.FTFSwapAgreeRes,
+        FTFSwapAgreeTrap = MsgNo.FTFSwapAgreeTrap,
+        FTFSwapUpdateGoodsReq = MsgNo.FTFSwapUpdateGoodsReq,
+        FTFSwapUpdateGoodsRes = MsgNo.FTFSwapUpdateGoodsRes,
+        FTFSwapUpdateGoodsTrap = MsgNo.FTFSwapUpdateGoodsTrap,
+        FTFSwapLockReq = MsgNo.FTFSwapLockReq,
+        FTFSwapLockRes = MsgNo.FTFSwapLockRes,
+        FTFSwapLockTrap = MsgNo.FTFSwapLockTrap,
+        FTFSwapEnterReq = MsgNo.FTFSwapEnterReq,
+        FTFSwapEnterRes = MsgNo.FTFSwapEnterRes,
+        FTFSwapEnterTrap = MsgNo.FTFSwapEnterTrap,
+        FTFSwapEnddingTrap = MsgNo.FTFSwapEnddingTrap,
+        FTFSwapCancelReq = MsgNo.FTFSwapCancelReq,
+        FTFSwapCancelRes = MsgNo.FTFSwapCancelRes,
+        FTFSwapCancelTrap = MsgNo.FTFSwapCancelTrap,
+        QuestAcceptReq = MsgNo.QuestAcceptReq,
+        QuestAcceptRes = MsgNo.QuestAcceptRes,
+        QuestCommitReq = MsgNo.QuestCommitReq,
+        QuestCondTrap = MsgNo.QuestCondTrap,
+        QuestEvtNtf = MsgNo.QuestEvtNtf,
+        SPACE_MOTION_RLY = MsgNo.SpaceMotionRly,
+        RESOURCE_NTF = MsgNo.RoleInfoTrap,
+        AVATAR_LEVEL_NTF = MsgNo.RoleInfoTrap,
+    }
+}

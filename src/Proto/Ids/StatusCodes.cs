@@ -1,0 +1,43 @@
+namespace Lannono.Proto.CS
+{
+    // Status codes travel in MsgBody.err_code; 0 is success in every one of them. Their values do
+    // not overlap, so an err_code names one status whichever enum the handler compares it with.
+
+    /// <summary>
+    /// Error codes. A member's name is also the language key of its prompt (PreDispatcher).
+    /// </summary>
+    public enum ErrorCode
+    {
+        ERR_SUCCESS = 0,
+        ERR_SYSTEM = 1,
+        CONNECT_FAIL = 2,                   // the client could not reach the server
+        CdUnOver = 401,                     // skill still cooling down
+        SpUnenough = 402,                   // not enough SP for a combo skill
+        MuUnenough = 403,                   // not enough mana for a skill
+        Ban = 501,                          // the sender may not chat
+        OpenBox_Id_Invalid = 601,           // activity award box unknown
+        OpenBox_HaveGot = 602,              // activity award box already taken
+        PRIORITY_NOT_REACHED = 701,         // playing not unlocked yet
+        CROSS_BATTLE_NO_PASS = 702,         // previous level of the playing not passed
+        EE_CE_GUILD_APPLYED_FLOW = 1820,    // guild application sent
+        EE_CE_GUILD_APPLY_SUESS = 1821,     // guild application accepted
+    }
+
+    /// <summary>
+    /// Status of fight answers.
+    /// </summary>
+    public enum MSG_STATUS_CODE
+    {
+        SUCCESS = 0,
+        SAFETY_ZONE_ERROR = 301,            // no attack inside a safety zone
+    }
+
+    /// <summary>
+    /// Status of guild answers (1802, compared as a number in GuildWidget, is "in no guild").
+    /// </summary>
+    public enum CSErr
+    {
+        Success = 0,
+        ErrAlreadyInGuild = 1801,
+    }
+}

@@ -1,0 +1,209 @@
+// Stand-in for UnityEngine's GameObject (Unity engine, not available here).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        // m_Components[0] is always the Transform (or RectTransform).
+        internal readonly List<Component> m_Components = new List<Component>();
+        internal Transform m_Transform;
+        internal bool m_ActiveSelf = true;
+        internal bool m_ActiveInHierarchy;
+        // A prefab asset (from Resources.Load): not part of any scene.
+        internal bool m_IsAsset;
+        // Placeholder prefab content: Find creates missing children, GetComponent adds missing components.
+        internal bool m_Placeholder;
+        internal bool m_DontDestroyOnLoad;
+        internal bool m_DestroyQueued;
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name) : this(name, false, false)
+        {
+        }
+
+        internal GameObject(string name, bool rectTransform, bool asset)
+        {
+            this.name = name;
+            m_IsAsset = asset;
+            Transform tf = rectTransform ? new RectTransform() : new Transform();
+            tf.m_GameObject = this;
+            m_Transform = tf;
+            m_Components.Add(tf);
+            m_ActiveInHierarchy = !asset;
+            ObjectLifecycle.Register(this);
+        }
+
+        public Transform transform
+        {
+            get { return m_Transform; }
+        }
+
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
+        public int layer { get; set; }
+
+        public string tag { get; set; } = "Untagged";
+
+        public bool activeSelf
+        {
+            get { return m_ActiveSelf; }
+        }
+
+        public bool activeInHierarchy
+        {
+            get { return m_ActiveInHierarchy; }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (m_ActiveSelf == value)
+            {
+                return;
+            }
+            m_ActiveSelf = value;
+            Transform parent = m_Transform.m_Parent;
+            bool parentActive = parent == null ? !m_IsAsset : parent.gameObject.m_ActiveInHierarchy;
+            ObjectLifecycle.RefreshActive(this, parentActive);
+        }
+
+        public T GetComponent<T>()
+        {
+            return (T)(object)GetComponent(typeof(T));
+        }
+
+        public Component GetComponent(Type type)
+        {
+            Component c = FindComponent(type);
+            if (c == null && m_Placeholder && ObjectLifecycle.CanAutoAdd(type))
+            {
+                c = AddComponent(type);
+                c.OnPlaceholderAdd();
+            }
+            return c;
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            Component c = FindComponentInChildren(m_Transform, typeof(T));
+            if (c == null && m_Placeholder && ObjectLifecycle.CanAutoAdd(typeof(T)))
+            {
+                c = AddComponent(typeof(T));
+                c.OnPlaceholderAdd();
+            }
+            return (T)(object)c;
+        }
+
+        // Never adds, even on a placeholder (the host example reads the screens through it).
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = (T)(object)FindComponent(typeof(T));
+            return component != null;
+        }
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public static GameObject Find(string name)
+        {
+            return ObjectLifecycle.FindInScene(name);
+        }
+
+        internal Component FindComponent(Type type)
+        {
+            for (int i = 0; i < m_Components.Count; i++)
+            {
+                Component c = m_Components[i];
+                if (!c.m_Destroyed && type.IsInstanceOfType(c))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        private static Component FindComponentInChildren(Transform tf, Type type)
+        {
+            if (!tf.gameObject.m_ActiveInHierarchy && !tf.gameObject.m_IsAsset)
+            {
+                return null;
+            }
+            Component c = tf.gameObject.FindComponent(type);
+            if (c != null)
+            {
+                return c;
+            }
+            for (int i = 0; i < tf.m_Children.Count; i++)
+            {
+                c = FindComponentInChildren(tf.m_Children[i], type);
+                if (c != null)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        internal Component AddComponent(Type type)
+        {
+            if (typeof(Transform).IsAssignableFrom(type))
+            {
+                // A GameObject has exactly one Transform; asking for a RectTransform upgrades it.
+                if (type == typeof(RectTransform))
+                {
+                    return EnsureRectTransform();
+                }
+                return m_Transform;
+            }
+            Component c = (Component)Activator.CreateInstance(type, true);
+            c.m_GameObject = this;
+            if (c.RequiresRectTransform)
+            {
+                EnsureRectTransform();
+            }
+            m_Components.Add(c);
+            ObjectLifecycle.OnComponentAdded(c);
+            return c;
+        }
+
+        // Replaces a plain Transform by a RectTransform in place (as Unity does when a UI component is added).
+        internal RectTransform EnsureRectTransform()
+        {
+            RectTransform rt = m_Transform as RectTransform;
+            if (rt != null)
+            {
+                return rt;
+            }
+            Transform old = m_Transform;
+            rt = new RectTransform();
+            rt.m_GameObject = this;
+            rt.m_Parent = old.m_Parent;
+            rt.m_Children.AddRange(old.m_Children);
+            for (int i = 0; i < rt.m_Children.Count; i++)
+            {
+                rt.m_Children[i].m_Parent = rt;
+            }
+            if (rt.m_Parent != null)
+            {
+                int index = rt.m_Parent.m_Children.IndexOf(old);
+                rt.m_Parent.m_Children[index] = rt;
+            }
+            rt.m_LocalRotation = old.m_LocalRotation;
+            rt.m_LocalScale = old.m_LocalScale;
+            rt.localPosition = old.localPosition;
+            m_Transform = rt;
+            m_Components[0] = rt;
+            old.m_Destroyed = true;
+            return rt;
+        }
+    }
+}
