@@ -101,7 +101,7 @@ namespace Lannono.UI.Welfare
         /// </summary>
         private void GetMaxCount()
         {
-            var welfareDatas = DataMgr.Wrapper.WelfarePhase.GetUnit((int)Proto.WelfareType.PhaseLottery, true);
+            var welfareDatas = DataMgr.Wrapper.WelfarePhase.GetUnit((int)Proto.FM.WelfareType.PhaseLottery, true);
             for (var i = 0; i < welfareDatas.Count; i++)
             {
                 if (welfareDatas[i].unit > _maxLottoCount)
@@ -117,7 +117,7 @@ namespace Lannono.UI.Welfare
 
             // One cumulative reward grid is added for each PhaseLottery row, in table order.
             _cumulativeAwardcontent = transform.Find("bg/cumulativeRewards/AddUpPrayCount");
-            var welfareDatas = DataMgr.Wrapper.WelfarePhase.GetUnit((int)Proto.WelfareType.PhaseLottery, true);
+            var welfareDatas = DataMgr.Wrapper.WelfarePhase.GetUnit((int)Proto.FM.WelfareType.PhaseLottery, true);
             for (var i = 0; i < welfareDatas.Count; i++)
             {
                 AddCumulativeAwards(welfareDatas[i]);

@@ -1,0 +1,151 @@
+// Stand-in for the game server: accepts the client's frames on 127.0.0.1 and answers them from its in-memory state.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Herm;
+using Lannono.Proto.CS;
+using ProtoBuf;
+using ProtoBuf.Meta;
+
+namespace GameServer
+{
+    /// <summary>
+    /// The server: one handler per request id, all state (accounts, roles) in this instance. Frames are
+    /// handled one at a time under one lock, whichever connection they come from.
+    /// </summary>
+    public partial class Server
+    {
+        private readonly object _lock = new object();
+        private readonly Dictionary<int, Action<Session, MsgBody>> _handlers = new Dictionary<int, Action<Session, MsgBody>>();
+        private readonly List<Session> _sessions = new List<Session>();
+        private readonly TcpListener _listener;
+        private readonly ServerData _data;
+        private volatile bool _stopped;
+
+        // State: accounts by name, roles by id.
+        private readonly Dictionary<string, Account> _accounts = new Dictionary<string, Account>();
+        private readonly Dictionary<ulong, Role> _roles = new Dictionary<ulong, Role>();
+        private ulong _nextRoleId = 1;
+        private readonly Random _random = new Random();
+
+        private Server(int port, ServerData data)
+        {
+            _data = data;
+            _handlers[MsgNo.LoginReq] = OnLoginReq;
+            _handlers[MsgNo.LoginListReq] = OnLoginListReq;
+            _handlers[MsgNo.RoleCreateReq] = OnRoleCreateReq;
+            _handlers[MsgNo.RoleRandNameReq] = OnRoleRandNameReq;
+            _handlers[MsgNo.LoginEnterReq] = OnLoginEnterReq;
+            _handlers[MsgNo.LoginReConnectReq] = OnLoginReConnectReq;
+            _handlers[MsgNo.SkillGetComboSkillInfosReq] = OnSkillGetComboSkillInfosReq;
+            _handlers[MsgNo.SpaceEnterReq] = OnSpaceEnterReq;
+            _handlers[MsgNo.SpaceMoveRly] = OnSpaceMoveRly;
+
+            _listener = new TcpListener(IPAddress.Loopback, port);
+            _listener.Start();
+            Thread accept = new Thread(Accept);
+            accept.IsBackground = true;
+            accept.Name = "GameServer accept";
+            accept.Start();
+        }
+
+        /// <summary>
+        /// Listens on 127.0.0.1 at the port of the Dir table's server row (the data files in the output
+        /// folder's Resources/Data).
+        /// </summary>
+        public static Server StartFromData()
+        {
+            ServerData data = ServerData.Load();
+            return new Server(data.Port, data);
+        }
+
+        /// <summary>
+        /// Listens on 127.0.0.1 at port; the tables are read as StartFromData reads them.
+        /// </summary>
+        public static Server Start(int port)
+        {
+            return new Server(port, ServerData.Load());
+        }
+
+        /// <summary>
+        /// Stops listening and closes every connection.
+        /// </summary>
+        public void Stop()
+        {
+            _stopped = true;
+            _listener.Stop();
+            lock (_lock)
+            {
+                foreach (Session session in _sessions.ToArray())
+                {
+                    session.Close();
+                }
+                _sessions.Clear();
+            }
+        }
+
+        private void Accept()
+        {
+            while (!_stopped)
+            {
+                Socket socket;
+                try
+                {
+                    socket = _listener.AcceptSocket();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                socket.NoDelay = true;
+                Session session = new Session(this, socket);
+                lock (_lock)
+                {
+                    _sessions.Add(session);
+                }
+                session.Start();
+            }
+        }
+
+        internal void OnFrame(Session session, MsgBody mb)
+        {
+            lock (_lock)
+            {
+                Action<Session, MsgBody> handler;
+                if (!_stopped && _handlers.TryGetValue(mb.msg_id, out handler))
+                {
+                    handler(session, mb);
+                }
+            }
+        }
+
+        internal void OnClosed(Session session)
+        {
+            lock (_lock)
+            {
+                _sessions.Remove(session);
+            }
+        }
+
+        /// <summary>
+        /// Sends msg (null: no body) as message id, for the unit unitId, with the status err.
+        /// </summary>
+        private static void Send(Session session, int id, object msg, ulong unitId = 0, int err = 0)
+        {
+            MsgBody mb = new MsgBody();
+            mb.msg_id = id;
+            mb.unit_id = unitId;
+            mb.err_code = err;
+            if (msg != null)
+            {
+                Extensible.AppendValue(RuntimeTypeModel.Default, mb, id, DataFormat.Default, msg);
+            }
+            MemoryStream body = new MemoryStream();
+            Serializer.Serialize(body, mb);
+            session.Send(body.ToArray());
+        }
+    }
+}
