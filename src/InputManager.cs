@@ -262,7 +262,7 @@ public class InputManager : Singleton<InputManager>
                     }
                     else
                     {
-                        return new TouchContext(unitHelper.HotFixBase, null, null);
+                        return new TouchContext(unitHelper.HotFixBase as HotFixBase, null, null);
                     }
                 }
             }

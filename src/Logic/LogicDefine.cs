@@ -42,6 +42,8 @@ namespace Lannono.Logic
 		Back = 21,			// 背部一
 		Back2 = 22,			// 背部二
 		Back3 = 23,			// 背部三
+		ShoulderLeft = 33,	// 左肩
+		ShoulderRight = 34,	// 右肩
 		LeftArm = 35,		// 左大臂
 		RightArm = 36,		// 右大臂
 		LeftHand = 37,		// 左手腕

@@ -8,5 +8,6 @@ namespace Lannono.View
         VLT_None = 0,
         VLT_2D = 1,
         VLT_3D = 2,
+        VLT_2_5D = 3,
     }
 }

@@ -44,6 +44,7 @@ namespace Lannono.DataMgr.Wrapper
             SuitHash.Load();
             RefineUpgradeHash.Load();
             RefineDecomposeHash.Load();
+            RefineEquipModelPos.Load();
             ItemComposeHash.Load();
             DropHash.Load();
             PetHash.Load();

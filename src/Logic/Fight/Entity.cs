@@ -111,7 +111,7 @@ namespace Lannono.Logic.Fight
         /// <summary>
         /// When only a move is wanted, IsMove is set and translate easing stays 0.
         /// </summary>
-        public MoveContext(bool isMove, bool isTrans, Vector3 position, float faceDegree, int smoothEndMoveTime)
+        public MoveContext(bool isMove, bool isTrans, Vector3 position, float faceDegree = 0, int smoothEndMoveTime = 0)
         {
             IsTranslate = isTrans;
             IsMove = isMove;
@@ -125,7 +125,7 @@ namespace Lannono.Logic.Fight
         /// Translate form: SmoothEndMoveTime holds the translate duration and the facing is reset
         /// to 0.
         /// </summary>
-        public MoveContext(Vector3 position, int translateTime, int translateEaseType)
+        public MoveContext(Vector3 position, int translateTime = 0, int translateEaseType = 0)
         {
             IsTranslate = true;
             IsMove = false;

@@ -12,6 +12,7 @@ using Herm;
 using ProtoBuf;
 using UnityEngine;
 using UnityEngine.AI;
+using Utils = Lannono.View.Base.Utils;
 
 namespace Lannono.Logic.Fight
 {
@@ -299,7 +300,7 @@ namespace Lannono.Logic.Fight
                 }
                 else
                 {
-                    this.Helper.TimerHeap.CreateTimer(time, OnTriggerSkill, new object[]
+                    Helper.TimerHeap.CreateTimer(time, OnTriggerSkill, new object[]
                     {
                         _curSkill, phaseDatas[i], selectedTargetIds, targetPos, targetDir
                     });

@@ -4,6 +4,7 @@ using Herm;
 using Lannono.Base;
 using ProtoBuf;
 using UnityEngine;
+using Utils = Lannono.View.Base.Utils;
 
 namespace Lannono.Logic.Fight
 {

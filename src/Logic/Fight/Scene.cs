@@ -11,6 +11,7 @@ using Lannono.Base;
 using Lannono.Proto.CS;
 using Lannono.Proto.Com;
 using Lannono.Proto.FM;
+using Utils = Lannono.View.Base.Utils;
 
 
 
@@ -125,7 +126,7 @@ namespace Lannono.Logic.Fight
         /// Handlers are registered on each call, and the enter request is sent last so the response
         /// arrives after they are in place.
         /// </summary>
-        public void Init(int sceneId)
+        public void Init(int sceneId = 0)
         {
             Id = sceneId;
             _channel = RoleHash.Channel;

@@ -44,7 +44,7 @@ namespace Lannono.Logic.Fight
         /// become 16 rows of width 50. The fields the code pairs are row with width and column with
         /// length. Zero factors divide by zero.
         /// </summary>
-        public void SceneId(int id, int rowFactor, int colFactor)
+        public void SceneId(int id, int rowFactor = 1, int colFactor = 1)
         {
             _firstEnter = true;
             SceneData data = SceneHash.GetUnit(id, true);

@@ -386,7 +386,7 @@ namespace Lannono.Logic.Option
                 ItemData data = item.GetData();
                 if (data.classify == ItemClassify.ITEM_CLASSIFY_MISCELLANEOUSES && data.can_use)
                 {
-                    if (data.effect.type == ItemEffectType.ITEM_EFFECT_BUFF)
+                    if (data.effect.type == (int)ItemEffectType.ITEM_EFFECT_BUFF)
                     {
                         // The buff id is built from the item's effect param: param 12 looks up
                         // buff 121.

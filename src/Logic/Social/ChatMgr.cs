@@ -191,7 +191,7 @@ namespace Lannono.Logic.Social
             }
         }
 
-        public void AddSelfMessage(ChannelType channel, string msg,int recordLength, ulong receiverId = 0)
+        public void AddSelfMessage(ChannelType channel, string msg,int recordLength = 0, ulong receiverId = 0)
         {
             ChatInfoItem item=new ChatInfoItem();
             item.Myself = true;

@@ -157,5 +157,6 @@ namespace Lannono.Proto.CS
         QST_COMPLETED = 3,
         QuestStateCanPay = 3,
         Submit = 3,
+        PrepareSubmit = 3,
     }
 }

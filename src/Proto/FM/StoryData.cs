@@ -97,6 +97,7 @@ namespace Lannono.Proto.FM
         public int type;
         public string name = "";
         public string pre_desc = "";
+        public string desc = "";
         public int accept_npc;
         public int pay_npc;
         public string accept_dialog_id = "";

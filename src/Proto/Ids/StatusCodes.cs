@@ -21,6 +21,11 @@ namespace Lannono.Proto.CS
         CROSS_BATTLE_NO_PASS = 702,         // previous level of the playing not passed
         EE_CE_GUILD_APPLYED_FLOW = 1820,    // guild application sent
         EE_CE_GUILD_APPLY_SUESS = 1821,     // guild application accepted
+        FRIEND_OUT_NUM = 1901,              // friend or block list full
+        FRIEND_ALREADY_FRIEND = 1902,       // already a friend
+        FRIEND_ALREADY_APPLY = 1903,        // friend request already sent
+        FRIEND_HAD_DENINED = 1904,          // friend request refused
+        FRIEND_NOT_FRIEND = 1905,           // not a friend
     }
 
     /// <summary>

@@ -18,6 +18,7 @@ namespace Lannono.UI.Base
      public static class Utils
      {
          public static readonly int ReserveSize = 30;
+         private static Lannono.Logic.Culture.MainRole MainRole { get { return Helper.MainRole; } }
          //以ipod6的屏幕为标准缩放
          public static float BaseScreenWidth
          {
@@ -142,7 +143,7 @@ namespace Lannono.UI.Base
              return itemdata.classify;
          }
 
-         public static int GetItemCountByDataId(int dataId, bool bIncBind = true)
+         public static int GetItemCountByDataId(this int dataId, bool bIncBind = true)
          {
              // An id missing from the equip table is counted from the item bag. Otherwise it is
              // counted from equips.
@@ -275,7 +276,7 @@ namespace Lannono.UI.Base
          }
 
          //根据dataid从资源表取icon
-         public static Sprite GetItemIconByDataId(int dataid)
+         public static Sprite GetItemIconByDataId(this int dataid)
          {
             var itemdata = ItemHash.GetUnit(dataid);
              if (itemdata != null)
@@ -577,7 +578,7 @@ namespace Lannono.UI.Base
          //获取怪物的列表
          public static List<Unit> GetUnits(string name = "Monsters")
          {
-             var units = Singleton<Scene>.Instance.Units();
+             var units = Singleton<Lannono.Logic.Fight.Scene>.Instance.Units();
              List<Unit> retUnits = new List<Unit>();
              foreach (var x in units)
              {

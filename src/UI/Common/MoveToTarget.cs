@@ -10,6 +10,7 @@ using Lannono.UI.Scene;
 using Lannono.UI.Base;
 using LogicScene = Lannono.Logic.Fight.Scene;
 using ViewScene = Lannono.View.Fight.Scene;
+using Npc = Lannono.View.Fight.Npc;
 using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Common

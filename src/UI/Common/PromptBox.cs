@@ -1,7 +1,6 @@
 using Lannono.Base;
 using Lannono.DataMgr.Wrapper;
 using Lannono.UI.Base;
-using LayerName = global::LayerName;
 using Text = UnityEngine.UI.Text;
 using Vector3 = UnityEngine.Vector3;
 

@@ -21,6 +21,14 @@ namespace Lannono.UI.Common
         }
 
         /// <summary>
+        /// Type values callers pass to Open by name; OneBtn is the one shared box.
+        /// </summary>
+        public enum EPromptBtnType
+        {
+            OneBtn = (int)EPromptBoxType.eType_Only1,
+        }
+
+        /// <summary>
         /// Maximum number of _I boxes
         /// </summary>
         public static int _IMaxBoxNum;

@@ -14,6 +14,7 @@ using Lannono.Proto.FM;
 
 namespace Lannono.UI.Common
 {
+	using Scene = Lannono.Logic.Fight.Scene;
 	/// <summary>
 	/// A respawn choice shown after death: revive where the character fell, which may cost an item,
 	/// or at the birth point.

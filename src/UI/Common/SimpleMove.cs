@@ -9,6 +9,7 @@ using Resources = UnityEngine.Resources;
 
 namespace Lannono.UI.Common
 {
+    using Scene = Lannono.Logic.Fight.Scene;
     /// <summary>
     /// Joystick walking, one-finger camera turning, two-finger zoom, and optional tap-to-walk with
     /// a marker effect.

@@ -24,7 +24,7 @@ namespace Lannono.UI.Fight
             FS_Move,
         }
 
-        private Unit _curTarget;
+        private Logic.Fight.Unit _curTarget;
         private Vector3 _startPos;
         private float _timer;
         private float _attackTimer;

@@ -5,6 +5,7 @@ using Lannono.Logic.Fight;
 
 namespace Lannono.UI.Fight
 {
+    using Scene = Lannono.Logic.Fight.Scene;
     /// <summary>
     /// Auto-fight helper that drinks health and mana potions when the main role's share of HP or MP
     /// drops below the thresholds set on its AutoFight settings.

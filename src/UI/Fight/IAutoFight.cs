@@ -3,12 +3,6 @@ using Lannono.DataMgr;
 using Lannono.Logic;
 using Lannono.Proto;
 using Lannono.UI.Playing;
-using Ghost = Lannono.UI.Playing.WeddingBoss;
-using Hun = Lannono.UI.Playing.Trap;
-using Barrier = Lannono.UI.Playing.MainPhaseTask;
-using Tower = Lannono.UI.Playing.Tower;
-using Hell = Lannono.UI.Playing.HellPhase;
-using PhaleGhost = Lannono.UI.Playing.HellPhase.AttackCity.AttackCityBattle;
 using Lannono.Base;
 
 namespace Lannono.UI.Fight

@@ -15,6 +15,7 @@ using AudioManager = Lannono.Base.AudioManager;
 
 namespace Lannono.UI.Fight
 {
+    using Scene = Lannono.Logic.Fight.Scene;
     /// <summary>
     /// The combat skill bar: three combo keys, five paged skill keys, fixed keys after those, and
     /// the HP and MP potion buttons.
@@ -292,7 +293,7 @@ namespace Lannono.UI.Fight
 
         private void UsePotion(int id)
         {
-            Helper.MainRole.Items.ItemUseReq(Helper.MainRole.Items.GetIDByDataId(id));
+            Helper.MainRole.Items.ItemUseReq(Helper.MainRole.Items.GetIDByDataId(id), 1);
             // Refreshes right away so the count reflects the request, without waiting for the item
             // bar event.
             SetPotionPic(null);

@@ -10,6 +10,7 @@ using Lannono.View.Fight;
 using Lannono.Proto.CS;
 using Lannono.Proto.FM;
 using Lannono.Proto.Com;
+using Role = Lannono.Logic.Culture.Role;
 
 namespace Lannono.UI.Login
 {

@@ -271,7 +271,7 @@ namespace Lannono.UI.Login
                 }
             }
 
-            Lannono.Logic.Login.Login.SetMainCamera();
+            Lannono.UI.Login.Login.SetMainCamera();
         }
 
         private void ClearModel()

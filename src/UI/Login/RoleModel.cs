@@ -11,6 +11,7 @@ using Lannono.UI.Common;
 using Lannono.View;
 using Lannono.View.Fight;
 using UnityEngine;
+using Role = Lannono.Logic.Culture.Role;
 
 namespace Lannono.UI.Login
 {

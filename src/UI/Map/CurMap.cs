@@ -14,6 +14,7 @@ using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Map
 {
+    using Scene = Lannono.Logic.Fight.Scene;
     /// <summary>
     /// Map screen for one region. World positions (x, z) become map-local units by subtracting a
     /// start corner, then scaling by _scale; a click reverses that conversion to get a world point

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 
 namespace Lannono.UI.Map
 {
+    using Scene = Lannono.Logic.Fight.Scene;
     /// <summary>
     /// World map picker; each button switches the current-map widget to a region and closes itself.
     /// </summary>

@@ -14,6 +14,7 @@ using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Option
 {
+    using Scene = Lannono.View.Fight.Scene;
     /// <summary>
     /// Settings tab with sound, music, display, auto-play and language switches plus account
     /// details and logout. Every control writes straight to Helper.MainRole.Option, so the stored
@@ -178,7 +179,7 @@ namespace Lannono.UI.Option
         private void OnHelmetClicked(Toggle tog, bool isOn)
         {
             ToggleSwitch(tog, isOn);
-            ulong id = Helper.MainRole.EquipBar.GetWearedIDByPos((uint)EquipPos.Helmet);
+            ulong id = Helper.MainRole.EquipBar.GetWearedIDByPos((int)EquipPos.Helmet);
             if (id != 0)
             {
                 EquipData data = MainRole.Equips.Get(id, true).GetEquipData();

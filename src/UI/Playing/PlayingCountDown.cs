@@ -17,7 +17,7 @@ namespace Lannono.UI.Playing
 
         public PlayingCountDown(float exitTime, DateTime date)
         {
-            _timer = TimerHeap.CreateTimer(1000, Update, null, true);
+            _timer = Helper.TimerHeap.CreateTimer(1000, Update, null, true);
             _exitTime = exitTime;
             _date = date;
             _time = exitTime;

@@ -4,6 +4,8 @@ using Lannono.UI.Story;
 using Lannono.UI.Base;
 using Lannono.UI.Target;
 using Lannono.View.Fight;
+using Quest = Lannono.Logic.Target.Quest;
+using EQuestState = Lannono.Proto.CS.QuestState;
 
 namespace Lannono.UI.Scene
 {

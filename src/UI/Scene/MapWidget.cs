@@ -342,11 +342,11 @@ namespace Lannono.UI.Scene
         private EMapRoleType GetRoleType(System.Type type)
         {
             var retSprite = EMapRoleType.Role;
-            if (type == typeof(Monster))
+            if (type == typeof(Logic.Fight.Monster))
             {
                 retSprite = EMapRoleType.Monster;
             }
-            else if (type == typeof(Npc))
+            else if (type == typeof(Logic.Fight.Npc))
             {
                 retSprite = EMapRoleType.Npc;
             }

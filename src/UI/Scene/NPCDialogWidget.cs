@@ -14,6 +14,8 @@ using Lannono.UI.Trade;
 using UnityEngine;
 using UnityEngine.UI;
 using Lannono.UI.Social.Guild;
+using Quest = Lannono.Logic.Target.Quest;
+using QuestState = Lannono.Proto.CS.QuestState;
 
 namespace Lannono.UI.Scene
 {

@@ -91,7 +91,7 @@ namespace Lannono.UI.Target
         /// Refuses temp quests and any quest while a playing session is active; true means travel
         /// has started.
         /// </summary>
-        public bool GotoExecuteQuest(Quest quest)
+        public bool GotoExecuteQuest(Logic.Target.Quest quest)
         {
             if (quest.IsTempQuest || Helper.MainRole.Playing.InPlaying)
             {
@@ -155,7 +155,7 @@ namespace Lannono.UI.Target
             {
                 return;
             }
-            var quest = obj as Quest;
+            var quest = obj as Logic.Target.Quest;
             GotoExecuteQuest(quest);
         }
 

@@ -4,6 +4,7 @@ using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Target;
 using Lannono.Proto.CS;
 using Lannono.UI.Base;
+using Lannono.UI.Culture.Item;
 using Lannono.View.Fight;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,7 +17,7 @@ namespace Lannono.UI.Target
     /// </summary>
     public class MainQuestItem : CustomUI
     {
-        public Quest Quest { get; set; }
+        public Logic.Target.Quest Quest { get; set; }
         public Action<MainQuestItem> OnItemClick;
         public Transform Root { get; set; }
         Transform _gridTrans;

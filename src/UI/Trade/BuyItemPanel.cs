@@ -14,7 +14,6 @@ using Utils = Lannono.UI.Base.Utils;
 using Lannono.Logic.Social;
 using static Lannono.UI.Base.Utils;
 using UnityEngine.Events;
-using static Lannono.UI.Common.ItemInfoWidget;
 
 namespace Lannono.UI.Trade
 {
@@ -120,7 +119,7 @@ namespace Lannono.UI.Trade
                 }
                 else
                 {
-                    bDeposit = nPrice <= GetItemCountByDataId(_item.price.type);
+                    bDeposit = nPrice <= Utils.GetItemCountByDataId(_item.price.type);
                 }
                 if (bDeposit)
                 {

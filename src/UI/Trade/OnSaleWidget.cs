@@ -282,17 +282,17 @@ namespace Lannono.UI.Trade
 		{
 			if (Helper.MainRole.Items.Gets().ContainsKey(Id))
 			{
-				return Helper.MainRole.Items.Get(Id, notice: false).ItemInfo;
+				return Helper.MainRole.Items.Get(Id, log: false).ItemInfo;
 			}
 			// Ids not found among bag items are looked up in the equipment set.
-			return Helper.MainRole.Equips.Get(Id, notice: false).ItemInfo;
+			return Helper.MainRole.Equips.Get(Id, log: false).ItemInfo;
 		}
 
 		protected EquipSpecInfo GetGoodsEquipSpecInfo()
 		{
 			if (Helper.MainRole.Equips.Gets().ContainsKey(Id))
 			{
-				return Helper.MainRole.Equips.Get(Id, notice: false).EquipSpecInfo;
+				return Helper.MainRole.Equips.Get(Id, log: false).EquipSpecInfo;
 			}
 			return null;
 		}

@@ -66,10 +66,10 @@ namespace Lannono.UI.Trade
 			aloneBagGridWidget.Id = Id;
 			Utils.SetParent(_rootItem, aloneBagGridWidget.transform);
 			// Ids that are not bag items, such as equipment, default to a stack of 1.
-			int overlapCount = Helper.MainRole.Items.Gets().ContainsKey(Id) ? Helper.MainRole.Items.Get(Id, notice: true).ItemInfo.overlap_count : 1;
+			int overlapCount = Helper.MainRole.Items.Gets().ContainsKey(Id) ? Helper.MainRole.Items.Get(Id, log: true).ItemInfo.overlap_count : 1;
 			if (Helper.MainRole.Equips.Gets().ContainsKey(Id))
 			{
-				Lannono.Logic.Culture.Equip equip = Helper.MainRole.Equips.Get(Id, notice: true);
+				Lannono.Logic.Culture.Equip equip = Helper.MainRole.Equips.Get(Id, log: true);
 				_itemName.text = equip.GetName();
 				_partName.text = string.Format(Language.GetStr("ui_tips_part"), equip.GetEquipData().level, string.Format(Language.GetStr("ui_font_color_Defult"), Utils.GetWearPosName(equip.GetEquipData().wear_part[0])));
 			}
@@ -112,8 +112,8 @@ namespace Lannono.UI.Trade
 		private void OnSaleClick()
 		{
 			bool flag = false;
-			Lannono.Logic.Culture.Item item = Helper.MainRole.Items.Get(Id, notice: false);
-			Lannono.Logic.Culture.Equip equip = Helper.MainRole.Equips.Get(Id, notice: false);
+			Lannono.Logic.Culture.Item item = Helper.MainRole.Items.Get(Id, log: false);
+			Lannono.Logic.Culture.Equip equip = Helper.MainRole.Equips.Get(Id, log: false);
 			// The bag item's valuable flag takes precedence, and equipment is checked only when
 			// the id is not a bag item.
 			if (item != null)

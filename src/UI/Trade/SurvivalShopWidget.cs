@@ -57,7 +57,7 @@ namespace Lannono.UI.Trade
             _name.text = Language.GetStr(itemData.name);
             _price.text = "" + _item.price.val;
 
-            var currency = _item.price.type.GetCurrencyByType();
+            var currency = Utils.GetCurrencyByType(_item.price.type);
 
             // Only limits[0] is read, so a goods entry with no limits throws here; any further
             // limits are ignored.

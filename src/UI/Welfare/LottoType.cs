@@ -9,7 +9,6 @@ using Lannono.Logic;
 using Lannono.Proto;
 using UnityEngine;
 using UnityEngine.UI;
-using ConstValue = TableTool.ConstValue;
 using Lannono.Logic.Culture;
 
 namespace Lannono.UI.Welfare

@@ -4,6 +4,7 @@ using Lannono.DataMgr;
 using Lannono.Logic;
 using Lannono.Proto.CS;
 using Lannono.UI.Base;
+using Lannono.View;
 using UnityEngine;
 using UnityEngine.UI;
 

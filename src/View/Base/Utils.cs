@@ -59,7 +59,7 @@ namespace Lannono.View.Base
         /// Resets local position, rotation and scale so the child sits at the parent's origin at
         /// unit size.
         /// </summary>
-        public static void SetParent2(Transform parent, Transform child)
+        public static void SetParent2(this Transform parent, Transform child)
         {
             child.SetParent(parent);
             child.localPosition = Vector3.zero;
@@ -403,6 +403,63 @@ namespace Lannono.View.Base
             }
 
 
+        }
+
+        /// <summary>
+        /// A protocol position or direction as a Unity vector.
+        /// </summary>
+        public static Vector3 GenVector3(Proto.Com.Vec3 v)
+        {
+            return new Vector3(v.x, v.y, v.z);
+        }
+
+        public static Proto.Com.Vec3 GenProtoVector3(Vector3 v)
+        {
+            Proto.Com.Vec3 pv = new Proto.Com.Vec3();
+            pv.x = v.x;
+            pv.y = v.y;
+            pv.z = v.z;
+            return pv;
+        }
+
+        /// <summary>
+        /// The high 32 bits of a 64-bit id; a space id carries its scene id there.
+        /// </summary>
+        public static int HighInt(ulong value)
+        {
+            return (int)(value >> 32);
+        }
+
+        /// <summary>
+        /// Packs two values into one key: high in the upper 16 bits, low in the lower 16.
+        /// </summary>
+        public static int MakeInt(int high, int low)
+        {
+            return (high << 16) | (low & 0xFFFF);
+        }
+
+        /// <summary>
+        /// Seconds since 1 January 1970 UTC, as local time.
+        /// </summary>
+        public static DateTime UnixTimestampToDateTime(long timestamp)
+        {
+            return DateTimeOffset.FromUnixTimeSeconds(timestamp).LocalDateTime;
+        }
+
+        /// <summary>
+        /// Seconds until the last particle of the effect is gone: the longest start delay plus
+        /// duration plus particle lifetime over its particle systems, inactive ones included. An
+        /// effect without particle systems gives 0.
+        /// </summary>
+        public static float GetParticleSystemLifeTime(Transform tf)
+        {
+            float lifeTime = 0f;
+            foreach (ParticleSystem ps in tf.GetComponentsInChildren<ParticleSystem>(true))
+            {
+                ParticleSystem.MainModule main = ps.main;
+                lifeTime = Math.Max(lifeTime, main.startDelay.constantMax + main.duration + main.startLifetime.constantMax);
+            }
+            return lifeTime;
         }
     }
 }

@@ -3,6 +3,7 @@ using Lannono.Logic.Fight;
 using Lannono.Proto;
 using Lannono.Proto.CS;
 using Lannono.View.Base;
+using Lannono.View.WeaponTrail;
 using Herm;
 using Lannono.Base;
 using Lannono.Logic;
@@ -29,7 +30,7 @@ namespace Lannono.View.Fight
             // Default roles skip fly text and mounts. OnDestroy checks the same flag, so
             // registration and removal stay paired.
             if (!_isDefualtRole) {
-                var role = FightUnit.CltUnit as Role;
+                var role = FightUnit.CltUnit as Logic.Culture.Role;
                 EvtDispatcher.Register(Events.UnitShowFlyText, ShowFlayText, LogicEntity.Id);
                 _mountMgr.Init(LogicEntity, role, ModelTf);
             }
@@ -80,7 +81,7 @@ namespace Lannono.View.Fight
         protected override string OnModelPath()
         {
             var path = "Character/Role/";
-            var role = FightUnit.CltUnit as Role;
+            var role = FightUnit.CltUnit as Logic.Culture.Role;
             // A distorted role uses the distort clothes model and ignores equipped clothes.
             if (LogicEntity.Distort) {
                 var distortData = DistortHash.GetData(role.RoleInfo.classes, role.RoleInfo.gender);

@@ -83,7 +83,7 @@ namespace Lannono.View.Fight
             // main role must allow picking items up.
             if (mainRole != null && Singleton<Logic.Fight.Scene>.Instance.MainRole.PickItem)
             {
-                LogicEntity.EnterNtf();
+                LogicEntity.EnterNtf(Singleton<Logic.Fight.Scene>.Instance.MainRole.Id);
             }
         }
 

@@ -125,7 +125,7 @@ namespace Lannono.View.Fight
         {
             // The particle lifetime is in seconds, while the timer takes milliseconds. For
             // example, 1.5 s becomes a 1500 ms timer.
-            float time = Lannono.Base.Utils.GetParticleSystemLifeTime(effectTf) * 1000f;
+            float time = Lannono.View.Base.Utils.GetParticleSystemLifeTime(effectTf) * 1000f;
             _timer = Helper.TimerHeap.CreateTimer((int)time, p => Stop());
         }
 

@@ -14,7 +14,7 @@ namespace Lannono.View.Fight
 	public class Monster : Role
 	{
         MonsterData _dMonster;
-        Unit _attackTarget = null;
+        Logic.Fight.Unit _attackTarget = null;
         bool _isMovePause = false;
         Vector3 moveTarget;
 

@@ -42,7 +42,7 @@ namespace Lannono.View.Fight
             {
                 EvtDispatcher.Dispatch(10871, LogicEntity.DataId);
                 EvtDispatcher.Dispatch(10605, true);
-                LogicEntity.EnterNtf();
+                LogicEntity.EnterNtf(Singleton<Logic.Fight.Scene>.Instance.MainRole.Id);
             }
         }
     }

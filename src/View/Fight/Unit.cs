@@ -390,8 +390,8 @@ namespace Lannono.View.Fight
             // along the cast direction from the cast position.
             if (!skill.must_target)
             {
-                Vector3 randV = Lannono.Base.Utils.GenVector3(context.Pos);
-                Vector3 randV1 = Lannono.Base.Utils.GenVector3(context.Dir);
+                Vector3 randV = Lannono.View.Base.Utils.GenVector3(context.Pos);
+                Vector3 randV1 = Lannono.View.Base.Utils.GenVector3(context.Dir);
                 randV = randV + UnityEngine.Vector3.Normalize(randV1)*skill.attack_distance;
 
                 targetTf = Scarecrow.Create(randV);

@@ -43,6 +43,11 @@ namespace UnityEngine
             return m_GameObject.GetComponentInChildren<T>();
         }
 
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return m_GameObject.GetComponentsInChildren<T>(includeInactive);
+        }
+
         // ---- Hooks for the stand-in's own components (not Unity API) ----
 
         // Behaviour overrides this with its enabled flag.

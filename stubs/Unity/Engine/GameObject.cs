@@ -101,6 +101,35 @@ namespace UnityEngine
             return (T)(object)c;
         }
 
+        // Only the components that are there: never adds, even on a placeholder (as in Unity).
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> found = new List<T>();
+            CollectComponentsInChildren(m_Transform, typeof(T), includeInactive, found);
+            return found.ToArray();
+        }
+
+        private static void CollectComponentsInChildren<T>(Transform tf, Type type, bool includeInactive, List<T> found)
+        {
+            GameObject go = tf.gameObject;
+            if (!includeInactive && !go.m_ActiveInHierarchy && !go.m_IsAsset)
+            {
+                return;
+            }
+            for (int i = 0; i < go.m_Components.Count; i++)
+            {
+                Component c = go.m_Components[i];
+                if (!c.m_Destroyed && type.IsInstanceOfType(c))
+                {
+                    found.Add((T)(object)c);
+                }
+            }
+            for (int i = 0; i < tf.m_Children.Count; i++)
+            {
+                CollectComponentsInChildren(tf.m_Children[i], type, includeInactive, found);
+            }
+        }
+
         // Never adds, even on a placeholder (the host example reads the screens through it).
         public bool TryGetComponent<T>(out T component)
         {

@@ -47,6 +47,8 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             Resources.Reset();
             Camera.Reset();
+            UnityEngine.EventSystems.EventSystem.Reset();
+            global::FingerGestures.Reset();
             Time.s_FrameCount = 0;
             Time.s_RealtimeMs = 0;
             Time.time = 0f;

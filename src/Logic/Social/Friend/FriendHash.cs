@@ -79,7 +79,7 @@ namespace Lannono.Logic.Social.Friend
         {
             FriendListRes res = mb.GetValue<FriendListRes>(extId);
             // The list is replaced only when PeekSocialInfos returns true for these role ids.
-            if (SocialInfoHash.PeekSocialInfos(res.role_ids, (uint)MsgId.FriendListRes, mb))
+            if (SocialInfoHash.PeekSocialInfos(res.role_ids, (int)MsgId.FriendListRes, mb))
             {
                 FriendType ft = (FriendType)res.friend_type;
                 _friends[ft].Clear();
@@ -196,7 +196,7 @@ namespace Lannono.Logic.Social.Friend
         {
             FriendAddTrap res = mb.GetValue<FriendAddTrap>(extId);
             List<ulong> role_ids = new List<ulong>() { res.apply_role_id };
-            if (SocialInfoHash.PeekSocialInfos(role_ids, (uint)MsgId.FriendAddTrap, mb))
+            if (SocialInfoHash.PeekSocialInfos(role_ids, (int)MsgId.FriendAddTrap, mb))
             {
                 if (!_friends[FriendType.Apply].Contains(res.apply_role_id))
                 {

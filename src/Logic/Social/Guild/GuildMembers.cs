@@ -59,7 +59,7 @@ namespace Lannono.Logic.Social.Guild
             }
             // When PeekSocialInfos returns false, nothing is stored; the list and counts stay as
             // they were until a later call with the same message returns true.
-            if (SocialInfoHash.PeekSocialInfos(role_ids, (uint)MsgId.GuildMemberGetRes, mb))
+            if (SocialInfoHash.PeekSocialInfos(role_ids, (int)MsgId.GuildMemberGetRes, mb))
             {
                 Insert(res.guild_member_infos);
                 _onlineMemberCount = res.online_member_count;

@@ -69,7 +69,7 @@ namespace Lannono.UI.Culture.Equip
         {
             // Returns null when the role or the equip is not found, and callers must handle that
             // case.
-            Role role = RoleHash.Get(_roleId, false);
+            Logic.Culture.Role role = RoleHash.Get(_roleId, false);
             if (role != null)
             {
                 var info = role.Equips.Get(_id, false);

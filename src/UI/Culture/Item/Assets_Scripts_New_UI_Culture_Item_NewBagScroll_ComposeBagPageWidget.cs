@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DataMgr = Lannono.DataMgr.Wrapper;
 using UIRoot = Lannono.UI.UIRoot;
-using GameMgr = Lannono.Logic.GameMgr;
 using EvtDispatcher = Lannono.Base.EvtDispatcher;
 using Utils = Lannono.UI.Base.Utils;
 using Lannono.Base;
@@ -14,7 +13,6 @@ using Lannono.Logic.Culture;
 using Lannono.Proto.Com;
 using Lannono.DataMgr.Wrapper;
 using Lannono.Proto;
-using Hade = Server;
 using Lannono.View;
 
 namespace Lannono.UI.Culture.Item

@@ -3,8 +3,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using DataMgr = Lannono.DataMgr.Wrapper;
-using EditorEnv = Lannono.Environment.EditorEnv;
-using GameSettings = Lannono.Environment.GameSettings;
 using UIRoot = Lannono.UI.UIRoot;
 using Utils = Lannono.UI.Base.Utils;
 using ResourceMgr = Lannono.Base.ResourceMgr;
@@ -145,7 +143,7 @@ namespace Lannono.UI.Culture.Item
         /// Used when the caller already holds an Equip. Returns null if the Equip or its ItemInfo
         /// is missing.
         /// </summary>
-        public static BagTips Open(Equip lcEquip, bool bEquipGrid, bool bAlone = true, bool bNoBtn = false, ulong roleId = 0)
+        public static BagTips Open(Equip lcEquip, bool bEquipGrid = false, bool bAlone = true, bool bNoBtn = false, ulong roleId = 0)
         {
             if (lcEquip == null || lcEquip.ItemInfo == null)
                 return null;

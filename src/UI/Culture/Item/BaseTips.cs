@@ -29,6 +29,7 @@ namespace Lannono.UI.Culture.Item
         eTipsBtnType_Wear, //穿戴
         eTipsBtnType_UnWear, //脱下
         eTipsBtnType_Upgrade, //升级
+        eTipsBtnType_Compose, //合成
         eTipsBtnType_Refine, //精炼
         eTipsBtnType_Sale, //售卖
         eTipsBtnType_Resolve, //分解
@@ -81,7 +82,7 @@ namespace Lannono.UI.Culture.Item
         protected int _nConHeight = 0; //内部的高度
 
         protected Transform _btnRoot;  //按钮根节点
-        public Equip FullInfo; //出入信息 
+        public Logic.Culture.Equip FullInfo; //出入信息 
 
         //事件点击操作
         public Action OnClickEvent { get; set; }

@@ -102,7 +102,7 @@ namespace Lannono.UI.Culture.Item
         protected override void SetFullInfo()
         {
             //获得角色
-            Role role = RoleHash.Get(RoleId, false);
+            Logic.Culture.Role role = RoleHash.Get(RoleId, false);
             // The slot reads from the equipment of the role given by RoleId, which may be another
             // player. If that role is unknown, the cell has no item.
             if (role != null)

@@ -149,7 +149,7 @@ namespace Lannono.UI.Culture.Item
                         case ETipsBtnType.eTipsBtnType_Wear:
                             // This slot never hides. Its label switches to take off when the item
                             // sits in an equip grid.
-                            _btnTexts[i].text = GetOperateStr(IsEquipGrid ? ETipsBtnType.eTipsBtnType_TakeOff : ETipsBtnType.eTipsBtnType_Wear);
+                            _btnTexts[i].text = GetOperateStr(IsEquipGrid ? ETipsBtnType.eTipsBtnType_UnWear : ETipsBtnType.eTipsBtnType_Wear);
                             break;
                         case ETipsBtnType.eTipsBtnType_Resolve:
                             _btns[i].gameObject.SetActive(!IsEquipGrid && Utils.CanBeDecompose(FullInfo.ItemInfo.id));
@@ -576,7 +576,7 @@ namespace Lannono.UI.Culture.Item
                 // gear is shown.
                 foreach (var grid in bar.GetValues())
                 {
-                    Equip equip = hash.Get(grid.equip_id, false);
+                    Logic.Culture.Equip equip = hash.Get(grid.equip_id, false);
                     if (equip != null)
                     {
                         equipIds.Add(equip.ItemInfo.data_id);

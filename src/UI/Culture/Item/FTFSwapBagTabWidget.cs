@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Lannono.View;
 
 namespace Lannono.UI.Culture.Item
 {

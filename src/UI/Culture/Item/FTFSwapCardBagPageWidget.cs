@@ -9,7 +9,7 @@ namespace Lannono.UI.Culture.Item
     {
         protected override IEnumerable<ulong> GetItems()
         {
-            return Helper.MainRole.Items.GetValues().Where(i => DataMgr.Wrapper.ItemHash.GetUnit(i.ItemInfo.data_id).classify == ItemType.ITEM_TYPE_CARD && !i.ItemInfo.is_bind)
+            return Helper.MainRole.Items.GetValues().Where(i => DataMgr.Wrapper.ItemHash.GetUnit(i.ItemInfo.data_id).classify == (int)Proto.CS.ItemType.ITEM_TYPE_CARD && !i.ItemInfo.is_bind)
                 .OrderBy(i => DataMgr.Wrapper.ItemHash.GetUnit(i.ItemInfo.data_id).sort_val)
                 .Select(e => e.ItemInfo.id);
         }

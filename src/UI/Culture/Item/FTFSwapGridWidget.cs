@@ -25,7 +25,7 @@ namespace Lannono.UI.Culture.Item
         /// </summary>
         protected override void SetFullInfo()
         {
-            _full = new Equip();
+            _full = new Logic.Culture.Equip();
             _full.ItemInfo = _itemInfo.item_info;
             _full.EquipSpecInfo = _itemInfo.equip_spec_info;
         }

@@ -37,7 +37,7 @@ namespace Lannono.UI.Culture.Item
             _name = transform.FindComponent<Text>("itemName");
             var mask = transform.FindComponent<Image>("mask").gameObject;
             // Tapping the dimmed background closes the panel the same way a grid click does.
-            mask.GetGoButton().onClick.AddListener(() => OnClose(mask));
+            Utils.GetGoButton(mask).onClick.AddListener(() => OnClose(mask));
         }
 
         public override void Start()

@@ -25,7 +25,7 @@ namespace Lannono.UI.Culture.Item
             }
         }
 
-        public Equip Equip { get; set; }
+        public Logic.Culture.Equip Equip { get; set; }
 
         protected override void SetFullInfo()
         {

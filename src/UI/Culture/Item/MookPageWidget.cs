@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DataMgr = Lannono.DataMgr.Wrapper;
 using UIRoot = Lannono.UI.UIRoot;
-using GameMgr = Lannono.Logic.GameMgr;
 using EvtDispatcher = Lannono.Base.EvtDispatcher;
 using Utils = Lannono.UI.Base.Utils;
 using Lannono.Base;

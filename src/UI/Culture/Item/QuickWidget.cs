@@ -86,7 +86,7 @@ namespace Lannono.UI.Culture.Item
             //名称
             if (Helper.MainRole.Equips.Gets().ContainsKey(Id))
             {
-                Equip e = Helper.MainRole.Equips.Get(Id);
+                Logic.Culture.Equip e = Helper.MainRole.Equips.Get(Id);
                 _name.text = e.GetName();
                 return;
             }

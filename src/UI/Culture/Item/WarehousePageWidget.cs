@@ -91,7 +91,7 @@ namespace Lannono.UI.Culture.Item
         protected override System.Collections.Generic.IEnumerable<ulong> GetItems()
         {
             return Helper.MainRole.Storages.GetValues()
-                .Where(i => Wrapper.ItemHash.GetUnit(i.ItemInfo.data_id).classify == ItemType.ITEM_TYPE_MATERIAL)
+                .Where(i => Wrapper.ItemHash.GetUnit(i.ItemInfo.data_id).classify == (int)Proto.CS.ItemType.ITEM_TYPE_MATERIAL)
                 .OrderBy(i => Wrapper.ItemHash.GetUnit(i.ItemInfo.data_id).sort_val)
                 .ThenByDescending(i => i.ItemInfo.overlap_count)
                 .Select(e => e.ItemInfo.id);
@@ -102,7 +102,7 @@ namespace Lannono.UI.Culture.Item
         protected override System.Collections.Generic.IEnumerable<ulong> GetItems()
         {
             return Helper.MainRole.Storages.GetValues()
-                .Where(i => !(Wrapper.ItemHash.GetUnit(i.ItemInfo.data_id).classify == ItemType.ITEM_TYPE_MATERIAL))
+                .Where(i => !(Wrapper.ItemHash.GetUnit(i.ItemInfo.data_id).classify == (int)Proto.CS.ItemType.ITEM_TYPE_MATERIAL))
                 .OrderBy(i => Wrapper.ItemHash.GetUnit(i.ItemInfo.data_id).sort_val)
                 .ThenByDescending(i => i.ItemInfo.overlap_count)
                 .Select(e => e.ItemInfo.id);

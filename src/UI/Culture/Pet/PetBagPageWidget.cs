@@ -23,7 +23,7 @@ namespace Lannono.UI.Culture.Pet
 		{
 			// Keys pack id and color through MakeInt; OnItemAdd and the delete handler look up
 			// pets by this same packed key.
-			return PetHash.GetUnits().Select(e => (ulong)Lannono.Base.Utils.MakeInt(e.id, e.color)).ToList();
+			return PetHash.GetUnits().Select(e => (ulong)Lannono.View.Base.Utils.MakeInt(e.id, e.color)).ToList();
 		}
 
 		////////////////////////////////////////////////////////

@@ -22,7 +22,7 @@ namespace Lannono.UI.Culture.Pet
 		{
 			// Each unit becomes one key, MakeInt(id, color), so the same pet id in two colors
 			// gives two separate slots.
-			return PetHash.GetUnits().Select(e => (ulong)Lannono.Base.Utils.MakeInt(e.id, e.color)).ToList();
+			return PetHash.GetUnits().Select(e => (ulong)Lannono.View.Base.Utils.MakeInt(e.id, e.color)).ToList();
 		}
 
 		protected override void OnSelectId()

@@ -14,7 +14,7 @@ namespace Lannono.UI.Culture.Role
 		{
 			// Only the main role or an entity present in the scene is loaded; otherwise event
 			// 10190 is dispatched and no model is returned.
-			if (SingletonBehaviour<Scene>.Instance.GetEntity(roleID) == null && roleID != Helper.MainRole.Id)
+			if (SingletonBehaviour<View.Fight.Scene>.Instance.GetEntity(roleID) == null && roleID != Helper.MainRole.Id)
 			{
 				EvtDispatcher.Dispatch(10190, null, 0UL);
 				return null;

@@ -32,7 +32,7 @@ namespace Lannono.UI.Culture.Role
         protected void CreateAttrGrid(AttrType attrType, Transform rootContent)
         {
 			// If the unit is not in the scene, every value shows as 0.
-			Unit unit = Singleton<Scene>.Instance.Unit(_roleID);
+			Logic.Fight.Unit unit = Singleton<Logic.Fight.Scene>.Instance.Unit(_roleID);
 			AttrType t = attrType;
 			int item = (unit != null) ? unit.Attr[t] : 0;
 			// One grid per attribute type. Later refreshes update the existing grid instead of

@@ -56,7 +56,7 @@ namespace Lannono.UI.Culture.Role
         protected override void ShowAttrs()
         {
             CRole role = RoleHash.Get(_roleID);
-            Unit unit = Singleton<Scene>.Instance.Unit(_roleID);
+            Logic.Fight.Unit unit = Singleton<Logic.Fight.Scene>.Instance.Unit(_roleID);
 
             // Both the role record and the scene unit are needed. If either is missing, the old
             // values stay on screen.

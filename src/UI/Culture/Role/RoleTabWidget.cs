@@ -73,7 +73,7 @@ namespace Lannono.UI.Culture.Role
                 case RoleTabIdx.Attr:
                     RolePanelWidget rolePanelWidget = Widget<RolePanelWidget>.Create("");
                     rolePanelWidget.RoleId = RoleId;
-                    rolePanelWidget.PanleType = RoleId == Helper.MainRole.Id ? RolePanelWidget.RolePanleType.Main : RolePanelWidget.RolePanleType.Sub;
+                    rolePanelWidget.PanleType = RoleId == Helper.MainRole.Id ? RolePanelWidget.RolePanleType.RPTMainRole : RolePanelWidget.RolePanleType.RPTOtherRole;
                     widgets.Add(rolePanelWidget);
 
                     // On the Attr tab the equipment panel is added only for a role other than the

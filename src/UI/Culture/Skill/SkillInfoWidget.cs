@@ -8,6 +8,7 @@ using Lannono.UI.Base;
 using Lannono.UI.Common;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using UnityEngine.UI;
 using CLSkill = Lannono.Logic.Culture.Skill;
 using CLItem = Lannono.Logic.Culture.Item;

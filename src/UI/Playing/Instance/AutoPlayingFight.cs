@@ -22,6 +22,7 @@ using Lannono.UI.Scene;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Unit = Lannono.Logic.Fight.Unit;
 
 namespace Lannono.UI.Playing.Instance
 {

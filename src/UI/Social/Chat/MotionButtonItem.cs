@@ -6,6 +6,7 @@ using DG.Tweening;
 using Lannono.DataMgr.Wrapper;
 using Lannono.Proto.FM;
 using Lannono.Proto.CS;
+using ButtonWidget = Lannono.UI.Scene.ButtonWidget;
 
 namespace Lannono.UI.Social.Chat
 {

@@ -41,7 +41,7 @@ namespace Lannono.UI.Social.Friend
                 {
                     return;
                 }
-                MenuListWidget<FriendMenuListWidget> theMenuList = MenuListWidget<FriendMenuListWidget>.CreateMenuList<FriendMenuListWidget>();
+                FriendMenuListWidget theMenuList = MenuListWidget<FriendMenuListWidget>.CreateMenuList<FriendMenuListWidget>();
                 theMenuList.SetMenu(roleID, ft, go.transform);
             });
         }

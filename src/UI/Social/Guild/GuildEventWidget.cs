@@ -86,7 +86,7 @@ namespace Lannono.UI.Social.Guild
                 // event and not to its row position.
                 tr.gameObject.SetActive(i % 2 == 0);
                 // e.time is in Unix seconds.
-                var dt = Lannono.Base.Utils.UnixTimestampToDateTime((long) e.time);
+                var dt = Lannono.View.Base.Utils.UnixTimestampToDateTime((long) e.time);
                 date.text = dt.ToString(Language.GetStr("ui_guild_dateTime"));
                 logger.text = Lannono.Logic.Social.Guild.Guild.GetStringFromEventData(e);
             }

@@ -61,7 +61,7 @@ namespace Lannono.UI.Social.Guild
                 "ui_guild_autoagree" : "ui_guild_needagree");
             // Guilds already applied to start in the enrolled state, so a second click only shows
             // a prompt.
-            if (MainRole.Guild.GetEnrollGuildss().Contains(guildExInfo.guild_info.id))
+            if (Helper.MainRole.Guild.GetEnrollGuildss().Contains(guildExInfo.guild_info.id))
             {
                 SetJoinStatus();
             }
@@ -83,7 +83,7 @@ namespace Lannono.UI.Social.Guild
         {
             if (_applyStatus)
             {
-                MainRole.Guild.GuildEnrollReq(_guildExInfo.guild_info.id);
+                Helper.MainRole.Guild.GuildEnrollReq(_guildExInfo.guild_info.id);
             }
             else
             {

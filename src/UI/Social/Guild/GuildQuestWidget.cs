@@ -88,7 +88,7 @@ namespace Lannono.UI.Social.Guild
             // The item count is checked locally first, so no request is sent while the player
             // holds fewer than required.
             GuildQuestData data = DataWrapper.GuildQuestHash.GetUnit(Helper.MainRole.RoleAlways.RoleInfoAlways.quest_id);
-            int count = Helper.MainRole.Items.GetCountByDataId(data.item);
+            int count = Helper.MainRole.Items.GetCountByDataId(data.item, true);
             if (count < data.count)
             {
                 Debug.Log("道具数量不够");
@@ -132,7 +132,7 @@ namespace Lannono.UI.Social.Guild
             _award.text = quest.award.ToString();
             ItemData item = DataWrapper.ItemHash.GetUnit(quest.item);
             _icon.sprite = ResourceMgr.LoadSprite("Culture/Item/Icon/" + item.icon);
-            int count = Helper.MainRole.Items.GetCountByDataId(quest.item);
+            int count = Helper.MainRole.Items.GetCountByDataId(quest.item, true);
             _iconValue.text = count.ToString() + "/" + quest.count.ToString();
             // The count turns white when the player holds enough items and red when short.
             if (count >= quest.count)

@@ -40,7 +40,7 @@ namespace Lannono.UI.Social.Mail
                     RoleMail();
                     break;
             }
-            System.DateTime time = Lannono.Base.Utils.UnixTimestampToDateTime((long)_mailInfo.time);
+            System.DateTime time = Lannono.View.Base.Utils.UnixTimestampToDateTime((long)_mailInfo.time);
 
             // Month and day are not zero-padded; a mail from 5 March shows its year followed by
             // "-3-5".

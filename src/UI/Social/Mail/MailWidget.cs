@@ -249,7 +249,7 @@ namespace Lannono.UI.Social.Mail
                     }
                     break;
             }
-            DateTime d = Lannono.Base.Utils.UnixTimestampToDateTime((long)_curInfo.time);
+            DateTime d = Lannono.View.Base.Utils.UnixTimestampToDateTime((long)_curInfo.time);
             // Month and day are not zero-padded, e.g. 2024-3-7.
             _date.text = d.Year.ToString() + "-" + d.Month.ToString() + "-" + d.Day.ToString();
 

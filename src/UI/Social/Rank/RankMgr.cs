@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Lannono.Net;
-using Basic = Lannono.Proto.Basic;
 using CS = Lannono.Proto.CS;
-using SS = Lannono.Proto.SS;
 using Lannono.DataMgr.Wrapper;
 using Lannono.Logic.Fight;
 using Lannono.Logic.Social;

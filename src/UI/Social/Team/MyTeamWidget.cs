@@ -1,6 +1,7 @@
 using Lannono.Base;
 using Lannono.Logic.Social;
 using Lannono.UI.Base;
+using Lannono.View;
 using Lannono.UI.Common;
 using Lannono.Proto.CS;
 using Lannono.Proto.FM;

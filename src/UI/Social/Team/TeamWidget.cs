@@ -14,6 +14,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Utils = Lannono.UI.Base.Utils;
+using RoleHash = Lannono.Logic.Culture.RoleHash;
 
 namespace Lannono.UI.Social.Team
 {

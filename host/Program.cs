@@ -1,0 +1,118 @@
+// The host example: does what the Unity host does for the hot-fix assembly (starts it and runs its frames) and
+// reads the player's input from standard input, one command a line:
+//   click PATH | type PATH TEXT | show | wait N | quit      (PATH: names from the UI root joined by '/')
+using System;
+using System.Collections.Concurrent;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main()
+    {
+        var server = GameServer.Server.StartFromData();
+        var game = new Lannono.App.Main();
+        game.Awake();
+        game.Start();
+
+        var lines = new BlockingCollection<string>();
+        new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null) lines.Add(line);
+            lines.CompleteAdding();
+        }) { IsBackground = true }.Start();
+
+        int wait = 30;
+        while (true)
+        {
+            for (; wait > 0; wait--)
+            {
+                PlayerLoop.RunFrame(game);
+                Thread.Sleep(10);
+            }
+            if (!lines.TryTake(out var cmd, Timeout.Infinite)) break;
+            if (!Run(cmd.Trim(), ref wait)) break;
+        }
+        server.Stop();
+        return 0;
+    }
+
+    private static bool Run(string cmd, ref int wait)
+    {
+        string[] parts = cmd.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length == 0) return true;
+        switch (parts[0])
+        {
+            case "quit":
+                return false;
+            case "wait":
+                wait = parts.Length > 1 ? int.Parse(parts[1]) : 1;
+                return true;
+            case "show":
+                Console.Write(Show());
+                return true;
+            case "click":
+            case "type":
+                var target = parts.Length > 1 ? FindPath(Helper.UIRoot, parts[1]) : null;
+                if (target == null || !target.gameObject.activeInHierarchy)
+                {
+                    Console.WriteLine("no active object at " + (parts.Length > 1 ? parts[1] : ""));
+                }
+                else if (parts[0] == "type")
+                {
+                    var input = target.GetComponent<InputField>();
+                    input.text = parts.Length > 2 ? parts[2] : "";
+                    input.onEndEdit.Invoke(input.text);
+                }
+                else if (target.gameObject.TryGetComponent(out Toggle toggle))
+                {
+                    toggle.OnPointerClick(null);
+                }
+                else
+                {
+                    target.GetComponent<Button>().OnPointerClick(null);
+                }
+                wait = 10;
+                return true;
+            default:
+                Console.WriteLine("unknown command: " + cmd);
+                return true;
+        }
+    }
+
+    // Transform.Find would make a missing child on a placeholder, so the path is walked by hand.
+    private static Transform FindPath(Transform t, string path)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = null;
+            for (int i = 0; i < t.childCount && next == null; i++)
+            {
+                if (t.GetChild(i).name == name && t.GetChild(i).gameObject.activeSelf) next = t.GetChild(i);
+            }
+            if (next == null) return null;
+            t = next;
+        }
+        return t;
+    }
+
+    // Every active object under the UI root, a line each: its path and any Text content.
+    public static string Show()
+    {
+        var sb = new StringBuilder();
+        for (int i = 0; i < Helper.UIRoot.childCount; i++) Show(Helper.UIRoot.GetChild(i), "", sb);
+        return sb.ToString();
+    }
+
+    private static void Show(Transform t, string parent, StringBuilder sb)
+    {
+        if (!t.gameObject.activeSelf) return;
+        string path = parent + t.name;
+        t.gameObject.TryGetComponent(out Text text);
+        sb.AppendLine(text != null && !string.IsNullOrEmpty(text.text) ? path + "  \"" + text.text + "\"" : path);
+        for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), path + "/", sb);
+    }
+}
