@@ -34,7 +34,16 @@ public static class Program
                 Thread.Sleep(10);
             }
             if (!lines.TryTake(out var cmd, Timeout.Infinite)) break;
-            if (!Run(cmd.Trim(), ref wait)) break;
+            try
+            {
+                if (!Run(cmd.Trim(), ref wait)) break;
+            }
+            catch (Exception e)
+            {
+                // A click's handler that throws is logged, as Unity's event system does.
+                Debug.LogError(e);
+                wait = 10;
+            }
         }
         server.Stop();
         return 0;

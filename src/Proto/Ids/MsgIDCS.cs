@@ -2,8 +2,8 @@ namespace Lannono.Proto.CS
 {
     /// <summary>
     /// Welfare answers as the welfare widgets use them. DailyActLevelFetchRes and
-    /// DailyActGetMysteryShopInfoRes are registered on EvtDispatcher: event ids. Message ids come from
-    /// MsgNo, the one numbering.
+    /// DailyActGetMysteryShopInfoRes are registered on EvtDispatcher: event ids (DailyActLevelFetchRes is the
+    /// claimed gift row, EvtType.WelfareSetItemState). Message ids come from MsgNo, the one numbering.
     /// </summary>
     public enum MsgIDCS
     {
@@ -12,7 +12,7 @@ namespace Lannono.Proto.CS
         DailyActBuyMysteryShopRes = MsgNo.DailyActMysteryShopBuyRes,
         DailyActAddUpRes = MsgNo.DailyActSignInAddUpFetchRes,
         CommonRes = MsgNo.CommonRes,
-        DailyActLevelFetchRes = (int)Lannono.Logic.Welfare.HadesEvent.DailyActLevelInfoRes,
+        DailyActLevelFetchRes = (int)Lannono.Logic.EvtType.WelfareSetItemState,
         DailyActGetMysteryShopInfoRes = (int)Lannono.Logic.Welfare.HadesEvent.MysteryShopInfoRes,
     }
 }

@@ -85,8 +85,8 @@ namespace Lannono.UI.Login
 					_tip.gameObject.SetActive(false);
 				}
 			});
-			// Setting isOn here runs the listener, so _tip must not be read before it is assigned;
-			// with isOn true the listener does touch _tip, which is still null at this point.
+			// Setting isOn here runs the listener, which hides _tip, so _tip is assigned first.
+			_tip = transform.Find("Tip");
 			_isAgreeProtocol.isOn = true;
 
 			_protocol = Utils.FindComponent<Button>(transform,"IsAgreeProtocol/Label/Protocol");
@@ -95,7 +95,6 @@ namespace Lannono.UI.Login
 			_privacy = Utils.FindComponent<Button>(transform,"IsAgreeProtocol/Label/Privacy");
 			_privacy.onClick.AddListener(OpenPrivacy);
 
-			_tip = transform.Find("Tip");
 			_tip.gameObject.SetActive(false);
 			
 

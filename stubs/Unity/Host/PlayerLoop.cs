@@ -19,16 +19,29 @@ namespace UnityEngine
             Time.time += deltaTime;
             Time.s_RealtimeMs += deltaTime * 1000.0;
 
-            fixedUpdate?.Invoke();
-            update?.Invoke();
+            Call(fixedUpdate);
+            Call(update);
             ObjectLifecycle.RunUpdate();
             CSHotFixMain.Instance.TimerHeap.Tick();
             CoroutineScheduler.StepUpdate();
-            lateUpdate?.Invoke();
+            Call(lateUpdate);
             ObjectLifecycle.RunLateUpdate();
             SceneManager.FinishLoads();
             CoroutineScheduler.StepEndOfFrame();
             ObjectLifecycle.ProcessDestroyQueue();
+        }
+
+        // As in Unity, an exception thrown by one callback is logged and the frame goes on.
+        private static void Call(Action callback)
+        {
+            try
+            {
+                callback?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+            }
         }
 
         public static void RunFrame(IGameHotFixInterface game, float deltaTime = DefaultDeltaTime)
