@@ -31,10 +31,6 @@ namespace Lannono.Base
         }
 
         /// <summary>
-        /// False when no object is bound, the object is destroyed, or it is inactive in the
-        /// hierarchy.
-        /// </summary>
-        /// <summary>
         /// The host's timer heap, ticked every frame.
         /// </summary>
         public TimerHeap TimerHeap
@@ -45,6 +41,10 @@ namespace Lannono.Base
             }
         }
 
+        /// <summary>
+        /// False when no object is bound, the object is destroyed, or it is inactive in the
+        /// hierarchy.
+        /// </summary>
         public bool IsActive
         {
             get

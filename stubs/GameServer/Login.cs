@@ -7,12 +7,6 @@ namespace GameServer
 {
     public partial class Server
     {
-        /// <summary>
-        /// Status of a role creation refused because another role has the name. ErrorCode has no
-        /// member for it yet (see /tmp/team/SRV_GAPS.md); the value is clear of every other status code.
-        /// </summary>
-        internal const int RoleNameTaken = 101;
-
         // Random names: a first and a second part, per gender (1 male, 2 female).
         private static readonly string[][] _nameHeads = { new[] { "Ar", "Bran", "Cor", "Dun", "Ed", "Gar", "Hal", "Tor" },
                                                           new[] { "Al", "Bel", "Cel", "Del", "El", "Fae", "Il", "Lin" } };
@@ -30,7 +24,7 @@ namespace GameServer
                 account.Name = req.account;
                 _accounts.Add(account.Name, account);
             }
-            session.Account = account;
+            Play(session, account);
             session.Role = null;
 
             LoginRes res = new LoginRes();
@@ -72,7 +66,7 @@ namespace GameServer
             LoginRoleInfo info = mb.GetValue<RoleCreateReq>(MsgNo.RoleCreateReq).login_role_info;
             if (NameTaken(info.name))
             {
-                Send(session, MsgNo.RoleCreateRes, null, 0, RoleNameTaken);
+                Send(session, MsgNo.RoleCreateRes, null, 0, (int)ErrorCode.RoleNameExist);
                 return;
             }
             if (!_data.Classes.ContainsKey(info.classes))
@@ -145,11 +139,25 @@ namespace GameServer
             Role role;
             if (_accounts.TryGetValue(req.account, out account) && _roles.TryGetValue(req.roleid, out role) && role.Account == account)
             {
-                session.Account = account;
+                Play(session, account);
                 session.Role = role;
                 res.re = 1;
             }
             Send(session, MsgNo.LoginReConnectRes, res);
+        }
+
+        // An account is played on one connection: the connection that logs in to it (or reconnects)
+        // closes the account's other one.
+        private void Play(Session session, Account account)
+        {
+            foreach (Session other in _sessions.ToArray())
+            {
+                if (other != session && other.Account == account)
+                {
+                    other.Close();
+                }
+            }
+            session.Account = account;
         }
 
         private bool NameTaken(string name)

@@ -1,4 +1,5 @@
 // Stand-in for the game server: a new role, and the role's own data sent when it enters.
+using System;
 using System.Collections.Generic;
 using Herm;
 using Lannono.Logic;
@@ -17,8 +18,8 @@ namespace GameServer
 
         /// <summary>
         /// A level-1 role of the class, gender, hair and name asked for: the class's skills at level 1
-        /// (its combo skills on the class's combo slots, its active common skills on the skill bar), the
-        /// class's first quest, born in the first scene.
+        /// (on every combo slot the combo skill of that combo type, if any; its active common skills on
+        /// the skill bar), the class's first quest, born in the first scene.
         /// </summary>
         private Role NewRole(Account account, LoginRoleInfo asked)
         {
@@ -42,7 +43,7 @@ namespace GameServer
                 skill.level = 1;
                 role.Skills.Add(skill);
             }
-            foreach (int pos in classes.combo_slots)
+            foreach (int pos in Enum.GetValues(typeof(ComboSkillSlotPos)))
             {
                 SkillSlotInfo slot = new SkillSlotInfo();
                 slot.pos = pos;

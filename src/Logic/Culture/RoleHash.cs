@@ -216,7 +216,7 @@ namespace Lannono.Logic.Culture
             Role role = Roles.Get(roleID, false);
             // Ensures the role has a SocialInfo; RoleAttr must already be set, because fight_power
             // is read from it.
-            SocialInfoHash.SocialInfo(roleID);
+            role.SocialInfo = SocialInfoHash.SocialInfo(roleID) ?? new SocialInfo();
             role.SocialInfo.name = role.RoleInfo.name;
             role.SocialInfo.level = role.RoleInfo.level;
             role.SocialInfo.career = role.RoleInfo.classes;

@@ -41,6 +41,9 @@ namespace Lannono.Logic.Fight
             // apart from them.
             _attrs[(int)AttrType.AttrBaseMaxHp] = cltUnit.RoleAttr.max_hp; // 初始最大生命固定
             _attrs[(int)AttrType.AttrBaseMaxMp] = cltUnit.RoleAttr.max_mp; // 初始最大魔法值固定
+            // A role enters with full HP and MP; FightAttrTrap updates them afterwards.
+            _attrs[(int)AttrType.Hp] = cltUnit.RoleAttr.max_hp;
+            _attrs[(int)AttrType.Mp] = cltUnit.RoleAttr.max_mp;
 
             _attrs[(int)AttrType.AttrHpRecover] = cltUnit.RoleAttr.hp_recover;
             _attrs[(int)AttrType.AttrMpRecover] = cltUnit.RoleAttr.mp_recover;

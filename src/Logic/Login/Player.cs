@@ -147,10 +147,15 @@ namespace Lannono.Logic.Login
         }
 
         /// <summary>
-        /// The response body is not read; the list is fetched again so the new role shows up.
+        /// The response body is not read; the list is fetched again so the new role shows up. A refused
+        /// creation (its status prompted by PreDispatcher) leaves the create screen open.
         /// </summary>
         private void RoleCreateRes(MsgBody mb, int extId)
         {
+            if (mb.err_code != 0)
+            {
+                return;
+            }
             EvtDispatcher.Dispatch(10007);
             GetLoginRoleListReq();
         }

@@ -11,6 +11,7 @@ namespace Lannono.Proto.CS
         ERR_SUCCESS = 0,
         ERR_SYSTEM = 1,
         CONNECT_FAIL = 2,                   // the client could not reach the server
+        RoleNameExist = 101,                // role name already taken
         CdUnOver = 401,                     // skill still cooling down
         SpUnenough = 402,                   // not enough SP for a combo skill
         MuUnenough = 403,                   // not enough mana for a skill

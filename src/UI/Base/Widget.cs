@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Herm;
 using Lannono.Base;
 using Lannono.Net;
@@ -48,23 +47,6 @@ namespace Lannono.UI.Base
         public static W Create<W>(string path) where W : Widget<W>, new()
         {
             return Widget<W>.Create(path);
-        }
-
-        /// <summary>
-        /// Pushes T as a title bar on a new layout and sinks a W beneath it. A T that declares its
-        /// own CreateTopAndWidget (the top-bar widgets do, to set their title) does the work.
-        /// </summary>
-        public static W CreateTopAndWidget<W>(string title = null, string path = "") where W : Widget<W>, new()
-        {
-            MethodInfo own = typeof(T).GetMethod("CreateTopAndWidget", BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly);
-            if (own != null)
-            {
-                return (W)own.MakeGenericMethod(typeof(W)).Invoke(null, new object[] { title, path });
-            }
-            Create().PushLayout(false);
-            W widget = Widget<W>.Create(path);
-            widget.SinkWidget(false);
-            return widget;
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace Lannono.UI.Common
                     var data = MiscHash.GetUnit("recharge_"+ Type.ToString().ToLower() + "_shop_id", false);
                     if (data!=null)
                     {
-                        Lannono.UI.Base.Widget<ShopTopWidget>.CreateTopAndWidget<Lannono.UI.Trade.ShopTabWidget>("ui_text_shop", "").Init(data.value);
+                        ShopTopWidget.CreateTopAndWidget<Lannono.UI.Trade.ShopTabWidget>("ui_text_shop", "").Init(data.value);
                     }
                     break;
                 case MoneyType.MtGold:

@@ -142,9 +142,24 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
+        // Scenes are not loaded from assets here, so a scene object the code looks up by name is a
+        // blank placeholder made on first use, as a missing prefab is; an instance ("...(Clone)") is
+        // never scene content.
         public static GameObject Find(string name)
         {
-            return ObjectLifecycle.FindInScene(name);
+            GameObject go = ObjectLifecycle.FindInScene(name);
+            if (go == null && !name.EndsWith("(Clone)"))
+            {
+                string path = name.TrimStart('/');
+                int slash = path.IndexOf('/');
+                go = new GameObject(slash < 0 ? path : path.Substring(0, slash));
+                go.m_Placeholder = true;
+                if (slash >= 0)
+                {
+                    go = go.m_Transform.Find(path.Substring(slash + 1)).gameObject;
+                }
+            }
+            return go;
         }
 
         internal Component FindComponent(Type type)

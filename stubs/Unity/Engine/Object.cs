@@ -115,32 +115,17 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return ObjectLifecycle.Clone(original, null, false, null, null);
+            return ObjectLifecycle.Clone(original, null);
         }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)ObjectLifecycle.Clone(original, null, false, null, null);
+            return (T)ObjectLifecycle.Clone(original, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)ObjectLifecycle.Clone(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)ObjectLifecycle.Clone(original, parent, worldPositionStays, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)ObjectLifecycle.Clone(original, null, false, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)ObjectLifecycle.Clone(original, parent, false, position, rotation);
+            return (T)ObjectLifecycle.Clone(original, parent);
         }
 
         // Copy used for assets (materials, sprites ...) that are instantiated on their own.

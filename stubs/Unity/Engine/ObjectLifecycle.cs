@@ -375,7 +375,7 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (original == null)
             {
@@ -420,22 +420,12 @@ namespace UnityEngine
             Transform tf = root.m_Transform;
             if (parent == null)
             {
-                if (position.HasValue)
-                {
-                    tf.localPosition = position.Value;
-                    tf.m_LocalRotation = rotation.Value;
-                }
                 MarkSceneObject(tf);
                 RefreshActive(root, true);
             }
             else
             {
-                tf.SetParent(parent, worldPositionStays);
-                if (position.HasValue)
-                {
-                    tf.position = position.Value;
-                    tf.rotation = rotation.Value;
-                }
+                tf.SetParent(parent, false);
             }
             return srcComp == null ? (Object)root : map[srcComp];
         }

@@ -8,7 +8,8 @@ namespace UnityEngine
     // Text assets are files under <app folder>/Resources/<path>.json|.txt|.bytes. There are no other
     // assets: any other asset is a blank placeholder named after the last path segment (the same
     // one for each load of a path). A placeholder prefab creates the children that Find asks for and
-    // the components that GetComponent asks for, on itself and on its instances.
+    // the components that GetComponent asks for, on itself and on its instances; children listed in
+    // <path>.prefab are there from the start.
     public static class Resources
     {
         private static readonly string[] s_TextExtensions = { ".json", ".txt", ".bytes" };
@@ -73,6 +74,23 @@ namespace UnityEngine
             return null;
         }
 
+        // A prefab's structure that the code reads by position (GetChild, childCount) ships as
+        // <path>.prefab: one child path a line, made in that order.
+        private static void AddShippedChildren(GameObject go, string path)
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".prefab");
+            if (File.Exists(file))
+            {
+                foreach (string line in File.ReadAllLines(file))
+                {
+                    if (line.Trim().Length > 0)
+                    {
+                        go.transform.Find(line.Trim());
+                    }
+                }
+            }
+        }
+
         private static Object MakePlaceholder(string path, Type type)
         {
             string leaf = path;
@@ -89,6 +107,7 @@ namespace UnityEngine
                 {
                     GameObject go = new GameObject(leaf, true, true);
                     go.m_Placeholder = true;
+                    AddShippedChildren(go, path);
                     prefab = go;
                     s_Loaded[key] = prefab;
                 }

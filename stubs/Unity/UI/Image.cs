@@ -19,6 +19,16 @@ namespace UnityEngine.UI
             set { m_FillAmount = Mathf.Clamp(value, 0f, 1f); }
         }
 
+        // On a placeholder object the image stands for one set up in the prefab: it shows a blank sprite.
+        internal override void OnPlaceholderAdd()
+        {
+            if (m_Sprite == null)
+            {
+                m_Sprite = new Sprite();
+                m_Sprite.name = gameObject.name;
+            }
+        }
+
         // Sizes the rect to the sprite's pixel size; placeholder sprites have none, so then the
         // rect keeps its size.
         public void SetNativeSize()

@@ -10,8 +10,7 @@ namespace UnityEngine.UI
         {
             None,
             ColorTint,
-            SpriteSwap,
-            Animation
+            SpriteSwap
         }
 
         private bool m_Interactable = true;

@@ -63,7 +63,7 @@ namespace Lannono.UI.Social.Chat
             RegexOptions.Singleline);
 
 
-        private ChannelType _channelType = ChannelType.Nearby;
+        private ChannelType _channelType = ChannelType.World;
 
         private Equip _sendEquip = null;
 

@@ -25,7 +25,8 @@ namespace UnityEngine.SceneManagement
         }
     }
 
-    // There are no scene assets: a scene is a name. Loads finish on the next frame; a Single load
+    // There are no scene assets: a scene is a name. As in Unity a load takes more than one frame (a
+    // loading screen made with it has run its Start by then): it finishes two frames later; a Single load
     // first destroys the root objects of the scene it replaces (DontDestroyOnLoad ones stay).
     public static class SceneManager
     {
@@ -79,7 +80,7 @@ namespace UnityEngine.SceneManagement
             for (int i = 0; i < list.Length; i++)
             {
                 PendingLoad p = list[i];
-                if (p.Frame >= Time.s_FrameCount)
+                if (p.Frame + 1 >= Time.s_FrameCount)
                 {
                     continue;
                 }
