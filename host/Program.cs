@@ -92,15 +92,16 @@ public static class Program
         }
     }
 
-    // Transform.Find would make a missing child on a placeholder, so the path is walked by hand.
+    // Transform.Find would make a missing child on a placeholder, so the path is walked by hand. A segment
+    // "Name#N" is the N-th active child named Name, as `show` prints the second and later ones.
     private static Transform FindPath(Transform t, string path)
     {
-        foreach (string name in path.Split('/'))
+        foreach (string segment in path.Split('/'))
         {
             Transform next = null;
             for (int i = 0; i < t.childCount && next == null; i++)
             {
-                if (t.GetChild(i).name == name && t.GetChild(i).gameObject.activeSelf) next = t.GetChild(i);
+                if (Segment(t, t.GetChild(i)) == segment) next = t.GetChild(i);
             }
             if (next == null) return null;
             t = next;
@@ -108,20 +109,34 @@ public static class Program
         return t;
     }
 
+    // An active child's name in a path: "Name", or "Name#N" for the N-th active child of that name (N from 2).
+    private static string Segment(Transform parent, Transform child)
+    {
+        if (!child.gameObject.activeSelf) return null;
+        int n = 0;
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            Transform c = parent.GetChild(i);
+            if (c.name == child.name && c.gameObject.activeSelf) n++;
+            if (c == child) break;
+        }
+        return n > 1 ? child.name + "#" + n : child.name;
+    }
+
     // Every active object under the UI root, a line each: its path and any Text content.
     public static string Show()
     {
         var sb = new StringBuilder();
-        for (int i = 0; i < Helper.UIRoot.childCount; i++) Show(Helper.UIRoot.GetChild(i), "", sb);
+        for (int i = 0; i < Helper.UIRoot.childCount; i++) Show(Helper.UIRoot, Helper.UIRoot.GetChild(i), "", sb);
         return sb.ToString();
     }
 
-    private static void Show(Transform t, string parent, StringBuilder sb)
+    private static void Show(Transform parent, Transform t, string parentPath, StringBuilder sb)
     {
         if (!t.gameObject.activeSelf) return;
-        string path = parent + t.name;
+        string path = parentPath + Segment(parent, t);
         t.gameObject.TryGetComponent(out Text text);
         sb.AppendLine(text != null && !string.IsNullOrEmpty(text.text) ? path + "  \"" + text.text + "\"" : path);
-        for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), path + "/", sb);
+        for (int i = 0; i < t.childCount; i++) Show(t, t.GetChild(i), path + "/", sb);
     }
 }

@@ -13,7 +13,7 @@ namespace Lannono
         public const int EQUIP_SHOW_ADD = (int)EvtType.EquipWearEquip;
         public const int EQUIP_SHOW_REMOVE = (int)EvtType.EquipTackOffEquip;
         public const int EQUIP_CLOTHES_UPDATE = (int)EvtType.EquipRefreshAvatar;
-        public const int ROLE_EQUIP_UNWEAR = 23400;
-        public const int ROLE_EQUIP_WEAR = 23401;
+        public const int ROLE_EQUIP_UNWEAR = (int)EvtType.BagItemAdd;         // taken off: back in the bag
+        public const int ROLE_EQUIP_WEAR = (int)EvtType.BagItemDelete;        // worn: out of the bag
     }
 }

@@ -233,16 +233,18 @@ namespace Lannono.Net
         private void Deliver(int id, MsgBody mb)
         {
             List<Action<MsgBody, int>> list;
-            // Copies: a handler may register or remove handlers while it runs.
-            if (_handlers.TryGetValue(id, out list))
+            // The unit's own handlers (the logic that keeps its state) go first, so that widgets
+            // refreshing on the same message read the new state. Copies: a handler may register
+            // or remove handlers while it runs.
+            Dictionary<int, List<Action<MsgBody, int>>> handlers;
+            if (_unitHandlers.TryGetValue(mb.unit_id, out handlers) && handlers.TryGetValue(id, out list))
             {
                 foreach (Action<MsgBody, int> handler in list.ToArray())
                 {
                     handler(mb, id);
                 }
             }
-            Dictionary<int, List<Action<MsgBody, int>>> handlers;
-            if (_unitHandlers.TryGetValue(mb.unit_id, out handlers) && handlers.TryGetValue(id, out list))
+            if (_handlers.TryGetValue(id, out list))
             {
                 foreach (Action<MsgBody, int> handler in list.ToArray())
                 {

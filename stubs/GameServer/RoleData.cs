@@ -34,6 +34,8 @@ namespace GameServer
             role.Info.hair = asked.hair;
             role.Info.level = 1;
             role.Attr = NewAttr(role.Info.id);
+            GiveStarterItems(role);
+            GiveStarterMoney(role);
             _data.BirthPlace(out role.SceneId, out role.Pos);
 
             foreach (int skillId in classes.skills)
@@ -65,17 +67,7 @@ namespace GameServer
             QuestData quest;
             if (_data.Quests.TryGetValue(classes.quest_id, out quest) && CanAccept(role, quest))
             {
-                PendingQuestInfo info = new PendingQuestInfo();
-                info.data_id = quest.id;
-                info.cur_state = (int)QuestState.QUEST_STATE_ACCEPT;
-                foreach (TypeParamVal cond in quest.complete_conds)
-                {
-                    StateCond state = new StateCond();
-                    state.type = cond.type;
-                    state.param = cond.param;
-                    info.conds.Add(state);
-                }
-                role.Quests.Add(info);
+                role.Quests.Add(PendingQuest(quest));
             }
             return role;
         }
@@ -211,6 +203,7 @@ namespace GameServer
                 }
             }
             Send(session, MsgNo.QuestGetRes, quests);
+            Send(session, MsgNo.SocialAlwaysRoleNtf, new SocialAlwaysRoleNtf { role_info = AlwaysOf(role) });
         }
 
         // Skill_Get_Combo_Skill_Infos_Req -> Res: the combo skills the role has learned.

@@ -20,6 +20,7 @@ namespace GameServer
         public int Port;
         public List<SceneData> Scenes;
         public List<LayoutData> Layouts;
+        public List<PortalData> Portals;
         public Dictionary<int, ClassesData> Classes = new Dictionary<int, ClassesData>();
         public Dictionary<int, SkillData> Skills = new Dictionary<int, SkillData>();
         public Dictionary<int, SkillComboData> Combos = new Dictionary<int, SkillComboData>();
@@ -39,6 +40,7 @@ namespace GameServer
             }
             data.Scenes = Read<SceneData>("SceneHash");
             data.Layouts = Read<LayoutData>("LayoutHash");
+            data.Portals = Read<PortalData>("Portals");
             foreach (ClassesData row in Read<ClassesData>("Career"))
             {
                 data.Classes[row.id] = row;
@@ -58,7 +60,7 @@ namespace GameServer
             return data;
         }
 
-        private static List<T> Read<T>(string table)
+        internal static List<T> Read<T>(string table)
         {
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Data", table + ".json");
             return JsonSerializer.Deserialize<List<T>>(File.ReadAllText(file), _options);

@@ -19,9 +19,9 @@ namespace Lannono.Tests
         private const string Agreement = "Canvas/Middle/LayoutUserAgreementWidget(Clone)/UserAgreementWidget(Clone)";
         private const string Login = "Canvas/Middle/LayoutLogin(Clone)";
         private const string Create = "Canvas/Middle/LayoutRoleCreateWidget(Clone)/RoleCreateWidget(Clone)";
-        private const string Select = "Canvas/Middle/LayoutRoleSelectWidget(Clone)/RoleSelectWidget(Clone)";
-        private const string Hud = "Canvas/Middle/LayoutMainWidget(Clone)";
-        private const string Menu = Hud + "/MenuWidget(Clone)/TopBtnNodes";
+        internal const string Select = "Canvas/Middle/LayoutRoleSelectWidget(Clone)/RoleSelectWidget(Clone)";
+        internal const string Hud = "Canvas/Middle/LayoutMainWidget(Clone)";
+        internal const string Menu = Hud + "/MenuWidget(Clone)/TopBtnNodes";
 
         // Accept the agreement and choose the one server.
         private static readonly string[] ToLogin =
@@ -31,19 +31,19 @@ namespace Lannono.Tests
             "click " + Login + "/ServerListWidget(Clone)/RightList/VerticalScrollRect/Container/ServerItemTab(Clone)/Button",
         };
 
-        private static string[] LogIn(string account)
+        internal static string[] LogIn(string account)
         {
             return new[] { "click " + Login + "/Login(Clone)/StartBtn", "type " + Login + "/AccountLoginWidget(Clone)/bg/InputField_user " + account,
                            "click " + Login + "/AccountLoginWidget(Clone)/bg/login", "wait 60" };
         }
 
-        private static string[] CreateRole(string name)
+        internal static string[] CreateRole(string name)
         {
             return new[] { "type " + Create + "/InputName " + name, "click " + Create + "/Create", "wait 60" };
         }
 
         // A new account's first role, entered: the HUD is up after this.
-        private static string[] ToWorld(string account)
+        internal static string[] ToWorld(string account)
         {
             return ToLogin.Concat(LogIn(account)).Concat(CreateRole("Hero_" + account)).Concat(new[] { "click " + Select + "/start", "wait 200" }).ToArray();
         }
@@ -54,7 +54,7 @@ namespace Lannono.Tests
             return Regex.Split(output, "^Canvas$", RegexOptions.Multiline).Skip(1).ToArray();
         }
 
-        private static string[] Play(params string[][] parts)
+        internal static string[] Play(params string[][] parts)
         {
             HostRun run = HostRun.Play(parts.SelectMany(p => p).ToArray());
             return Screens(run.Out);

@@ -122,6 +122,12 @@ namespace Lannono.Logic.Trade
         private void OnSwapStartUpTrap(MsgBody mb, int extId)
         {
             var msg = mb.GetValue<FTFSwapStartUpTrap>(extId);
+            // The prompt names the asker: while its profile is fetched this trap waits, and is
+            // re-delivered once it arrives.
+            if (Social.SocialInfoHash.SocialInfo(msg.user1_id, extId, mb) == null)
+            {
+                return;
+            }
             EvtDispatcher.Dispatch(EvtType.FTFSwapStatus, msg);
         }
         #endregion

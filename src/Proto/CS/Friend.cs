@@ -99,26 +99,27 @@ namespace Lannono.Proto.CS
         public ulong id { get; set; }
     }
 
-    // Every value distinct: FriendHash keys one list per member.
+    // One value per list: the names the UI and the logic give one list (friends, applications, blacklist,
+    // recent contacts, recent team mates) carry the same value, as the server keeps one list of each.
     public enum FriendType
     {
         Friend = 1,
         Apply = 2,
         Black = 3,
         Recent = 4,
-        FRIEND_TYPE_FRIEND = 5,
-        FRIEND_TYPE_APPLY = 6,
-        FRIEND_TYPE_TEAM = 7,
-        FRIEND_BLACKLIST = 8,
-        Fd_Friend = 9,
-        ADD_FRIEND = 10,
-        ADD_ENEMY = 11,
-        RECENT_TALK = 12,
-        RECENT_TEAM = 13,
-        RECEIVE_APPLY = 14,
-        ADD_BLACK = 15,
-        EnemyBlacklist = 16,
-        ALL = 17,
+        FRIEND_TYPE_FRIEND = 1,
+        FRIEND_TYPE_APPLY = 2,
+        FRIEND_TYPE_TEAM = 5,
+        FRIEND_BLACKLIST = 3,
+        Fd_Friend = 1,
+        ADD_FRIEND = 1,
+        ADD_ENEMY = 6,
+        RECENT_TALK = 4,
+        RECENT_TEAM = 5,
+        RECEIVE_APPLY = 2,
+        ADD_BLACK = 3,
+        EnemyBlacklist = 3,
+        ALL = 7,
     }
 
     public enum SocialIdType

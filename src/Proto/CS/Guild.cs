@@ -334,25 +334,26 @@ namespace Lannono.Proto.CS
 
     public enum GuildMember
     {
-        CHAIRMAN = 4,
+        CHAIRMAN = 1,
     }
 
-    // Member ranks lowest; GuildOfficialPosition, GuildPost and GuildMember use the same numbers.
+    // A smaller number is a higher office, as every guild screen compares them (AttrDefine.GUILD_OFFICE
+    // too); GuildOfficialPosition, GuildPost and GuildMember use the same numbers.
     public enum GuildOfficial
     {
-        Member = 1,
-        Elder = 2,
-        ViceChairman = 3,
-        Chairman = 4,
+        Chairman = 1,
+        ViceChairman = 2,
+        Elder = 3,
+        Member = 4,
     }
 
     public enum GuildOfficialPosition
     {
-        GUILD_OFFICIAL_ELDER = 2,
+        GUILD_OFFICIAL_ELDER = 3,
     }
 
     public enum GuildPost
     {
-        PRIVATES = 1,
+        PRIVATES = 4,
     }
 }

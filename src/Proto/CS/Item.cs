@@ -166,7 +166,7 @@ namespace Lannono.Proto.CS
     public enum PropClassify
     {
         PROPERTY = 1,
-        Effect = 3,
+        Effect = 12,                        // a classify of its own: the market's menu titles must differ
         Task = 11,
     }
 }

@@ -16,12 +16,17 @@ namespace Lannono.Proto.CS
         SpUnenough = 402,                   // not enough SP for a combo skill
         MuUnenough = 403,                   // not enough mana for a skill
         Ban = 501,                          // the sender may not chat
+        MoneyUnenough = 502,                // not enough money for a purchase
         OpenBox_Id_Invalid = 601,           // activity award box unknown
         OpenBox_HaveGot = 602,              // activity award box already taken
         PRIORITY_NOT_REACHED = 701,         // playing not unlocked yet
         CROSS_BATTLE_NO_PASS = 702,         // previous level of the playing not passed
+        RechargeUnpaid = 801,               // no top-up paid: the first top-up gift cannot be claimed
         EE_CE_GUILD_APPLYED_FLOW = 1820,    // guild application sent
         EE_CE_GUILD_APPLY_SUESS = 1821,     // guild application accepted
+        GuildNameExist = 1822,              // guild name already taken
+        TeamMemberFull = 1831,              // the team applied to is full
+        TeamLevelLimit = 1832,              // the team applied to asks for a higher level
         FRIEND_OUT_NUM = 1901,              // friend or block list full
         FRIEND_ALREADY_FRIEND = 1902,       // already a friend
         FRIEND_ALREADY_APPLY = 1903,        // friend request already sent
@@ -39,11 +44,12 @@ namespace Lannono.Proto.CS
     }
 
     /// <summary>
-    /// Status of guild answers (1802, compared as a number in GuildWidget, is "in no guild").
+    /// Status of guild answers. 1802 answers GuildGetReq for a role in no guild: GuildWidget compares
+    /// the number and opens the guild list, Guild.GetGuildRes keeps no guild data for it.
     /// </summary>
     public enum CSErr
     {
         Success = 0,
-        ErrAlreadyInGuild = 1801,
+        ErrAlreadyInGuild = 1802,
     }
 }

@@ -694,11 +694,11 @@ namespace Lannono.UI.Base
         public static bool CheckBindGold(int price, int num = 1)
          {
             long curNum = 0;
-            // When several entries share the GOLD type, the last one wins. With none, the balance
-            // counts as 0.
+            // The bind-gold balance (type 4, the price type BuyItemPanel checks here). When several
+            // entries share the type, the last one wins. With none, the balance counts as 0.
             foreach (var m in MainRole.RoleInfo.money_infos)
             {
-                if (m.m_type == (int)MoneyType.GOLD)
+                if (m.m_type == (int)MoneyType.MtCoupon)
                 {
                     curNum = m.m_val;
                 }

@@ -42,7 +42,7 @@ namespace Lannono.UI.Fight
             _autoRun = new List<IAutoFight>();
             _autoRun.Add(new AutoFightPotionMgr());
             _autoRun.Add(new AutoFightSkillMgr());
-            _timer = Helper.TimerHeap.CreateTimer(100, Update);
+            _timer = Helper.TimerHeap.CreateTimer(100, Update, null, true);
         }
 
         public void OnDestroy()

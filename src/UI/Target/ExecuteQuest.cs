@@ -28,7 +28,7 @@ namespace Lannono.UI.Target
             EvtDispatcher.Register((int)EvtDefine.AwardRewardWidget, CancelExecuting);
             EvtDispatcher.Register((int)EvtDefine.OnTaskToExecuteQuest, OnQuestAuto);
             // The 1000 passed here is the one-second poll interval.
-            _timer = Helper.TimerHeap.CreateTimer(1000, Update);
+            _timer = Helper.TimerHeap.CreateTimer(1000, Update, null, true);
         }
 
 

@@ -284,8 +284,9 @@ namespace Lannono.UI.Trade
 			{
 				return Helper.MainRole.Items.Get(Id, log: false).ItemInfo;
 			}
-			// Ids not found among bag items are looked up in the equipment set.
-			return Helper.MainRole.Equips.Get(Id, log: false).ItemInfo;
+			// Ids not found among bag items are looked up in the equipment set; an id held in
+			// neither (none is set before Init) gives null.
+			return Helper.MainRole.Equips.Get(Id, log: false)?.ItemInfo;
 		}
 
 		protected EquipSpecInfo GetGoodsEquipSpecInfo()

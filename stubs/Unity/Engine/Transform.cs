@@ -39,7 +39,8 @@ namespace UnityEngine
                 Transform next = current.FindDirectChild(parts[i]);
                 if (next == null)
                 {
-                    if (!current.gameObject.m_Placeholder)
+                    // A "(Clone)" is made only by Instantiate: no prefab holds one, placeholder or not.
+                    if (!current.gameObject.m_Placeholder || parts[i].EndsWith("(Clone)"))
                     {
                         return null;
                     }

@@ -43,11 +43,11 @@ namespace Lannono.Logic.Social.Friend
             _blackCountMax = 50;
             _friends = new Dictionary<FriendType, List<ulong>>();
             Type type = typeof(FriendType);
-            // One empty list for every public static field of FriendType, so indexing _friends by
-            // any enum value never throws a missing key.
+            // One empty list for every value of FriendType (names of one value share it), so indexing
+            // _friends by any enum value never throws a missing key.
             foreach (FieldInfo fi in type.GetFields(BindingFlags.Static | BindingFlags.Public))
             {
-                _friends.Add((FriendType)fi.GetValue(null), new List<ulong>());
+                _friends[(FriendType)fi.GetValue(null)] = new List<ulong>();
             }
             _beApplyPlayer = new List<ulong>();
             _gotType = new List<FriendType>();

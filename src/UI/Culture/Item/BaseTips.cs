@@ -208,9 +208,9 @@ namespace Lannono.UI.Culture.Item
                     {
                         //装备穿戴
                         var equip = equipHash.Get(FullInfo.ItemInfo.id, false);
-                        // Classify 9 is the accessory branch; any other classify except 4 falls
+                        // Amulets are the accessory branch; any other classify except plain equipment falls
                         // through and no wear request is sent.
-                        if (equip != null && equip.GetData(true).classify == 9) //饰品
+                        if (equip != null && equip.GetData(true).classify == (int)EquipClassify.AMULET) //饰品
                         {
                             // From the equip grid the same request is sent with position 0, which
                             // the button text shows as take off.
@@ -237,7 +237,7 @@ namespace Lannono.UI.Culture.Item
                             }
 
                         }
-                        else if (equip != null && equip.GetData(true).classify == 4) //非饰品
+                        else if (equip != null && equip.GetData(true).classify == (int)ItemType.EQUIP) //非饰品
                         {
                             if (IsEquipGrid == true)
                             {

@@ -4,8 +4,8 @@ using Lannono.Proto.Com;
 namespace Lannono.UI.Culture.Item
 {
     /// <summary>
-    /// Reward slot for swapped equipment; InitItemInfo must run before the full info is built,
-    /// since SetFullInfo reads the stored equipment.
+    /// Reward slot for swapped equipment; it stays empty until InitItemInfo gives it the stored
+    /// equipment (the refresh on creation comes first).
     /// </summary>
     public class FTFSwapGridWidget : AwardItemGrid
     {
@@ -25,6 +25,11 @@ namespace Lannono.UI.Culture.Item
         /// </summary>
         protected override void SetFullInfo()
         {
+            if (_itemInfo == null)
+            {
+                base.SetFullInfo();
+                return;
+            }
             _full = new Logic.Culture.Equip();
             _full.ItemInfo = _itemInfo.item_info;
             _full.EquipSpecInfo = _itemInfo.equip_spec_info;

@@ -35,7 +35,13 @@ namespace Lannono.UI.Culture.Item
         /// </summary>
         protected override void SetFullInfo()
         {
-            // The cell is built from the listing. With no GoodsInfo, both parts of _full are null.
+            // The cell is built from the listing; with no GoodsInfo yet (the refresh on creation
+            // comes first) it is empty.
+            if (GoodsInfo == null)
+            {
+                base.SetFullInfo();
+                return;
+            }
             _full = new Lannono.Logic.Culture.Equip();
             _full.ItemInfo = GoodsInfo?.item_info;
             _full.EquipSpecInfo = GoodsInfo?.equip_info;

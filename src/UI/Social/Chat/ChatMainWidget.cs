@@ -479,7 +479,7 @@ namespace Lannono.UI.Social.Chat
                     }
                     break;
                 case ChannelType.World:
-                    break;
+                    return true;
                 case ChannelType.School:
                     return true;
             }

@@ -71,6 +71,8 @@ namespace Lannono.UI.Social.Friend
         {
             // The event payload must be a boxed ulong role ID; any other type throws on this cast.
             _roleID = (ulong)obj;
+            // A profile already cached is not fetched again (no 5002 follows): the row is drawn now.
+            AddRole();
         }
         protected override void GetRegisterMsg(List<int> registerCmds)
         {

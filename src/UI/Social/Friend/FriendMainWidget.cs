@@ -54,6 +54,7 @@ namespace Lannono.UI.Social.Friend
             SetChatTab(FriendType.ADD_FRIEND);
             SetListTab(FriendType.RECEIVE_APPLY);
             SetListTab(FriendType.ADD_BLACK);
+            Find();
             ShowChat();
 
         }

@@ -75,7 +75,9 @@ namespace Lannono.UI.Social.Guild
         protected override void GetRegisterMsg(List<int> registerCmds)
         {
             registerCmds.AddRange(new List<int>{(int)ClientToServerCmd.GUILDMEMBERS,(int)ClientToServerCmd.GUILDENROLLS,
-                (int)ClientToServerCmd.GUILDMEMBER,(int)ClientToServerCmd.GUILDENROLL});
+                (int)ClientToServerCmd.GUILDMEMBER,(int)ClientToServerCmd.GUILDENROLL,
+                // The applicants' names come with their social info, asked for once the list arrives.
+                Proto.CS.MsgCmd.SocialInfoGetRes});
         }
 
         protected override void OnRefresh()

@@ -202,6 +202,11 @@ namespace Lannono.UI.Social.Guild
 
         private void GuildCreateSucces(MsgBody mb, int extId)
         {
+            // A refused name (its prompt shows) leaves the list open.
+            if (mb.err_code != 0)
+            {
+                return;
+            }
             PopLayout();
             GoldAndGuildMoneyTopWidget.CreateTopAndWidget<GuildTabWidget>("ui_text_guild", "Common/LeftTabWidget");
         }

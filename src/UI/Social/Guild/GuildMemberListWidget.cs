@@ -61,6 +61,11 @@ namespace Lannono.UI.Social.Guild
             registerCmds.AddRange(new List<int>()
             {
                 (int)CommandDef.CMD_GUILD_PUBLISH_NTF,
+                // The members' names come with their social info, asked for once the member list arrives;
+                // a kick or an appointment changes the list Guild keeps.
+                Proto.CS.MsgCmd.SocialInfoGetRes,
+                (int)CommandDef.CMD_GUILD_KICKOFF_R,
+                (int)Proto.CS.CSAction.CmdCsGuildOfficialAppointRes,
             });
         }
 

@@ -104,6 +104,7 @@ namespace Lannono.UI.Social.Guild
                 (int)CommandDef.CMD_GUILD_KICKOFF_R,
                 (int)CommandDef.CMD_GUILD_PUBLISH_R,
                 (int)CommandDef.CMD_GUILD_INFO_NTF,
+                (int)Cmd.S2CGetGuildION,
             });
         }
 

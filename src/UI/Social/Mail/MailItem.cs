@@ -68,7 +68,7 @@ namespace Lannono.UI.Social.Mail
 
         public void SetMailState()
         {
-            // The "Text_read" marker is shown only for unopened mail.
+            // The "Text_read" marker is shown once the mail is read (reading clears is_open, MailMgr.MailReadNtf).
             if (!_mailInfo.is_open)
             {
                 _icon.gameObject.SetActive(true);

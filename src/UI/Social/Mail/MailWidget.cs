@@ -269,7 +269,7 @@ namespace Lannono.UI.Social.Mail
                     var grid = Widget<MailGridWidget>.Create("Culture/Item/BagGridWidget");
                     Utils.SetParent(_rewardContent, grid.transform);
                     var item = Item.Create(_curInfo.items[i]);
-                    grid.Equip = (Equip)item;
+                    grid.Equip = item as Equip;
                     grid.Id = (ulong)_curInfo.items[i].data_id;
                     grid.Count = _curInfo.items[i].overlap_count;
                     _mailGrids.Add(grid);

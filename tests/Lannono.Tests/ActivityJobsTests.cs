@@ -1,0 +1,112 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Lannono.Tests
+{
+    // Jobs J14, J33, J34 and J35 of analysis/jobs.md (options, welfare, opening-server activity, story and guide), played through the host example.
+    public class ActivityJobsTests
+    {
+        private const string Hud = LoginJobsTests.Hud;
+        private const string Top = "Canvas/Middle/LayoutTopWidget(Clone)";
+        private const string OpenOptions = Hud + "/MenuWidget(Clone)/TopBtnNodes";
+        private const string Sound = Top + "/OptionBaseWidget(Clone)/bg/Text_sound/Toggle";
+        private const string Welfare = Hud + "/ButtonWidget(Clone)/Btn_welfare";
+        private const string FirstTopUp = Top + "/FirstRechargeWidget(Clone)";
+        private const string QuestRow = Hud + "/LeftTabWidget(Clone)/show/Quest(Clone)/VerticalScrollRect/Container/QuestItem(Clone)/desc/Button";
+        private const string Dialog = "Canvas/Middle/LayoutDialogWidget(Clone)/DialogWidget(Clone)";
+        private const string NpcButton = Dialog + "/dialoginfo/button/npc/NPCDialogDefaultTab(Clone)";
+        private const string QuestEnd = Dialog + "/QuestDialogWidget(Clone)/panel/questEnd/NPCDialogDefaultTab(Clone)";
+        private const string Gift = Top + "/UpgradeGameWidget(Clone)/bg/scroll/content/OpenSuitGiftWidget(Clone)";
+
+        private static readonly string[] ToOptions =
+        {
+            "click " + OpenOptions + "/btn_menu", "wait 30", "click " + OpenOptions + "/FunctionButton_UP/set", "wait 30",
+        };
+
+        [Fact]
+        public void J14_TheSoundSwitchTurnedOffStaysOffWhenTheOptionsOpenAgain()
+        {
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j14"), ToOptions, new[] { "show", "click " + Sound,
+                "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show" }, ToOptions, new[] { "show" });
+
+            Assert.Contains(Top + "/TopWidget(Clone)/Title  \"ui_text_setting\"", screens[0]);
+            Assert.Contains(Top + "/OptionBaseWidget(Clone)/bg/bg_bottom/Text_number/Text_value  \"j14\"", screens[0]);
+            // Sound is on by default: its switch shows no "off" background.
+            Assert.Contains(Sound, screens[0]);
+            Assert.DoesNotContain(Sound + "/Background", screens[0]);
+            Assert.DoesNotContain(Top, screens[1]);
+            // Opened again, the switch is loaded from the saved option: off.
+            Assert.Contains(Sound + "/Background", screens[2]);
+        }
+
+        // The rows of a list share a name; these tests tell them apart by their order in the listing.
+        private static string Unnumbered(string screen)
+        {
+            return Regex.Replace(screen, @"#\d+", "");
+        }
+
+        [Fact]
+        public void J33_TheFirstTopUpGiftShowsItsPrizesAndIsRefusedWhileNothingIsPaid()
+        {
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j33"), new[] { "click " + Welfare, "wait 60", "show",
+                "click " + FirstTopUp + "/bg/recharge/bg/btn", "wait 10", "show" }).Select(Unnumbered).ToArray();
+
+            Assert.Contains(Top + "/TopWidget(Clone)/Title  \"ui_main_welfare\"", screens[0]);
+            Assert.Contains(FirstTopUp + "/bg/recharge/bg/scroll/content/BagGridWidget(Clone)/Count  \"100\"", screens[0]);
+            Assert.DoesNotContain("PromptBox", screens[0]);
+            // No purchase is made: billing has no paid top-up, the server refuses the gift and the panel stays.
+            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"RechargeUnpaid\"", screens[1]);
+            Assert.Contains(FirstTopUp + "/bg/recharge/bg/btn", screens[1]);
+        }
+
+        [Fact]
+        public void J34_ALevelRaceGiftTheRoleReachedIsClaimedOnceAndTheHigherOnesStayLocked()
+        {
+            string[] open = { "click " + Hud + "/ButtonWidget(Clone)/Btn_openSuit", "wait 60" };
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j34"), open, new[] { "show", "click " + Gift + "/btns/get", "wait 30",
+                "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" }, open, new[] { "show" }).Select(Unnumbered).ToArray();
+
+            // A level-1 role: the level-1 gift can be taken, the level-10 one is below target; the activity's clock runs.
+            Assert.Contains(Top + "/OpenSuitWidget(Clone)/element/title/timerText  \"167：", screens[0]);
+            int level1 = screens[0].IndexOf(Gift + "/limintText  \"1ui_text_level\"");
+            int level10 = screens[0].IndexOf(Gift + "/limintText  \"10ui_text_level\"");
+            int get = screens[0].IndexOf(Gift + "/btns/get");
+            Assert.True(level1 >= 0 && level1 < get && get < level10);
+            Assert.Contains(Gift + "/btns/no/text  \"ui_phase_open_suit_belowTarget\"", screens[0]);
+            // Opened again, the list comes from the server: the gift is taken and listed after the locked ones.
+            Assert.DoesNotContain(Gift + "/btns/get", screens[1]);
+            Assert.True(screens[1].IndexOf(Gift + "/btns/received") > screens[1].IndexOf(Gift + "/limintText  \"30ui_text_level\""));
+            Assert.True(screens[1].IndexOf(Gift + "/limintText  \"1ui_text_level\"") > screens[1].IndexOf(Gift + "/limintText  \"30ui_text_level\""));
+        }
+
+        [Fact]
+        public void J35_TheHudTipsTheNextFeatureAndTheNextQuestBringsItsGuide()
+        {
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j35"), new[] { "show",
+                "click " + QuestRow, "wait 300", "click " + NpcButton, "wait 30", "click " + NpcButton, "wait 30", "click " + QuestEnd, "wait 60", "show",
+                "click " + QuestRow, "wait 400", "click " + Dialog + "/dialoginfo/closezone", "wait 30", "click " + QuestRow, "wait 100",
+                "click " + QuestEnd, "wait 60", "show" });
+
+            // From the start the HUD tips the next feature's level (the dungeon at level 5).
+            Assert.Contains(Hud + "/TipWidget(Clone)/bg/content  \"tip_desc_dungeon\"", screens[0]);
+            Assert.DoesNotContain("GuideWidget", screens[0]);
+            // Accepting the first quest brings no guide; handing it in brings quest 101, whose guide opens with its dialog.
+            Assert.DoesNotContain("GuideWidget", screens[1]);
+            Assert.Contains("Canvas/Top/GuideWidget(Clone)/GuideDialogWidget(Clone)/dialoginfo/desc  \"dialog_guide_1\"", screens[2]);
+        }
+
+        // The sign-in tab is the welfare panel's 2nd tab.
+        [Fact]
+        public void J33_SigningInGivesTheDaysGift()
+        {
+            string tabs = Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/MyTeamWidgetTab(Clone)";
+            string days = Top + "/SignInWidget(Clone)/bg/scroll/content/WelfareSignInGridWidget(Clone)";
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j33s"), new[] { "click " + Welfare, "wait 60",
+                "click " + tabs + "#2", "wait 60", "show", "click " + days, "wait 10", "show" });
+
+            Assert.Contains(Top + "/SignInWidget(Clone)/bg/title/text  \"ui_welfare_signin_title 1\"", screens[0]);
+            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ui_rolemsg_additem item_hp_small * 1\"", screens[1]);
+        }
+    }
+}

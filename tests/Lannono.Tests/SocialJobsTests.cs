@@ -1,0 +1,305 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Herm;
+using Lannono.Proto.CS;
+using ProtoBuf;
+using ProtoBuf.Meta;
+using Xunit;
+
+namespace Lannono.Tests
+{
+    // Jobs J24-J29 of analysis/jobs.md (mail, friends, chat, rank list), played through the host example.
+    public class SocialJobsTests
+    {
+        private const string Menu = LoginJobsTests.Menu;
+        private const string Top = "Canvas/Middle/LayoutTopWidget(Clone)";
+        private const string Back = Top + "/TopWidget(Clone)/ButtonBack";
+        private const string Mail = Top + "/MailWidget(Clone)";
+        private const string Bag = Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)";
+
+        // Opens a screen of the HUD's menu.
+        private static string[] Open(string button)
+        {
+            return new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/" + button, "wait 60", "show" };
+        }
+
+        // The lines "<row>[#N]/<rest>" of the screen: one for each row of that name that shows it.
+        internal static int Count(string screen, string row, string rest)
+        {
+            return Regex.Matches(screen, "^" + Regex.Escape(row) + "(#\\d+)?/" + Regex.Escape(rest) + "$", RegexOptions.Multiline).Count;
+        }
+
+        [Fact]
+        public void J24_TheWelcomeMailIsReadItsItemsClaimedIntoTheBagAndItIsDeleted()
+        {
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j24"), Open("bag"), new[] { "click " + Back, "wait 30" },
+                Open("mail"), new[] { "click " + Mail + "/bg_detial/btn_accept", "wait 60", "show",
+                                      "click " + Mail + "/bg_list/btn_delete", "wait 60", "show", "click " + Back, "wait 30" },
+                Open("bag"), new[] { "click " + Back, "wait 30" }, Open("mail"));
+
+            // The first mail opens by itself: the system sender, its text and three stacks to claim.
+            Assert.Contains(Mail + "/bg_list/ScrollView/Content/MailListItem(Clone)/Text_title  \"mail_sender_system\"", screens[1]);
+            Assert.Contains(Mail + "/bg_detial/Text_title/Text_value  \"mail_title_welcome\"", screens[1]);
+            Assert.Equal(new[] { "3", "3", "1" }, Regex.Matches(screens[1], "reaward/ScrollView/Content/BagGridWidget\\(Clone\\)(#\\d+)?/Count  \"(\\d+)\"").Select(m => m.Groups[2].Value));
+            Assert.Contains(Mail + "/bg_detial/btn_accept/Text  \"提  取\"", screens[1]);
+            // Claimed: nothing left to claim, the button deletes; the stacks are in the bag.
+            Assert.DoesNotContain("reaward/ScrollView/Content/BagGridWidget", screens[2]);
+            Assert.Contains(Mail + "/bg_detial/btn_accept/Text  \"删  除\"", screens[2]);
+            Assert.Equal(Count(screens[0], Bag, "Count  \"3\"") + 2, Count(screens[4], Bag, "Count  \"3\""));
+            // "Delete all" removes the claimed mail, on the server too: it is gone when the box is fetched again.
+            Assert.Contains(Mail + "/MailEmpty", screens[3]);
+            Assert.DoesNotContain("MailListItem", screens[5]);
+            Assert.Contains(Mail + "/MailEmpty", screens[5]);
+        }
+
+        [Fact]
+        public async Task J26_FriendRequestsFromOtherPlayersAreAcceptedOrRefusedFromTheHud()
+        {
+            const string Request = LoginJobsTests.Hud + "/ButtonWidget(Clone)/tips/ButtonWidgetBtn(Clone)";
+            const string Box = "Canvas/Top/MessageBox(Clone)/Panel";
+            using (var host = await LiveHost.InWorld("j26"))
+            using (var bob = new OtherPlayer("j26b"))
+            using (var cid = new OtherPlayer("j26c"))
+            {
+                // Two other players find the host's role by name and ask it for friendship.
+                bob.AskFriend("Hero_j26");
+                cid.AskFriend("Hero_j26");
+                string[] screens = await host.Finish("wait 30", "show", "click " + Request, "wait 10", "show", "click " + Box + "/Ok", "wait 30",
+                                                     "show", "click " + Request, "wait 10", "click " + Box + "/Cancel", "wait 30", "show");
+
+                Assert.Contains(Request + "/count  \"2\"", screens[0]);
+                Assert.Contains(Box + "/Content", screens[1]);
+                // Accepted: the host is told of its new friend, and so is the one who asked.
+                Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ui_friend_tip_addFriendSuccessed\"", screens[2]);
+                Assert.Contains(Request + "/count  \"1\"", screens[2]);
+                FriendBeAddTrap accepted = bob.Receive<FriendBeAddTrap>(MsgNo.FriendBeAddTrap);
+                Assert.True(accepted.is_agree);
+                Assert.Equal(bob.FoundId, accepted.be_add_role_id);
+                // Refused: the one who asked hears it, and no request is left on the HUD.
+                Assert.False(cid.Receive<FriendBeAddTrap>(MsgNo.FriendBeAddTrap).is_agree);
+                Assert.DoesNotContain(Request, screens[3]);
+            }
+        }
+
+        [Fact]
+        public async Task J26_APlayerFoundByNameIsAskedFromItsMenuAndOnceItAgreesIsListedAmongTheFriends()
+        {
+            const string Friends = Top + "/FriendMainWidget(Clone)";
+            const string Tabs = Friends + "/element/ScrollView/content";
+            const string Find = Friends + "/FriendFindWidget(Clone)/FriendInputFieldWidget(Clone)";
+            using (var host = await LiveHost.InWorld("j26f"))
+            using (var dan = new OtherPlayer("j26d"))
+            {
+                await host.Run(Open("friend").Concat(new[] { "click " + Tabs + "/FriendBigTab(Clone)#5", "wait 30", "type " + Find + "/InputField Hero_j26d",
+                                                              "click " + Find + "/Button_send", "wait 60",
+                                                              "click " + Friends + "/FriendListWidget(Clone)/bg/ScrollView/Content/FriendRoleTab(Clone)", "wait 20",
+                                                              "click Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)#2", "wait 30" }).ToArray());
+                // The request reaches dan, who agrees.
+                dan.Answer(dan.Receive<FriendAddTrap>(MsgNo.FriendAddTrap).apply_role_id, true);
+                string[] screens = await host.Finish("wait 30", "click " + Tabs + "/FriendBigTab(Clone)#2", "wait 30", "show");
+
+                Assert.Contains(Tabs + "/bigTabList/FriendSmallTab(Clone)/Text_name  \"Hero_j26d\"", screens[0]);
+            }
+        }
+
+        [Fact]
+        public async Task J25_WorldChatReachesOtherPlayersButNotThoseWhoBlacklistedTheSender()
+        {
+            const string Chat = LoginJobsTests.Hud + "/ChatMainWidget(Clone)/bg";
+            const string Rows = Chat + "/input/content/ScrollView/Content/ChatMainItem(Clone)";
+            using (var host = await LiveHost.InWorld("j25"))
+            using (var bob = new OtherPlayer("j25b"))
+            using (var cid = new OtherPlayer("j25c"))
+            {
+                bob.Chat(ChannelType.World, "hi all");
+                string[] screens = await host.Run("click " + LoginJobsTests.Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30",
+                                                   "type " + Chat + "/input/InputField hello bob", "click " + Chat + "/input/btn_send", "wait 30", "show");
+                // The host's line is shown as its own and reaches both; bob's line reached the host.
+                Assert.Equal(1, Count(screens[0], Rows, "self/bg_content/Text_content  \"hello bob\""));
+                Assert.Contains("/bg_content/Text_content  \"hi all\"", screens[0]);
+                IMChatRly heard = bob.Receive<IMChatRly>(MsgNo.IMChatRly);
+                Assert.Equal("hello bob", heard.content);
+                Assert.Equal("Hero_j25", heard.sender_name);
+                Assert.Equal("hi all", cid.Receive<IMChatRly>(MsgNo.IMChatRly).content);
+                Assert.Equal("hello bob", cid.Receive<IMChatRly>(MsgNo.IMChatRly).content);
+
+                // Bob blacklists the host: its next line reaches cid only.
+                bob.Blacklist(heard.sender_id);
+                await host.Run("type " + Chat + "/input/InputField second", "click " + Chat + "/input/btn_send", "wait 30");
+                Assert.Equal("second", cid.Receive<IMChatRly>(MsgNo.IMChatRly).content);
+                cid.Chat(ChannelType.World, "third");
+                Assert.Equal("third", bob.Receive<IMChatRly>(MsgNo.IMChatRly).content);
+            }
+        }
+
+        [Fact]
+        public void J29_TheLevelRankShowsTheRolesPlaceAmongAllRoles()
+        {
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j29a"),
+                new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/set", "wait 30",
+                        "click " + Top + "/OptionBaseWidget(Clone)/bg/bg_bottom/Button_login", "wait 60" },
+                LoginJobsTests.LogIn("j29b"), LoginJobsTests.CreateRole("Hero_j29b"),
+                new[] { "click " + LoginJobsTests.Select + "/start", "wait 200" }, Open("rank"));
+
+            // Both roles are level 1: the older one ranks first.
+            Assert.Contains(Top + "/RankList(Clone)/bg/bottom/Text_rank/Text_value  \"2\"", screens[0]);
+        }
+
+        // The host example fed line by line, so that other players can act while its role is in the world.
+        private sealed class LiveHost : IDisposable
+        {
+            private readonly Process _host;
+            private readonly Task<string> _errors;
+
+            private LiveHost()
+            {
+                var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+                {
+                    RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+                    WorkingDirectory = AppContext.BaseDirectory,
+                };
+                _host = Process.Start(psi);
+                _errors = _host.StandardError.ReadToEndAsync();
+            }
+
+            // A new account's role, entered: returns once the HUD shows.
+            public static async Task<LiveHost> InWorld(string account)
+            {
+                var live = new LiveHost();
+                string[] screens = await live.Run(LoginJobsTests.ToWorld(account).Append("show").ToArray());
+                Assert.Contains(LoginJobsTests.Hud, screens[0]);
+                return live;
+            }
+
+            // Runs the commands; returns the listings their "show"s printed.
+            public async Task<string[]> Run(params string[] commands)
+            {
+                foreach (string command in commands)
+                {
+                    _host.StandardInput.WriteLine(command);
+                }
+                // The host answers a line it does not know with "unknown command: …": that marks the end of this run's output.
+                _host.StandardInput.WriteLine("echo-end");
+                _host.StandardInput.Flush();
+                var output = new System.Text.StringBuilder();
+                await Task.Run(() =>
+                {
+                    string line;
+                    while ((line = _host.StandardOutput.ReadLine()) != null && line != "unknown command: echo-end")
+                    {
+                        output.AppendLine(line);
+                    }
+                }).WaitAsync(TimeSpan.FromSeconds(90));
+                return Regex.Split(output.ToString(), "^Canvas$", RegexOptions.Multiline).Skip(1).ToArray();
+            }
+
+            // Runs the last commands and quits.
+            public async Task<string[]> Finish(params string[] commands)
+            {
+                string[] screens = await Run(commands);
+                _host.StandardInput.WriteLine("quit");
+                _host.StandardInput.Close();
+                await _errors.WaitAsync(TimeSpan.FromSeconds(60));
+                return screens;
+            }
+
+            public void Dispose()
+            {
+                if (!_host.HasExited)
+                {
+                    _host.Kill(true);
+                }
+                _host.Dispose();
+            }
+        }
+
+        // Another player's client on a connection of its own: logs in, makes a role and enters the world.
+        private sealed class OtherPlayer : IDisposable
+        {
+            private readonly TcpClient _client;
+            private readonly NetworkStream _stream;
+
+            public ulong FoundId { get; private set; }
+
+            public OtherPlayer(string account)
+            {
+                int port = int.Parse(Regex.Match(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Data/DirHash.json")), "\"gated_port\": *(\\d+)").Groups[1].Value);
+                _client = new TcpClient("127.0.0.1", port);
+                _stream = _client.GetStream();
+                Send(MsgNo.LoginReq, new LoginReq { account = account });
+                Receive<LoginRes>(MsgNo.LoginRes);
+                Send(MsgNo.RoleCreateReq, new RoleCreateReq { login_role_info = new LoginRoleInfo { name = "Hero_" + account, classes = 1, gender = 1 } });
+                Receive<object>(MsgNo.RoleCreateRes);
+                Send(MsgNo.LoginListReq, null);
+                ulong roleId = Receive<LoginListRes>(MsgNo.LoginListRes).active_role_id;
+                Send(MsgNo.LoginEnterReq, new LoginEnterReq { active_role_id = roleId });
+                Receive<LoginEnterRes>(MsgNo.LoginEnterRes);
+            }
+
+            // Finds the role of that name, as the friend screen's search does, and asks it for friendship.
+            public void AskFriend(string name)
+            {
+                Send(MsgNo.SocialMappingIdReq, new SocialMappingIdReq { type = (int)SocialIdType.ROLE_NAME, name = name });
+                FoundId = Receive<SocialMappingIdRes>(MsgNo.SocialMappingIdRes).id;
+                Send(MsgNo.FriendAddNtf, new FriendAddNtf { role_id = FoundId });
+            }
+
+            public void Chat(ChannelType channel, string text)
+            {
+                Send(MsgNo.IMChatRly, new IMChatRly { channel = (int)channel, content = text });
+            }
+
+            public void Answer(ulong applicant, bool agree)
+            {
+                Send(MsgNo.FriendBeAddNtf, new FriendBeAddNtf { apply_role_id = applicant, is_agree = agree });
+            }
+
+            public void Blacklist(ulong roleId)
+            {
+                Send(MsgNo.FriendPullBlackNtf, new FriendPullBlackNtf { role_id = roleId });
+            }
+
+            private void Send(int id, object msg)
+            {
+                var mb = new MsgBody { msg_id = id };
+                if (msg != null)
+                {
+                    Extensible.AppendValue(RuntimeTypeModel.Default, mb, id, DataFormat.Default, msg);
+                }
+                var body = new MemoryStream();
+                Serializer.Serialize(body, mb);
+                int n = (int)body.Length;
+                _stream.Write(new[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n });
+                _stream.Write(body.ToArray());
+            }
+
+            // The body of the next message of that id (the others are skipped).
+            public T Receive<T>(int id)
+            {
+                _client.ReceiveTimeout = 20000;
+                while (true)
+                {
+                    byte[] header = new byte[4];
+                    _stream.ReadExactly(header);
+                    byte[] body = new byte[(header[0] << 24) | (header[1] << 16) | (header[2] << 8) | header[3]];
+                    _stream.ReadExactly(body);
+                    MsgBody mb = Serializer.Deserialize<MsgBody>(new MemoryStream(body));
+                    if (mb.msg_id == id)
+                    {
+                        return typeof(T) == typeof(object) ? default(T) : mb.GetValue<T>(id);
+                    }
+                }
+            }
+
+            public void Dispose()
+            {
+                _client.Dispose();
+            }
+        }
+    }
+}

@@ -1,0 +1,269 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Herm;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using ProtoBuf;
+using ProtoBuf.Meta;
+using Xunit;
+
+namespace Lannono.Tests
+{
+    // Jobs J30-J32 of analysis/jobs.md (market, shops, face-to-face trade), played through the host example.
+    public class TradeJobsTests
+    {
+        private const string Menu = LoginJobsTests.Menu;
+        private const string Top = "Canvas/Middle/LayoutTopWidget(Clone)";
+        private const string Money = Top + "/TopWidget(Clone)/ScrollView/Content/GoldItem(Clone)/text";
+        private const string ShopItem = Top + "/ShopWidget(Clone)/bg/ScrollView/Content/ShopItem(Clone)";
+        private const string BuyPanel = Top + "/BuyItemPanel(Clone)/bg/bg_buy";
+        private const string Goods = Top + "/BuyWidget(Clone)/bgGoodsList";
+        private const string Tabs = Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)";
+        private const string Mine = Top + "/SaleWidget(Clone)/bg/ScrollView/Viewport/Content/MiniGoodsInfoGridWidget(Clone)";
+        private const string Bag = Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)";
+        private const string Prompt = "Canvas/Top/PromptBox(Clone)";
+
+        // Opens the first goods' buy panel, asks for count and accepts.
+        private static string[] Buy(int count)
+        {
+            return new[] { "click " + ShopItem + "/Btn_buy", "wait 10", "type " + BuyPanel + "/bg_number/UpDownWidget(Clone)/txtValue " + count,
+                           "click " + BuyPanel + "/Btn_accept", "wait 30", "show" };
+        }
+
+        [Fact]
+        public void J31_BuyingInTheMallPaysTheDiamondsIntoTheBagUnlessThePriceIsAboveThemAndGoldBecomesBindGold()
+        {
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j31"),
+                new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/mall", "wait 60", "show" },
+                Buy(2), Buy(99),
+                // The diamonds' top-up opens the recharge shop, whose gold top-up converts gold to bind gold.
+                new[] { "click " + Money.Replace("/text", "/add"), "wait 60", "click " + Money.Replace("/text", "/add"), "wait 30",
+                        "type Canvas/Top/BuyItemPanel(Clone)/bg/bg_buy/bg_number/UpDownWidget(Clone)/txtValue 100", "show",
+                        "click Canvas/Top/BuyItemPanel(Clone)/bg/bg_buy/Btn_accept", "wait 30", "show" },
+                new[] { "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
+                        "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30", "show" });
+
+            // A new role's 100 diamonds; the first goods cost 5 each.
+            Assert.Contains(Money + "  \"100\"", screens[0]);
+            Assert.Contains(ShopItem + "/Text_name  \"item_hp_small\"", screens[0]);
+            Assert.Contains(ShopItem + "/bg_cash/Text_price  \"5\"", screens[0]);
+            Assert.Contains(Money + "  \"90\"", screens[1]);
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[1], Prompt, "Text  \"ui_rolemsg_additem item_hp_small * 2\""));
+            // 99 cost 495: the server refuses, nothing is paid.
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[2], Prompt, "Text  \"MoneyUnenough\""));
+            Assert.Contains(Money + "  \"90\"", screens[2]);
+            Assert.DoesNotContain("item_hp_small * 99", screens[2]);
+            // 100 gold make 150 bind gold (GoldToBindGold 1500 thousandths); the gold is paid.
+            Assert.Contains(Money + "  \"1000\"", screens[3]);
+            Assert.Contains("Canvas/Top/BuyItemPanel(Clone)/bg/bg_buy/bg_tips/bg_cost/Text_cost  \"150\"", screens[3]);
+            Assert.Contains(Money + "  \"900\"", screens[4]);
+            Assert.DoesNotContain("Canvas/Top/BuyItemPanel(Clone)", screens[4]);
+            // The bought stack is in the bag beside the starting ones (5, 5, 3, 4).
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[5], Bag, "Count  \"2\""));
+        }
+
+        [Fact]
+        public async Task J30_AnotherPlayersListingIsBoughtUnlessTooDearAnOwnListingIsPulledOffAndTheLogHoldsThePurchase()
+        {
+            string[] screens = await PlayWith("j30", () => { Sell("j30_seller", 60, 500); return Task.CompletedTask; },
+                new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/sale", "wait 60",
+                        "click " + Goods + "/element/ScrollView/Content/tog_3_0", "wait 30", "click " + Goods + "/element/ScrollView/Content/subtog_3_1", "wait 30",
+                        "click " + Goods + "/ScrollView/Viewport/Content/GoodsTypeGridWidget(Clone)", "wait 30", "show",
+                        "click " + Goods + "/ScrollView/Viewport/Content/GoodsInfoGridWidget(Clone)", "wait 30", "show",
+                        "click " + Top + "/GoodsActWidget(Clone)/Left/btnOffSale", "wait 30", "show",
+                        "click " + Goods + "/ScrollView/Viewport/Content/GoodsInfoGridWidget(Clone)", "wait 30",
+                        "click " + Top + "/GoodsActWidget(Clone)/Left/btnOffSale", "wait 30", "show",
+                        // The sale tab: a consumable of the bag goes on sale at 25, then is pulled off again.
+                        "click " + Tabs + "#2", "wait 60", "click " + Top + "/RightTop4TabWidget(Clone)/element/ScrollView/Content/DefaultRight4Tab(Clone)#3", "wait 30",
+                        "click " + Top + "/BagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 30",
+                        "type " + Top + "/OnSaleWidget(Clone)/Left/imgPrice/txtType/UpDownPos/UpDownWidget(Clone)/txtValue 25",
+                        "click " + Top + "/OnSaleWidget(Clone)/Left/btnOnSale", "wait 60", "show",
+                        "click " + Mine, "wait 30", "click " + Top + "/GoodsActWidget(Clone)/Left/btnOffSale", "wait 60", "show",
+                        // The log tab.
+                        "click " + Tabs + "#3", "wait 60", "show" });
+            string act = Top + "/GoodsActWidget(Clone)/Left";
+
+            // The potions' classify, then its tab, lists the two potions on sale; the cheaper opens first.
+            Assert.Contains(Goods + "/ScrollView/Viewport/Content/GoodsInfoGridWidget(Clone)", screens[0]);
+            Assert.Contains(act + "/imgPrice/txtType/MoneyPos/CostItemWidget(Clone)/txtItem  \"60\"", screens[1]);
+            Assert.Contains(Money + "  \"40\"", screens[2]);
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[2], Prompt, "Text  \"ui_rolemsg_additem item_hp_small * 1\""));
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[2], Prompt, "Text  \"ui_buy_text_buysuccess\""));
+            // The one left costs 500: refused, nothing paid, nothing gained.
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[3], Prompt, "Text  \"MoneyUnenough\""));
+            Assert.Contains(Money + "  \"40\"", screens[3]);
+            Assert.DoesNotContain("ui_buy_text_buysuccess", screens[3]);
+            // Listed: the own sales show it on offer at 25; pulled off: none left.
+            Assert.Contains(Mine + "/txtName  \"item_hp_small\"", screens[4]);
+            Assert.Contains(Mine + "/bgPrice/Text  \"25\"", screens[4]);
+            Assert.Contains(Top + "/SaleWidget(Clone)/bg/bgOnsaleInfo/txtOnSaleInfo/Text  \"1/8\"", screens[4]);
+            Assert.DoesNotContain(Mine, screens[5]);
+            Assert.Contains(Top + "/SaleWidget(Clone)/bg/bgOnsaleInfo/txtOnSaleInfo/Text  \"0/8\"", screens[5]);
+            // The log holds the purchase.
+            string log = Top + "/TradeLogWidget(Clone)/Panel/ScrollView/Viewport/Content/MiniGoodsInfoGridWidget(Clone)";
+            Assert.Contains(log + "/bgPrice/Text  \"60\"", screens[6]);
+            Assert.Contains(log + "/bgTag/Text  \"ui_buy_text_havebought\"", screens[6]);
+        }
+
+        [Fact]
+        public async Task J32_ATradeAskedByAnotherPlayerSwapsBothOffersOnceBothConfirm()
+        {
+            string swap = Top + "/FTFSwapWidget(Clone)/bg";
+            string[] screens = await PlayWith("j32", () => Task.Run(() => Trade("j32_trader", "Hero_j32")),
+                new[] { "wait 300", "show", "click Canvas/Top/MessageBox(Clone)/Panel/Ok", "wait 60",
+                        "click " + Bag, "wait 20",
+                        "click " + BuyPanel + "/Btn_accept", "wait 60", "show",
+                        "click " + swap + "/lockBtn", "wait 60", "show",
+                        "click " + swap + "/swapBtn", "wait 20", "click Canvas/Top/MessageBox(Clone)/Panel/Ok", "wait 100", "show",
+                        "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30", "show" });
+
+            Assert.Contains("Canvas/Top/MessageBox(Clone)/Panel/Content  \"j32_trader Lv1向您发起交易请求\"", screens[0]);
+            // The trader's offer on the left, the first bag stack (one potion of five) on the right.
+            Assert.Contains(swap + "/left/name  \"j32_trader\"", screens[1]);
+            Assert.Contains(swap + "/left/items/FTFSwapItemWidget(Clone)/itemName  \"item_mp_small\"", screens[1]);
+            Assert.Contains(swap + "/right/items/FTFSwapItemWidget(Clone)/itemName  \"item_hp_small\"", screens[1]);
+            Assert.Contains(swap + "/myState/state  \"ui_ftf_trade_state_lock\"", screens[2]);
+            Assert.Contains(swap + "/targetState/state  \"ui_ftf_trade_state_lock\"", screens[2]);
+            // Nothing moves before both confirm.
+            Assert.Contains(Money + "  \"1000\"", screens[2]);
+            Assert.DoesNotContain("FTFSwapWidget", screens[3]);
+            // Two mana potions and 50 gold came in; one of the five health potions went out (one stack of five is left).
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[4], Bag, "Count  \"2\""));
+            Assert.Equal(1, SocialJobsTests.Count(screens[4], Bag, "Count  \"5\""));
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[4], Top + "/TopWidget(Clone)/ScrollView/Content/GoldItem(Clone)", "text  \"1050\""));
+        }
+
+        // Plays the account's first role into the world, then starts the other player (a raw client of its own: what it
+        // does before its task is returned is done before the rest) and plays the rest; its failure fails the run.
+        private static async Task<string[]> PlayWith(string account, Func<Task> other, string[] rest)
+        {
+            var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+                WorkingDirectory = AppContext.BaseDirectory,
+            };
+            using (Process host = Process.Start(psi))
+            {
+                Task<string> errors = host.StandardError.ReadToEndAsync();
+                try
+                {
+                    foreach (string command in LoginJobsTests.ToWorld(account).Append("show"))
+                    {
+                        host.StandardInput.WriteLine(command);
+                    }
+                    host.StandardInput.Flush();
+                    bool inWorld = await Task.Run(() =>
+                    {
+                        string line;
+                        while ((line = host.StandardOutput.ReadLine()) != null && line != LoginJobsTests.Hud) { }
+                        return line != null;
+                    }).WaitAsync(TimeSpan.FromSeconds(60));
+                    Assert.True(inWorld, "the HUD never showed");
+
+                    Task otherDone = other();
+                    foreach (string command in rest.Append("quit"))
+                    {
+                        host.StandardInput.WriteLine(command);
+                    }
+                    host.StandardInput.Close();
+                    string output = await host.StandardOutput.ReadToEndAsync().WaitAsync(TimeSpan.FromSeconds(60));
+                    await otherDone.WaitAsync(TimeSpan.FromSeconds(60));
+                    return Regex.Split(output, "^Canvas$", RegexOptions.Multiline).Skip(1).ToArray();
+                }
+                finally
+                {
+                    if (!host.HasExited)
+                    {
+                        host.Kill(true);
+                    }
+                }
+            }
+        }
+
+        // A new account's role (named as the account) on a connection of its own, in the world: the connection.
+        private static TcpClient Enter(string account)
+        {
+            int port = int.Parse(Regex.Match(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "DirHash.json")),
+                                             "\"gated_port\": (\\d+)").Groups[1].Value);
+            var client = new TcpClient("127.0.0.1", port);
+            NetworkStream stream = client.GetStream();
+            Request(stream, MsgNo.LoginReq, new LoginReq { account = account }, MsgNo.LoginRes);
+            Request(stream, MsgNo.RoleCreateReq, new RoleCreateReq { login_role_info = new LoginRoleInfo { name = account, classes = 1, gender = 1 } }, MsgNo.RoleCreateRes);
+            ulong roleId = Request(stream, MsgNo.LoginListReq, null, MsgNo.LoginListRes).GetValue<LoginListRes>(MsgNo.LoginListRes).login_role_infos[0].id;
+            Request(stream, MsgNo.LoginEnterReq, new LoginEnterReq { active_role_id = roleId }, MsgNo.LoginEnterRes);
+            return client;
+        }
+
+        // Another player lists one item_hp_small of its starting bag at each price.
+        private static void Sell(string account, params int[] prices)
+        {
+            using (TcpClient client = Enter(account))
+            {
+                NetworkStream stream = client.GetStream();
+                foreach (int price in prices)
+                {
+                    // Each listing's stack shrinks by one, so the bag is asked again for the item's id.
+                    ItemInfo potion = Request(stream, MsgNo.ItemSortReq, null, MsgNo.ItemGetRes).GetValue<ItemGetRes>(MsgNo.ItemGetRes).item_infos.First(i => i.data_id == 20001);
+                    Request(stream, MsgNo.ExchangePutOnReq, new ExchangePutOnReq { item_id = potion.id, count = 1, price = new MoneyInfo { m_type = 3, m_val = price } }, MsgNo.ExchangePutOnRes);
+                }
+            }
+        }
+
+        // Another player asks the partner for a trade, offers two item_mp_small and 50 gold, locks once the partner
+        // has offered something and enters once the partner has locked.
+        private static void Trade(string account, string partner)
+        {
+            using (TcpClient client = Enter(account))
+            {
+                NetworkStream stream = client.GetStream();
+                ItemInfo potion = Request(stream, MsgNo.ItemSortReq, null, MsgNo.ItemGetRes).GetValue<ItemGetRes>(MsgNo.ItemGetRes).item_infos.First(i => i.data_id == 20002);
+                var ask = new SocialInfoGetReq();
+                ask.role_ids.AddRange(Enumerable.Range(1, 20).Select(i => (ulong)i));
+                ulong partnerId = Request(stream, MsgNo.SocialInfoGetReq, ask, MsgNo.SocialInfoGetRes).GetValue<SocialInfoGetRes>(MsgNo.SocialInfoGetRes)
+                                  .social_infos.First(i => i.name == partner).id;
+                Request(stream, MsgNo.FTFSwapStartUpReq, new FTFSwapStartUpReq { user2_id = partnerId }, MsgNo.FTFSwapAgreeTrap);
+                Request(stream, MsgNo.FTFSwapUpdateGoodsReq, new FTFSwapUpdateGoodsReq { item_id = potion.id, item_count = 2, money = 50 },
+                        m => m.msg_id == MsgNo.FTFSwapUpdateGoodsTrap && m.GetValue<FTFSwapUpdateGoodsTrap>(MsgNo.FTFSwapUpdateGoodsTrap).user_id == partnerId);
+                Request(stream, MsgNo.FTFSwapLockReq, null, MsgNo.FTFSwapLockTrap);
+                Request(stream, MsgNo.FTFSwapEnterReq, new FTFSwapEnterReq(), MsgNo.FTFSwapEnddingTrap);
+            }
+        }
+
+        private static MsgBody Request(NetworkStream stream, int id, object msg, int answer)
+        {
+            return Request(stream, id, msg, m => m.msg_id == answer);
+        }
+
+        // Sends msg as id (null: no body) and reads frames until the answer arrives.
+        private static MsgBody Request(NetworkStream stream, int id, object msg, Func<MsgBody, bool> answer)
+        {
+            var mb = new MsgBody { msg_id = id };
+            if (msg != null)
+            {
+                Extensible.AppendValue(RuntimeTypeModel.Default, mb, id, DataFormat.Default, msg);
+            }
+            var body = new MemoryStream();
+            Serializer.Serialize(body, mb);
+            int n = (int)body.Length;
+            stream.Write(new[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n });
+            stream.Write(body.ToArray());
+            while (true)
+            {
+                byte[] head = new byte[4];
+                stream.ReadExactly(head);
+                byte[] frame = new byte[(head[0] << 24) | (head[1] << 16) | (head[2] << 8) | head[3]];
+                stream.ReadExactly(frame);
+                MsgBody got = Serializer.Deserialize<MsgBody>(new MemoryStream(frame));
+                if (answer(got))
+                {
+                    return got;
+                }
+            }
+        }
+}
+}
