@@ -140,32 +140,14 @@ namespace Lannono.Tests
             WriteFrame(new MsgBody { msg_id = MsgNo.FightAttackRly, unit_id = unitId }, rly);
         }
 
-        // Frames as TcpClient writes them: a 4-byte big-endian length, then the serialized MsgBody.
         private MsgBody ReadFrame()
         {
-            byte[] header = ReadExactly(4);
-            int length = (header[0] << 24) | (header[1] << 16) | (header[2] << 8) | header[3];
-            return Serializer.Deserialize<MsgBody>(new MemoryStream(ReadExactly(length)));
-        }
-
-        private byte[] ReadExactly(int count)
-        {
-            byte[] buffer = new byte[count];
-            _serverStream.ReadExactly(buffer, 0, count);
-            return buffer;
+            return Frames.Read(_serverStream);
         }
 
         private void WriteFrame(MsgBody mb, object msg)
         {
-            if (msg != null)
-            {
-                Extensible.AppendValue(RuntimeTypeModel.Default, mb, mb.msg_id, DataFormat.Default, msg);
-            }
-            var body = new MemoryStream();
-            Serializer.Serialize(body, mb);
-            int n = (int)body.Length;
-            _serverStream.Write(new[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n }, 0, 4);
-            _serverStream.Write(body.ToArray(), 0, n);
+            Frames.Write(_serverStream, mb, msg);
         }
 
         // Runs frames, as the host does, until the condition holds (received frames are dispatched on the timer tick).

@@ -14,16 +14,21 @@ namespace Lannono.Tests
         public string Out { get; private set; }
         public string Err { get; private set; }
 
-        public static HostRun Play(params string[] commands)
+        // The host example's process, its standard streams redirected.
+        public static Process Start()
         {
-            var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+            return Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
                 WorkingDirectory = AppContext.BaseDirectory,
-            };
-            using (var p = Process.Start(psi))
+            });
+        }
+
+        public static HostRun Play(params string[] commands)
+        {
+            using (var p = Start())
             {
                 var output = p.StandardOutput.ReadToEndAsync();
                 var errors = p.StandardError.ReadToEndAsync();

@@ -141,12 +141,7 @@ namespace Lannono.Tests
         public async Task J6_ALostConnectionInTheWorldIsReconnected()
         {
             // The connection must drop once the HUD is up, so this run is fed line by line, not through HostRun.
-            var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
-            {
-                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-                WorkingDirectory = AppContext.BaseDirectory,
-            };
-            using (Process host = Process.Start(psi))
+            using (Process host = HostRun.Start())
             {
                 Task<string> errors = host.StandardError.ReadToEndAsync();
                 try
@@ -191,17 +186,10 @@ namespace Lannono.Tests
         // A LoginReq for the account on a connection of its own, as another client would send it.
         private static void SecondLogin(string account)
         {
-            using (var client = new TcpClient("127.0.0.1", 7000))
+            using (var client = new TcpClient("127.0.0.1", Frames.Port))
             {
-                var mb = new MsgBody { msg_id = MsgNo.LoginReq };
-                Extensible.AppendValue(RuntimeTypeModel.Default, mb, MsgNo.LoginReq, DataFormat.Default, new LoginReq { account = account });
-                var body = new MemoryStream();
-                Serializer.Serialize(body, mb);
-                int n = (int)body.Length;
-                NetworkStream stream = client.GetStream();
-                stream.Write(new[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n });
-                stream.Write(body.ToArray());
-                stream.ReadExactly(new byte[4]);
+                Frames.Write(client.GetStream(), new MsgBody { msg_id = MsgNo.LoginReq }, new LoginReq { account = account });
+                Frames.Read(client.GetStream());
             }
         }
 

@@ -158,12 +158,7 @@ namespace Lannono.Tests
 
             private LiveHost()
             {
-                var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
-                {
-                    RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-                    WorkingDirectory = AppContext.BaseDirectory,
-                };
-                _host = Process.Start(psi);
+                _host = HostRun.Start();
                 _errors = _host.StandardError.ReadToEndAsync();
             }
 
@@ -228,8 +223,7 @@ namespace Lannono.Tests
 
             public OtherPlayer(string account)
             {
-                int port = int.Parse(Regex.Match(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Data/DirHash.json")), "\"gated_port\": *(\\d+)").Groups[1].Value);
-                _client = new TcpClient("127.0.0.1", port);
+                _client = new TcpClient("127.0.0.1", Frames.Port);
                 _stream = _client.GetStream();
                 Send(MsgNo.LoginReq, new LoginReq { account = account });
                 Receive<LoginRes>(MsgNo.LoginRes);
@@ -266,16 +260,7 @@ namespace Lannono.Tests
 
             private void Send(int id, object msg)
             {
-                var mb = new MsgBody { msg_id = id };
-                if (msg != null)
-                {
-                    Extensible.AppendValue(RuntimeTypeModel.Default, mb, id, DataFormat.Default, msg);
-                }
-                var body = new MemoryStream();
-                Serializer.Serialize(body, mb);
-                int n = (int)body.Length;
-                _stream.Write(new[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n });
-                _stream.Write(body.ToArray());
+                Frames.Write(_stream, new MsgBody { msg_id = id }, msg);
             }
 
             // The body of the next message of that id (the others are skipped).
@@ -284,11 +269,7 @@ namespace Lannono.Tests
                 _client.ReceiveTimeout = 20000;
                 while (true)
                 {
-                    byte[] header = new byte[4];
-                    _stream.ReadExactly(header);
-                    byte[] body = new byte[(header[0] << 24) | (header[1] << 16) | (header[2] << 8) | header[3]];
-                    _stream.ReadExactly(body);
-                    MsgBody mb = Serializer.Deserialize<MsgBody>(new MemoryStream(body));
+                    MsgBody mb = Frames.Read(_stream);
                     if (mb.msg_id == id)
                     {
                         return typeof(T) == typeof(object) ? default(T) : mb.GetValue<T>(id);

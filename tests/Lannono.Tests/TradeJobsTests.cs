@@ -142,12 +142,7 @@ namespace Lannono.Tests
         // does before its task is returned is done before the rest) and plays the rest; its failure fails the run.
         private static async Task<string[]> PlayWith(string account, Func<Task> other, string[] rest)
         {
-            var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
-            {
-                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-                WorkingDirectory = AppContext.BaseDirectory,
-            };
-            using (Process host = Process.Start(psi))
+            using (Process host = HostRun.Start())
             {
                 Task<string> errors = host.StandardError.ReadToEndAsync();
                 try
@@ -188,9 +183,7 @@ namespace Lannono.Tests
         // A new account's role (named as the account) on a connection of its own, in the world: the connection.
         private static TcpClient Enter(string account)
         {
-            int port = int.Parse(Regex.Match(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "DirHash.json")),
-                                             "\"gated_port\": (\\d+)").Groups[1].Value);
-            var client = new TcpClient("127.0.0.1", port);
+            var client = new TcpClient("127.0.0.1", Frames.Port);
             NetworkStream stream = client.GetStream();
             Request(stream, MsgNo.LoginReq, new LoginReq { account = account }, MsgNo.LoginRes);
             Request(stream, MsgNo.RoleCreateReq, new RoleCreateReq { login_role_info = new LoginRoleInfo { name = account, classes = 1, gender = 1 } }, MsgNo.RoleCreateRes);
@@ -242,28 +235,15 @@ namespace Lannono.Tests
         // Sends msg as id (null: no body) and reads frames until the answer arrives.
         private static MsgBody Request(NetworkStream stream, int id, object msg, Func<MsgBody, bool> answer)
         {
-            var mb = new MsgBody { msg_id = id };
-            if (msg != null)
-            {
-                Extensible.AppendValue(RuntimeTypeModel.Default, mb, id, DataFormat.Default, msg);
-            }
-            var body = new MemoryStream();
-            Serializer.Serialize(body, mb);
-            int n = (int)body.Length;
-            stream.Write(new[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n });
-            stream.Write(body.ToArray());
+            Frames.Write(stream, new MsgBody { msg_id = id }, msg);
             while (true)
             {
-                byte[] head = new byte[4];
-                stream.ReadExactly(head);
-                byte[] frame = new byte[(head[0] << 24) | (head[1] << 16) | (head[2] << 8) | head[3]];
-                stream.ReadExactly(frame);
-                MsgBody got = Serializer.Deserialize<MsgBody>(new MemoryStream(frame));
+                MsgBody got = Frames.Read(stream);
                 if (answer(got))
                 {
                     return got;
                 }
             }
         }
-}
+    }
 }
