@@ -1,6 +1,6 @@
 // The host example: does what the Unity host does for the hot-fix assembly (starts it and runs its frames) and
 // reads the player's input from standard input, one command a line:
-//   click PATH | type PATH TEXT | show | wait N | quit      (PATH: names from the UI root joined by '/')
+//   click PATH | type PATH TEXT | show | wait N | key K N | quit      (PATH: names from the UI root joined by '/')
 using System;
 using System.Collections.Concurrent;
 using System.Text;
@@ -63,6 +63,12 @@ public static class Program
             case "show":
                 Console.Write(Show());
                 return true;
+            case "key":
+                // Key K is held down for N frames, then released.
+                int frames = parts.Length > 2 ? int.Parse(parts[2]) : 1;
+                Input.Hold(Enum.Parse<KeyCode>(parts[1], true), frames);
+                wait = frames + 1;
+                return true;
             case "click":
             case "type":
                 var target = parts.Length > 1 ? FindPath(Helper.UIRoot, parts[1]) : null;
@@ -79,6 +85,11 @@ public static class Program
                 else if (target.gameObject.TryGetComponent(out Toggle toggle))
                 {
                     toggle.OnPointerClick(null);
+                }
+                else if (target.gameObject.TryGetComponent(out SkillBoardBtnUp skillButton))
+                {
+                    // A skill button casts on the pointer's release, which the host raises.
+                    skillButton.OnMouseUp(null);
                 }
                 else
                 {

@@ -14,7 +14,7 @@ namespace Lannono.Proto
         EVENT_BATTLE_PLAYER_DIES = (int)EvtType.FightDie,
         EVENT_ON_CHANGE_SKILL_PAGE = 23501,
         EVENT_ON_CHANGE_SKILL_SLOT = (int)EvtType.ChangeSkillSlot,
-        EVENT_ITEM_SKILL_BAR_UPDATE = 23502,
+        EVENT_ITEM_SKILL_BAR_UPDATE = (int)EvtType.BagItemCountChange,
         EVENT_AFTER_USE_SKILL = (int)EvtType.FightUseSkill,
     }
 }

@@ -112,7 +112,7 @@ namespace GameServer
             }
         }
 
-        // ItemUseReq -> the stack shrinks by num, then ItemUseRes; an item that is not held or cannot be used is refused.
+        // ItemUseReq -> the stack shrinks by num, a potion restores (UseItemEffect), then ItemUseRes; an item that is not held or cannot be used is refused.
         private void OnItemUseReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -130,6 +130,7 @@ namespace GameServer
                 return;
             }
             TakeItem(session, role, item, req.num);
+            UseItemEffect(session, role, row, req.num);
             Send(session, MsgNo.ItemUseRes, null);
         }
 

@@ -18,7 +18,7 @@ namespace GameServer
 
         /// <summary>
         /// A level-1 role of the class, gender, hair and name asked for: the class's skills at level 1
-        /// (on every combo slot the combo skill of that combo type, if any; its active common skills on
+        /// (on every combo slot the combo skill its combo type puts there, if any; its active common skills on
         /// the skill bar), the class's first quest, born in the first scene.
         /// </summary>
         private Role NewRole(Account account, LoginRoleInfo asked)
@@ -64,6 +64,17 @@ namespace GameServer
                 }
             }
 
+            // The starter HP and MP potions on the item bar's HP and MP places.
+            foreach (ItemInfo item in role.Items)
+            {
+                BuffData buff = UseItemBuff(item.data_id);
+                int pos = (int)(buff != null && buff.effect.type == (int)FightEffectType.FEFFECT_ADD_HP ? ItemSkillBarPos.eItemSkillBarPos_DefaultHP : ItemSkillBarPos.eItemSkillBarPos_DefaultMP);
+                if (buff != null && !role.Slots.item_use.Exists(s => s.pos == pos))
+                {
+                    role.Slots.item_use.Add(new SkillSlotInfo { pos = pos, data_id = item.data_id });
+                }
+            }
+
             QuestData quest;
             if (_data.Quests.TryGetValue(classes.quest_id, out quest) && CanAccept(role, quest))
             {
@@ -96,7 +107,8 @@ namespace GameServer
             return attr;
         }
 
-        // The role's combo skill whose combo type is the slot (0 when it has none).
+        // The role's combo skill that goes to the slot by its combo type (0 when it has none): a white one on
+        // the normal slot (the big attack button's), break and kill ones on theirs, the others on the fatal slot.
         private int ComboSkillFor(Role role, int pos)
         {
             foreach (SkillInfo skill in role.Skills)
@@ -104,12 +116,27 @@ namespace GameServer
                 SkillData data;
                 SkillComboData combo;
                 if (_data.Skills.TryGetValue(skill.id, out data) && data.type == 1 &&
-                    _data.Combos.TryGetValue(skill.id, out combo) && combo.combo_type == pos)
+                    _data.Combos.TryGetValue(skill.id, out combo) && ComboSlot(combo.combo_type) == pos)
                 {
                     return skill.id;
                 }
             }
             return 0;
+        }
+
+        private static int ComboSlot(int comboType)
+        {
+            switch ((ComboSkillSubType)comboType)
+            {
+                case ComboSkillSubType.ComboSkillSubTypeWhite:
+                    return (int)ComboSkillSlotPos.COMBO_SKILL_SLOT_NOMAL;
+                case ComboSkillSubType.SKILL_TYPE_COMBO_BREAK:
+                    return (int)ComboSkillSlotPos.COMBO_SKILL_SLOT_BREAK;
+                case ComboSkillSubType.SKILL_TYPE_COMBO_KILL:
+                    return (int)ComboSkillSlotPos.COMBO_SKILL_SLOT_KILL;
+                default:
+                    return (int)ComboSkillSlotPos.COMBO_SKILL_SLOT_FATAL;
+            }
         }
 
         // Every level condition of the quest is met.

@@ -75,6 +75,9 @@ namespace GameServer
             _handlers[MsgNo.SpaceMapSwitchNtf] = OnSpaceMapSwitchNtf;
             _handlers[MsgNo.SpaceTransferReq] = OnSpaceTransferReq;
             _handlers[MsgNo.FightAttackRly] = OnFightAttackRly;
+            _handlers[MsgNo.FightReviveNtf] = OnFightReviveNtf;
+            _handlers[MsgNo.FightRestartNtf] = OnFightRestartNtf;
+            _handlers[MsgNo.FightPKNtf] = OnFightPKNtf;
             _handlers[MsgNo.ItemUseReq] = OnItemUseReq;
             _handlers[MsgNo.ItemSortReq] = OnItemSortReq;
             _handlers[MsgNo.ItemSaleReq] = OnItemSaleReq;

@@ -66,14 +66,14 @@ namespace GameServer
             Send(session, MsgNo.SpaceVisibleTrap, visible);
         }
 
-        // FIGHT_ATTACK_RLY: the role's attack is played back to it (its unit's attack reply), each
+        // FIGHT_ATTACK_RLY: the role pays the skill's MP, its attack is played back to it (its unit's attack reply), each
         // living monster it hits loses phy_attack - phy_defense HP (at least 1) and strikes back the
-        // same way; a monster at 0 HP dies (the kill counts for quests) and another takes its place.
+        // same way; a monster at 0 HP dies (the kill gives exp and counts for quests) and another takes its place.
         private void OnFightAttackRly(Session session, MsgBody mb)
         {
             Role role = session.Role;
             FightAttackRly attack = mb.GetValue<FightAttackRly>(MsgNo.FightAttackRly);
-            if (role == null || attack.attacker_id != role.Id || RoleHp(role) <= 0)
+            if (role == null || attack.attacker_id != role.Id || RoleHp(role) <= 0 || !PaySkill(session, role, attack.phase_id))
             {
                 return;
             }
@@ -117,6 +117,7 @@ namespace GameServer
                 Send(session, MsgNo.SpaceExitTrap, exit);
                 units.Remove(unit);
                 Show(session, new List<WorldUnit> { Spawn(units, unit.Type, unit.Info.classes, unit.Pos) });
+                KillExp(session, role, unit);
                 QuestEvent(session, (int)Lannono.Logic.EvtType.FightDie, unit.Info.classes, 1);
             }
         }
@@ -389,7 +390,7 @@ namespace GameServer
         }
 
         // A new NPC or monster of the data id at pos, added to units. Monsters have the server's own
-        // values: 100 HP, attack 60, defence 20.
+        // values, by the level of their row (MonsterAttr).
         private WorldUnit Spawn(List<WorldUnit> units, SpaceEntityType type, int dataId, Vec3 pos)
         {
             WorldUnit unit = new WorldUnit();
@@ -401,9 +402,7 @@ namespace GameServer
             unit.Attr = NewAttr(unit.Info.id);
             if (type == SpaceEntityType.Monster)
             {
-                unit.Attr.max_hp = 100;
-                unit.Attr.phy_attack = 60;
-                unit.Attr.phy_defense = 20;
+                MonsterAttr(unit);
             }
             unit.Hp = unit.Attr.max_hp;
             unit.Pos = pos;

@@ -343,7 +343,7 @@ namespace Lannono.Proto.CS
         Mp = 2,
         ATTR_MP = 2,
         AT_MANA_NOW = 2,
-        FORBID_AUTO_FIGHT = 3,
+        FORBID_AUTO_FIGHT = 1,
         AT_MaxRage = 4,
         AttrStrength = 5,
         AttrAgility = 6,

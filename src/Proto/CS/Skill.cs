@@ -110,9 +110,9 @@ namespace Lannono.Proto.CS
 
     public enum ComboSkillSlotPos
     {
-        COMBO_SKILL_SLOT_NOMAL = 0,
-        COMBO_SKILL_SLOT_BREAK = 1,
-        COMBO_SKILL_SLOT_KILL = 2,
+        COMBO_SKILL_SLOT_NOMAL = 1,
+        COMBO_SKILL_SLOT_BREAK = 2,
+        COMBO_SKILL_SLOT_KILL = 4,
         COMBO_SKILL_SLOT_FATAL = 3,
     }
 

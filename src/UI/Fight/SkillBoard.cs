@@ -113,6 +113,8 @@ namespace Lannono.UI.Fight
             EvtDispatcher.Register((int)Proto.EventId.EVENT_ON_CHANGE_SKILL_SLOT, OnChangeSkillSlot);
             EvtDispatcher.Register((int)Proto.EventId.EVENT_ITEM_SKILL_BAR_UPDATE, SetPotionPic);
             EvtDispatcher.Register((int)Proto.EventId.EVENT_AFTER_USE_SKILL, OnUseSkill,Helper.MainRole.Id);
+            // A key's release casts as the button's release does.
+            Singleton<InputManager>.Instance.InputButtonUp += OnInputButtonUp;
 
             // Binds all buttons once, before _inited allows OnEnable to refresh.
             OnChangeSkillSlot(null);
@@ -311,6 +313,12 @@ namespace Lannono.UI.Fight
             EvtDispatcher.Remove((int)Proto.EventId.EVENT_ON_CHANGE_SKILL_SLOT, OnChangeSkillSlot);
             EvtDispatcher.Remove((int)Proto.EventId.EVENT_ITEM_SKILL_BAR_UPDATE, SetPotionPic);
             EvtDispatcher.Remove((int)Proto.EventId.EVENT_AFTER_USE_SKILL, OnUseSkill,Helper.MainRole.Id);
+            Singleton<InputManager>.Instance.InputButtonUp -= OnInputButtonUp;
+        }
+
+        private void OnInputButtonUp(int key)
+        {
+            UseSkill((InputManager.InputKeyType)key, true);
         }
 
         public float GetCD(int skillID)

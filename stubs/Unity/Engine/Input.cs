@@ -1,8 +1,18 @@
 // Stand-in for UnityEngine's Input, Touch and KeyCode (Unity engine, not available here).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public enum KeyCode
     {
+        A = 97,
+        D = 100,
+        S = 115,
+        W = 119,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276,
         I = 105,
         J = 106,
         K = 107,
@@ -16,9 +26,26 @@ namespace UnityEngine
         public Vector2 position { get; internal set; }
     }
 
-    // No device: no key, button or touch is ever pressed and the mouse stays at (0, 0).
+    // No device: no button or touch is ever pressed and the mouse stays at (0, 0). Keys are pressed only as the
+    // host holds them (Hold); the Horizontal and Vertical axes follow the arrow keys and WASD, as Unity's defaults.
     public static class Input
     {
+        // The held keys: the first frame each is down and the frame it is released on.
+        private static readonly Dictionary<KeyCode, int> s_Pressed = new Dictionary<KeyCode, int>();
+        private static readonly Dictionary<KeyCode, int> s_Released = new Dictionary<KeyCode, int>();
+
+        // Holds key down for the next `frames` frames; it is released (GetKeyUp) on the frame after.
+        public static void Hold(KeyCode key, int frames)
+        {
+            s_Pressed[key] = Time.s_FrameCount + 1;
+            s_Released[key] = Time.s_FrameCount + 1 + frames;
+        }
+
+        public static bool GetKey(KeyCode key)
+        {
+            return s_Pressed.ContainsKey(key) && s_Pressed[key] <= Time.s_FrameCount && Time.s_FrameCount < s_Released[key];
+        }
+
         public static Vector3 mousePosition
         {
             get { return Vector3.zero; }
@@ -51,17 +78,33 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key)
         {
-            return false;
+            return s_Pressed.ContainsKey(key) && s_Pressed[key] == Time.s_FrameCount;
         }
 
         public static bool GetKeyUp(KeyCode key)
         {
-            return false;
+            return s_Released.ContainsKey(key) && s_Released[key] == Time.s_FrameCount;
         }
 
         public static float GetAxisRaw(string axisName)
         {
-            return 0f;
+            if (axisName == "Horizontal")
+            {
+                return Axis(KeyCode.RightArrow, KeyCode.D) - Axis(KeyCode.LeftArrow, KeyCode.A);
+            }
+            return axisName == "Vertical" ? Axis(KeyCode.UpArrow, KeyCode.W) - Axis(KeyCode.DownArrow, KeyCode.S) : 0f;
+        }
+
+        private static float Axis(KeyCode key, KeyCode altKey)
+        {
+            return GetKey(key) || GetKey(altKey) ? 1f : 0f;
+        }
+
+        // Forgets the held keys (PlayerLoop.Reset).
+        internal static void Reset()
+        {
+            s_Pressed.Clear();
+            s_Released.Clear();
         }
     }
 }

@@ -58,6 +58,7 @@ namespace UnityEngine
             SceneManager.Reset();
             CSHotFixMain.ResetInstance();
             PlayerPrefs.Reset();
+            Input.Reset();
             Resources.Reset();
             Camera.Reset();
             UnityEngine.EventSystems.EventSystem.Reset();
