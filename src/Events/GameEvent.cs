@@ -9,7 +9,7 @@ namespace Lannono.Base
     public static class GameEvent
     {
         public const int FIGHT_CHECK_DIE = (int)EvtType.FightBuffHitInfo;
-        public const int UI_SHOW_UNITBOARD = 20400;
+        public const int UI_SHOW_UNITBOARD = (int)EvtType.FightUnitRemove;
         public const int AI_ATTACKEVT = (int)EvtType.FightAttack;
         public const int FIGHT_HURT = (int)EvtType.FightHurt;
         public const int FIGHT_REMOVE_HITEFFECT = (int)EvtType.FightDie;

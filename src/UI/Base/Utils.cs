@@ -147,7 +147,7 @@ namespace Lannono.UI.Base
          {
              // An id missing from the equip table is counted from the item bag. Otherwise it is
              // counted from equips.
-             if (null == EquipHash.GetUnit(dataId))
+             if (null == EquipHash.GetUnit(dataId, false))
                  return MainRole.Items.GetCountByDataId(dataId, bIncBind);
 
              return MainRole.Equips.GetCountByDataId(dataId, bIncBind);
