@@ -30,14 +30,14 @@ namespace GameServer
         // The roles' current MP by role id (their max MP until first spent).
         private readonly Dictionary<ulong, int> _roleMp = new Dictionary<ulong, int>();
 
-        // A monster's values grow with the level of its row: 100 HP, attack 60 and defence 20 a level.
+        // A monster's values grow with the level of its row: 100 HP, attack 100 and defence 20 a level.
         private static void MonsterAttr(WorldUnit unit)
         {
             MonsterData row;
             int level = _monsterRows.Value.TryGetValue(unit.Info.classes, out row) ? Math.Max(1, row.level) : 1;
             unit.Info.level = level;
             unit.Attr.max_hp = 100 * level;
-            unit.Attr.phy_attack = 60 * level;
+            unit.Attr.phy_attack = 100 * level;
             unit.Attr.phy_defense = 20 * level;
         }
 

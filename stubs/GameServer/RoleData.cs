@@ -99,6 +99,8 @@ namespace GameServer
             attr.max_mp = 500;
             attr.hp_recover = 10;
             attr.mp_recover = 5;
+            // The move speed in ten-thousandths of the normal one.
+            attr.move_speed_per = 10000;
             attr.phy_attack = 50;
             attr.magic_attack = 50;
             attr.phy_defense = 20;

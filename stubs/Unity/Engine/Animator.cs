@@ -105,6 +105,11 @@ namespace UnityEngine
                 info.m_Name = state;
                 info.m_NormalizedTime = (Time.time - m_StartTimes[layerIndex]) * speed;
             }
+            else
+            {
+                // Nothing played yet: the controller's default state, running since the start.
+                info.m_NormalizedTime = Time.time * speed;
+            }
             return info;
         }
 
