@@ -49,8 +49,8 @@ namespace UnityEngine
             RunFrame(game.Update, game.FixedUpdate, game.LateUpdate, deltaTime);
         }
 
-        // Forgets every object, coroutine, timer, pending scene load, PlayerPrefs key and the
-        // clock, for a fresh start within one process (tests).
+        // Forgets every object, coroutine, timer, pending scene load, PlayerPrefs key, held key and
+        // the clock, for a fresh start within one process (tests).
         public static void Reset()
         {
             ObjectLifecycle.Reset();
