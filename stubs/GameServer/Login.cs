@@ -78,6 +78,7 @@ namespace GameServer
             _roles.Add(role.Id, role);
             session.Account.Roles.Add(role);
             session.Account.ActiveRoleId = role.Id;
+            Entered(role);
             Send(session, MsgNo.RoleCreateRes, null);
         }
 
