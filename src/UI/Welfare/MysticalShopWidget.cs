@@ -53,6 +53,8 @@ namespace Lannono.UI.Welfare
         {
             DailyActGetMysteryShopInfoRes data = obj as DailyActGetMysteryShopInfoRes;
             this._time = data.refresh_time;
+            // The goods come with this answer, after the widget was shown: the list is built from them.
+            CreateItems();
             // The display updates at once instead of waiting for the next tick. This call also
             // consumes one second.
             TimeClock(null);
