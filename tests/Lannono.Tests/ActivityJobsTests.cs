@@ -18,6 +18,9 @@ namespace Lannono.Tests
         private const string NpcButton = Dialog + "/dialoginfo/button/npc/NPCDialogDefaultTab(Clone)";
         private const string QuestEnd = Dialog + "/QuestDialogWidget(Clone)/panel/questEnd/NPCDialogDefaultTab(Clone)";
         private const string Gift = Top + "/UpgradeGameWidget(Clone)/bg/scroll/content/OpenSuitGiftWidget(Clone)";
+        private const string WelfareTab = Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/MyTeamWidgetTab(Clone)";
+        private const string OpenSuit = Hud + "/ButtonWidget(Clone)/Btn_openSuit";
+        private const string Prompt = "Canvas/Top/PromptBox(Clone)/Text  ";
 
         private static readonly string[] ToOptions =
         {
@@ -100,13 +103,124 @@ namespace Lannono.Tests
         [Fact]
         public void J33_SigningInGivesTheDaysGift()
         {
-            string tabs = Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/MyTeamWidgetTab(Clone)";
             string days = Top + "/SignInWidget(Clone)/bg/scroll/content/WelfareSignInGridWidget(Clone)";
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j33s"), new[] { "click " + Welfare, "wait 60",
-                "click " + tabs + "#2", "wait 60", "show", "click " + days, "wait 10", "show" });
+                "click " + WelfareTab + "#2", "wait 60", "show", "click " + days, "wait 10", "show" });
 
             Assert.Contains(Top + "/SignInWidget(Clone)/bg/title/text  \"ui_welfare_signin_title 1\"", screens[0]);
             Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ui_rolemsg_additem item_hp_small * 1\"", screens[1]);
+        }
+
+        // The online gifts (4th tab) and the seven-day gifts (6th) a new role has reached are claimed once each.
+        [Fact]
+        public void J33_TheOnlineAndSevenDayGiftsANewRoleHasReachedAreClaimedOnce()
+        {
+            string online = Top + "/OnlineGiftWidget(Clone)/bg/scroll/content/WelfareGiftWidget(Clone)";
+            string seven = Top + "/SevenDayWidget(Clone)/bg";
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j33o"), new[] { "click " + Welfare, "wait 60",
+                "click " + WelfareTab + "#4", "wait 60", "show", "click " + online + "/btns/get", "wait 30", "show",
+                "click " + WelfareTab + "#6", "wait 60", "show", "click " + seven + "/bg2/get", "wait 30", "show" }).Select(Unnumbered).ToArray();
+
+            // Just online: the gift of minute 0 is reached, the one of minute 5 is not.
+            int minute0 = screens[0].IndexOf(online + "/limintText  \"ui_welfare_online_time 0\"");
+            int get = screens[0].IndexOf(online + "/btns/get");
+            Assert.True(minute0 >= 0 && minute0 < get && get < screens[0].IndexOf(online + "/limintText  \"ui_welfare_online_time 5\""));
+            Assert.Contains(online + "/btns/no/text  \"ui_welfare_online_notintime\"", screens[0]);
+            // Claimed: its prize reaches the bag and the server lists it taken, after the locked ones.
+            Assert.Contains(Prompt + "\"ui_rolemsg_additem item_mp_small * 1\"", screens[1]);
+            Assert.DoesNotContain(online + "/btns/get", screens[1]);
+            Assert.True(screens[1].IndexOf(online + "/btns/received") > screens[1].IndexOf(online + "/limintText  \"ui_welfare_online_time 30\""));
+            // The first login day counts one: day 1's gift is claimed once.
+            Assert.Contains(seven + "/title/text  \"ui_welfare_seven_title 1\"", screens[2]);
+            Assert.Contains(seven + "/bg2/get/text  \"ui_mail_accept\"", screens[2]);
+            Assert.Contains(Prompt + "\"ui_rolemsg_additem item_hp_small * 1\"", screens[3]);
+            Assert.Contains(seven + "/bg2/get/text  \"ui_mail_accepted\"", screens[3]);
+        }
+
+        // The lucky draw (5th tab) and the mystical shop (8th) take their price; the growth fund (7th) and a dear good are
+        // refused to a new role's 100 diamonds.
+        [Fact]
+        public void J33_TheLuckyDrawAndTheMysticalShopTakeTheirPriceAndTooLittleMoneyIsRefused()
+        {
+            string lucky = Top + "/LuckyWidget(Clone)/bg/bg2/pray";
+            string fund = Top + "/GrowthFundWidget(Clone)/bg";
+            string shop = Top + "/MysticalShopWidget(Clone)/bg/scroll/content/MysticalShopGridWidget(Clone)";
+            string money = Top + "/TopWidget(Clone)/ScrollView/Content/GoldItem(Clone)";
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j33m"), new[] { "click " + Welfare, "wait 60",
+                "click " + WelfareTab + "#5", "wait 60", "show", "click " + lucky + "/btn1", "wait 20", "show", "wait 300", "show",
+                "click " + WelfareTab + "#7", "wait 60", "click " + fund + "/title/btn", "wait 30", "show",
+                "click " + WelfareTab + "#8", "wait 60", "click " + shop + "/btn", "wait 30", "show", "click " + shop + "#4/btn", "wait 30", "show" });
+
+            Assert.Contains(lucky + "/keyInfo/luckyCount  \"1000\"", screens[0]);
+            Assert.Contains(lucky + "/consumeOnce/luckyCount  \"100\"", screens[0]);
+            // One draw costs 100 gold; the item drawn reaches the bag and the wheel stops on it.
+            Assert.Contains(lucky + "/keyInfo/luckyCount  \"900\"", screens[1]);
+            Assert.Contains(money + "#2/text  \"900\"", screens[1]);
+            Assert.Matches("PromptBox\\(Clone\\)(#\\d+)?/Text  \"ui_rolemsg_additem (item|equip)_", screens[1]);
+            Assert.Contains(Top + "/WelfareLottoAwardWidget(Clone)/things/items/BagGridWidget(Clone)", screens[2]);
+            // The growth fund costs 1000 diamonds: refused, its gifts stay unbought.
+            Assert.Contains(Prompt + "\"MoneyUnenough\"", screens[3]);
+            Assert.Contains(fund + "/scroll/content/GrowthFundTabWidget(Clone)/btns/no/text  \"ui_welfare_growth_no_buy\"", screens[3]);
+            Assert.Contains(money + "/text  \"100\"", screens[3]);
+            // The shop's first good costs 20 diamonds: bought once into the bag; the 4th (400) is refused.
+            Assert.Contains(Prompt + "\"ui_rolemsg_additem item_hp_big * 5\"", screens[4]);
+            Assert.Contains(money + "/text  \"80\"", screens[4]);
+            Assert.Contains(shop + "/btn/cantBuy", screens[4]);
+            Assert.Contains(Prompt + "\"MoneyUnenough\"", screens[5]);
+            Assert.Contains(money + "/text  \"80\"", screens[5]);
+            Assert.DoesNotContain(shop + "#4/btn/cantBuy", screens[5]);
+        }
+
+        // The fighting-compare (2nd) and survival-competition (3rd) tabs of the opening-server activity.
+        [Fact]
+        public void J34_AFightingCompareGiftThePowerReachedIsClaimedOnceAndTheSurvivalGiftsStayBelowTarget()
+        {
+            string tabs = Top + "/OpenSuitWidget(Clone)/element/ScrollView/Content/OpenSuitMenuBtn(Clone)";
+            string fight = Top + "/FightingCompareWidget(Clone)/bg/scroll/content/OpenSuitGiftWidget(Clone)";
+            string survival = Top + "/SurvivalCompetitionWidget(Clone)/bg/scroll/content/OpenSuitGiftWidget(Clone)";
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j34f"), new[] { "click " + OpenSuit, "wait 60",
+                "click " + tabs + "#2", "wait 60", "show", "click " + fight + "/btns/get", "wait 30", "show",
+                "click " + tabs + "#3", "wait 60", "show" }).Select(Unnumbered).ToArray();
+
+            // A new role's power is 100: the 100 gift can be taken, the 1000 one is below target.
+            int power100 = screens[0].IndexOf(fight + "/limintText  \"100ui_phase_open_suit_attack\"");
+            Assert.True(power100 >= 0 && power100 < screens[0].IndexOf(fight + "/btns/get"));
+            Assert.Contains(fight + "/tipsText  \"ui_fighting_unReach\"", screens[0]);
+            Assert.Contains(Prompt + "\"ui_rolemsg_additem item_gem_defense * 1\"", screens[1]);
+            Assert.DoesNotContain(fight + "/btns/get", screens[1]);
+            Assert.Contains(fight + "/btns/received", screens[1]);
+            // Its match score is 0: every survival gift is below target.
+            Assert.Contains(survival + "/limintText  \"1ui_phase_open_suit_dungeOn\"", screens[2]);
+            Assert.DoesNotContain(survival + "/btns/get", screens[2]);
+            Assert.DoesNotContain("ui_integral_reach", screens[2]);
+        }
+
+        // The pray tab (2nd of the activity): gold pays each pray, the prays add up to the luck value and its boxes.
+        [Fact]
+        public void J34_PrayingOnceAndFiveTimesRaisesTheLuckUntilTheAddUpGiftIsReachedAndTheGoldRunsOut()
+        {
+            string pray = Top + "/PrayWidget(Clone)/bg";
+            string box = pray + "/cumulativeRewards/AddUpPrayCount/PrayAddUpCumulativeGridWidget(Clone)/btn";
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j34p"), new[] { "click " + OpenSuit, "wait 60",
+                "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#2", "wait 60", "click " + box, "wait 10", "show",
+                "click " + pray + "/bg2/pray/btn1", "wait 300", "click " + pray + "/bg2/pray/btn2", "wait 400", "show",
+                "click " + pray + "/bg2/pray/btn2", "wait 400", "click " + box, "wait 10", "show", "click " + pray + "/bg2/pray/btn1", "wait 30", "show" }).Select(Unnumbered).ToArray();
+
+            // 10 prays are not reached yet: the box shows what it holds.
+            Assert.Contains(Prompt + "\"ui_phase_pray_addUpPray_insufficient\"", screens[0]);
+            Assert.Contains(pray + "/bg2/pray/keyInfo/luckyCount  \"1000\"", screens[0]);
+            Assert.Contains(pray + "/cumulativeRewards/tipsCoutBg/tipsCount  \"0\"", screens[0]);
+            // Once (100 gold) and five times (450): the luck value is 6, the items drawn are shown.
+            Assert.Contains(pray + "/bg2/pray/keyInfo/luckyCount  \"450\"", screens[1]);
+            Assert.Contains(pray + "/cumulativeRewards/tipsCoutBg/tipsCount  \"6\"", screens[1]);
+            Assert.Contains(Top + "/WelfarePrayAwardWidget(Clone)/things/items/BagGridWidget(Clone)", screens[1]);
+            // Five more: 11 prays reach the box of 10, whose gift reaches the bag.
+            Assert.Contains(pray + "/cumulativeRewards/tipsCoutBg/tipsCount  \"11\"", screens[2]);
+            Assert.Contains("ui_rolemsg_additem item_gem_attack * 1", screens[2]);
+            Assert.Contains("ui_phase_pray_addUpPray_received", screens[2]);
+            // The gold is spent: one more pray is refused.
+            Assert.Contains(Prompt + "\"MoneyUnenough\"", screens[3]);
+            Assert.Contains(pray + "/cumulativeRewards/tipsCoutBg/tipsCount  \"11\"", screens[3]);
         }
     }
 }
