@@ -404,7 +404,7 @@ namespace GameServer
         // row as likely), already in the role's bag.
         private List<int> Draw(Session session, Role role, List<LottoData> rows, string key, int draws)
         {
-            if (draws != 1 && draws != 5 || MoneyOf(role, (int)MoneyType.MtGold) < _misc.Value[key + (draws == 1 ? "one" : "five")])
+            if ((draws != 1 && draws != 5) || MoneyOf(role, (int)MoneyType.MtGold) < _misc.Value[key + (draws == 1 ? "one" : "five")])
             {
                 return null;
             }

@@ -78,7 +78,6 @@ namespace GameServer
             _roles.Add(role.Id, role);
             session.Account.Roles.Add(role);
             session.Account.ActiveRoleId = role.Id;
-            Entered(role);
             Send(session, MsgNo.RoleCreateRes, null);
         }
 
@@ -121,6 +120,7 @@ namespace GameServer
             }
             session.Role = role;
             session.Account.ActiveRoleId = role.Id;
+            Entered(role);
             SendRoleData(session, role);
 
             long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
