@@ -120,6 +120,7 @@ namespace GameServer
             }
             session.Role = role;
             session.Account.ActiveRoleId = role.Id;
+            Entered(role);
             SendRoleData(session, role);
 
             long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
