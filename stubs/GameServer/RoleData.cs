@@ -64,17 +64,6 @@ namespace GameServer
                 }
             }
 
-            // The starter HP and MP potions on the item bar's HP and MP places.
-            foreach (ItemInfo item in role.Items)
-            {
-                BuffData buff = UseItemBuff(item.data_id);
-                int pos = (int)(buff != null && buff.effect.type == (int)FightEffectType.FEFFECT_ADD_HP ? ItemSkillBarPos.eItemSkillBarPos_DefaultHP : ItemSkillBarPos.eItemSkillBarPos_DefaultMP);
-                if (buff != null && !role.Slots.item_use.Exists(s => s.pos == pos))
-                {
-                    role.Slots.item_use.Add(new SkillSlotInfo { pos = pos, data_id = item.data_id });
-                }
-            }
-
             QuestData quest;
             if (_data.Quests.TryGetValue(classes.quest_id, out quest) && CanAccept(role, quest))
             {

@@ -39,7 +39,13 @@ namespace Lannono.Tests
         [Fact]
         public void J10_TheAttackButtonAndTheSkillKeyKillTheTargetForExpAndAPotionIsDrunkAtOnce()
         {
-            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("jf10"), ToField,
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("jf10"),
+                // The HP potion (the bag's first item) put on the potion bar from its tips.
+                new[] { "click " + LoginJobsTests.Menu + "/btn_menu", "wait 30", "click " + LoginJobsTests.Menu + "/FunctionButton_UP/bag", "wait 30",
+                        "click " + Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 5",
+                        "click Canvas/Top/BagTips(Clone)/ItemTips/ItemTips(Clone)/ButtonList/BtnItem(Clone)#3", "wait 5",
+                        "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" },
+                ToField,
                 new[] { "click " + Skills + "/bg_switch/btn_switch", "wait 30", "show",
                         Attack, "wait 100", Attack, "wait 100", Attack, "wait 100", "key J 2", "wait 100", "key J 2", "wait 100", "show",
                         "click " + Skills + "/Potion/btn_HP/icon", "show" });
@@ -111,11 +117,11 @@ namespace Lannono.Tests
                         "key D 30", "wait 10", "show", Auto, "wait 1000", "show", Auto, "wait 60", "show", "wait 300", "show" });
 
             Assert.Contains("quest_101_desc (0/3)", Text(screens[0], Quest));
-            Assert.Equal("5", Text(screens[0], HpPotion));
-            // Two slimes or more are dead and counted; below half HP (the tab's default) a potion was drunk.
+            // Two slimes or more are dead and counted; below half HP (the tab's default) a potion of the 5 (put on the
+            // potion bar as auto fight starts) was drunk.
             Assert.DoesNotContain("(0/3)", Text(screens[1], Quest));
             Assert.DoesNotContain("(1/3)", Text(screens[1], Quest));
-            Assert.NotEqual("5", Text(screens[1], HpPotion));
+            Assert.InRange(int.Parse(Text(screens[1], HpPotion)), 0, 4);
             // Off: nothing more happens.
             Assert.Equal(Text(screens[2], Quest), Text(screens[3], Quest));
             Assert.Equal(Text(screens[2], RoleHp), Text(screens[3], RoleHp));
