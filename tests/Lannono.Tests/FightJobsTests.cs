@@ -63,6 +63,23 @@ namespace Lannono.Tests
         }
 
         [Fact]
+        public void AMapTeleportAutoFightAndALogoutLogNoException()
+        {
+            HostRun run = HostRun.Play(LoginJobsTests.ToWorld("jf10e").Concat(ToField).Concat(new[]
+            {
+                Auto, "wait 200", Auto, "wait 30", "click " + LoginJobsTests.Menu + "/btn_menu", "wait 30", "click " + LoginJobsTests.Menu + "/FunctionButton_UP/set", "wait 30",
+                "click " + Top + "/OptionBaseWidget(Clone)/bg/bg_bottom/Button_login", "wait 100", "show",
+            }).ToArray());
+
+            // Back at the login; the old scene's main role is gone with its view, the selected slime shows its
+            // selection effect, and the potion counts are read from the bag.
+            Assert.Contains("Canvas/Middle/LayoutLogin(Clone)/Login(Clone)/StartBtn", run.Out);
+            Assert.DoesNotContain("Exception", run.Out + run.Err);
+            Assert.DoesNotContain("EffectHash key[", run.Out + run.Err);
+            Assert.DoesNotContain("EquipHash key[", run.Out + run.Err);
+        }
+
+        [Fact]
         public void J11_MonstersKillTheRoleWhichRevivesAtTheBirthPointOrWhereItFellForAPotion()
         {
             const string Options = Top + "/OptionAutoFightWidget(Clone)";
