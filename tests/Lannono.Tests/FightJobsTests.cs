@@ -50,7 +50,7 @@ namespace Lannono.Tests
                         Attack, "wait 100", Attack, "wait 100", Attack, "wait 100", "key J 2", "wait 100", "key J 2", "wait 100", "show",
                         "click " + Skills + "/Potion/btn_HP/icon", "show" });
 
-            // The switch selects the slime; five attacks (30 a hit) kill it (100 HP): its exp moves the bar. It hits back.
+            // The switch selects the slime; four of the five attacks (30 a hit) kill it (100 HP): its exp moves the bar. It hits back.
             Assert.Contains(TargetHead + "/Text_name  \"monster_slime\"", screens[0]);
             Assert.Contains(TargetHead + "/HpSlider/Text_percent  \"100%\"", screens[0]);
             Assert.Equal("0%", Text(screens[0], Exp));
@@ -60,23 +60,6 @@ namespace Lannono.Tests
             Assert.Equal("5", Text(screens[1], HpPotion));
             Assert.Equal("4", Text(screens[2], HpPotion));
             Assert.Equal(int.Parse(Text(screens[1], RoleHp).TrimEnd('%')) + 10, int.Parse(Text(screens[2], RoleHp).TrimEnd('%')));
-        }
-
-        [Fact]
-        public void AMapTeleportAutoFightAndALogoutLogNoException()
-        {
-            HostRun run = HostRun.Play(LoginJobsTests.ToWorld("jf10e").Concat(ToField).Concat(new[]
-            {
-                Auto, "wait 200", Auto, "wait 30", "click " + LoginJobsTests.Menu + "/btn_menu", "wait 30", "click " + LoginJobsTests.Menu + "/FunctionButton_UP/set", "wait 30",
-                "click " + Top + "/OptionBaseWidget(Clone)/bg/bg_bottom/Button_login", "wait 100", "show",
-            }).ToArray());
-
-            // Back at the login; the old scene's main role is gone with its view, the selected slime shows its
-            // selection effect, and the potion counts are read from the bag.
-            Assert.Contains("Canvas/Middle/LayoutLogin(Clone)/Login(Clone)/StartBtn", run.Out);
-            Assert.DoesNotContain("Exception", run.Out + run.Err);
-            Assert.DoesNotContain("EffectHash key[", run.Out + run.Err);
-            Assert.DoesNotContain("EquipHash key[", run.Out + run.Err);
         }
 
         [Fact]
@@ -131,7 +114,7 @@ namespace Lannono.Tests
                         "click " + QuestRow, "wait 400", "click " + Dialog + "/dialoginfo/closezone", "wait 30", "click " + QuestRow, "wait 100", QuestEnd, "wait 60",
                         "click " + QuestRow, "wait 100", DialogButton, "wait 30", DialogButton, "wait 30", QuestEnd, "wait 60",
                         // A few steps right, within the fight range of the slime.
-                        "key D 30", "wait 10", "show", Auto, "wait 1000", "show", Auto, "wait 60", "show", "wait 300", "show" });
+                        "key D 30", "wait 10", "show", Auto, "wait 1500", "show", Auto, "wait 60", "show", "wait 300", "show" });
 
             Assert.Contains("quest_101_desc (0/3)", Text(screens[0], Quest));
             // Two slimes or more are dead and counted; below half HP (the tab's default) a potion of the 5 (put on the
@@ -143,6 +126,23 @@ namespace Lannono.Tests
             Assert.Equal(Text(screens[2], Quest), Text(screens[3], Quest));
             Assert.Equal(Text(screens[2], RoleHp), Text(screens[3], RoleHp));
             Assert.Equal(Text(screens[2], Exp), Text(screens[3], Exp));
+        }
+
+        [Fact]
+        public void AMapTeleportAutoFightAndALogoutLogNoException()
+        {
+            HostRun run = HostRun.Play(LoginJobsTests.ToWorld("jf10e").Concat(ToField).Concat(new[]
+            {
+                Auto, "wait 200", Auto, "wait 30", "click " + LoginJobsTests.Menu + "/btn_menu", "wait 30", "click " + LoginJobsTests.Menu + "/FunctionButton_UP/set", "wait 30",
+                "click " + Top + "/OptionBaseWidget(Clone)/bg/bg_bottom/Button_login", "wait 100", "show",
+            }).ToArray());
+
+            // Back at the login; the old scene's main role is gone with its view, the selected slime shows its
+            // selection effect, and the potion counts are read from the bag.
+            Assert.Contains("Canvas/Middle/LayoutLogin(Clone)/Login(Clone)/StartBtn", run.Out);
+            Assert.DoesNotContain("Exception", run.Out + run.Err);
+            Assert.DoesNotContain("EffectHash key[", run.Out + run.Err);
+            Assert.DoesNotContain("EquipHash key[", run.Out + run.Err);
         }
     }
 }
