@@ -69,6 +69,7 @@ namespace GameServer
             {
                 role.Quests.Add(PendingQuest(quest));
             }
+            role.Quests.AddRange(ActiveQuests(role));
             return role;
         }
 
@@ -202,6 +203,8 @@ namespace GameServer
                         break;
                 }
             }
+            quests.active_count = Activeness(role);
+            quests.award_ids.AddRange(ActiveAwards(role));
             Send(session, MsgNo.QuestGetRes, quests);
             Send(session, MsgNo.SocialAlwaysRoleNtf, new SocialAlwaysRoleNtf { role_info = AlwaysOf(role) });
         }

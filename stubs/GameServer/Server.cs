@@ -125,6 +125,15 @@ namespace GameServer
             _handlers[MsgNo.FTFSwapLockReq] = OnFTFSwapLockReq;
             _handlers[MsgNo.FTFSwapEnterReq] = OnFTFSwapEnterReq;
             _handlers[MsgNo.FTFSwapCancelReq] = OnFTFSwapCancelReq;
+            _handlers[MsgNo.QuestActiveAwardGetReq] = OnQuestActiveAwardGetReq;
+            _handlers[MsgNo.PlayingReadyReq] = OnPlayingReadyReq;
+            _handlers[MsgNo.PlayingTeamReadyNtf] = OnPlayingTeamReadyNtf;
+            _handlers[MsgNo.PlayingCancelNtf] = OnPlayingCancelNtf;
+            _handlers[MsgNo.PlayingLeaveProtoReq] = OnPlayingLeaveProtoReq;
+            _handlers[MsgNo.PlayingTowerNextFloorNtf] = OnPlayingTowerNextFloorNtf;
+            _handlers[MsgNo.PlayingCountGetReq] = OnPlayingCountGetReq;
+            _handlers[MsgNo.PlayingBossReq] = OnPlayingBossReq;
+            _handlers[MsgNo.PlayingFightReportGetReq] = OnPlayingFightReportGetReq;
 
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();

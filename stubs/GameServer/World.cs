@@ -39,6 +39,7 @@ namespace GameServer
             if (session.Role != null)
             {
                 Show(session, WorldUnits(session.Role.SceneId));
+                PlayingEntered(session);
             }
         }
 
@@ -118,6 +119,7 @@ namespace GameServer
                 units.Remove(unit);
                 Show(session, new List<WorldUnit> { Spawn(units, unit.Type, unit.Info.classes, unit.Pos) });
                 QuestEvent(session, (int)Lannono.Logic.EvtType.FightDie, unit.Info.classes, 1);
+                PlayingKill(session, unit.Info.classes);
             }
         }
 
@@ -283,6 +285,7 @@ namespace GameServer
                     QuestCompleteTrap complete = new QuestCompleteTrap();
                     complete.quest_id = quest.data_id;
                     Send(session, MsgNo.QuestCompleteTrap, complete);
+                    ActiveQuestDone(session, data);
                 }
             }
         }
@@ -318,6 +321,7 @@ namespace GameServer
             QuestCommitRes res = new QuestCommitRes();
             res.quest_id = quest.data_id;
             Send(session, MsgNo.QuestCommitRes, res);
+            QuestEvent(session, (int)Lannono.Logic.EvtType.QuestCommit, 0, 1);
 
             // The next quest of the same type in the table, if the role may take it, is offered.
             Done(role).Add(quest.data_id);

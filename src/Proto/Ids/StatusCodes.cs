@@ -21,6 +21,8 @@ namespace Lannono.Proto.CS
         OpenBox_HaveGot = 602,              // activity award box already taken
         PRIORITY_NOT_REACHED = 701,         // playing not unlocked yet
         CROSS_BATTLE_NO_PASS = 702,         // previous level of the playing not passed
+        PLAYING_TRIES_USED_UP = 703,        // no tries of the playing left
+        PLAYING_TEAM_NOT_READY = 704,       // a team member refused the playing's ready round
         RechargeUnpaid = 801,               // no top-up paid: the first top-up gift cannot be claimed
         EE_CE_GUILD_APPLYED_FLOW = 1820,    // guild application sent
         EE_CE_GUILD_APPLY_SUESS = 1821,     // guild application accepted

@@ -202,6 +202,7 @@ namespace Lannono.UI.Base
         {
             bool wasTop = layout == Top;
             _layouts.Remove(layout);
+            layout.HideLayout();
             layout.Destroy();
             if (wasTop && Top != null)
             {

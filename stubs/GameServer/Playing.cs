@@ -1,0 +1,423 @@
+// Stand-in for the game server: dungeons (ready, team ready, start, finish, leave, tower floors, tries, boss list,
+// fight reports) and the daily goals' activeness and its awards.
+using System;
+using System.Collections.Generic;
+using Herm;
+using Lannono.Logic;
+using Lannono.Proto.Com;
+using Lannono.Proto.CS;
+using Lannono.Proto.FM;
+
+namespace GameServer
+{
+    /// <summary>
+    /// A role's run of a playing: where it came from, whether the start trap went out, the kills it made and
+    /// whether its target is down.
+    /// </summary>
+    internal class RolePlaying
+    {
+        public PlayingData Row;
+        public int FromScene;
+        public Vec3 FromPos;
+        public bool Started;
+        public System.Threading.Timer Start;
+        public bool Cleared;
+        public int Kills;
+    }
+
+    public partial class Server
+    {
+        // Seconds from the ready answer to the run's start (the server's own rule): the client builds its HUD in
+        // the scene in the meantime.
+        private const int PlayingStartSecs = 2;
+
+        private static readonly Lazy<List<PlayingData>> _playingRows = new Lazy<List<PlayingData>>(() => ServerData.Read<PlayingData>("PlayingHash"));
+        private static readonly Lazy<List<PlayingMapData>> _playingMapRows = new Lazy<List<PlayingMapData>>(() => ServerData.Read<PlayingMapData>("PlayingMapHash"));
+        private static readonly Lazy<List<PlayingTriesLimitData>> _triesRows = new Lazy<List<PlayingTriesLimitData>>(() => ServerData.Read<PlayingTriesLimitData>("PlayingTriesLimit"));
+        private static readonly Lazy<List<QuestActiveAwardData>> _activeAwardRows = new Lazy<List<QuestActiveAwardData>>(() => ServerData.Read<QuestActiveAwardData>("QuestActiveAward"));
+
+        // The run each role is in, by role id.
+        private readonly Dictionary<ulong, RolePlaying> _inPlaying = new Dictionary<ulong, RolePlaying>();
+        // Tries used, by role, tries-limit row and period (the day, or the week's first day).
+        private readonly Dictionary<(ulong, int, DateTime), int> _triesUsed = new Dictionary<(ulong, int, DateTime), int>();
+        // The team-ready rounds by team id: the playing and each member's answer (1 ready, 2 refused).
+        private readonly Dictionary<int, (PlayingData, Dictionary<ulong, int>)> _readyRounds = new Dictionary<int, (PlayingData, Dictionary<ulong, int>)>();
+        // The roles' activeness of the day and the activeness awards they took.
+        private readonly Dictionary<ulong, int> _activeness = new Dictionary<ulong, int>();
+        private readonly Dictionary<ulong, List<uint>> _activeAwards = new Dictionary<ulong, List<uint>>();
+
+        // The daily goals (active quests) a role may take, already accepted: they count from the start.
+        private List<PendingQuestInfo> ActiveQuests(Role role)
+        {
+            List<PendingQuestInfo> quests = new List<PendingQuestInfo>();
+            foreach (QuestData quest in _data.Quests.Values)
+            {
+                if (quest.type == (int)QuestType.ActiveQuest && CanAccept(role, quest))
+                {
+                    PendingQuestInfo info = PendingQuest(quest);
+                    info.cur_state = (int)QuestState.QST_PENDING;
+                    quests.Add(info);
+                }
+            }
+            return quests;
+        }
+
+        private int Activeness(Role role)
+        {
+            int active;
+            return _activeness.TryGetValue(role.Id, out active) ? active : 0;
+        }
+
+        private List<uint> ActiveAwards(Role role)
+        {
+            List<uint> awards;
+            if (!_activeAwards.TryGetValue(role.Id, out awards))
+            {
+                awards = new List<uint>();
+                _activeAwards[role.Id] = awards;
+            }
+            return awards;
+        }
+
+        // A daily goal done: its activeness (the quest row's exp) is added to the role's (QuestActiveCountTrap).
+        private void ActiveQuestDone(Session session, QuestData quest)
+        {
+            if (quest.type != (int)QuestType.ActiveQuest)
+            {
+                return;
+            }
+            _activeness[session.Role.Id] = Activeness(session.Role) + quest.exp;
+            Send(session, MsgNo.QuestActiveCountTrap, new QuestActiveCountTrap { active_count = Activeness(session.Role) });
+        }
+
+        // Quest_ActiveAward_Get_Req -> the award's items into the bag, then Res with the awards taken; an unknown
+        // award or one whose activeness is not reached is refused (OpenBox_Id_Invalid), one taken before too
+        // (OpenBox_HaveGot).
+        private void OnQuestActiveAwardGetReq(Session session, MsgBody mb)
+        {
+            Role role = session.Role;
+            int id = mb.GetValue<QuestActiveAwardGetReq>(MsgNo.QuestActiveAwardGetReq).award_id;
+            QuestActiveAwardData row = _activeAwardRows.Value.Find(r => r.id == id);
+            int err = 0;
+            if (row == null || Activeness(role) < row.id)
+            {
+                err = (int)ErrorCode.OpenBox_Id_Invalid;
+            }
+            else if (ActiveAwards(role).Contains((uint)row.id))
+            {
+                err = (int)ErrorCode.OpenBox_HaveGot;
+            }
+            else
+            {
+                ActiveAwards(role).Add((uint)row.id);
+                foreach (int item in row.items)
+                {
+                    GiveItem(session, role, item, 1, false);
+                }
+            }
+            QuestActiveAwardGetRes res = new QuestActiveAwardGetRes();
+            res.award_ids.AddRange(ActiveAwards(role));
+            Send(session, MsgNo.QuestActiveAwardGetRes, res, 0, err);
+        }
+
+        // The tries-limit row of the playing (its Total entry condition), or null.
+        private static PlayingTriesLimitData TriesLimit(PlayingData row)
+        {
+            TypeParamVal total = row.enter_conds.Find(c => c.type == (int)GenralType.Total);
+            return total == null ? null : _triesRows.Value.Find(t => t.id == total.param);
+        }
+
+        // The tries of the playing the role has left today (daily) and this week (weekly).
+        private int TriesLeft(Role role, PlayingData row, bool weekly)
+        {
+            PlayingTriesLimitData limit = TriesLimit(row);
+            if (limit == null)
+            {
+                return 0;
+            }
+            int used;
+            _triesUsed.TryGetValue((role.Id, limit.id, Period(weekly)), out used);
+            return (weekly ? limit.weekly_count : limit.daily_count) - used;
+        }
+
+        private static DateTime Period(bool weekly)
+        {
+            return weekly ? DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek) : DateTime.Today;
+        }
+
+        // Why the role may not enter the playing (0 if it may): its level outside the playing's levels
+        // (PRIORITY_NOT_REACHED), no tries left (PLAYING_TRIES_USED_UP), a team above the member count.
+        private int EnterError(Role role, PlayingData row)
+        {
+            PlayingTriesLimitData limit = TriesLimit(row);
+            ServerTeam team;
+            _teamOf.TryGetValue(role.Id, out team);
+            foreach (TypeParamVal cond in row.enter_conds)
+            {
+                if ((cond.type == (int)GenralType.MinLevel && role.Info.level < cond.val) ||
+                    (cond.type == (int)GenralType.MaxLevel && role.Info.level > cond.val))
+                {
+                    return (int)ErrorCode.PRIORITY_NOT_REACHED;
+                }
+                if (cond.type == (int)GenralType.MemberMaxCount && team != null && team.Members.Count > cond.val)
+                {
+                    return (int)ErrorCode.TeamMemberFull;
+                }
+            }
+            if (limit != null && ((limit.daily_count > 0 && TriesLeft(role, row, false) <= 0) || (limit.weekly_count > 0 && TriesLeft(role, row, true) <= 0)))
+            {
+                return (int)ErrorCode.PLAYING_TRIES_USED_UP;
+            }
+            return 0;
+        }
+
+        // PlayingReadyReq -> a role in a team starts the team's ready round (PlayingTeamReadyTrap to every member);
+        // one alone enters at once. A role that may not enter is answered with the error.
+        private void OnPlayingReadyReq(Session session, MsgBody mb)
+        {
+            Role role = session.Role;
+            int id = mb.GetValue<PlayingReadyReq>(MsgNo.PlayingReadyReq).playing_id;
+            PlayingData row = _playingRows.Value.Find(p => p.id == id);
+            if (role == null || row == null || _inPlaying.ContainsKey(role.Id))
+            {
+                return;
+            }
+            int err = EnterError(role, row);
+            ServerTeam team;
+            if (err != 0)
+            {
+                Send(session, MsgNo.PlayingReadyRes, new PlayingReadyRes(), 0, err);
+            }
+            else if (_teamOf.TryGetValue(role.Id, out team))
+            {
+                _readyRounds[team.Info.id] = (row, new Dictionary<ulong, int>());
+                SendToTeam(team, MsgNo.PlayingTeamReadyTrap, new PlayingTeamReadyTrap { playing_id = row.id });
+            }
+            else
+            {
+                Enter(session, row);
+            }
+        }
+
+        // PlayingTeamReadyNtf -> every member is told the answers so far (PlayingTeamReadyRly); a refusal ends the
+        // round (PlayingTeamReadyErrorTrap naming who refused), and once every member is ready the team enters.
+        private void OnPlayingTeamReadyNtf(Session session, MsgBody mb)
+        {
+            PlayingTeamReadyNtf ntf = mb.GetValue<PlayingTeamReadyNtf>(MsgNo.PlayingTeamReadyNtf);
+            if (session.Role != null)
+            {
+                TeamReadyAnswer(session.Role, ntf.is_ready);
+            }
+        }
+
+        private void TeamReadyAnswer(Role role, int isReady)
+        {
+            ServerTeam team;
+            (PlayingData, Dictionary<ulong, int>) round;
+            if (!_teamOf.TryGetValue(role.Id, out team) || !_readyRounds.TryGetValue(team.Info.id, out round))
+            {
+                return;
+            }
+            round.Item2[role.Id] = isReady;
+            PlayingTeamReadyRly rly = new PlayingTeamReadyRly();
+            foreach (KeyValuePair<ulong, int> answer in round.Item2)
+            {
+                rly.ready_roles.Add(new TeamReadyInfo { role_id = (long)answer.Key, is_ready = answer.Value });
+            }
+            SendToTeam(team, MsgNo.PlayingTeamReadyRly, rly);
+            bool allReady = team.Members.TrueForAll(m => round.Item2.ContainsKey(m) && round.Item2[m] == 1);
+            if (isReady != 1 || allReady)
+            {
+                _readyRounds.Remove(team.Info.id);
+            }
+            foreach (ulong member in team.Members)
+            {
+                Session other = SessionOf(member);
+                if (other != null && isReady != 1)
+                {
+                    Send(other, MsgNo.PlayingTeamReadyErrorTrap, new PlayingTeamReadyErrorTrap { role_id = (long)role.Id }, 0, (int)ErrorCode.PLAYING_TEAM_NOT_READY);
+                }
+                else if (other != null && allReady)
+                {
+                    Enter(other, round.Item1);
+                }
+            }
+        }
+
+        // The role enters the playing: PlayingReadyRes, then it goes to the playing's scene at the map point of the
+        // playing's first map row; the start trap follows once the scene is loaded (PlayingEntered).
+        private void Enter(Session session, PlayingData row)
+        {
+            Role role = session.Role;
+            _inPlaying[role.Id] = new RolePlaying { Row = row, FromScene = role.SceneId, FromPos = role.Pos };
+            Send(session, MsgNo.PlayingReadyRes, new PlayingReadyRes { start_left_secs = PlayingStartSecs });
+            PlayingMapData map = _playingMapRows.Value.Find(m => m.id == row.id && m.from_scene == 0);
+            SceneData scene = _data.Scenes.Find(s => s.id == row.scene_id);
+            LayoutData point = _data.Layouts.Find(l => l.id == scene.layout_id && l.entity_type == (int)SpaceEntityType.SpaceEntityType_Map_Point &&
+                                                      (map == null || l.entity_val == map.to_scene));
+            MoveRole(session, scene.id, point == null ? role.Pos : new Vec3 { x = point.x, y = point.y, z = point.z });
+        }
+
+        private static void MoveRole(Session session, int sceneId, Vec3 pos)
+        {
+            Role role = session.Role;
+            role.SceneId = sceneId;
+            role.Pos = pos;
+            SpaceTransferTrap trap = new SpaceTransferTrap();
+            trap.scene_id = sceneId;
+            trap.pos = pos;
+            trap.angle = role.Angle;
+            Send(session, MsgNo.SpaceTransferTrap, trap, role.Id);
+        }
+
+        // The scene is loaded: a run waiting in this scene starts PlayingStartSecs later (PlayingStartTrap), if the
+        // role is still in it.
+        private void PlayingEntered(Session session)
+        {
+            RolePlaying run;
+            if (_inPlaying.TryGetValue(session.Role.Id, out run) && !run.Started && run.Start == null && session.Role.SceneId == run.Row.scene_id)
+            {
+                run.Start = new System.Threading.Timer(_ =>
+                {
+                    lock (_lock)
+                    {
+                        RolePlaying now;
+                        if (_inPlaying.TryGetValue(session.Role.Id, out now) && now == run)
+                        {
+                            run.Started = true;
+                            Send(session, MsgNo.PlayingStartTrap, new PlayingStartTrap { playing_id = run.Row.id, playing_elapsed_time = 0 });
+                        }
+                    }
+                }, null, PlayingStartSecs * 1000, System.Threading.Timeout.Infinite);
+            }
+        }
+
+        // A monster the role killed: in a started run, killing the playing's target clears it. A tower floor with a
+        // floor after it opens the way on (PlayingTowerNextFloorTrap); any other run finishes: the shown items into
+        // the bag, a try used, PlayingFinishTrap with the rewards, and the run counts for quests (PlayingLeave).
+        private void PlayingKill(Session session, int monsterId)
+        {
+            Role role = session.Role;
+            RolePlaying run;
+            if (!_inPlaying.TryGetValue(role.Id, out run) || !run.Started || run.Cleared)
+            {
+                return;
+            }
+            run.Kills++;
+            if (monsterId != run.Row.target_id)
+            {
+                return;
+            }
+            run.Cleared = true;
+            if (NextFloor(run.Row) != null)
+            {
+                Send(session, MsgNo.PlayingTowerNextFloorTrap, null);
+                return;
+            }
+            PlayingFinishTrap finish = new PlayingFinishTrap();
+            foreach (TypeParamVal item in run.Row.show_items)
+            {
+                GiveItem(session, role, item.type, item.val, false);
+                finish.rewards.Add(new TypeParamVal { type = (int)GenralType.Item, param = item.type, val = item.val });
+            }
+            PlayingTriesLimitData limit = TriesLimit(run.Row);
+            if (limit != null)
+            {
+                var key = (role.Id, limit.id, Period(limit.daily_count <= 0));
+                int used;
+                _triesUsed.TryGetValue(key, out used);
+                _triesUsed[key] = used + 1;
+            }
+            Send(session, MsgNo.PlayingFinishTrap, finish);
+            QuestEvent(session, (int)EvtType.PlayingLeave, run.Row.id, 1);
+        }
+
+        // The tower floor after the playing (the next id of the same category), or null.
+        private static PlayingData NextFloor(PlayingData row)
+        {
+            return row.category != (int)Lannono.DataMgr.PlayingCategory.SkyTower ? null : _playingRows.Value.Find(p => p.id == row.id + 1 && p.category == row.category);
+        }
+
+        // PlayingTowerNextFloorNtf -> a cleared floor's run goes on to the next floor (PlayingTowerFloorTrap).
+        private void OnPlayingTowerNextFloorNtf(Session session, MsgBody mb)
+        {
+            RolePlaying run;
+            if (session.Role == null || !_inPlaying.TryGetValue(session.Role.Id, out run) || !run.Cleared || NextFloor(run.Row) == null)
+            {
+                return;
+            }
+            run.Row = NextFloor(run.Row);
+            run.Cleared = false;
+            Send(session, MsgNo.PlayingTowerFloorTrap, new PlayingTowerFloorTrap { playing_id = run.Row.id });
+        }
+
+        // PlayingLeaveProtoReq -> PlayingLeaveProtoRes and the role goes back where it came from.
+        private void OnPlayingLeaveProtoReq(Session session, MsgBody mb)
+        {
+            RolePlaying run;
+            if (session.Role == null || !_inPlaying.TryGetValue(session.Role.Id, out run))
+            {
+                return;
+            }
+            _inPlaying.Remove(session.Role.Id);
+            Send(session, MsgNo.PlayingLeaveProtoRes, null);
+            MoveRole(session, run.FromScene, run.FromPos);
+        }
+
+        // PlayingCancelNtf: a role waiting in its team's ready round withdraws (as a refusal); one whose run has
+        // not started yet leaves it.
+        private void OnPlayingCancelNtf(Session session, MsgBody mb)
+        {
+            RolePlaying run;
+            if (session.Role == null)
+            {
+                return;
+            }
+            TeamReadyAnswer(session.Role, 2);
+            if (_inPlaying.TryGetValue(session.Role.Id, out run) && !run.Started)
+            {
+                OnPlayingLeaveProtoReq(session, mb);
+            }
+        }
+
+        // PlayingCountGetReq -> the tries of the playing the role has left today and this week.
+        private void OnPlayingCountGetReq(Session session, MsgBody mb)
+        {
+            int id = mb.GetValue<PlayingCountGetReq>(MsgNo.PlayingCountGetReq).playing_id;
+            PlayingData row = _playingRows.Value.Find(p => p.id == id);
+            PlayingCountGetRes res = new PlayingCountGetRes();
+            res.playing_id = id;
+            if (session.Role != null && row != null)
+            {
+                res.playing_daily_count = TriesLeft(session.Role, row, false);
+                res.playing_weekly_count = TriesLeft(session.Role, row, true);
+            }
+            Send(session, MsgNo.PlayingCountGetRes, res);
+        }
+
+        // PlayingBossReq -> the boss of the playing and the milliseconds until it is back: 0, since the stand-in
+        // brings a killed monster back at once.
+        private void OnPlayingBossReq(Session session, MsgBody mb)
+        {
+            int id = mb.GetValue<PlayingBossReq>(MsgNo.PlayingBossReq).playing_id;
+            if (_playingRows.Value.Exists(p => p.id == id))
+            {
+                Send(session, MsgNo.PlayingBossRes, new PlayingBossRes { id = id, expiry = 0 });
+            }
+        }
+
+        // PlayingFightReportGetReq -> the kills of the role's run, as its group's report (none outside a run).
+        private void OnPlayingFightReportGetReq(Session session, MsgBody mb)
+        {
+            RolePlaying run;
+            List<PlayingFightReport> reports = new List<PlayingFightReport>();
+            if (session.Role != null && _inPlaying.TryGetValue(session.Role.Id, out run))
+            {
+                PlayingFightReport report = new PlayingFightReport();
+                report.fight_reports.Add(new IdCount { id = session.Role.Id, count = run.Kills });
+                reports.Add(report);
+            }
+            Send(session, MsgNo.PlayingFightReportGetRes, reports);
+        }
+    }
+}
