@@ -171,8 +171,9 @@ namespace GameServer
             return 0;
         }
 
-        // PlayingReadyReq -> a role in a team starts the team's ready round (PlayingTeamReadyTrap to every member);
-        // one alone enters at once. A role that may not enter is answered with the error.
+        // PlayingReadyReq -> a team's captain starts the team's ready round (PlayingTeamReadyTrap to every member), in
+        // which the captain is ready; any other role enters at once. A role that may not enter is answered with the
+        // error.
         private void OnPlayingReadyReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -188,10 +189,11 @@ namespace GameServer
             {
                 Send(session, MsgNo.PlayingReadyRes, new PlayingReadyRes(), 0, err);
             }
-            else if (_teamOf.TryGetValue(role.Id, out team))
+            else if (_teamOf.TryGetValue(role.Id, out team) && team.Info.captain_id == role.Id)
             {
                 _readyRounds[team.Info.id] = (row, new Dictionary<ulong, int>());
                 SendToTeam(team, MsgNo.PlayingTeamReadyTrap, new PlayingTeamReadyTrap { playing_id = row.id });
+                TeamReadyAnswer(role, 1);
             }
             else
             {
