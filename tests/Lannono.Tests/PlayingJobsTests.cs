@@ -1,0 +1,101 @@
+using System.Linq;
+using Xunit;
+using static Lannono.Tests.LoginJobsTests;
+
+namespace Lannono.Tests
+{
+    // Jobs J17, J18 and J21's info tab of analysis/jobs.md (daily goals, dungeons, role info), played through the host example.
+    public class PlayingJobsTests
+    {
+        private const string Top = "Canvas/Middle/LayoutTopWidget(Clone)";
+        private const string Adventure = Hud + "/ButtonWidget(Clone)/Btn_adventure";
+        private const string AdventureTab = Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/MyTeamWidgetTab(Clone)";
+        private const string Dialog = "Canvas/Middle/LayoutDialogWidget(Clone)/DialogWidget(Clone)";
+        private const string DialogButton = Dialog + "/dialoginfo/button/npc/NPCDialogDefaultTab(Clone)";
+        private const string Target = Hud + "/ButtonWidget(Clone)/PlayingTargetWidget(Clone)/bg";
+        private const string Clearing = "Canvas/Middle/LayoutClearingWidget(Clone)/ClearingWidget(Clone)";
+        private const string Goals = Top + "/DailyGoalsWidget(Clone)";
+        private const string FirstBox = Goals + "/RewardPlate/ActiveReward/ActiveBoxs/DailyGoalsAwardWidget(Clone)/getBtn";
+        private const string InfoCount = Top + "/RoleInfoWidget(Clone)/ScrollView/Viewport/Content/RoleInfoGridWidget(Clone)#4";
+
+        // The adventure panel's gold challenge tab: its start button walks to the dungeon guard, whose dialog opens.
+        private static readonly string[] ToGuard =
+        {
+            "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30", "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait 400",
+        };
+
+        // At the guard: the dungeon's button (first: the cave, second: the nest), then "enter" on its dialog.
+        private static string[] Enter(string button, int wait)
+        {
+            return new[] { "click " + DialogButton + button, "wait 30", "click " + DialogButton, "wait " + wait };
+        }
+
+        // In the cave: the target switch picks its boss, and the attack key hits it until it dies.
+        private static readonly string[] KillTheBoss =
+            new[] { "click " + Hud + "/SkillBoard(Clone)/bg_switch/btn_switch", "wait 30" }.Concat(Enumerable.Repeat(new[] { "key J 3", "wait 80" }, 8).SelectMany(k => k)).ToArray();
+
+        // The clearing award accepted, and once out of battle the target HUD's leave button.
+        private static readonly string[] Leave = { "click " + Clearing + "/accept", "wait 200", "click " + Target + "/leave", "wait 300" };
+
+        // The bag's role panel, its info tab.
+        private static readonly string[] ToRoleInfo =
+        {
+            "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30",
+            "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#4", "wait 60",
+        };
+
+        [Fact]
+        public void J17_ADailyGoalAwardIsRefusedBeforeItsActivenessAndClaimedOnceAfterADungeon()
+        {
+            string[] screens = Play(ToWorld("p17"), new[] { "click " + Adventure, "wait 30", "click " + FirstBox, "wait 20", "show",
+                                                           "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" },
+                ToGuard, Enter("", 400), KillTheBoss, Leave,
+                new[] { "click " + Adventure, "wait 30", "show", "click " + FirstBox, "wait 30", "show", "click " + FirstBox, "wait 10", "show" });
+
+            // Before: no activeness, so the box only shows its award's tip.
+            Assert.Contains(Goals + "/RewardPlate/Active/Num/Text  \"0/250\"", screens[0]);
+            Assert.Contains("Canvas/Top/BagTips(Clone)/ItemTips/ItemTips(Clone)/Name  \"<color=ui_color_qtwhite>item_hp_small</color>\"", screens[0]);
+            Assert.DoesNotContain("ui_rolemsg_additem", screens[0]);
+            // The cleared cave is the dungeon goal: 80 activeness, and the 25 box opens once.
+            Assert.Contains(Goals + "/DayTarget/Content/DailyGoalsTabWidget(Clone)#2/count/Text  \"1/1\"", screens[1]);
+            Assert.Contains(Goals + "/RewardPlate/Active/Num/Text  \"80/250\"", screens[1]);
+            Assert.Contains(FirstBox + "/TextBG/Text  \"ui_pray_canOpen\"", screens[1]);
+            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ui_rolemsg_additem item_hp_small * 1\"", screens[2]);
+            Assert.Contains(FirstBox + "/TextBG/Text  \"ui_pray_open\"", screens[2]);
+            Assert.Contains("\"OpenBox_HaveGot\"", screens[3]);
+        }
+
+        [Fact]
+        public void J18_TheCaveIsEnteredFromItsGuardClearedForItsAwardAndLeftWhileTheNestRefusesALevelOneRole()
+        {
+            string[] screens = Play(ToWorld("p18"), ToGuard, new[] { "show" }, Enter("#2", 10), new[] { "show" },
+                new[] { "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30", "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait 100" },
+                Enter("", 400), new[] { "show" }, KillTheBoss, new[] { "show" }, Leave, new[] { "show" }, ToRoleInfo, new[] { "show" });
+
+            // The start button closed the adventure panel and walked to the guard.
+            Assert.Contains(Dialog + "/dialoginfo/name  \"npc_guard\"", screens[0]);
+            Assert.Contains(DialogButton + "#2/Text  \"playing_dungeon_nest\"", screens[0]);
+            Assert.Contains("Canvas/Top/PromptBox(Clone)#2/Text  \"playing_dungeon_nestPRIORITY_NOT_REACHED\"", screens[1]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[1]);
+            Assert.DoesNotContain("DungeonWidget", screens[1]);
+            // In the cave: its HUD names the boss to kill.
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[2]);
+            Assert.Contains(Target + "/content/text  \"ui_playing_killmonster monster_cave_boss\"", screens[2]);
+            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[3]);
+            // Left: back where the role came from, with a try fewer.
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[4]);
+            Assert.DoesNotContain("PlayingTargetWidget", screens[4]);
+            Assert.Contains(InfoCount + "/txtValue  \"2\"", screens[5]);
+        }
+
+        [Fact]
+        public void J21_TheRoleInfoTabShowsTheRolesIdAndItsDungeonTriesLeft()
+        {
+            string[] screens = Play(ToWorld("p21"), ToRoleInfo, new[] { "show" });
+
+            Assert.Contains(Top + "/RoleInfoWidget(Clone)/ScrollView/Viewport/Content/RoleInfoGridWidget(Clone)/txtValue  \"1\"", screens[0]);
+            Assert.Contains(InfoCount + "/txtName  \"每日副本次数：\"", screens[0]);
+            Assert.Contains(InfoCount + "/txtValue  \"3\"", screens[0]);
+        }
+    }
+}
