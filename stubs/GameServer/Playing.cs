@@ -2,11 +2,14 @@
 // fight reports) and the daily goals' activeness and its awards.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Herm;
 using Lannono.Logic;
 using Lannono.Proto.Com;
 using Lannono.Proto.CS;
 using Lannono.Proto.FM;
+using ProtoBuf;
+using ProtoBuf.Meta;
 
 namespace GameServer
 {
@@ -408,18 +411,22 @@ namespace GameServer
             }
         }
 
-        // PlayingFightReportGetReq -> the kills of the role's run, as its group's report (none outside a run).
+        // PlayingFightReportGetReq -> the kills of the role's run, as its group's report (none outside a run). The
+        // answer is a list of reports: each one is its own occurrence of the message's field, as a list is read.
         private void OnPlayingFightReportGetReq(Session session, MsgBody mb)
         {
             RolePlaying run;
-            List<PlayingFightReport> reports = new List<PlayingFightReport>();
+            MsgBody res = new MsgBody();
+            res.msg_id = MsgNo.PlayingFightReportGetRes;
             if (session.Role != null && _inPlaying.TryGetValue(session.Role.Id, out run))
             {
                 PlayingFightReport report = new PlayingFightReport();
                 report.fight_reports.Add(new IdCount { id = session.Role.Id, count = run.Kills });
-                reports.Add(report);
+                Extensible.AppendValue(RuntimeTypeModel.Default, res, res.msg_id, DataFormat.Default, report);
             }
-            Send(session, MsgNo.PlayingFightReportGetRes, reports);
+            MemoryStream body = new MemoryStream();
+            Serializer.Serialize(body, res);
+            session.Send(body.ToArray());
         }
     }
 }
