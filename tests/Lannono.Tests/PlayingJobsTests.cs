@@ -89,6 +89,19 @@ namespace Lannono.Tests
         }
 
         [Fact]
+        public void J18_AClearedTowerFloorOpensTheNextAndTheLastFloorFinishesTheTower()
+        {
+            const string Tower = Hud + "/ButtonWidget(Clone)/PlayingTowerWidget(Clone)/bg";
+            string[] screens = Play(ToWorld("p18t"), ToGuard, Enter("#3", 400), new[] { "show" }, KillTheBoss,
+                new[] { "click " + Tower + "/toNext", "wait 100", "show" }, KillTheBoss, new[] { "show" });
+
+            Assert.Contains(Tower + "/title  \"playing_tower_1\"", screens[0]);
+            Assert.Contains(Tower + "/title  \"playing_tower_2\"", screens[1]);
+            Assert.DoesNotContain("ClearingWidget", screens[1]);
+            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[2]);
+        }
+
+        [Fact]
         public void J21_TheRoleInfoTabShowsTheRolesIdAndItsDungeonTriesLeft()
         {
             string[] screens = Play(ToWorld("p21"), ToRoleInfo, new[] { "show" });
