@@ -204,7 +204,8 @@ namespace GameServer
             }
         }
 
-        // PlayingTeamReadyNtf -> every member is told the answers so far (PlayingTeamReadyRly); a refusal ends the
+        // PlayingTeamReadyNtf -> every member is told each member's answer so far (PlayingTeamReadyRly: 0 for none yet,
+        // 1 ready, 2 refused); a refusal ends the
         // round (PlayingTeamReadyErrorTrap naming who refused), and once every member is ready the team enters.
         private void OnPlayingTeamReadyNtf(Session session, MsgBody mb)
         {
@@ -225,9 +226,11 @@ namespace GameServer
             }
             round.Item2[role.Id] = isReady;
             PlayingTeamReadyRly rly = new PlayingTeamReadyRly();
-            foreach (KeyValuePair<ulong, int> answer in round.Item2)
+            foreach (ulong member in team.Members)
             {
-                rly.ready_roles.Add(new TeamReadyInfo { role_id = (long)answer.Key, is_ready = answer.Value });
+                int answer;
+                round.Item2.TryGetValue(member, out answer);
+                rly.ready_roles.Add(new TeamReadyInfo { role_id = (long)member, is_ready = answer });
             }
             SendToTeam(team, MsgNo.PlayingTeamReadyRly, rly);
             bool allReady = team.Members.TrueForAll(m => round.Item2.ContainsKey(m) && round.Item2[m] == 1);

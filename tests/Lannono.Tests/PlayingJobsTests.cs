@@ -1,4 +1,14 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using Herm;
+using Lannono.Proto.CS;
 using Xunit;
 using static Lannono.Tests.LoginJobsTests;
 
@@ -99,6 +109,83 @@ namespace Lannono.Tests
             Assert.Contains(Tower + "/title  \"playing_tower_2\"", screens[1]);
             Assert.DoesNotContain("ClearingWidget", screens[1]);
             Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[2]);
+        }
+
+        [Fact]
+        public async Task J18_ATeamOfTwoEntersTheCaveOnceItsMemberAcceptsTheCaptainsReadyRound()
+        {
+            const string TeamReady = "Canvas/Middle/LayoutTeamReadyWidget(Clone)/TeamReadyWidget(Clone)/bg";
+            // The host plays the member; the captain is another player's client on a connection of its own.
+            using (Process host = HostRun.Start())
+            using (TcpClient captain = new TcpClient())
+            {
+                _ = host.StandardError.ReadToEndAsync();
+                StringBuilder output = new StringBuilder();
+                Stream stream = null;
+                try
+                {
+                    // Each step's commands end with a `show`; its start means the step is played.
+                    async Task Step(params string[] commands)
+                    {
+                        foreach (string command in commands.Append("show"))
+                        {
+                            host.StandardInput.WriteLine(command);
+                        }
+                        host.StandardInput.Flush();
+                        await Task.Run(() =>
+                        {
+                            string line;
+                            while ((line = host.StandardOutput.ReadLine()) != null && line != "Canvas")
+                            {
+                                output.AppendLine(line);
+                            }
+                            output.AppendLine(line);
+                        }).WaitAsync(TimeSpan.FromSeconds(90));
+                    }
+                    void Captain(int id, object msg)
+                    {
+                        Frames.Write(stream, new MsgBody { msg_id = id }, msg);
+                        Thread.Sleep(200);
+                    }
+
+                    // The fresh server numbers roles from 1: the host's role is 1, the captain's 2.
+                    await Step(ToWorld("p18m"));
+                    captain.Connect("127.0.0.1", Frames.Port);
+                    stream = captain.GetStream();
+                    _ = Task.Run(() => { try { while (true) { Frames.Read(stream); } } catch (Exception) { } });
+                    Captain(MsgNo.LoginReq, new LoginReq { account = "p18c" });
+                    Captain(MsgNo.RoleCreateReq, new RoleCreateReq { login_role_info = new LoginRoleInfo { name = "Captain", classes = 1, gender = 1, hair = 1 } });
+                    Captain(MsgNo.LoginEnterReq, new LoginEnterReq { active_role_id = 2 });
+                    Captain(MsgNo.TeamCreateNtf, new TeamCreateNtf { team_config = new TeamConfig { name = "Cavers" } });
+                    Captain(MsgNo.TeamInviteReq, new TeamInviteReq { role_id = 1 });
+                    // The invite was taken by itself (auto-agree is the option's default); the captain readies the cave.
+                    await Step("wait 30");
+                    Captain(MsgNo.PlayingReadyReq, new PlayingReadyReq { playing_id = 201 });
+                    await Step("wait 30", "show", "click " + TeamReady + "/refuse", "wait 20");
+                    Captain(MsgNo.PlayingReadyReq, new PlayingReadyReq { playing_id = 201 });
+                    await Step("wait 30", "click " + TeamReady + "/accept", "wait 400");
+                    host.StandardInput.WriteLine("quit");
+                    host.StandardInput.Close();
+                    output.Append(await host.StandardOutput.ReadToEndAsync().WaitAsync(TimeSpan.FromSeconds(60)));
+                    string[] screens = Regex.Split(output.ToString(), "^Canvas$", RegexOptions.Multiline).Skip(1).ToArray();
+
+                    // The round shows the captain ready and asks the member; a refusal ends it, naming who refused.
+                    Assert.Contains(TeamReady + "/panel/role1/roleInfo/name  \"Captain\"", screens[2]);
+                    Assert.Contains(TeamReady + "/panel/role1/ready  \"ui_playing_team_isReady\"", screens[2]);
+                    Assert.Contains(TeamReady + "/accept", screens[2]);
+                    Assert.Contains("Canvas/Top/MessageBox(Clone)/Panel/Content  \"Hero_p18mPLAYING_TEAM_NOT_READY\"", screens[3]);
+                    // Readied again and accepted: the team is in the cave.
+                    Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[4]);
+                    Assert.Contains(Target + "/content/text  \"ui_playing_killmonster monster_cave_boss\"", screens[4]);
+                }
+                finally
+                {
+                    if (!host.HasExited)
+                    {
+                        host.Kill(true);
+                    }
+                }
+            }
         }
 
         [Fact]
