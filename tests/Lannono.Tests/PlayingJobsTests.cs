@@ -99,16 +99,20 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J18_AClearedTowerFloorOpensTheNextAndTheLastFloorFinishesTheTower()
+        public void J18_AClearedTowerFloorOpensTheNextTheLastFinishesTheTowerAndItsUsedTryRefusesItThen()
         {
             const string Tower = Hud + "/ButtonWidget(Clone)/PlayingTowerWidget(Clone)/bg";
             string[] screens = Play(ToWorld("p18t"), ToGuard, Enter("#3", 400), new[] { "show" }, KillTheBoss,
-                new[] { "click " + Tower + "/toNext", "wait 100", "show" }, KillTheBoss, new[] { "show" });
+                new[] { "click " + Tower + "/toNext", "wait 100", "show" }, KillTheBoss, new[] { "show", "click " + Clearing + "/accept", "wait 200",
+                        "click " + Tower + "/leave", "wait 300" }, ToGuard, Enter("#3", 10), new[] { "show" });
 
             Assert.Contains(Tower + "/title  \"playing_tower_1\"", screens[0]);
             Assert.Contains(Tower + "/title  \"playing_tower_2\"", screens[1]);
             Assert.DoesNotContain("ClearingWidget", screens[1]);
             Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[2]);
+            // The tower's one try a day is used: it refuses the role now.
+            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"PLAYING_TRIES_USED_UP\"", screens[3]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[3]);
         }
 
         [Fact]
