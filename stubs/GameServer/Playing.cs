@@ -45,7 +45,7 @@ namespace GameServer
         private readonly Dictionary<(ulong, int, DateTime), int> _triesUsed = new Dictionary<(ulong, int, DateTime), int>();
         // The team-ready rounds by team id: the playing and each member's answer (1 ready, 2 refused).
         private readonly Dictionary<int, (PlayingData, Dictionary<ulong, int>)> _readyRounds = new Dictionary<int, (PlayingData, Dictionary<ulong, int>)>();
-        // The roles' activeness of the day and the activeness awards they took.
+        // The roles' activeness (the daily goals they did) and the activeness awards they took.
         private readonly Dictionary<ulong, int> _activeness = new Dictionary<ulong, int>();
         private readonly Dictionary<ulong, List<uint>> _activeAwards = new Dictionary<ulong, List<uint>>();
 
