@@ -94,7 +94,11 @@ namespace Lannono.Net
                 list = new List<Action<MsgBody, int>>();
                 handlers.Add(id, list);
             }
-            list.Add(handler);
+            // A handler registered again (Scene.Init registers its handlers on each entry) is held once.
+            if (!list.Contains(handler))
+            {
+                list.Add(handler);
+            }
         }
 
         private static void Remove(Dictionary<int, List<Action<MsgBody, int>>> handlers, int id, Action<MsgBody, int> handler)

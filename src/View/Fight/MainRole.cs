@@ -54,6 +54,14 @@ namespace Lannono.View.Fight
             _checkSafeZone.CheckZone();
         }
 
+        protected override void OnTranslate(Vector3 position, int time, int easeType)
+        {
+            base.OnTranslate(position, time, easeType);
+            // A jump within the scene ends with the role at its point after its time: the area
+            // transition is over and the loading screen over it (MoveToTarget, MapItem) closes.
+            global::Helper.TimerHeap.CreateTimer(time, param => EvtDispatcher.Dispatch(EventID.AreatTransitionProgress, 1f));
+        }
+
         public override void Update()
         {
             // The selected target is dropped once it is farther than the configured
