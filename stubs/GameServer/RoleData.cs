@@ -19,7 +19,7 @@ namespace GameServer
         /// <summary>
         /// A level-1 role of the class, gender, hair and name asked for: the class's skills at level 1
         /// (on every combo slot the combo skill of that combo type, if any; its active common skills on
-        /// the skill bar), the class's first quest, born in the first scene.
+        /// the skill bar), the class's first quest and the first branch quest, born in the first scene.
         /// </summary>
         private Role NewRole(Account account, LoginRoleInfo asked)
         {
@@ -68,6 +68,15 @@ namespace GameServer
             if (_data.Quests.TryGetValue(classes.quest_id, out quest) && CanAccept(role, quest))
             {
                 role.Quests.Add(PendingQuest(quest));
+            }
+            // The first branch quest the role may take; handing one in offers the next (OnQuestCommitReq).
+            foreach (QuestData branch in _data.Quests.Values)
+            {
+                if (branch.type == (int)QuestType.BranchQuest && CanAccept(role, branch))
+                {
+                    role.Quests.Add(PendingQuest(branch));
+                    break;
+                }
             }
             return role;
         }

@@ -164,7 +164,7 @@ namespace GameServer
         }
 
         // SpaceTransferReq (an NPC's teleport) -> SpaceTransferTrap, paid with the portal's money cost;
-        // a role short of it stays where it is.
+        // a role short of it stays where it is (its money again, status MoneyUnenough).
         private void OnSpaceTransferReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -179,6 +179,7 @@ namespace GameServer
                 MoneyInfo money = role.Info.money_infos.Find(m => m.m_type == cost.param);
                 if (cost.type == (int)GenralType.Money && (money == null || money.m_val < cost.val))
                 {
+                    SendMoney(session, role, (int)ErrorCode.MoneyUnenough);
                     return;
                 }
             }
@@ -287,7 +288,7 @@ namespace GameServer
             }
         }
 
-        // QuestCommitReq -> the quest's exp and money on the role (RoleInfoTrap), then QuestCommitRes:
+        // QuestCommitReq -> the quest's exp and money on the role (RoleInfoTrap), its items in the bag, then QuestCommitRes:
         // a completed quest is handed in and leaves the role's list.
         private void OnQuestCommitReq(Session session, MsgBody mb)
         {
@@ -310,6 +311,14 @@ namespace GameServer
                     role.Info.money_infos.Add(money);
                 }
                 money.m_val += reward.val;
+            }
+            // The award items of the role's class, or of every class (type 0, the client's universalClasses).
+            foreach (TypeParamVal award in data.items)
+            {
+                if (award.type == 0 || award.type == role.Info.classes)
+                {
+                    GiveItem(session, role, award.param, award.val, false);
+                }
             }
             RoleInfoTrap info = new RoleInfoTrap();
             info.role_infos.Add(role.Info);

@@ -39,6 +39,7 @@ namespace Lannono.UI.Target
         public override void Awake()
         {
             ExecuteQuest = new ExecuteQuest();
+            Lannono.Base.EvtDispatcher.Register((int)Lannono.Logic.EvtType.QuestUpdate, RefreshQuest);
             _container = transform.Find("VerticalScrollRect/Container");
 
             _unlimitScrollView = transform.Find("VerticalScrollRect").gameObject.AddComponent<UnlimitScrollView>();
@@ -110,6 +111,7 @@ namespace Lannono.UI.Target
         public override void OnDestroy()
         {
             base.OnDestroy();
+            Lannono.Base.EvtDispatcher.Remove((int)Lannono.Logic.EvtType.QuestUpdate, RefreshQuest);
             ExecuteQuest.OnDestroy();
             ExecuteQuest = null;
         }

@@ -38,6 +38,8 @@ namespace Lannono.UI.Target
                 return;
             }
 
+            // Start runs twice (Quest.InitItem and the widget manager's start): one listener, one walk a click.
+            Utils.FindComponent<Button>(transform, "desc/Button").onClick.RemoveListener(GotoExecuteQuest);
             Utils.FindComponent<Button>(transform, "desc/Button").onClick.AddListener(GotoExecuteQuest);
 
             Text desc = Utils.FindComponent<Text>(transform, ("desc"));
