@@ -65,6 +65,7 @@ public static class Program
                 return true;
             case "click":
             case "type":
+            case "slide":
                 var target = parts.Length > 1 ? FindPath(Helper.UIRoot, parts[1]) : null;
                 if (target == null || !target.gameObject.activeInHierarchy)
                 {
@@ -76,12 +77,19 @@ public static class Program
                     input.text = parts.Length > 2 ? parts[2] : "";
                     input.onEndEdit.Invoke(input.text);
                 }
+                else if (parts[0] == "slide")
+                {
+                    // As a drag does: the Slider takes the value (within its range) and fires onValueChanged.
+                    target.GetComponent<Slider>().value = float.Parse(parts.Length > 2 ? parts[2] : "0", System.Globalization.CultureInfo.InvariantCulture);
+                }
                 else if (target.gameObject.TryGetComponent(out Toggle toggle))
                 {
+                    Input.Click();
                     toggle.OnPointerClick(null);
                 }
                 else
                 {
+                    Input.Click();
                     target.GetComponent<Button>().OnPointerClick(null);
                 }
                 wait = 10;

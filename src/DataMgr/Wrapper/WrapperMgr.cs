@@ -79,6 +79,7 @@ namespace Lannono.DataMgr.Wrapper
             DialogHash.Load();
             DialogOptions.Load();
             GuideHash.Load();
+            StoryHash.Load();
             StoryPiecesHash.Load();
             TipHash.Load();
             QuestHash.Load();

@@ -35,6 +35,12 @@ namespace Lannono.Logic.Story
 
         public StoryHash()
         {
+            // Every story of the table, heard on the event of its first pre-condition.
+            foreach (StoryData data in Wrapper.StoryHash.GetUnits())
+            {
+                Create(data.id).Init(data);
+                RegisterEvent((EvtType)data.pre_conditions[0].type);
+            }
         }
 
         ~StoryHash()

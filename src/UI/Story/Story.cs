@@ -99,7 +99,7 @@ namespace Lannono.UI.Story
         /// </summary>
         private StoryPiece InitPiece(StoryPiecesData dataPiece)
         {
-            string className = "Hades.UI.Story.";
+            string className = "Lannono.UI.Story.";
             FieldInfo[] types = typeof(PieceType).GetFields(BindingFlags.Public | BindingFlags.Static);
             foreach (FieldInfo item in types)
             {

@@ -90,15 +90,32 @@ namespace UnityEngine
             return c;
         }
 
+        // A missing component is added on this placeholder, or else on the first placeholder below
+        // (a placeholder model under an object made in code stands for a prefab that has it).
         public T GetComponentInChildren<T>()
         {
             Component c = FindComponentInChildren(m_Transform, typeof(T));
-            if (c == null && m_Placeholder && ObjectLifecycle.CanAutoAdd(typeof(T)))
+            GameObject owner = m_Placeholder ? this : PlaceholderInChildren(m_Transform);
+            if (c == null && owner != null && ObjectLifecycle.CanAutoAdd(typeof(T)))
             {
-                c = AddComponent(typeof(T));
+                c = owner.AddComponent(typeof(T));
                 c.OnPlaceholderAdd();
             }
             return (T)(object)c;
+        }
+
+        private static GameObject PlaceholderInChildren(Transform tf)
+        {
+            for (int i = 0; i < tf.m_Children.Count; i++)
+            {
+                GameObject child = tf.m_Children[i].gameObject;
+                GameObject found = child.m_Placeholder ? child : PlaceholderInChildren(child.m_Transform);
+                if (found != null && found.m_ActiveInHierarchy)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
 
         // Only the components that are there: never adds, even on a placeholder (as in Unity).

@@ -39,9 +39,19 @@ namespace UnityEngine
             throw new System.ArgumentException("Index out of bounds.");
         }
 
+        // The frame in which the mouse button (0) goes down: the one after the host's click.
+        private static int s_MouseDownFrame = -1;
+
+        // The host's click (`click PATH`): as for a real click, the button is down in the next frame,
+        // while the pressed object is the event system's selected one.
+        public static void Click()
+        {
+            s_MouseDownFrame = Time.s_FrameCount + 1;
+        }
+
         public static bool GetMouseButtonDown(int button)
         {
-            return false;
+            return button == 0 && Time.s_FrameCount == s_MouseDownFrame;
         }
 
         public static bool GetMouseButtonUp(int button)

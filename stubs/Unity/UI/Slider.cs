@@ -47,6 +47,13 @@ namespace UnityEngine.UI
             }
         }
 
+        // On a placeholder object the slider stands for one set up in the prefab, whose range the code
+        // does not know: no upper bound, so a value the code sets is kept.
+        internal override void OnPlaceholderAdd()
+        {
+            m_MaxValue = float.MaxValue;
+        }
+
         // Kept within minValue..maxValue (rounded with wholeNumbers); a change fires onValueChanged.
         public float value
         {
