@@ -145,9 +145,9 @@ namespace Lannono.UI.Base
 
          public static int GetItemCountByDataId(this int dataId, bool bIncBind = true)
          {
-             // An id missing from the equip table is counted from the item bag. Otherwise it is
-             // counted from equips.
-             if (null == EquipHash.GetUnit(dataId))
+             // An id missing from the equip table is counted from the item bag (no miss to log).
+             // Otherwise it is counted from equips.
+             if (null == EquipHash.GetUnit(dataId, false))
                  return MainRole.Items.GetCountByDataId(dataId, bIncBind);
 
              return MainRole.Equips.GetCountByDataId(dataId, bIncBind);

@@ -15,6 +15,8 @@ namespace UnityEngine
         internal bool m_IsAsset;
         // Placeholder prefab content: Find creates missing children, GetComponent adds missing components.
         internal bool m_Placeholder;
+        // A placeholder prefab shipped with no children (an empty <path>.prefab, as a hair mesh): Find makes none.
+        internal bool m_NoChildren;
         internal bool m_DontDestroyOnLoad;
         internal bool m_DestroyQueued;
 

@@ -437,6 +437,7 @@ namespace UnityEngine
             GameObject go = new GameObject(src.name, st is RectTransform, true);
             go.m_ActiveSelf = src.m_ActiveSelf;
             go.m_Placeholder = src.m_Placeholder;
+            go.m_NoChildren = src.m_NoChildren;
             go.layer = src.layer;
             go.tag = src.tag;
             Transform tf = go.m_Transform;

@@ -75,12 +75,13 @@ namespace UnityEngine
         }
 
         // A prefab's structure that the code reads by position (GetChild, childCount) ships as
-        // <path>.prefab: one child path a line, made in that order.
+        // <path>.prefab: one child path a line, made in that order; an empty file: no children.
         private static void AddShippedChildren(GameObject go, string path)
         {
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".prefab");
             if (File.Exists(file))
             {
+                go.m_NoChildren = File.ReadAllText(file).Trim().Length == 0;
                 foreach (string line in File.ReadAllLines(file))
                 {
                     if (line.Trim().Length > 0)

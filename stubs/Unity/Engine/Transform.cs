@@ -40,7 +40,7 @@ namespace UnityEngine
                 if (next == null)
                 {
                     // A "(Clone)" is made only by Instantiate: no prefab holds one, placeholder or not.
-                    if (!current.gameObject.m_Placeholder || parts[i].EndsWith("(Clone)"))
+                    if (!current.gameObject.m_Placeholder || current.gameObject.m_NoChildren || parts[i].EndsWith("(Clone)"))
                     {
                         return null;
                     }
