@@ -10,7 +10,12 @@ namespace Lannono.Tests
         private const string Position = Hud + "/MapWidget(Clone)/bg_pos/Text_position";
         private const string Dialog = "Canvas/Middle/LayoutDialogWidget(Clone)/DialogWidget(Clone)";
         private const string DialogButton = Dialog + "/dialoginfo/button/npc/NPCDialogDefaultTab(Clone)";
-        private const string MapTransfer = "Canvas/Middle/LayoutTopWidget(Clone)/CurMap(Clone)/element/rightScroll/transferBtn/Button";
+        private const string CurMap = "Canvas/Middle/LayoutTopWidget(Clone)/CurMap(Clone)";
+        private const string MapTransfer = CurMap + "/element/rightScroll/transferBtn/Button";
+        private const string MapRow = CurMap + "/element/rightScroll/view/content/CurMapSmallTab(Clone)";
+        private const string QuestEnd = Dialog + "/QuestDialogWidget(Clone)/panel/questEnd/NPCDialogDefaultTab(Clone)";
+        private const string BranchRow = Hud + "/LeftTabWidget(Clone)/show/Quest(Clone)/VerticalScrollRect/Container/QuestItem(Clone)#2/desc/Button";
+        private static readonly string[] TapAreaMap = { "click " + Hud + "/MapWidget(Clone)/bg", "wait 30", "click " + CurMap + "/bg_right/map/view/content/Map/Button" };
 
         // At the elder: "next", then accept on the quest dialog's last line.
         private static readonly string[] AcceptFirstQuest =
@@ -23,23 +28,39 @@ namespace Lannono.Tests
         public void J8_TheQuestRowWalksTheRoleToTheQuestNpc()
         {
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j8"),
-                new[] { "show", "click " + QuestRow, "wait 300", "click " + Dialog + "/dialoginfo/closezone", "wait 10", "show" });
+                new[] { "show", "click " + QuestRow, "wait 300", "click " + Dialog + "/dialoginfo/closezone", "wait 10", "show" }, TapAreaMap, new[] { "show" });
 
             // Born at the town's map point; the first quest's NPC stands at (20, 20) (his dialog, opened on arrival, is closed).
             Assert.Contains(Position + "  \"30,30\"", screens[0]);
             Assert.Contains(Position + "  \"20,20\"", screens[1]);
+            // A tap on the area map far off (farther than move_max_distance) jumps the role to the map point nearer to it,
+            // under a loading screen that closes once the role stands there.
+            Assert.Contains(Position + "  \"30,30\"", screens[2]);
+            Assert.DoesNotContain("LayoutLoading", screens[2]);
         }
 
         [Fact]
         public void J9_TheAreaMapTeleportsTheRoleToTheFieldsMapPoint()
         {
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j9"),
-                new[] { "click " + Hud + "/MapWidget(Clone)/bg", "wait 30", "show", "click " + MapTransfer, "wait 300", "show" });
+                new[] { "click " + Hud + "/MapWidget(Clone)/bg", "wait 30", "show", "click " + MapTransfer, "wait 300", "show" },
+                TapAreaMap, new[] { "wait 30", "show", "click " + Hud + "/MapWidget(Clone)/bg", "wait 30", "show", "click " + MapRow + "#2", "click " + MapTransfer, "wait 30", "show",
+                                    "click " + Hud + "/MapWidget(Clone)/bg", "wait 30", "click " + MapTransfer, "wait 300", "show" });
 
-            Assert.Contains("Canvas/Middle/LayoutTopWidget(Clone)/CurMap(Clone)/element/rightScroll/view/content/CurMapSmallTab(Clone)/Text  \"map_pice_field\"", screens[0]);
+            Assert.Contains(MapRow + "/Text  \"map_pice_field\"", screens[0]);
             Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_field\"", screens[1]);
             Assert.Contains(Position + "  \"25,25\"", screens[1]);
             Assert.DoesNotContain("CurMap(Clone)", screens[1]);
+            // The field's tab lists the way back to town and the field's own point; walked off, the role teleports back to
+            // the field's point in the scene it stands in (no loading screen stays), then to town.
+            Assert.Contains(Position, screens[2]);
+            Assert.DoesNotContain(Position + "  \"25,25\"", screens[2]);
+            Assert.Contains(MapRow + "/Text  \"map_pice_town\"", screens[3]);
+            Assert.Contains(MapRow + "#2/Text  \"map_pice_field\"", screens[3]);
+            Assert.Contains(Position + "  \"25,25\"", screens[4]);
+            Assert.DoesNotContain("LayoutLoading", screens[4]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[5]);
+            Assert.Contains(Position + "  \"30,30\"", screens[5]);
         }
 
         [Fact]

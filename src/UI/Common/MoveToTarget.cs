@@ -17,8 +17,8 @@ namespace Lannono.UI.Common
 {
     /// <summary>
     /// Walks the main role to an entity or point, switching maps through a portal or a loading
-    /// screen when needed; the target is kept until reached, death or NPC talk so it can resume
-    /// after a scene load.
+    /// screen when needed; the target is kept until reached, death, NPC talk or the player's own
+    /// move so it can resume after a scene load.
     /// </summary>
     public class MoveToTarget : Singleton<MoveToTarget>
     {
@@ -33,12 +33,15 @@ namespace Lannono.UI.Common
             EvtDispatcher.Register(EventConst.Event_Scene_Load, SceneEnter);
             EvtDispatcher.Register(EventConst.Event_NPCTalk, OnNPCTalk);
             EvtDispatcher.Register(EventConst.Event_RoleDie, PlayerHandling);
+            // The player's own move (the joystick, a map tap or teleport) drops the target too.
+            EvtDispatcher.Register((int)Lannono.Logic.EvtType.PlayerHandling, PlayerHandling);
         }
 
         ~MoveToTarget()
         {
             EvtDispatcher.Remove(EventConst.Event_Scene_Load, SceneEnter);
             EvtDispatcher.Remove(EventConst.Event_RoleDie, PlayerHandling);
+            EvtDispatcher.Remove((int)Lannono.Logic.EvtType.PlayerHandling, PlayerHandling);
             EvtDispatcher.Remove(EventConst.Event_NPCTalk, OnNPCTalk);            
         }
 
