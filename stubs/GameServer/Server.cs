@@ -125,6 +125,13 @@ namespace GameServer
             _handlers[MsgNo.FTFSwapLockReq] = OnFTFSwapLockReq;
             _handlers[MsgNo.FTFSwapEnterReq] = OnFTFSwapEnterReq;
             _handlers[MsgNo.FTFSwapCancelReq] = OnFTFSwapCancelReq;
+            _handlers[MsgNo.EquipRefineNewReq] = OnEquipRefineNewReq;
+            _handlers[MsgNo.EquipRefineUpgradeReq] = OnEquipRefineUpgradeReq;
+            _handlers[MsgNo.EquipRefineDeleteReq] = OnEquipRefineDeleteReq;
+            _handlers[MsgNo.ItemComposeReq] = OnItemComposeReq;
+            _handlers[MsgNo.DecomposeItemReq] = OnDecomposeItemReq;
+            _handlers[MsgNo.EquipDurableFixReq] = OnEquipDurableFixReq;
+            _handlers[MsgNo.EquipViewOtherReq] = OnEquipViewOtherReq;
 
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();

@@ -1,0 +1,102 @@
+using Xunit;
+
+namespace Lannono.Tests
+{
+    // Job J20 of analysis/jobs.md (refine, compose, decompose), played through the host example. A new role has 100
+    // diamonds, 1000 gold, 4 iron ores and its class's gear; the mall's gem tab sells attack gems for 50 diamonds.
+    public class SmithingJobsTests
+    {
+        private const string Menu = LoginJobsTests.Menu;
+        private const string Top = "Canvas/Middle/LayoutTopWidget(Clone)";
+        private const string Gold = Top + "/TopWidget(Clone)/ScrollView/Content/GoldItem(Clone)#2/text";
+        private const string Prompt = "Canvas/Top/PromptBox(Clone)";
+        private const string Grid = Top + "/BagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)";
+        private const string SubTabs = Top + "/RightTop4TabWidget(Clone)/element/ScrollView/Content/DefaultRight4Tab(Clone)";
+        private const string Compose = Top + "/ComposePanelWidget(Clone)/bg";
+
+        // count attack gems bought in the mall, back to the HUD.
+        private static string[] BuyGems(int count)
+        {
+            const string Buy = Top + "/BuyItemPanel(Clone)/bg/bg_buy";
+            return new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/mall", "wait 60",
+                           "click " + Top + "/ShopTabWidget(Clone)/element/ScrollView/Content/MyTeamWidgetTab(Clone)#2", "wait 30",
+                           "click " + Top + "/ShopWidget(Clone)/bg/ScrollView/Content/ShopItem(Clone)/Btn_buy", "wait 10",
+                           "type " + Buy + "/bg_number/UpDownWidget(Clone)/txtValue " + count, "click " + Buy + "/Btn_accept", "wait 30",
+                           "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" };
+        }
+
+        // The smithing screen at its tab'th tab.
+        private static string[] Smithing(int tab)
+        {
+            return new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/simthing", "wait 30",
+                           "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#" + tab, "wait 30" };
+        }
+
+        [Fact]
+        public void J20_ARefineLineIsAddedForAGemAndTheNextGemNotHeldOpensWhereToGetIt()
+        {
+            const string Refine = Top + "/RefineWidget(Clone)/bg/refineInfos";
+            const string Gems = Top + "/RefineGemsWidget(Clone)";
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js20r"), BuyGems(1), Smithing(2),
+                new[] { "click " + Top + "/RefineBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 30", "show",
+                        "click " + Gems + "/btnCompulsion", "wait 30", "show", "click " + Gems + "/btnCompulsion", "wait 30", "show" });
+
+            // The weapon's three refine slots are shown, none filled; the bought gem is offered.
+            Assert.Contains(Refine + "/itemName  \"<color=ui_color_qtgreen>equip_ds_weapon</color>\"", screens[0]);
+            Assert.Contains(Refine + "/bg/Refines/refine3/RefineGridWidget(Clone)", screens[0]);
+            Assert.DoesNotContain(Refine + "/bg/Refines/refine1/RefineGridWidget(Clone)/Level  \"+1\"", screens[0]);
+            Assert.Contains(Gems + "/bg/Gems/RefineGemGridWidget(Clone)/count  \"1/1\"", screens[0]);
+            // The gem is spent on a level-1 attack refine; the second line asks for a defense gem, which is not held.
+            Assert.Contains(Refine + "/bg/Refines/refine1/RefineGridWidget(Clone)/Level  \"+1\"", screens[1]);
+            Assert.Contains(Refine + "/propertyPos/property1/RefineInfoText(Clone)  \"refine_11ui_text_level\"", screens[1]);
+            Assert.Contains(Gems + "/bg/Gems/RefineGemGridWidget(Clone)/count  \"<color=red>0/1</color>\"", screens[1]);
+            Assert.Contains(Top + "/GainsWidget(Clone)/itemName  \"<color=ui_color_qtgreen>item_gem_defense</color>\"", screens[2]);
+            Assert.DoesNotContain(Refine + "/bg/Refines/refine2/RefineGridWidget(Clone)/Level  \"+1\"", screens[2]);
+        }
+
+        [Fact]
+        public void J20_ComposingTakesTheRecipesItemsAndGoldAndIsRefusedWhenTheBagCannotPay()
+        {
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js20c"), BuyGems(2), Smithing(3),
+                // The other items' page holds the defense gem's recipe: 2 attack gems and 200 gold.
+                new[] { "click " + SubTabs + "#4", "wait 20", "click " + Grid, "wait 20", "show",
+                        "click " + Compose + "/btnUse", "wait 30", "show",
+                        "click " + Compose + "/btnUse", "wait 30", "show" });
+
+            Assert.Contains(Compose + "/itemName  \"<color=ui_color_qtgreen>item_gem_defense</color>\"", screens[0]);
+            Assert.Contains(Compose + "/CostMoneyPos/CostItemWidget(Clone)/txtItem  \"200\"", screens[0]);
+            Assert.Contains(Gold + "  \"1000\"", screens[0]);
+            Assert.Contains(Prompt + "/Text  \"ui_compose_success\"", screens[1]);
+            Assert.Contains(Compose + "/BagNumTips  \"ui_compose_havenum 1\"", screens[1]);
+            Assert.Contains(Gold + "  \"800\"", screens[1]);
+            // No attack gem is left: refused, nothing is paid.
+            Assert.Contains(Prompt + "/Text  \"ERR_SYSTEM\"", screens[2]);
+            Assert.Contains(Compose + "/BagNumTips  \"ui_compose_havenum 1\"", screens[2]);
+            Assert.Contains(Gold + "  \"800\"", screens[2]);
+        }
+
+        [Fact]
+        public void J20_DecomposedEquipmentLeavesTheBagForOresThatComposeTheShoes()
+        {
+            const string Decompose = Top + "/DeComposePanelWidget(Clone)/bg";
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js20d"), Smithing(3),
+                // The shoes' recipe: 5 iron ores, 2 silver ores and 500 gold; the role has 4 iron ores.
+                new[] { "click " + Grid, "wait 20", "click " + Compose + "/btnUse", "wait 30", "show" }, Smithing(4),
+                new[] { "click " + Grid, "wait 20", "show", "click " + Decompose + "/btnUse", "wait 60", "show",
+                        "click " + Grid, "wait 20", "click " + Decompose + "/btnUse", "wait 60", "show" },
+                Smithing(3), new[] { "click " + Grid, "wait 20", "click " + Compose + "/btnUse", "wait 30", "show" });
+
+            Assert.Contains(Compose + "/itemName  \"<color=ui_color_qtgreen>equip_shoes</color>\"", screens[0]);
+            Assert.Contains(Prompt + "/Text  \"ERR_SYSTEM\"", screens[0]);
+            Assert.Contains(Gold + "  \"1000\"", screens[0]);
+            // Each piece of gear gives an iron and a silver ore (its drop group) and leaves the bag.
+            Assert.Contains(Decompose + "/itemName  \"<color=ui_color_qtgreen>equip_ds_weapon</color>\"", screens[1]);
+            Assert.Contains(Prompt + "/Text  \"ui_rolemsg_additem item_silver_ore * 1\"", screens[2]);
+            Assert.Contains(Decompose + "/itemName  \"ui_decompose_select\"", screens[2]);
+            Assert.Contains(Prompt + "/Text  \"ui_rolemsg_additem item_iron_ore * 1\"", screens[3]);
+            // 6 iron ores and 2 silver ores now pay for the shoes.
+            Assert.Contains(Prompt + "/Text  \"ui_compose_success\"", screens[4]);
+            Assert.Contains(Gold + "  \"500\"", screens[4]);
+        }
+    }
+}
