@@ -14,6 +14,12 @@ namespace Lannono.Tests
         private const string SubTabs = Top + "/RightTop4TabWidget(Clone)/element/ScrollView/Content/DefaultRight4Tab(Clone)";
         private const string Compose = Top + "/ComposePanelWidget(Clone)/bg";
 
+        // A prompt box (the first or a later one) shows text.
+        private static bool Prompted(string screen, string text)
+        {
+            return SocialJobsTests.Count(screen, Prompt, "Text  \"" + text + "\"") > 0;
+        }
+
         // count attack gems bought in the mall, back to the HUD.
         private static string[] BuyGems(int count)
         {
@@ -66,11 +72,11 @@ namespace Lannono.Tests
             Assert.Contains(Compose + "/itemName  \"<color=ui_color_qtgreen>item_gem_defense</color>\"", screens[0]);
             Assert.Contains(Compose + "/CostMoneyPos/CostItemWidget(Clone)/txtItem  \"200\"", screens[0]);
             Assert.Contains(Gold + "  \"1000\"", screens[0]);
-            Assert.Contains(Prompt + "/Text  \"ui_compose_success\"", screens[1]);
+            Assert.True(Prompted(screens[1], "ui_compose_success"));
             Assert.Contains(Compose + "/BagNumTips  \"ui_compose_havenum 1\"", screens[1]);
             Assert.Contains(Gold + "  \"800\"", screens[1]);
             // No attack gem is left: refused, nothing is paid.
-            Assert.Contains(Prompt + "/Text  \"ERR_SYSTEM\"", screens[2]);
+            Assert.True(Prompted(screens[2], "ERR_SYSTEM"));
             Assert.Contains(Compose + "/BagNumTips  \"ui_compose_havenum 1\"", screens[2]);
             Assert.Contains(Gold + "  \"800\"", screens[2]);
         }
@@ -79,23 +85,27 @@ namespace Lannono.Tests
         public void J20_DecomposedEquipmentLeavesTheBagForOresThatComposeTheShoes()
         {
             const string Decompose = Top + "/DeComposePanelWidget(Clone)/bg";
+            const string Tab = "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#";
+            const string Ores = Compose + "/NeedItemsPos/ComposeItemsWidget(Clone)/ScrollView/Viewport/Content/BagGridWidget(Clone)";
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js20d"), Smithing(3),
                 // The shoes' recipe: 5 iron ores, 2 silver ores and 500 gold; the role has 4 iron ores.
-                new[] { "click " + Grid, "wait 20", "click " + Compose + "/btnUse", "wait 30", "show" }, Smithing(4),
-                new[] { "click " + Grid, "wait 20", "show", "click " + Decompose + "/btnUse", "wait 60", "show",
-                        "click " + Grid, "wait 20", "click " + Decompose + "/btnUse", "wait 60", "show" },
-                Smithing(3), new[] { "click " + Grid, "wait 20", "click " + Compose + "/btnUse", "wait 30", "show" });
+                new[] { "click " + Grid, "wait 20", "click " + Compose + "/btnUse", "wait 30", "show", Tab + "4", "wait 30",
+                        "click " + Grid, "wait 20", "show", "click " + Decompose + "/btnUse", "wait 60", "show",
+                        "click " + Grid, "wait 20", "click " + Decompose + "/btnUse", "wait 60", Tab + "3", "wait 30",
+                        "click " + Grid, "wait 20", "show", "click " + Compose + "/btnUse", "wait 30", "show" });
 
             Assert.Contains(Compose + "/itemName  \"<color=ui_color_qtgreen>equip_shoes</color>\"", screens[0]);
-            Assert.Contains(Prompt + "/Text  \"ERR_SYSTEM\"", screens[0]);
+            Assert.Contains(Ores + "/Count  \"4/5\"", screens[0]);
+            Assert.True(Prompted(screens[0], "ERR_SYSTEM"));
             Assert.Contains(Gold + "  \"1000\"", screens[0]);
-            // Each piece of gear gives an iron and a silver ore (its drop group) and leaves the bag.
+            // The weapon, then the clothes, leave the bag.
             Assert.Contains(Decompose + "/itemName  \"<color=ui_color_qtgreen>equip_ds_weapon</color>\"", screens[1]);
-            Assert.Contains(Prompt + "/Text  \"ui_rolemsg_additem item_silver_ore * 1\"", screens[2]);
             Assert.Contains(Decompose + "/itemName  \"ui_decompose_select\"", screens[2]);
-            Assert.Contains(Prompt + "/Text  \"ui_rolemsg_additem item_iron_ore * 1\"", screens[3]);
-            // 6 iron ores and 2 silver ores now pay for the shoes.
-            Assert.Contains(Prompt + "/Text  \"ui_compose_success\"", screens[4]);
+            // Each gave an iron and a silver ore (their drop group): 6 iron ores and 2 silver ores pay for the shoes.
+            Assert.Contains(Ores + "/Count  \"6/5\"", screens[3]);
+            Assert.Contains(Ores + "#2/Count  \"2/2\"", screens[3]);
+            Assert.True(Prompted(screens[4], "ui_compose_success"));
+            Assert.Contains(Ores + "/Count  \"1/5\"", screens[4]);
             Assert.Contains(Gold + "  \"500\"", screens[4]);
         }
     }
