@@ -249,6 +249,7 @@ namespace GameServer
             EquipGridTrap trap = new EquipGridTrap();
             trap.grid_info = grid;
             Send(session, MsgNo.EquipGridTrap, trap, role.Id);
+            SendWornAttrs(session, role);
         }
 
         // SkillSlotUpdateReq -> SkillSlotUpdateRes and the role's slots again: data_id goes to pos on the bar of
@@ -388,6 +389,7 @@ namespace GameServer
                 equip.strength_attrs.AddRange(StrengthAttrs(row, level));
                 Send(session, MsgNo.EquipTrap, equip, role.Id);
                 res.result = SmithingResult.EQUIP_ST_Success;
+                SendWornAttrs(session, role);
             }
             Send(session, MsgNo.EquipStrengthRes, res);
         }

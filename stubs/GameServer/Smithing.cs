@@ -267,6 +267,67 @@ namespace GameServer
             Send(session, MsgNo.EquipDurableFixRes, res, 0, res.fix_res.Count == 0 ? (int)ErrorCode.ERR_SYSTEM : 0);
         }
 
+        // Per role: the equipment attributes (base and strengthening) its attributes hold, as last counted in.
+        private readonly Dictionary<ulong, List<EquipAttr>> _wornAttrs = new Dictionary<ulong, List<EquipAttr>>();
+
+        // The role's attributes follow what it wears (the server's own rule): the worn equipment's base and
+        // strengthening attributes are added to them, and each point of those adds one to the fight power. The
+        // attributes are sent again (RoleAttrTrap, and FightAttrTrap for the role's unit).
+        private void SendWornAttrs(Session session, Role role)
+        {
+            List<EquipAttr> worn = new List<EquipAttr>();
+            foreach (EquipGridInfo grid in role.Grids)
+            {
+                EquipTrap equip = role.Equips.Find(e => e.info.item_info.id == grid.equip_id);
+                if (equip != null)
+                {
+                    equip.base_attrs.ForEach(a => worn.Add(new EquipAttr { type = a.type, val = a.val }));
+                    equip.strength_attrs.ForEach(a => worn.Add(new EquipAttr { type = a.type, val = a.val }));
+                }
+            }
+            List<EquipAttr> counted;
+            if (_wornAttrs.TryGetValue(role.Id, out counted))
+            {
+                AddAttrs(role.Attr, counted, -1);
+            }
+            AddAttrs(role.Attr, worn, 1);
+            _wornAttrs[role.Id] = worn;
+            RoleAttrTrap trap = new RoleAttrTrap();
+            trap.role_attrs.Add(role.Attr);
+            Send(session, MsgNo.RoleAttrTrap, trap);
+            // The role's unit in the scene holds them too.
+            FightAttrTrap fight = new FightAttrTrap();
+            fight.attrs.Add(new TypeVal { type = (int)AttrType.AttrMaxHp, val = role.Attr.max_hp });
+            fight.attrs.Add(new TypeVal { type = (int)AttrType.AttrPhyAttack, val = role.Attr.phy_attack });
+            fight.attrs.Add(new TypeVal { type = (int)AttrType.AttrMagicAttack, val = role.Attr.magic_attack });
+            fight.attrs.Add(new TypeVal { type = (int)AttrType.AttrPhyDefense, val = role.Attr.phy_defense });
+            Send(session, MsgNo.FightAttrTrap, fight, role.Id);
+        }
+
+        // Adds (sign 1) or takes away (-1) equipment attributes, of the types BaseAttrs gives.
+        private static void AddAttrs(RoleAttr attr, List<EquipAttr> attrs, int sign)
+        {
+            foreach (EquipAttr a in attrs)
+            {
+                switch ((AttrType)a.type)
+                {
+                    case AttrType.AttrMaxHp:
+                        attr.max_hp += sign * a.val;
+                        break;
+                    case AttrType.AttrPhyAttack:
+                        attr.phy_attack += sign * a.val;
+                        break;
+                    case AttrType.AttrMagicAttack:
+                        attr.magic_attack += sign * a.val;
+                        break;
+                    case AttrType.AttrPhyDefense:
+                        attr.phy_defense += sign * a.val;
+                        break;
+                }
+                attr.fight_power += sign * a.val;
+            }
+        }
+
         // EquipViewOtherReq -> EquipViewOtherRes (for that role's unit): what the role holds and wears, as it is.
         // An unknown role gets no answer.
         private void OnEquipViewOtherReq(Session session, MsgBody mb)

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Lannono.Tests
 {
-    // Job J20 of analysis/jobs.md (refine, compose, decompose), played through the host example. A new role has 100
+    // Jobs J20-J21 of analysis/jobs.md (refine, compose, decompose; the role panel), played through the host example. A new role has 100
     // diamonds, 1000 gold, 4 iron ores and its class's gear; the mall's gem tab sells attack gems for 50 diamonds.
     public class SmithingJobsTests
     {
@@ -107,6 +107,30 @@ namespace Lannono.Tests
             Assert.True(Prompted(screens[4], "ui_compose_success"));
             Assert.Contains(Ores + "/Count  \"1/5\"", screens[4]);
             Assert.Contains(Gold + "  \"500\"", screens[4]);
+        }
+
+        [Fact]
+        public void J21_WearingTheWeaponRaisesTheAttackAndFightPowerTheAttributeTabLists()
+        {
+            const string Grid = Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)";
+            const string Attrs = Top + "/RoleBasicAttrWidget(Clone)/ScrollView/Viewport/Content/AttrGridWidget(Clone)";
+            const string Power = Top + "/RolePanelWidget(Clone)/FightPower/TextValue";
+            const string Tab = "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#2";
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js21"),
+                new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30", Tab, "wait 30", "show",
+                        // The bag's sixth grid is the weapon (after the potions, stones, books and ores).
+                        "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)", "wait 30", "click " + Grid + "#6", "wait 5",
+                        "click Canvas/Top/BagTips(Clone)/EquipTips_bag/EquipTips(Clone)/ButtonList/BtnItem(Clone)", "wait 30", Tab, "wait 30", "show" });
+
+            Assert.Contains(Power + "  \"100\"", screens[0]);
+            Assert.Contains(Attrs + "/txtValue  \"50\"", screens[0]);
+            // Every attribute of the tab is listed, the last the control degree.
+            Assert.Contains(Attrs + "#8/txtName  \"ui_shortattr_at_control_degree\"", screens[0]);
+            // The weapon's 20 physical and 20 magic attack count in.
+            Assert.Contains(Power + "  \"140\"", screens[1]);
+            Assert.Contains(Attrs + "/txtValue  \"70\"", screens[1]);
+            Assert.Contains(Attrs + "#2/txtValue  \"70\"", screens[1]);
+            Assert.Contains(Attrs + "#3/txtValue  \"20\"", screens[1]);
         }
     }
 }

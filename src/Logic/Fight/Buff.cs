@@ -100,6 +100,7 @@ namespace Lannono.Logic.Fight
             _attrs[(int)AttrType.AttrMagicDamageApp] = cltUnit.RoleAttr.magic_damage_app;
             _attrs[(int)AttrType.AttrPhysicsAntiDamageApp] = cltUnit.RoleAttr.phy_anti_damage_app;
             _attrs[(int)AttrType.AttrMagicAntiDamageApp] = cltUnit.RoleAttr.magic_anti_damage_app;
+            _attrs[(int)AttrType.AT_CONTROL_DEGREE] = cltUnit.RoleAttr.control_degree;
         }
 
         private Dictionary<int, int> _attrs = new Dictionary<int, int>();

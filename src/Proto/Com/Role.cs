@@ -148,6 +148,8 @@ namespace Lannono.Proto.Com
         public int phy_anti_damage_app { get; set; }
         [ProtoMember(52)]
         public int magic_anti_damage_app { get; set; }
+        [ProtoMember(53)]
+        public int control_degree { get; set; }
     }
 
     [ProtoContract]
