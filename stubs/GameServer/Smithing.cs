@@ -328,8 +328,9 @@ namespace GameServer
             }
         }
 
-        // EquipViewOtherReq -> EquipViewOtherRes (for that role's unit): what the role holds and wears, as it is.
-        // An unknown role gets no answer.
+        // EquipViewOtherReq -> that role's attributes and info (RoleAttrRes, then RoleInfoRes, whose handler reads
+        // them), then EquipViewOtherRes (for its unit): what it holds and wears, as it is, and what it wears again
+        // (EquipGridsTrap). An unknown role gets no answer.
         private void OnEquipViewOtherReq(Session session, MsgBody mb)
         {
             Role other;
@@ -338,11 +339,17 @@ namespace GameServer
             {
                 return;
             }
+            Send(session, MsgNo.RoleAttrRes, new RoleAttrRes { id = id, role_attr = other.Attr });
+            Send(session, MsgNo.RoleInfoRes, new RoleInfoRes { role_info = other.Info });
             EquipViewOtherRes res = new EquipViewOtherRes();
             res.role_id = id;
             res.Equips.AddRange(other.Equips);
             res.grid_infos.AddRange(other.Grids);
             Send(session, MsgNo.EquipViewOtherRes, res, id);
+            // What it wears again: the equipment panel shows it on this trap.
+            EquipGridsTrap grids = new EquipGridsTrap();
+            grids.grid_infos.AddRange(other.Grids);
+            Send(session, MsgNo.EquipGridsTrap, grids, id);
         }
     }
 }

@@ -132,5 +132,31 @@ namespace Lannono.Tests
             Assert.Contains(Attrs + "#2/txtValue  \"70\"", screens[1]);
             Assert.Contains(Attrs + "#3/txtValue  \"20\"", screens[1]);
         }
+
+        [Fact]
+        public void J21_AnotherPlayersPanelFromTheRankListShowsTheWeaponHeWears()
+        {
+            const string Grid = Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)";
+            const string Tips = "Canvas/Top/BagTips(Clone)/EquipTips_bag/EquipTips(Clone)";
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js21v"),
+                // The first player wears his weapon and goes back to the login.
+                new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30", "click " + Grid + "#6", "wait 5",
+                        "click " + Tips + "/ButtonList/BtnItem(Clone)", "wait 30",
+                        "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "click " + Menu + "/btn_menu", "wait 30",
+                        "click " + Menu + "/FunctionButton_UP/set", "wait 30", "click " + Top + "/OptionBaseWidget(Clone)/bg/bg_bottom/Button_login", "wait 60" },
+                // A second player finds him first on the level rank and views him.
+                LoginJobsTests.LogIn("js21w"), LoginJobsTests.CreateRole("Hero_js21w"),
+                new[] { "click " + LoginJobsTests.Select + "/start", "wait 200", "click " + Menu + "/btn_menu", "wait 30",
+                        "click " + Menu + "/FunctionButton_UP/rank", "wait 60",
+                        "click " + Top + "/RankList(Clone)/bg/ScrollView/Content/RankItem(Clone)", "wait 20", "show",
+                        "click Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)#2", "wait 60",
+                        "click " + Top + "/EquipPanelWidget(Clone)/panel/weapon/BagGridWidget(Clone)", "wait 10", "show" });
+
+            Assert.Contains(Top + "/RankList(Clone)/bg/ScrollView/Content/RankItem(Clone)/Text_name  \"Hero_js21v\"", screens[0]);
+            Assert.Contains("Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)#2/Text  \"ui_menu_charactor\"", screens[0]);
+            // His weapon's tips: the server answered with his equipment.
+            Assert.Contains(Tips + "/Name  \"<color=ui_color_qtgreen>equip_ds_weapon</color>\"", screens[1]);
+            Assert.Contains(Tips + "/ScrollView/Viewport/Content/base_0  \"ui_attr_at_physicattackpower+20\"", screens[1]);
+        }
     }
 }
