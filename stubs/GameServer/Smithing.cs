@@ -218,7 +218,7 @@ namespace GameServer
         }
 
         // Lowers the durability of what the role wears by loss (not below 0) and says so (EquipDurableTrap): the
-        // server's own rule when the role dies.
+        // server's own rule, a point for each blow the role takes.
         private void WearDurability(Session session, Role role, int loss)
         {
             EquipDurableTrap trap = new EquipDurableTrap();

@@ -127,6 +127,7 @@ namespace GameServer
             int hp = System.Math.Max(0, RoleHp(role) - damage);
             _roleHp[role.Id] = hp;
             SendHp(session, role.Id, hp);
+            WearDurability(session, role, 1);
             if (hp == 0)
             {
                 FightHitTrap die = new FightHitTrap();
