@@ -2,7 +2,8 @@ using Xunit;
 
 namespace Lannono.Tests
 {
-    // Jobs J20-J21 of analysis/jobs.md (refine, compose, decompose; the role panel), played through the host example. A new role has 100
+    // Jobs J20, J21 and J23 of analysis/jobs.md (refine, compose, decompose; the role panel; the normal skill bar), played
+    // through the host example. A new role has 100
     // diamonds, 1000 gold, 4 iron ores and its class's gear; the mall's gem tab sells attack gems for 50 diamonds.
     public class SmithingJobsTests
     {
@@ -157,6 +158,29 @@ namespace Lannono.Tests
             // His weapon's tips: the server answered with his equipment.
             Assert.Contains(Tips + "/Name  \"<color=ui_color_qtgreen>equip_ds_weapon</color>\"", screens[1]);
             Assert.Contains(Tips + "/ScrollView/Viewport/Content/base_0  \"ui_attr_at_physicattackpower+20\"", screens[1]);
+        }
+
+        [Fact]
+        public void J23_ALearnedNormalSkillPutOnTheBarsSecondSlotReachesTheHud()
+        {
+            const string Tree = Top + "/NomalSkillTreeWidget(Clone)";
+            const string Content = Tree + "/SkillInfoWidget(Clone)/bg/ScrollView/Viewport/Content";
+            const string Slots = Tree + "/NormalSkillConfigWidget(Clone)/bg/skills";
+            const string Board = LoginJobsTests.Hud + "/SkillBoard(Clone)";
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js23"),
+                new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/skill", "wait 30",
+                        "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#2", "wait 30",
+                        "click " + Content + "/btnStudy", "wait 30", "click " + Content + "/btnConfig", "wait 10", "show",
+                        "click " + Slots + "/skill2/mask/icon", "wait 30", "show", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show" });
+
+            // The bar's five slots are empty (their label shows); the learned whirl goes into the second.
+            Assert.Contains(Slots + "/skill5/Text", screens[0]);
+            Assert.Contains(Slots + "/skill2/Text", screens[0]);
+            Assert.DoesNotContain(Slots + "/skill2/Text", screens[1]);
+            Assert.Contains(Slots + "/skill1/Text", screens[1]);
+            // On the HUD the second skill button (SkillB) holds it; the first is still empty.
+            Assert.DoesNotContain(Board + "/btn_skill_bg_4/icon_empty", screens[2]);
+            Assert.Contains(Board + "/btn_skill_bg_3/icon_empty", screens[2]);
         }
     }
 }
