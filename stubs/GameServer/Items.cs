@@ -424,7 +424,8 @@ namespace GameServer
 
         // SkillLearnReq -> SkillInfoTrap and SkillLearnRes: a skill of the role's class, not yet learned, whose
         // level limit and prerequisite skills (skill_limits: skill id, level) the role meets, is learned at level 1
-        // for its level-1 cost; any other, or too few of the cost item, is refused (SkillLearnRes with an error).
+        // for its level-1 cost; any other, or too few of the cost item, is refused: the error alone, under the request's
+        // id (the skill replies are read, the guild's handlers too, as having a body).
         private void OnSkillLearnReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -438,14 +439,14 @@ namespace GameServer
                 row.level_limit > role.Info.level || role.Skills.Exists(s => s.id == skillId) ||
                 !row.skill_limits.TrueForAll(pre => role.Skills.Exists(s => s.id == pre.type && s.level >= pre.val)))
             {
-                Send(session, MsgNo.SkillLearnRes, null, role.Id, (int)ErrorCode.ERR_SYSTEM);
+                Send(session, MsgNo.SkillLearnReq, null, role.Id, (int)ErrorCode.ERR_SYSTEM);
                 return;
             }
             SkillInfo skill = new SkillInfo();
             skill.id = skillId;
             if (!PayLevel(session, role, row, skill, 1))
             {
-                Send(session, MsgNo.SkillLearnRes, null, role.Id, (int)ErrorCode.ERR_SYSTEM);
+                Send(session, MsgNo.SkillLearnReq, null, role.Id, (int)ErrorCode.ERR_SYSTEM);
                 return;
             }
             role.Skills.Add(skill);
@@ -495,7 +496,7 @@ namespace GameServer
         }
 
         // SkillUpReq -> SkillInfoTrap and SkillUpRes: a learned skill goes one level up for that level's cost; past its
-        // last level, or with too few of the cost item, it is refused (SkillUpRes with an error, no body).
+        // last level, or with too few of the cost item, it is refused (the error alone, under the request's id).
         private void OnSkillUpReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -507,7 +508,7 @@ namespace GameServer
             SkillInfo skill = role.Skills.Find(s => s.id == skillId);
             if (skill == null || !PayLevel(session, role, _data.Skills[skillId], skill, skill.level + 1))
             {
-                Send(session, MsgNo.SkillUpRes, null, role.Id, (int)ErrorCode.ERR_SYSTEM);
+                Send(session, MsgNo.SkillUpReq, null, role.Id, (int)ErrorCode.ERR_SYSTEM);
                 return;
             }
             SkillUpRes res = new SkillUpRes();
