@@ -103,13 +103,17 @@ namespace Lannono.Tests
             const string Upgrade = Top + "/UpgradePanelWidget(Clone)/bg";
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("ji20"),
                 new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/simthing", "wait 30",
-                        "click " + Top + "/BagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 20", "show",
+                        "click " + Top + "/BagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 20",
+                        // The protection charm (checked from the start, and not held) is unticked.
+                        "click " + Upgrade + "/NeedItemsPos/ItemsWidget(Clone)/ScrollView/Viewport/Content/BagGridWidget(Clone)#2/togCheck", "wait 5", "show",
                         "click " + Upgrade + "/btnUpgrade", "wait 30", "show", "click " + Upgrade + "/btnUpgrade", "wait 30", "show",
                         "click " + Upgrade + "/btnUpgrade", "wait 30", "show" });
 
             Assert.Contains(Upgrade + "/itemName  \"<color=ui_color_qtgreen>equip_ds_weapon</color>\"", screens[0]);
             Assert.Contains(Upgrade + "/ScrollView/Viewport/Content/UpgradeItem(Clone)/Text_next  \"ui_attr_at_physicattackpower+7\"", screens[0]);
-            // Level 1 costs a stone and 100 gold, level 2 two stones and 200.
+            // Level 1 costs a stone and 100 gold, level 2 two stones and 200: the cost label says so.
+            Assert.Contains(Upgrade + "/NeedMoneyPos/CostItemWidget(Clone)/txtItem  \"100\"", screens[0]);
+            Assert.Contains(Upgrade + "/NeedMoneyPos/CostItemWidget(Clone)/txtItem  \"200\"", screens[1]);
             Assert.Contains(Upgrade + "/itemName  \"<color=ui_color_qtgreen>equip_ds_weapon+1</color>\"", screens[1]);
             Assert.Equal(new long[] { -100 }, Gained(screens[0], screens[1]));
             Assert.Contains(Upgrade + "/itemName  \"<color=ui_color_qtgreen>equip_ds_weapon+2</color>\"", screens[2]);

@@ -344,10 +344,11 @@ namespace Lannono.UI.Culture.Equip
                 _partLimitVal.text = string.Format(Language.GetStr("ui_tips_part"), equip.GetEquipData().level, string.Format(Language.GetStr("ui_font_color_Defult"), Utils.GetWearPosName(equip.GetEquipData().wear_part[0])));
                 switch ((ItemType)data.classify)
                 {
+                    case ItemType.EQUIP:
                     case ItemType.WING:
                         {
                             // Wings worn in the wing slot use the wing table keyed by item id;
-                            // other wings fall back to the generic table keyed by next level and
+                            // other equipment uses the generic table keyed by next level and
                             // item level.
                             if( edata.wear_part[0] == (int)wearNoitceType.NoticeLocWing)
                             {
