@@ -94,7 +94,7 @@ namespace Lannono.Net
                 list = new List<Action<MsgBody, int>>();
                 handlers.Add(id, list);
             }
-            // A handler registered again (Scene.Init registers its handlers on each entry) is held once.
+            // A handler registered again (Logic Scene.Init registers its own on each scene) is kept once.
             if (!list.Contains(handler))
             {
                 list.Add(handler);
