@@ -155,6 +155,13 @@ namespace GameServer
             _handlers[MsgNo.PlayingCountGetReq] = OnPlayingCountGetReq;
             _handlers[MsgNo.PlayingBossReq] = OnPlayingBossReq;
             _handlers[MsgNo.PlayingFightReportGetReq] = OnPlayingFightReportGetReq;
+            _handlers[MsgNo.EquipRefineNewReq] = OnEquipRefineNewReq;
+            _handlers[MsgNo.EquipRefineUpgradeReq] = OnEquipRefineUpgradeReq;
+            _handlers[MsgNo.EquipRefineDeleteReq] = OnEquipRefineDeleteReq;
+            _handlers[MsgNo.ItemComposeReq] = OnItemComposeReq;
+            _handlers[MsgNo.DecomposeItemReq] = OnDecomposeItemReq;
+            _handlers[MsgNo.EquipDurableFixReq] = OnEquipDurableFixReq;
+            _handlers[MsgNo.EquipViewOtherReq] = OnEquipViewOtherReq;
 
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
