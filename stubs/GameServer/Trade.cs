@@ -365,8 +365,9 @@ namespace GameServer
             Send(session, MsgNo.ExchangePullOffRes, res);
         }
 
-        // A face-to-face trade between two playing roles: what each offers (gold and bag items), and whether each
-        // has locked and entered. Kept under both roles' ids from the request on.
+        // A face-to-face trade between two playing roles: what each offers (diamonds, the money the client checks an
+        // offer against, and bag items), and whether each has locked and entered. Kept under both roles' ids from the
+        // request on.
         private class Swap
         {
             public Role Starter;
@@ -469,8 +470,8 @@ namespace GameServer
         }
 
         // FTFSwapUpdateGoodsReq -> the role's offer changes: an add puts count of a bag item in it (an item not held,
-        // already offered or beyond ftfswap_max_item, or a count above its stack, is left out) and sets the gold
-        // offered (at most the gold held), a minus takes the item out. FTFSwapUpdateGoodsRes to the role, the offer
+        // already offered or beyond ftfswap_max_item, or a count above its stack, is left out) and sets the diamonds
+        // offered (at most the diamonds held), a minus takes the item out. FTFSwapUpdateGoodsRes to the role, the offer
         // (FTFSwapUpdateGoodsTrap) to both. Nothing changes once the role has locked.
         private void OnFTFSwapUpdateGoodsReq(Session session, MsgBody mb)
         {
@@ -492,7 +493,7 @@ namespace GameServer
             switch ((Lannono.Logic.Trade.FTFSwap.SwapOpType)req.opType)
             {
                 case Lannono.Logic.Trade.FTFSwap.SwapOpType.SOT_Add:
-                    offer.money = (uint)Math.Min(req.money, MoneyOf(role, (int)MoneyType.MtGold));
+                    offer.money = (uint)Math.Min(req.money, MoneyOf(role, (int)MoneyType.MtDiamondBind));
                     if (item != null && req.item_count > 0 && req.item_count <= item.overlap_count &&
                         !offer.items.Exists(e => e.item_info.id == item.id) && offer.items.Count < _misc.Value["ftfswap_max_item"])
                     {
@@ -528,8 +529,8 @@ namespace GameServer
         }
 
         // FTFSwapEnterReq, both sides locked -> FTFSwapEnterRes to the role, FTFSwapEnterTrap to the other. Once both
-        // have entered, each offer goes to the other side (items out of one bag into the other, gold from one to
-        // the other) and both get FTFSwapEnddingTrap; an offer no longer held cancels the trade (FTFSwapCancelTrap).
+        // have entered, each offer goes to the other side (items out of one bag into the other, diamonds from one
+        // to the other) and both get FTFSwapEnddingTrap; an offer no longer held cancels the trade (FTFSwapCancelTrap).
         private void OnFTFSwapEnterReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -548,7 +549,7 @@ namespace GameServer
             foreach (Role side in sides)
             {
                 FTFSwapUpdateGoodsTrap offer;
-                if (swap.Offers.TryGetValue(side.Id, out offer) && (MoneyOf(side, (int)MoneyType.MtGold) < offer.money ||
+                if (swap.Offers.TryGetValue(side.Id, out offer) && (MoneyOf(side, (int)MoneyType.MtDiamondBind) < offer.money ||
                     !offer.items.TrueForAll(e => side.Items.Exists(i => i.id == e.item_info.id && i.overlap_count >= e.item_info.overlap_count))))
                 {
                     EndSwap(swap, MsgNo.FTFSwapCancelTrap);
@@ -569,8 +570,8 @@ namespace GameServer
                     TakeItem(SessionOf(side.Id), side, item, offered.item_info.overlap_count);
                     GiveItem(SessionOf(other.Id), other, item.data_id, offered.item_info.overlap_count, item.is_bind);
                 }
-                AddMoney(side, (int)MoneyType.MtGold, -offer.money);
-                AddMoney(other, (int)MoneyType.MtGold, offer.money);
+                AddMoney(side, (int)MoneyType.MtDiamondBind, -offer.money);
+                AddMoney(other, (int)MoneyType.MtDiamondBind, offer.money);
             }
             foreach (Role side in sides)
             {

@@ -151,7 +151,7 @@ namespace Lannono.Tests
         }
 
         // The host example fed line by line, so that other players can act while its role is in the world.
-        private sealed class LiveHost : IDisposable
+        internal sealed class LiveHost : IDisposable
         {
             private readonly Process _host;
             private readonly Task<string> _errors;
@@ -214,7 +214,7 @@ namespace Lannono.Tests
         }
 
         // Another player's client on a connection of its own: logs in, makes a role and enters the world.
-        private sealed class OtherPlayer : IDisposable
+        internal sealed class OtherPlayer : IDisposable
         {
             private readonly TcpClient _client;
             private readonly NetworkStream _stream;
@@ -258,7 +258,7 @@ namespace Lannono.Tests
                 Send(MsgNo.FriendPullBlackNtf, new FriendPullBlackNtf { role_id = roleId });
             }
 
-            private void Send(int id, object msg)
+            public void Send(int id, object msg)
             {
                 Frames.Write(_stream, new MsgBody { msg_id = id }, msg);
             }

@@ -132,10 +132,55 @@ namespace Lannono.Tests
             // Nothing moves before both confirm.
             Assert.Contains(Money + "  \"1000\"", screens[2]);
             Assert.DoesNotContain("FTFSwapWidget", screens[3]);
-            // Two mana potions and 50 gold came in; one of the five health potions went out (one stack of five is left).
+            // Two mana potions and 50 diamonds came in, the gold stays; one of the five health potions went out (one stack
+            // of five is left).
             Assert.NotEqual(0, SocialJobsTests.Count(screens[4], Bag, "Count  \"2\""));
             Assert.Equal(1, SocialJobsTests.Count(screens[4], Bag, "Count  \"5\""));
-            Assert.NotEqual(0, SocialJobsTests.Count(screens[4], Top + "/TopWidget(Clone)/ScrollView/Content/GoldItem(Clone)", "text  \"1050\""));
+            Assert.Contains(Money + "  \"150\"", screens[4]);
+            Assert.Contains(Money.Replace("GoldItem(Clone)", "GoldItem(Clone)#2") + "  \"1000\"", screens[4]);
+        }
+
+        [Fact]
+        public async Task J32_ATradeIAskForIsRefusedOrOpensTheWindowAndMovesTheDiamondsTheOfferIsCheckedAgainst()
+        {
+            const string Chat = LoginJobsTests.Hud + "/ChatMainWidget(Clone)/bg";
+            const string Name = Chat + "/input/content/ScrollView/Content/ChatMainItem(Clone)/other/Text_name/Button";
+            const string Trade = "Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)";
+            string swap = Top + "/FTFSwapWidget(Clone)/bg";
+            using (var host = await SocialJobsTests.LiveHost.InWorld("j32a"))
+            using (var bob = new SocialJobsTests.OtherPlayer("j32b"))
+            {
+                // The host asks bob, from the name of bob's line in the chat: bob refuses, then agrees.
+                bob.Chat(ChannelType.World, "trade?");
+                await host.Run("click " + LoginJobsTests.Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30",
+                               "click " + Name, "wait 10", "click " + Trade, "wait 30");
+                ulong hostId = bob.Receive<FTFSwapStartUpTrap>(MsgNo.FTFSwapStartUpTrap).user1_id;
+                bob.Send(MsgNo.FTFSwapAgreeReq, new FTFSwapAgreeReq { user1_id = hostId, agree = false });
+                string[] refused = await host.Run("wait 30", "show", "click " + Name, "wait 10", "click " + Trade, "wait 30");
+                bob.Receive<FTFSwapStartUpTrap>(MsgNo.FTFSwapStartUpTrap);
+                bob.Send(MsgNo.FTFSwapAgreeReq, new FTFSwapAgreeReq { user1_id = hostId, agree = true });
+                // The host offers more diamonds than its 100 (refused), then 30; bob offers 20 and locks.
+                string[] opened = await host.Run("wait 60", "show", "type " + swap + "/right/money/InputField 500", "wait 10", "show",
+                                                 "type " + swap + "/right/money/InputField 30", "wait 30");
+                bob.Send(MsgNo.FTFSwapUpdateGoodsReq, new FTFSwapUpdateGoodsReq { money = 20 });
+                bob.Send(MsgNo.FTFSwapLockReq, null);
+                bob.Receive<object>(MsgNo.FTFSwapLockRes);
+                await host.Run("wait 30", "click " + swap + "/lockBtn", "wait 30");
+                bob.Receive<object>(MsgNo.FTFSwapLockTrap);
+                bob.Send(MsgNo.FTFSwapEnterReq, new FTFSwapEnterReq());
+                string[] done = await host.Finish("wait 30", "click " + swap + "/swapBtn", "wait 20", "click Canvas/Top/MessageBox(Clone)/Panel/Ok", "wait 60",
+                                                  "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "click " + Menu + "/btn_menu", "wait 30",
+                                                  "click " + Menu + "/FunctionButton_UP/mall", "wait 60", "show");
+
+                Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ui_ftf_trade_refuse Hero_j32b\"", refused[0]);
+                Assert.DoesNotContain("FTFSwapWidget", refused[0]);
+                Assert.Contains(swap + "/left/name  \"Hero_j32b\"", opened[0]);
+                Assert.Contains(swap + "/right/name  \"Hero_j32a\"", opened[0]);
+                Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ui_ftf_undercoin\"", opened[1]);
+                // 30 diamonds went to bob and 20 came back: bob 100 - 20 + 30, the host 100 - 30 + 20 (the mall shows diamonds).
+                Assert.Equal(110L, bob.Receive<RoleInfoTrap>(MsgNo.RoleInfoTrap).role_infos[0].money_infos.Find(m => m.m_type == 3).m_val);
+                Assert.Contains(Money + "  \"90\"", done[0]);
+            }
         }
 
         // Plays the account's first role into the world, then starts the other player (a raw client of its own: what it
@@ -207,7 +252,7 @@ namespace Lannono.Tests
             }
         }
 
-        // Another player asks the partner for a trade, offers two item_mp_small and 50 gold, locks once the partner
+        // Another player asks the partner for a trade, offers two item_mp_small and 50 diamonds, locks once the partner
         // has offered something and enters once the partner has locked.
         private static void Trade(string account, string partner)
         {

@@ -179,6 +179,11 @@ namespace Lannono.Logic.Trade
                 EvtDispatcher.Dispatch(EvtType.Message,String.Format(Wrapper.Language.GetStr("ui_ftf_trade_refuse"),msg.user2_name));
                 return;
             }
+            // The window names the other side: as in OnSwapStartUpTrap, this trap waits for its profile.
+            if (Social.SocialInfoHash.SocialInfo(msg.user2_id, extId, mb) == null)
+            {
+                return;
+            }
             AgreeSwap = msg.agree;
             TargetID = msg.user2_id;
             EvtDispatcher.Dispatch(EvtType.FTFSwapAgreeSuccessfulTrap);
