@@ -14,6 +14,7 @@ namespace Lannono.Net
     public class Channel
     {
         private readonly Dictionary<int, List<Action<MsgBody, int>>> _handlers = new Dictionary<int, List<Action<MsgBody, int>>>();
+        private readonly Dictionary<int, List<Action<MsgBody, int>>> _refreshes = new Dictionary<int, List<Action<MsgBody, int>>>();
         private readonly Dictionary<ulong, Dictionary<int, List<Action<MsgBody, int>>>> _unitHandlers = new Dictionary<ulong, Dictionary<int, List<Action<MsgBody, int>>>>();
         // Answer ids that NeedWaitSend waits for; the waiting signal stays up while any is pending.
         private readonly List<int> _waitCmds = new List<int>();
@@ -61,6 +62,18 @@ namespace Lannono.Net
         public void Remove(int id, Action<MsgBody, int> handler)
         {
             Remove(_handlers, id, handler);
+        }
+
+        // The refreshes of widgets that show a message's result (Widget.GetRegisterMsg): run after every other
+        // handler of it, so that they read the state the logic keeps whenever that logic registered.
+        public void RegisterRefresh(int id, Action<MsgBody, int> handler)
+        {
+            Add(_refreshes, id, handler);
+        }
+
+        public void RemoveRefresh(int id, Action<MsgBody, int> handler)
+        {
+            Remove(_refreshes, id, handler);
         }
 
         public void Remove(uint id, Action<MsgBody, int> handler)
@@ -245,6 +258,13 @@ namespace Lannono.Net
                 }
             }
             if (_handlers.TryGetValue(id, out list))
+            {
+                foreach (Action<MsgBody, int> handler in list.ToArray())
+                {
+                    handler(mb, id);
+                }
+            }
+            if (_refreshes.TryGetValue(id, out list))
             {
                 foreach (Action<MsgBody, int> handler in list.ToArray())
                 {

@@ -1,4 +1,4 @@
-// Stand-in for the game server: guilds (list, create, join, info, notice, members, leave), teams (create, config, leave, apply, approve, invite, nearby) and the roles' social info.
+// Stand-in for the game server: guilds (list, create, join, info, notice, members, leave), teams (create, config, leave, apply, approve, invite, kick, captain, nearby, recruit) and the roles' social info.
 using System;
 using System.Collections.Generic;
 using Herm;
@@ -24,6 +24,7 @@ namespace GameServer
     internal class ServerTeam
     {
         public TeamInfo Info;
+        public TeamConfig Config;
         public List<ulong> Members = new List<ulong>();
         public List<ulong> Applies = new List<ulong>();
     }
@@ -485,34 +486,92 @@ namespace GameServer
             TeamApplyRes res = new TeamApplyRes();
             foreach (int id in mb.GetValue<TeamApplyReq>(MsgNo.TeamApplyReq).team_ids)
             {
-                ServerTeam team = _teams.Find(t => t.Info.id == id);
-                if (team == null || _teamOf.ContainsKey(role.Id))
-                {
-                    continue;
-                }
-                if (team.Members.Count >= _teamMax.Value)
-                {
-                    res.fail_rets.Add(new ApplyFailRet { ret = (int)ErrorCode.TeamMemberFull });
-                }
-                else if (role.Info.level < team.Info.require_level)
-                {
-                    res.fail_rets.Add(new ApplyFailRet { ret = (int)ErrorCode.TeamLevelLimit });
-                }
-                else if (team.Info.is_auto_agree)
-                {
-                    JoinTeam(team, role.Id);
-                }
-                else if (!team.Applies.Contains(role.Id))
-                {
-                    team.Applies.Add(role.Id);
-                    Session captain = SessionOf(team.Info.captain_id);
-                    if (captain != null)
-                    {
-                        Send(captain, MsgNo.TeamApplyTrap, new TeamApplyTrap { applyer_id = role.Id });
-                    }
-                }
+                ApplyTo(_teams.Find(t => t.Info.id == id), role, res);
             }
             Send(session, MsgNo.TeamApplyRes, res);
+        }
+
+        // The role applies to the team (null: none is left out).
+        private void ApplyTo(ServerTeam team, Role role, TeamApplyRes res)
+        {
+            if (team == null || _teamOf.ContainsKey(role.Id))
+            {
+                return;
+            }
+            if (team.Members.Count >= _teamMax.Value)
+            {
+                res.fail_rets.Add(new ApplyFailRet { ret = (int)ErrorCode.TeamMemberFull });
+            }
+            else if (role.Info.level < team.Info.require_level)
+            {
+                res.fail_rets.Add(new ApplyFailRet { ret = (int)ErrorCode.TeamLevelLimit });
+            }
+            else if (team.Info.is_auto_agree)
+            {
+                JoinTeam(team, role.Id);
+            }
+            else if (!team.Applies.Contains(role.Id))
+            {
+                team.Applies.Add(role.Id);
+                Session captain = SessionOf(team.Info.captain_id);
+                if (captain != null)
+                {
+                    Send(captain, MsgNo.TeamApplyTrap, new TeamApplyTrap { applyer_id = role.Id });
+                }
+            }
+        }
+
+        // TeamApplyByRoleIdReq -> TeamApplyRes: the role applies to the team of the role asked, as TeamApplyReq
+        // does; a role in no team is a failure of the answer (ERR_SYSTEM).
+        private void OnTeamApplyByRoleIdReq(Session session, MsgBody mb)
+        {
+            Role role = session.Role;
+            if (role == null)
+            {
+                return;
+            }
+            TeamApplyRes res = new TeamApplyRes();
+            ServerTeam team;
+            if (_teamOf.TryGetValue(mb.GetValue<TeamApplyByRoleIdReq>(MsgNo.TeamApplyByRoleIdReq).role_id, out team))
+            {
+                ApplyTo(team, role, res);
+            }
+            else
+            {
+                res.fail_rets.Add(new ApplyFailRet { ret = (int)ErrorCode.ERR_SYSTEM });
+            }
+            Send(session, MsgNo.TeamApplyRes, res);
+        }
+
+        // TeamKickoffNtf: the captain puts a member out; every member, the one put out too, is told (TeamLeaveTrap).
+        private void OnTeamKickoffNtf(Session session, MsgBody mb)
+        {
+            ServerTeam team;
+            ulong target = mb.GetValue<TeamKickoffNtf>(MsgNo.TeamKickoffNtf).kickoffed_id;
+            if (session.Role == null || !_teamOf.TryGetValue(session.Role.Id, out team) || team.Info.captain_id != session.Role.Id ||
+                target == session.Role.Id || !team.Members.Contains(target))
+            {
+                return;
+            }
+            SendToTeam(team, MsgNo.TeamLeaveTrap, new TeamLeaveTrap { leaver_id = target });
+            team.Members.Remove(target);
+            _teamOf.Remove(target);
+            team.Info.member_count = team.Members.Count;
+        }
+
+        // TeamTransferCaptainNtf: the captain hands the team to another member; every member is told
+        // (TeamTransferCaptainTrap).
+        private void OnTeamTransferCaptainNtf(Session session, MsgBody mb)
+        {
+            ServerTeam team;
+            ulong captain = mb.GetValue<TeamTransferCaptainNtf>(MsgNo.TeamTransferCaptainNtf).new_captain_id;
+            if (session.Role == null || !_teamOf.TryGetValue(session.Role.Id, out team) || team.Info.captain_id != session.Role.Id ||
+                !team.Members.Contains(captain))
+            {
+                return;
+            }
+            team.Info.captain_id = captain;
+            SendToTeam(team, MsgNo.TeamTransferCaptainTrap, new TeamTransferCaptainTrap { new_captain_id = captain });
         }
 
         // TeamApprovalNtf: the captain takes (if there is room) or turns down an applicant.
@@ -583,8 +642,29 @@ namespace GameServer
             Send(session, MsgNo.NearByTeamListGetRes, res);
         }
 
+        // TeamListGetByRecruitReq -> TeamListGetRes: from beg_pos, at most count of the other teams that recruit for
+        // the playing asked (TeamConfig is_recruit and playing_id), in the order they were made.
+        private void OnTeamListGetByRecruitReq(Session session, MsgBody mb)
+        {
+            Role role = session.Role;
+            if (role == null)
+            {
+                return;
+            }
+            TeamListGetByRecruitReq req = mb.GetValue<TeamListGetByRecruitReq>(MsgNo.TeamListGetByRecruitReq);
+            TeamListGetRes res = new TeamListGetRes();
+            res.playing_id = req.playing_id;
+            List<ServerTeam> recruiting = _teams.FindAll(t => !t.Members.Contains(role.Id) && t.Config.is_recruit && t.Config.playing_id == req.playing_id);
+            for (int i = req.beg_pos; i < recruiting.Count && i < req.beg_pos + req.count; i++)
+            {
+                res.team_infos.Add(recruiting[i].Info);
+            }
+            Send(session, MsgNo.TeamListGetRes, res);
+        }
+
         private void Configure(ServerTeam team, TeamConfig config)
         {
+            team.Config = config;
             team.Info.name = config.name;
             team.Info.require_level = config.require_level;
             team.Info.is_auto_agree = config.is_auto_agree;

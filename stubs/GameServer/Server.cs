@@ -68,6 +68,10 @@ namespace GameServer
             _handlers[MsgNo.TeamInviteReq] = OnTeamInviteReq;
             _handlers[MsgNo.TeamBeInvitedReq] = OnTeamBeInvitedReq;
             _handlers[MsgNo.NearByTeamListGetReq] = OnNearByTeamListGetReq;
+            _handlers[MsgNo.TeamListGetByRecruitReq] = OnTeamListGetByRecruitReq;
+            _handlers[MsgNo.TeamApplyByRoleIdReq] = OnTeamApplyByRoleIdReq;
+            _handlers[MsgNo.TeamKickoffNtf] = OnTeamKickoffNtf;
+            _handlers[MsgNo.TeamTransferCaptainNtf] = OnTeamTransferCaptainNtf;
             _handlers[MsgNo.SpaceEnterCompletely] = OnSpaceEnterCompletely;
             _handlers[MsgNo.QuestAcceptReq] = OnQuestAcceptReq;
             _handlers[MsgNo.QuestEvtNtf] = OnQuestEvtNtf;

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Threading.Tasks;
+using Lannono.Proto.CS;
 using Xunit;
 using static Lannono.Tests.LoginJobsTests;
 
@@ -96,6 +98,56 @@ namespace Lannono.Tests
             // Left: no team again.
             Assert.Contains(HudTeam + "/noTeam/createTeam", screens[4]);
             Assert.DoesNotContain(HudTeam + "/haveTeam", screens[4]);
+        }
+
+        [Fact]
+        public async Task J27_ARecruitingTeamIsListedJoinedFromItsCaptainsMenuHandedOverAndItsMemberKicked()
+        {
+            const string Rows = Hud + "/ChatMainWidget(Clone)/bg/input/content/ScrollView/Content/ChatMainItem(Clone)";
+            const string Entries = "Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)";
+            const string Recruit = Top + "/RecruitWidget(Clone)/element/ScrollView/content";
+            using (var host = await SocialJobsTests.LiveHost.InWorld("t3"))
+            using (var bob = new SocialJobsTests.OtherPlayer("t3b"))
+            using (var cid = new SocialJobsTests.OtherPlayer("t3c"))
+            {
+                // bob leads a team that recruits for the cave (playing 201); the host finds it among the cave's recruits.
+                bob.Send(MsgNo.TeamCreateNtf, new TeamCreateNtf { team_config = new TeamConfig { name = "Bears", playing_id = 201, is_recruit = true } });
+                ulong bobId = bob.Receive<TeamJoinTrap>(MsgNo.TeamJoinTrap).joiner_id;
+                string[] listed = await host.Run("click " + TeamTab, "wait 30", "click " + HudTeam + "/noTeam/mainTeam", "wait 60",
+                                                 "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#3", "wait 60",
+                                                 "click " + Recruit + "/InstanceActivityWidgetBigTab(Clone)#2", "wait 30",
+                                                 "click " + Recruit + "/bigTabList/InstanceActivityWidgetSmallTab(Clone)", "wait 60", "show",
+                                                 "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
+                                                 "click " + Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30");
+                // The host asks to join from the menu of a name in the chat: cid leads no team (refused), bob's team
+                // takes the host once bob agrees.
+                cid.Chat(ChannelType.World, "hello");
+                string[] refused = await host.Run("wait 30", "click " + Rows + "/other/Text_name/Button", "wait 10", "click " + Entries + "#6", "wait 30", "show");
+                bob.Chat(ChannelType.World, "join us");
+                await host.Run("wait 30", "click " + Rows + "#2/other/Text_name/Button", "wait 10", "click " + Entries + "#6", "wait 30");
+                bob.Send(MsgNo.TeamApprovalNtf, new TeamApprovalNtf { applyer_id = bob.Receive<TeamApplyTrap>(MsgNo.TeamApplyTrap).applyer_id, is_agree = true });
+                ulong hostId = bob.Receive<TeamJoinTrap>(MsgNo.TeamJoinTrap).joiner_id;
+                string[] joined = await host.Run("wait 60", "show");
+                // bob hands the team over; he is no captain now, so his kick of the host is dropped.
+                bob.Send(MsgNo.TeamTransferCaptainNtf, new TeamTransferCaptainNtf { new_captain_id = hostId });
+                bob.Send(MsgNo.TeamKickoffNtf, new TeamKickoffNtf { kickoffed_id = hostId });
+                Assert.Equal(hostId, bob.Receive<TeamTransferCaptainTrap>(MsgNo.TeamTransferCaptainTrap).new_captain_id);
+                // The new captain kicks bob from the team screen's menu of his slot.
+                string[] kicked = await host.Finish("wait 30", "click " + TeamTab, "wait 30", "click " + TeamTab, "wait 30", "show",
+                                                    "click " + Top + "/TeammateWidget(Clone)/plane/role2/roleInfo/menu", "wait 30",
+                                                    "click " + Entries + "#2", "wait 10", "click Canvas/Top/MessageBox(Clone)/Panel/Ok", "wait 60", "show");
+
+                Assert.Contains(Top + "/RecruitWidget(Clone)/plane/content/ApplyListItem(Clone)/plane/ApplyListPart(Clone)/text  \"Bears\"", listed[0]);
+                Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ERR_SYSTEM\"", refused[0]);
+                Assert.Contains(HudTeam + "/haveTeam/Container/TeamWidgetTeammate(Clone)/Text_name  \"Hero_t3b\"", joined[0]);
+                Assert.Contains(HudTeam + "/haveTeam/Container/TeamWidgetTeammate(Clone)/leader", joined[0]);
+                // Handed over: the host leads; kicked: bob's slot is empty again.
+                Assert.Contains(Top + "/TeammateWidget(Clone)/plane/role1/roleInfo/info/name  \"Hero_t3\"", kicked[0]);
+                Assert.Contains(Top + "/TeammateWidget(Clone)/plane/role2/roleInfo/info/name  \"Hero_t3b\"", kicked[0]);
+                Assert.Contains(Top + "/TeammateWidget(Clone)/plane/role2/invite", kicked[1]);
+                // bob hears that he left.
+                Assert.Equal(bobId, bob.Receive<TeamLeaveTrap>(MsgNo.TeamLeaveTrap).leaver_id);
+            }
         }
     }
 }

@@ -94,7 +94,7 @@ namespace Lannono.UI.Base
                 _registerCmds = cmds;
                 for (int i = 0; i < cmds.Count; i++)
                 {
-                    _registerChannel.Register(cmds[i], OnRegisterMsg);
+                    _registerChannel.RegisterRefresh(cmds[i], OnRegisterMsg);
                 }
             }
         }
@@ -246,7 +246,7 @@ namespace Lannono.UI.Base
             {
                 for (int i = 0; i < _registerCmds.Count; i++)
                 {
-                    _registerChannel.Remove(_registerCmds[i], OnRegisterMsg);
+                    _registerChannel.RemoveRefresh(_registerCmds[i], OnRegisterMsg);
                 }
                 _registerCmds = null;
             }
