@@ -102,6 +102,8 @@ namespace GameServer
             _handlers[MsgNo.FriendPullBlackNtf] = OnFriendPullBlackNtf;
             _handlers[MsgNo.SocialMappingIdReq] = OnSocialMappingIdReq;
             _handlers[MsgNo.IMChatRly] = OnIMChatRly;
+            _handlers[MsgNo.GmCmdExeReq] = OnGmCmdExeReq;
+            _handlers[MsgNo.SpaceMotionRly] = OnSpaceMotionRly;
             _handlers[MsgNo.EquipViewReq] = OnEquipViewReq;
             _handlers[MsgNo.RankFetchSelfReq] = OnRankFetchSelfReq;
             _handlers[MsgNo.DailyActGetRechargeInfoReq] = OnDailyActGetRechargeInfoReq;

@@ -1,4 +1,4 @@
-// Stand-in for the game server: mail, friends, chat and the roles' rank lists.
+// Stand-in for the game server: mail, friends, chat (with its GM commands and emotes) and the roles' rank lists.
 using System;
 using System.Collections.Generic;
 using Herm;
@@ -336,6 +336,89 @@ namespace GameServer
                         continue;
                 }
                 Send(other, MsgNo.IMChatRly, rly);
+            }
+        }
+
+        // The GM commands' money (ItemHash's money rows): gold, bind gold, points (diamonds) and bind points (coupons).
+        private static readonly Dictionary<string, MoneyType> _gmMoney = new Dictionary<string, MoneyType>
+        {
+            { "-AddGold", MoneyType.MtGold }, { "-AddBindGold", MoneyType.MtBind }, { "-AddPoint", MoneyType.MtDiamondBind }, { "-AddBindPoint", MoneyType.MtCoupon },
+        };
+
+        // GmCmdExeReq: the command the chat sends ("-Name arg ..."), run on the role: -AddGold/-AddBindGold/-AddPoint/
+        // -AddBindPoint n add money, -SetLevel n sets the level (1 to RoleMaxLevel), both told by RoleInfoTrap;
+        // -AddItem id count bind puts an ItemHash item in the bag (or its money), -AddSkill id level gives a
+        // SkillHash skill at that level (SkillInfoTrap). An unknown command, or one with arguments out of the rows,
+        // is refused: the money as it stands, status ERR_SYSTEM.
+        private void OnGmCmdExeReq(Session session, MsgBody mb)
+        {
+            Role role = session.Role;
+            if (role == null)
+            {
+                return;
+            }
+            string[] words = mb.GetValue<GmCmdExeReq>(MsgNo.GmCmdExeReq).gm_cmd.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            int[] args = new int[words.Length];
+            for (int i = 1; i < words.Length; i++)
+            {
+                if (!int.TryParse(words[i], out args[i]))
+                {
+                    words[0] = "";
+                }
+            }
+            MoneyType money;
+            if (words.Length == 2 && _gmMoney.TryGetValue(words[0], out money) && args[1] > 0)
+            {
+                AddMoney(role, (int)money, args[1]);
+            }
+            else if (words.Length == 2 && words[0] == "-SetLevel" && args[1] >= 1 && args[1] <= _misc.Value["RoleMaxLevel"])
+            {
+                role.Info.level = args[1];
+            }
+            else if (words.Length == 4 && words[0] == "-AddItem" && _itemRows.Value.ContainsKey(args[1]) && args[2] > 0)
+            {
+                GiveItem(session, role, args[1], args[2], args[3] != 0);
+            }
+            else if (words.Length == 3 && words[0] == "-AddSkill" && _data.Skills.ContainsKey(args[1]) && args[2] > 0)
+            {
+                SkillInfo skill = role.Skills.Find(s => s.id == args[1]);
+                if (skill == null)
+                {
+                    skill = new SkillInfo();
+                    skill.id = args[1];
+                    role.Skills.Add(skill);
+                }
+                skill.level = args[2];
+                SkillInfoTrap trap = new SkillInfoTrap();
+                trap.skill_info = skill;
+                Send(session, MsgNo.SkillInfoTrap, trap, role.Id);
+                return;
+            }
+            else
+            {
+                SendMoney(session, role, (int)ErrorCode.ERR_SYSTEM);
+                return;
+            }
+            SendMoney(session, role);
+        }
+
+        // SPACE_MOTION_RLY: the role plays an emote; the other roles in its scene that play see it (the message for
+        // that role's unit).
+        private void OnSpaceMotionRly(Session session, MsgBody mb)
+        {
+            Role role = session.Role;
+            if (role == null)
+            {
+                return;
+            }
+            SpaceMotionRly rly = mb.GetValue<SpaceMotionRly>(MsgNo.SpaceMotionRly);
+            rly.id = role.Id;
+            foreach (Session other in _sessions)
+            {
+                if (other != session && other.Role != null && other.Role.SceneId == role.SceneId)
+                {
+                    Send(other, MsgNo.SpaceMotionRly, rly, role.Id);
+                }
             }
         }
 

@@ -138,6 +138,38 @@ namespace Lannono.Tests
         }
 
         [Fact]
+        public async Task J25_GmCommandsInTheChatChangeTheRoleAndAnEmoteReachesThePlayersAround()
+        {
+            const string Chat = LoginJobsTests.Hud + "/ChatMainWidget(Clone)/bg";
+            using (var host = await LiveHost.InWorld("j25g"))
+            using (var bob = new OtherPlayer("j25h"))
+            {
+                const string Emotes = LoginJobsTests.Hud + "/ButtonWidget(Clone)/MotionButtonWidget(Clone)/bg/ScrollView/Content/MotionButton(Clone)";
+                // The emote grid: three emotes and empty cells to fill four rows of four; the second emote is played.
+                string[] screens = await host.Run(new[] { "click " + LoginJobsTests.Hud + "/ChatWidget(Clone)/mask/Btn_motion", "wait 30", "show",
+                                                          "click " + Emotes + "#2", "wait 30",
+                                                          "click " + LoginJobsTests.Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30",
+                                                          "type " + Chat + "/input/InputField -AddGold 500", "click " + Chat + "/input/btn_send", "wait 30",
+                                                          "type " + Chat + "/input/InputField -SetLevel 5", "click " + Chat + "/input/btn_send", "wait 30",
+                                                          "type " + Chat + "/input/InputField -AddItem 20002 4 0", "click " + Chat + "/input/btn_send", "wait 30", "show",
+                                                          "type " + Chat + "/input/InputField -Fly 1", "click " + Chat + "/input/btn_send", "wait 30", "show",
+                                                          "type " + Chat + "/input/InputField -SetLevel 99", "click " + Chat + "/input/btn_send", "wait 30", "show" }
+                                                  .Concat(Open("bag")).ToArray());
+
+                Assert.Equal(16, Count(screens[0], Emotes, "image"));
+                SpaceMotionRly seen = bob.Receive<SpaceMotionRly>(MsgNo.SpaceMotionRly);
+                Assert.Equal(2u, seen.motion_id);
+                Assert.DoesNotContain("MotionButtonWidget", screens[1]);
+                // Gold, level and items came by the commands; the unknown one and a level beyond RoleMaxLevel are refused.
+                Assert.Contains(LoginJobsTests.Hud + "/UIHead(Clone)/head/bg_Lv/Text_value  \"5\"", screens[1]);
+                Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ui_rolemsg_additem item_mp_small * 4\"", screens[1]);
+                Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ERR_SYSTEM\"", screens[2]);
+                Assert.Contains(LoginJobsTests.Hud + "/UIHead(Clone)/head/bg_Lv/Text_value  \"5\"", screens[3]);
+                Assert.Contains(Top + "/TopWidget(Clone)/ScrollView/Content/GoldItem(Clone)#2/text  \"1500\"", screens[4]);
+            }
+        }
+
+        [Fact]
         public void J29_TheLevelRankShowsTheRolesPlaceAmongAllRoles()
         {
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j29a"),

@@ -100,7 +100,9 @@ namespace Lannono.UI.Social.Chat
                 MotionButtonItem item = new MotionButtonItem();
                 item.InitGameObject(ResourceMgr.Instantiate("Prefabs/UI/Social/Chat/MotionButton"));
                 Utils.SetParent(_content, item.transform);
-                item.Init(uId);
+                // An empty cell (id 0) shows no emote.
+                if (uId != 0)
+                    item.Init(uId);
                 return item;
             });
         }
