@@ -170,16 +170,23 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J29_TheLevelRankShowsTheRolesPlaceAmongAllRoles()
+        public void J29_TheLevelRankShowsTheRolesPlaceAmongAllRolesAndARowsMenuOpensAChatWithIt()
         {
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j29a"),
                 new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/set", "wait 30",
                         "click " + Top + "/OptionBaseWidget(Clone)/bg/bg_bottom/Button_login", "wait 60" },
                 LoginJobsTests.LogIn("j29b"), LoginJobsTests.CreateRole("Hero_j29b"),
-                new[] { "click " + LoginJobsTests.Select + "/start", "wait 200" }, Open("rank"));
+                new[] { "click " + LoginJobsTests.Select + "/start", "wait 200" }, Open("rank"),
+                new[] { "click " + Top + "/RankList(Clone)/bg/ScrollView/Content/RankItem(Clone)", "wait 10",
+                        "click Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)", "wait 60", "show",
+                        "click " + Back, "wait 30", "click " + Back, "wait 30", "show" });
 
             // Both roles are level 1: the older one ranks first.
             Assert.Contains(Top + "/RankList(Clone)/bg/bottom/Text_rank/Text_value  \"2\"", screens[0]);
+            // The first row's "send message" opens the friend chat with that role; Back and Back again leave the HUD bare.
+            Assert.Contains(Top + "/FriendMainWidget(Clone)/FriendChatWidget(Clone)/bg/name  \"你正与<color=#0000ddff>Hero_j29a</color>聊天。\"", screens[1]);
+            Assert.Contains(LoginJobsTests.Hud, screens[2]);
+            Assert.DoesNotContain("RankList(Clone)", screens[2]);
         }
 
         // The host example fed line by line, so that other players can act while its role is in the world.

@@ -234,6 +234,9 @@ namespace Lannono.UI.Social.Rank
 
         void SendMessage()
         {
+            // As the other players' menus do: the role joins the recent contacts and the friend chat opens on it.
+            MainRole.Friends.AddRecent(_info.id);
+            Common.MainTopWidget.CreateTopAndWidget<Friend.FriendMainWidget>("ui_text_friend").Chat(_info.id);
         }
 
         void ViewCharactor()
