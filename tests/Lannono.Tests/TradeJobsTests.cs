@@ -111,6 +111,39 @@ namespace Lannono.Tests
         }
 
         [Fact]
+        public async Task J30_AMaterialSoldToAnotherPlayerShowsTheTaxThatIsChargedWhenItsIncomeIsCollected()
+        {
+            const string Pages = Top + "/RightTop4TabWidget(Clone)/element/ScrollView/Content/DefaultRight4Tab(Clone)";
+            using (var host = await SocialJobsTests.LiveHost.InWorld("j30m"))
+            using (var bob = new SocialJobsTests.OtherPlayer("j30n"))
+            {
+                string[] listed = await host.Run("click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/sale", "wait 60",
+                                                 "click " + Tabs + "#2", "wait 60", "click " + Pages + "#2", "wait 30", "show",
+                                                 "click " + Top + "/BagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 30",
+                                                 "type " + Top + "/OnSaleWidget(Clone)/Left/imgPrice/txtType/UpDownPos/UpDownWidget(Clone)/txtValue 30",
+                                                 "click " + Top + "/OnSaleWidget(Clone)/Left/btnOnSale", "wait 60", "show");
+                bob.Send(MsgNo.ExchangeListReq, new ExchangeListReq { type = 2 });
+                ExchangeInfo stone = bob.Receive<ExchangeListRes>(MsgNo.ExchangeListRes).infos[0];
+                bob.Send(MsgNo.ExchangeBuyReq, new ExchangeBuyReq { buy_info = new IdCount { id = stone.item_info.id, count = stone.item_info.overlap_count } });
+                bob.Receive<ExchangeBuyRes>(MsgNo.ExchangeBuyRes);
+                string[] sold = await host.Finish("click " + Tabs, "wait 30", "click " + Tabs + "#2", "wait 60", "click " + Mine, "wait 30", "show",
+                                                  "click " + Top + "/GoodsActWidget(Clone)/Left/btnOffSale", "wait 60", "show");
+                string act = Top + "/GoodsActWidget(Clone)/Left";
+
+                // The material page holds the starting stones (3) and skill books (4); a stone goes on sale at 30.
+                Assert.Contains(Top + "/BagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)/Count  \"3\"", listed[0]);
+                Assert.Contains(Top + "/BagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)#2/Count  \"4\"", listed[0]);
+                Assert.Contains(Mine + "/txtName  \"item_strength_stone\"", listed[1]);
+                // Sold to bob: the income panel shows the 30 and the tax of 5% (exchange_tax_rate 500), 1; 29 are credited.
+                Assert.Contains(Mine + "/bgTag/Text  \"ui_buy_text_besold\"", sold[0]);
+                Assert.Contains(act + "/imgCharge/txtType/MoneyPos/CostItemWidget(Clone)/txtItem  \"30\"", sold[0]);
+                Assert.Contains(act + "/imgSellInfo/txtType/MoneyPos/CostItemWidget(Clone)/txtItem  \"1\"", sold[0]);
+                Assert.Contains(Money + "  \"100\"", sold[0]);
+                Assert.Contains(Money + "  \"129\"", sold[1]);
+            }
+        }
+
+        [Fact]
         public async Task J32_ATradeAskedByAnotherPlayerSwapsBothOffersOnceBothConfirm()
         {
             string swap = Top + "/FTFSwapWidget(Clone)/bg";

@@ -96,9 +96,9 @@ namespace Lannono.Proto.CS
     public enum ItemType
     {
         EQUIP = 1,
-        JEWEL = 2,
-        MATERIAL = 4,
-        ITEM_TYPE_MATERIAL = 4,
+        JEWEL = 4,
+        MATERIAL = 2,                       // the market's and the compose screen's material pages filter classify 2
+        ITEM_TYPE_MATERIAL = 2,
         GEM = 5,
         ORE = 6,
         WING = 7,
@@ -159,7 +159,7 @@ namespace Lannono.Proto.CS
 
     public enum BackPackType
     {
-        Jewelry = 2,
+        Jewelry = ItemType.JEWEL,
         HuFu = 9,
     }
 

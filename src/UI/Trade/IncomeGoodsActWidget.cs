@@ -30,10 +30,9 @@ namespace Lannono.UI.Trade
             MoneyTipsWidget cwg = Widget<MoneyTipsWidget>.Create("Common/CostItemWidget");
             // The total is the unit price times the stack size; for example 50 times 4 gives 200.
             long total = GoodsInfo.price.m_val * GoodsInfo.item_info.overlap_count;   // 总费用
-            // The config rate is divided by 1000 and multiplied by 9 in integer arithmetic. With a
-            // rate of 5 and a total of 200, that is 5 * 200 / 1000 = 1, then 1 * 9 = 9. The
-            // truncation happens before the multiply by 9.
-            int needTax = (int)((MiscHash.GetUnit("exchange_tax_rate").value * total / (10 * 10 * 10)) * 9);   // 税
+            // The config rate is in ten-thousandths (OnSaleWidget shows 500 as 5%), rounded down as the
+            // market charges it: a rate of 500 on a total of 200 is 10.
+            int needTax = (int)(MiscHash.GetUnit("exchange_tax_rate").value * total / (10 * 10 * 10 * 10));   // 税
             cwg.NeedNum = needTax;
             cwg.HaveNum = needTax;
             cwg.DataId = GoodsInfo.price.m_type;
