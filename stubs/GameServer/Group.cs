@@ -58,6 +58,9 @@ namespace GameServer
             if (!_always.TryGetValue(role.Id, out always))
             {
                 always = new RoleInfoAlways();
+                // The first guild quest to do, and no guild chest opened.
+                always.quest_id = _guildQuestRows.Value[0].id;
+                always.awards.AddRange(new bool[_misc.Value["guild_quest_award_count"]]);
                 _always.Add(role.Id, always);
             }
             return always;
@@ -66,8 +69,13 @@ namespace GameServer
         // SocialInfoGetReq -> SocialInfoGetRes: name, class, level, fight value, guild and online state of each known role.
         private void OnSocialInfoGetReq(Session session, MsgBody mb)
         {
+            Send(session, MsgNo.SocialInfoGetRes, SocialInfos(mb.GetValue<SocialInfoGetReq>(MsgNo.SocialInfoGetReq).role_ids));
+        }
+
+        private SocialInfoGetRes SocialInfos(List<ulong> roleIds)
+        {
             SocialInfoGetRes res = new SocialInfoGetRes();
-            foreach (ulong id in mb.GetValue<SocialInfoGetReq>(MsgNo.SocialInfoGetReq).role_ids)
+            foreach (ulong id in roleIds)
             {
                 Role role;
                 if (!_roles.TryGetValue(id, out role))
@@ -87,7 +95,7 @@ namespace GameServer
                 info.online = SessionOf(id) != null;
                 res.social_infos.Add(info);
             }
-            Send(session, MsgNo.SocialInfoGetRes, res);
+            return res;
         }
 
         // GuildGetReq -> GuildGetRes: the role's guild and its own member row; NoGuild when it has none.
@@ -103,8 +111,12 @@ namespace GameServer
             res.guild_info = guild.Info;
             res.self_member_info = guild.Members.Find(m => m.id == session.Role.Id);
             res.member_count = guild.Members.Count;
-            res.build_timer = new TypeVal();
-            res.skill_timer = new TypeVal();
+            // The level-up and the research under way: which (building, skill index) and the seconds left.
+            GuildWork build, research;
+            _builds.TryGetValue(guild, out build);
+            _researches.TryGetValue(guild, out research);
+            res.build_timer = new TypeVal { type = build == null ? 0 : build.Idx, val = SecondsLeft(build) };
+            res.skill_timer = new TypeVal { type = research == null ? 0 : research.Idx, val = SecondsLeft(research) };
             Send(session, MsgNo.GuildGetRes, res);
         }
 
@@ -160,6 +172,19 @@ namespace GameServer
                 Send(session, MsgNo.GuildCreateRes, null, 0, (int)ErrorCode.GuildNameExist);
                 return;
             }
+            // The creation's requirement (the create panel shows it): guildLevelLimit and createGuildConsume coupons, paid.
+            if (role.Info.level < _misc.Value["guildLevelLimit"])
+            {
+                Send(session, MsgNo.GuildCreateRes, null, 0, (int)ErrorCode.GuildLevelLimit);
+                return;
+            }
+            if (MoneyOf(role, (int)MoneyType.MtCoupon) < _misc.Value["createGuildConsume"])
+            {
+                Send(session, MsgNo.GuildCreateRes, null, 0, (int)ErrorCode.MoneyUnenough);
+                return;
+            }
+            AddMoney(role, (int)MoneyType.MtCoupon, -_misc.Value["createGuildConsume"]);
+            SendMoney(session, role);
             ServerGuild guild = new ServerGuild();
             // A new guild takes whoever applies until an officer turns that off.
             guild.Info = new GuildInfo { id = _nextGuildId++, name = name, chair_man = role.Info.name, level = 1, auto_agree = true };

@@ -58,6 +58,14 @@ namespace GameServer
             _handlers[MsgNo.GuildAutoAgreeSetReq] = OnGuildAutoAgreeSetReq;
             _handlers[MsgNo.GuildKickoffReq] = OnGuildKickoffReq;
             _handlers[MsgNo.GuildOfficialAppointReq] = OnGuildOfficialAppointReq;
+            _handlers[MsgNo.GuildBuildUpLevelReq] = OnGuildBuildUpLevelReq;
+            _handlers[MsgNo.GuildBuildUpLevelImmReq] = OnGuildBuildUpLevelImmReq;
+            _handlers[MsgNo.GuildSkillUpLevelReq] = OnGuildSkillUpLevelReq;
+            _handlers[MsgNo.GuildSkillUpLevelImmReq] = OnGuildSkillUpLevelImmReq;
+            _handlers[MsgNo.GuildShopBuyReq] = OnGuildShopBuyReq;
+            _handlers[MsgNo.GuildQuestSubmitReq] = OnGuildQuestSubmitReq;
+            _handlers[MsgNo.GuildGetAwardReq] = OnGuildGetAwardReq;
+            _handlers[MsgNo.GuildNameGetReq] = OnGuildNameGetReq;
             _handlers[MsgNo.TeamCreateNtf] = OnTeamCreateNtf;
             _handlers[MsgNo.TeamGetReq] = OnTeamGetReq;
             _handlers[MsgNo.TeamConfigNtf] = OnTeamConfigNtf;

@@ -17,6 +17,14 @@ namespace Lannono.Tests
 
         private static readonly string[] OpenGuild = { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/guild", "wait 60" };
 
+        // GM commands typed in the main chat.
+        private static string[] Gm(params string[] commands)
+        {
+            const string Chat = Hud + "/ChatMainWidget(Clone)/bg";
+            return new[] { "click " + Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30" }
+                .Concat(commands.SelectMany(c => new[] { "type " + Chat + "/input/InputField " + c, "click " + Chat + "/input/btn_send", "wait 20" })).ToArray();
+        }
+
         private static string[] CreateGuild(string name, int wait)
         {
             return new[] { "click " + List + "/bg/Btn_create", "wait 5", "type " + CreatePanel + "/InputField " + name, "click " + CreatePanel + "/Btn_accept", "wait " + wait };
@@ -36,10 +44,11 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J28_AGuildIsCreatedListedJoinedAndLeftAndATakenNameIsRefused()
+        public void J28_AGuildIsCreatedListedJoinedAndLeftAndATakenNameOrALowLevelIsRefused()
         {
-            string[] screens = Play(ToWorld("g1"), OpenGuild, new[] { "show" }, CreateGuild("Lions", 60), new[] { "show" },
+            string[] screens = Play(ToWorld("g1"), Gm("-SetLevel 10"), OpenGuild, new[] { "show" }, CreateGuild("Lions", 60), new[] { "show" },
                 Relog("g2"), OpenGuild, new[] { "show" }, CreateGuild("Lions", 15), new[] { "show" },
+                new[] { "type " + CreatePanel + "/InputField Tigers", "click " + CreatePanel + "/Btn_accept", "wait 15", "show" },
                 new[] { "click " + CreatePanel + "/Btn_exit", "click " + Row + "/Btn_join", "wait 80", "show" },
                 new[] { "click " + Panel + "/bg_right/btn_leave", "wait 5", "click Canvas/Top/MessageBox(Clone)/Panel/Ok", "wait 30" },
                 OpenGuild, new[] { "show" });
@@ -60,14 +69,17 @@ namespace Lannono.Tests
             Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"GuildNameExist\"", screens[3]);
             Assert.Contains(List + "/bg/Btn_create", screens[3]);
             Assert.DoesNotContain(Panel, screens[3]);
+            // A level-1 role is below the creation's level 10: refused.
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[4], "Canvas/Top/PromptBox(Clone)", "Text  \"GuildLevelLimit\""));
+            Assert.DoesNotContain(Panel, screens[4]);
             // Joined: a member (office 4) of a guild of two.
-            Assert.Contains(Panel + "/bg_left/Text_title  \"Lions\"", screens[4]);
-            Assert.Contains(Panel + "/bg_left/Text_member/Value  \"2/10\"", screens[4]);
-            Assert.Contains(Panel + "/bg_right/Text_name/Value  \"Hero_g2\"", screens[4]);
-            Assert.Contains(Panel + "/bg_right/Text_work/Value  \"ui_guild_off_4\"", screens[4]);
+            Assert.Contains(Panel + "/bg_left/Text_title  \"Lions\"", screens[5]);
+            Assert.Contains(Panel + "/bg_left/Text_member/Value  \"2/10\"", screens[5]);
+            Assert.Contains(Panel + "/bg_right/Text_name/Value  \"Hero_g2\"", screens[5]);
+            Assert.Contains(Panel + "/bg_right/Text_work/Value  \"ui_guild_off_4\"", screens[5]);
             // Left: the list again, the guild back to one member.
-            Assert.Contains(Row + "/number  \"1/10\"", screens[5]);
-            Assert.DoesNotContain(Panel, screens[5]);
+            Assert.Contains(Row + "/number  \"1/10\"", screens[6]);
+            Assert.DoesNotContain(Panel, screens[6]);
         }
     
 

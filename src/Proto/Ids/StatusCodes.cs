@@ -25,6 +25,7 @@ namespace Lannono.Proto.CS
         EE_CE_GUILD_APPLYED_FLOW = 1820,    // guild application sent
         EE_CE_GUILD_APPLY_SUESS = 1821,     // guild application accepted
         GuildNameExist = 1822,              // guild name already taken
+        GuildLevelLimit = 1823,             // the role's level is below the guild creation's
         TeamMemberFull = 1831,              // the team applied to is full
         TeamLevelLimit = 1832,              // the team applied to asks for a higher level
         FRIEND_OUT_NUM = 1901,              // friend or block list full
