@@ -85,8 +85,8 @@ namespace GameServer
         }
 
         // GuildBuildUpLevelReq -> GuildBuildUpLevelRes (idx, seconds): an officer (vice-chairman or higher) starts the
-        // building's next level, paid from the guild's money (the next level's GuildHash buildspend), ready after its
-        // buildtimer. A building at guild_max_level, another level-up under way, or too little guild money is refused
+        // building's next level, paid from the guild's money (the next level's GuildHash buildspend; the members get
+        // the guild's info again, GuildInfoTrap), ready after its buildtimer. A building at guild_max_level, another level-up under way, or too little guild money is refused
         // (ERR_SYSTEM, MoneyUnenough).
         private void OnGuildBuildUpLevelReq(Session session, MsgBody mb)
         {
@@ -106,6 +106,7 @@ namespace GameServer
             }
             guild.Info.money -= next.buildspend[idx];
             StartWork(_builds, guild, idx, next.buildtimer[idx], FinishBuild);
+            SendToGuild(guild, MsgNo.GuildInfoTrap, new GuildInfoTrap { guild_info = guild.Info });
             Send(session, MsgNo.GuildBuildUpLevelRes, new GuildBuildUpLevelRes { idx = idx, sec = next.buildtimer[idx] });
         }
 
@@ -174,6 +175,7 @@ namespace GameServer
             guild.Info.money -= cost;
             int sec = _misc.Value["guild_skill_time_value"] + next * _misc.Value["guild_skill_time_add"];
             StartWork(_researches, guild, row.idx, sec, FinishResearch);
+            SendToGuild(guild, MsgNo.GuildInfoTrap, new GuildInfoTrap { guild_info = guild.Info });
             Send(session, MsgNo.GuildSkillUpLevelRes, new GuildSkillUpLevelRes { skillid = skillId, sec = sec });
         }
 

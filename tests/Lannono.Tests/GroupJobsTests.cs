@@ -83,6 +83,44 @@ namespace Lannono.Tests
         }
     
 
+        [Fact]
+        public void J28_GuildQuestsFillTheGuildsMoneyWhichResearchesASkillFinishedAtOnceWhileABuildingIsTooDearAndContributionBuysInTheShop()
+        {
+            const string Tabs = Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)";
+            const string Award = Top + "/GuildAwardWidget(Clone)/element/ScrollView/Content/DefaultTabLevel2(Clone)";
+            const string Quest = Top + "/GuildQuestWidget(Clone)";
+            const string Research = Top + "/GuildSkillResearchWidget(Clone)";
+            string[] screens = Play(ToWorld("g3"), Gm("-SetLevel 10", "-AddItem 30006 12 0", "-AddPoint 100"), OpenGuild, CreateGuild("Owls", 60),
+                new[] { "click " + Tabs + "#4", "wait 30", "click " + Award + "#4", "wait 30", "show",
+                        "click " + Quest + "/bg/Quest/Button", "wait 20", "click " + Quest + "/bg/Quest/Button", "wait 20",
+                        "click " + Quest + "/bg/Quest/Button", "wait 20", "show",
+                        "click " + Quest + "/bg/buttons/Button1", "wait 20", "show",
+                        "click " + Award, "wait 30", "click " + Research + "/left/skill3/btn_lvUp", "wait 30", "show",
+                        "click " + Research + "/left/skill3/btn_lvUp", "wait 30", "show",
+                        "click " + Tabs + "#3", "wait 30", "click " + Top + "/GuildBuildWidget(Clone)/Buildings/Building2/btn_levelup", "wait 30", "show",
+                        "click " + Tabs + "#4", "wait 30", "click " + Award + "#3", "wait 30",
+                        "click " + Top + "/GuildShopWidget(Clone)/ScrollView/Content/GuildShopItem(Clone)/Button", "wait 20", "show",
+                        "click " + Top + "/BuyItemPanel(Clone)/bg/bg_buy/Btn_accept", "wait 30", "show" });
+            const string Prompt = "Canvas/Top/PromptBox(Clone)";
+
+            // Three quests handed in (2, 4 and 6 tokens): the guild has done 3, the role 3 of its 4; the first chest needs 10.
+            Assert.Contains(Quest + "/bg/Quest/icon/Text_Value  \"12/2\"", screens[0]);
+            Assert.Contains(Quest + "/bg/Quest/Text/Text_value  \"3/4\"", screens[1]);
+            Assert.Contains(Quest + "/bg/Text_Count/Value  \"3\"", screens[1]);
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[2], Prompt, "Text  \"ERR_SYSTEM\""));
+            // The awards (50 + 100 + 150) pay a research of 300; it would take 900 seconds, finished now for 150 points.
+            Assert.Contains(Research + "/left/skill3/btn_lvUp/Text  \"立即完成\"", screens[3]);
+            Assert.Contains(Research + "/left/skill3/gold_imm_cost/Text_value  \"150\"", screens[3]);
+            Assert.Contains(Research + "/left/skill1/skillLevel/Text_value  \"1\"", screens[4]);
+            Assert.Contains(Research + "/left/skill3/gold_guild/Text_value  \"0\"", screens[4]);
+            // The guild's money is spent: a building's 1000 is refused.
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[5], Prompt, "Text  \"MoneyUnenough\""));
+            Assert.Contains(Top + "/GuildBuildWidget(Clone)/Buildings/Building2/Text_level  \"1级\"", screens[5]);
+            // The contribution (300) buys a stone for 20.
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[7], Prompt, "Text  \"ui_rolemsg_additem item_strength_stone * 1\""));
+            Assert.Contains(Top + "/TopWidget(Clone)/ScrollView/Content/GoldItem(Clone)/text  \"280\"", screens[7]);
+        }
+
         private const string TeamTab = Hud + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTabLevel2(Clone)#2";
         private const string HudTeam = Hud + "/LeftTabWidget(Clone)/show/TeamWidget(Clone)";
         private const string TeamForm = Top + "/TeamCreateWidget(Clone)/bg";

@@ -280,7 +280,9 @@ namespace Lannono.Logic.Social.Guild
             // before one is dropped.
             if (_skillTv != null)
             {
-                _skillTv.type = t.skillid;
+                // The timer names the skill by its guild index, as the guild fetch and the research
+                // widget read it (and as OnSkillUpLevelNtf turns the skill id into).
+                _skillTv.type = GuildHash.GetIdxFromSkillid(t.skillid);
                 _skillTv.val = t.sec;
                 // Start time is taken when the reply arrives; the remaining time is this moment
                 // plus sec.
