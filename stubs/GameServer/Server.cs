@@ -58,6 +58,14 @@ namespace GameServer
             _handlers[MsgNo.GuildAutoAgreeSetReq] = OnGuildAutoAgreeSetReq;
             _handlers[MsgNo.GuildKickoffReq] = OnGuildKickoffReq;
             _handlers[MsgNo.GuildOfficialAppointReq] = OnGuildOfficialAppointReq;
+            _handlers[MsgNo.GuildBuildUpLevelReq] = OnGuildBuildUpLevelReq;
+            _handlers[MsgNo.GuildBuildUpLevelImmReq] = OnGuildBuildUpLevelImmReq;
+            _handlers[MsgNo.GuildSkillUpLevelReq] = OnGuildSkillUpLevelReq;
+            _handlers[MsgNo.GuildSkillUpLevelImmReq] = OnGuildSkillUpLevelImmReq;
+            _handlers[MsgNo.GuildShopBuyReq] = OnGuildShopBuyReq;
+            _handlers[MsgNo.GuildQuestSubmitReq] = OnGuildQuestSubmitReq;
+            _handlers[MsgNo.GuildGetAwardReq] = OnGuildGetAwardReq;
+            _handlers[MsgNo.GuildNameGetReq] = OnGuildNameGetReq;
             _handlers[MsgNo.TeamCreateNtf] = OnTeamCreateNtf;
             _handlers[MsgNo.TeamGetReq] = OnTeamGetReq;
             _handlers[MsgNo.TeamConfigNtf] = OnTeamConfigNtf;
@@ -68,6 +76,10 @@ namespace GameServer
             _handlers[MsgNo.TeamInviteReq] = OnTeamInviteReq;
             _handlers[MsgNo.TeamBeInvitedReq] = OnTeamBeInvitedReq;
             _handlers[MsgNo.NearByTeamListGetReq] = OnNearByTeamListGetReq;
+            _handlers[MsgNo.TeamListGetByRecruitReq] = OnTeamListGetByRecruitReq;
+            _handlers[MsgNo.TeamApplyByRoleIdReq] = OnTeamApplyByRoleIdReq;
+            _handlers[MsgNo.TeamKickoffNtf] = OnTeamKickoffNtf;
+            _handlers[MsgNo.TeamTransferCaptainNtf] = OnTeamTransferCaptainNtf;
             _handlers[MsgNo.SpaceEnterCompletely] = OnSpaceEnterCompletely;
             _handlers[MsgNo.QuestAcceptReq] = OnQuestAcceptReq;
             _handlers[MsgNo.QuestEvtNtf] = OnQuestEvtNtf;
@@ -101,6 +113,8 @@ namespace GameServer
             _handlers[MsgNo.FriendPullBlackNtf] = OnFriendPullBlackNtf;
             _handlers[MsgNo.SocialMappingIdReq] = OnSocialMappingIdReq;
             _handlers[MsgNo.IMChatRly] = OnIMChatRly;
+            _handlers[MsgNo.GmCmdExeReq] = OnGmCmdExeReq;
+            _handlers[MsgNo.SpaceMotionRly] = OnSpaceMotionRly;
             _handlers[MsgNo.EquipViewReq] = OnEquipViewReq;
             _handlers[MsgNo.RankFetchSelfReq] = OnRankFetchSelfReq;
             _handlers[MsgNo.DailyActGetRechargeInfoReq] = OnDailyActGetRechargeInfoReq;

@@ -138,20 +138,59 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J29_TheLevelRankShowsTheRolesPlaceAmongAllRoles()
+        public async Task J25_GmCommandsInTheChatChangeTheRoleAndAnEmoteReachesThePlayersAround()
+        {
+            const string Chat = LoginJobsTests.Hud + "/ChatMainWidget(Clone)/bg";
+            using (var host = await LiveHost.InWorld("j25g"))
+            using (var bob = new OtherPlayer("j25h"))
+            {
+                const string Emotes = LoginJobsTests.Hud + "/ButtonWidget(Clone)/MotionButtonWidget(Clone)/bg/ScrollView/Content/MotionButton(Clone)";
+                // The emote grid: three emotes and empty cells to fill four rows of four; the second emote is played.
+                string[] screens = await host.Run(new[] { "click " + LoginJobsTests.Hud + "/ChatWidget(Clone)/mask/Btn_motion", "wait 30", "show",
+                                                          "click " + Emotes + "#2", "wait 30",
+                                                          "click " + LoginJobsTests.Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30",
+                                                          "type " + Chat + "/input/InputField -AddGold 500", "click " + Chat + "/input/btn_send", "wait 30",
+                                                          "type " + Chat + "/input/InputField -SetLevel 5", "click " + Chat + "/input/btn_send", "wait 30",
+                                                          "type " + Chat + "/input/InputField -AddItem 20002 4 0", "click " + Chat + "/input/btn_send", "wait 30", "show",
+                                                          "type " + Chat + "/input/InputField -Fly 1", "click " + Chat + "/input/btn_send", "wait 30", "show",
+                                                          "type " + Chat + "/input/InputField -SetLevel 99", "click " + Chat + "/input/btn_send", "wait 30", "show" }
+                                                  .Concat(Open("bag")).ToArray());
+
+                Assert.Equal(16, Count(screens[0], Emotes, "image"));
+                SpaceMotionRly seen = bob.Receive<SpaceMotionRly>(MsgNo.SpaceMotionRly);
+                Assert.Equal(2u, seen.motion_id);
+                Assert.DoesNotContain("MotionButtonWidget", screens[1]);
+                // Gold, level and items came by the commands; the unknown one and a level beyond RoleMaxLevel are refused.
+                Assert.Contains(LoginJobsTests.Hud + "/UIHead(Clone)/head/bg_Lv/Text_value  \"5\"", screens[1]);
+                Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ui_rolemsg_additem item_mp_small * 4\"", screens[1]);
+                Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ERR_SYSTEM\"", screens[2]);
+                Assert.Contains(LoginJobsTests.Hud + "/UIHead(Clone)/head/bg_Lv/Text_value  \"5\"", screens[3]);
+                Assert.Contains(Top + "/TopWidget(Clone)/ScrollView/Content/GoldItem(Clone)#2/text  \"1500\"", screens[4]);
+            }
+        }
+
+        [Fact]
+        public void J29_TheLevelRankShowsTheRolesPlaceAmongAllRolesAndARowsMenuOpensAChatWithIt()
         {
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j29a"),
                 new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/set", "wait 30",
                         "click " + Top + "/OptionBaseWidget(Clone)/bg/bg_bottom/Button_login", "wait 60" },
                 LoginJobsTests.LogIn("j29b"), LoginJobsTests.CreateRole("Hero_j29b"),
-                new[] { "click " + LoginJobsTests.Select + "/start", "wait 200" }, Open("rank"));
+                new[] { "click " + LoginJobsTests.Select + "/start", "wait 200" }, Open("rank"),
+                new[] { "click " + Top + "/RankList(Clone)/bg/ScrollView/Content/RankItem(Clone)", "wait 10",
+                        "click Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)", "wait 60", "show",
+                        "click " + Back, "wait 30", "click " + Back, "wait 30", "show" });
 
             // Both roles are level 1: the older one ranks first.
             Assert.Contains(Top + "/RankList(Clone)/bg/bottom/Text_rank/Text_value  \"2\"", screens[0]);
+            // The first row's "send message" opens the friend chat with that role; Back and Back again leave the HUD bare.
+            Assert.Contains(Top + "/FriendMainWidget(Clone)/FriendChatWidget(Clone)/bg/name  \"你正与<color=#0000ddff>Hero_j29a</color>聊天。\"", screens[1]);
+            Assert.Contains(LoginJobsTests.Hud, screens[2]);
+            Assert.DoesNotContain("RankList(Clone)", screens[2]);
         }
 
         // The host example fed line by line, so that other players can act while its role is in the world.
-        private sealed class LiveHost : IDisposable
+        internal sealed class LiveHost : IDisposable
         {
             private readonly Process _host;
             private readonly Task<string> _errors;
@@ -214,7 +253,7 @@ namespace Lannono.Tests
         }
 
         // Another player's client on a connection of its own: logs in, makes a role and enters the world.
-        private sealed class OtherPlayer : IDisposable
+        internal sealed class OtherPlayer : IDisposable
         {
             private readonly TcpClient _client;
             private readonly NetworkStream _stream;
@@ -258,7 +297,7 @@ namespace Lannono.Tests
                 Send(MsgNo.FriendPullBlackNtf, new FriendPullBlackNtf { role_id = roleId });
             }
 
-            private void Send(int id, object msg)
+            public void Send(int id, object msg)
             {
                 Frames.Write(_stream, new MsgBody { msg_id = id }, msg);
             }
