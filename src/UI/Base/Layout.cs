@@ -206,9 +206,6 @@ namespace Lannono.UI.Base
 					WidgetHotFixMgr.Instance.DestroyChilds(current.transform);
 				}
 			}
-			// Hidden at once (destroyed at the end of the frame): its widgets are no longer active for the
-			// focus event the layout below gets, so a tab panel does not sink its pages into that one.
-			this._layoutRoot.gameObject.SetActive(false);
 			UnityEngine.Object.Destroy(this._layoutRoot.gameObject);
 			this._widgets.Clear();
 		}
