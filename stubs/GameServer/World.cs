@@ -39,6 +39,7 @@ namespace GameServer
             if (session.Role != null)
             {
                 Show(session, WorldUnits(session.Role.SceneId));
+                PlayingEntered(session);
             }
         }
 
@@ -119,6 +120,7 @@ namespace GameServer
                 Show(session, new List<WorldUnit> { Spawn(units, unit.Type, unit.Info.classes, unit.Pos) });
                 KillExp(session, role, unit);
                 QuestEvent(session, (int)Lannono.Logic.EvtType.FightDie, unit.Info.classes, 1);
+                PlayingKill(session, unit.Info.classes);
             }
         }
 
@@ -128,6 +130,7 @@ namespace GameServer
             int hp = System.Math.Max(0, RoleHp(role) - damage);
             _roleHp[role.Id] = hp;
             SendHp(session, role.Id, hp);
+            WearDurability(session, role, 1);
             if (hp == 0)
             {
                 FightHitTrap die = new FightHitTrap();
@@ -165,7 +168,7 @@ namespace GameServer
         }
 
         // SpaceTransferReq (an NPC's teleport) -> SpaceTransferTrap, paid with the portal's money cost;
-        // a role short of it stays where it is.
+        // a role short of it stays where it is (its money again, status MoneyUnenough).
         private void OnSpaceTransferReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -180,6 +183,7 @@ namespace GameServer
                 MoneyInfo money = role.Info.money_infos.Find(m => m.m_type == cost.param);
                 if (cost.type == (int)GenralType.Money && (money == null || money.m_val < cost.val))
                 {
+                    SendMoney(session, role, (int)ErrorCode.MoneyUnenough);
                     return;
                 }
             }
@@ -284,11 +288,12 @@ namespace GameServer
                     QuestCompleteTrap complete = new QuestCompleteTrap();
                     complete.quest_id = quest.data_id;
                     Send(session, MsgNo.QuestCompleteTrap, complete);
+                    ActiveQuestDone(session, data);
                 }
             }
         }
 
-        // QuestCommitReq -> the quest's exp and money on the role (RoleInfoTrap), then QuestCommitRes:
+        // QuestCommitReq -> the quest's exp and money on the role (RoleInfoTrap), its items in the bag, then QuestCommitRes:
         // a completed quest is handed in and leaves the role's list.
         private void OnQuestCommitReq(Session session, MsgBody mb)
         {
@@ -312,6 +317,14 @@ namespace GameServer
                 }
                 money.m_val += reward.val;
             }
+            // The award items of the role's class, or of every class (type 0, the client's universalClasses).
+            foreach (TypeParamVal award in data.items)
+            {
+                if (award.type == 0 || award.type == role.Info.classes)
+                {
+                    GiveItem(session, role, award.param, award.val, false);
+                }
+            }
             RoleInfoTrap info = new RoleInfoTrap();
             info.role_infos.Add(role.Info);
             Send(session, MsgNo.RoleInfoTrap, info);
@@ -319,6 +332,7 @@ namespace GameServer
             QuestCommitRes res = new QuestCommitRes();
             res.quest_id = quest.data_id;
             Send(session, MsgNo.QuestCommitRes, res);
+            QuestEvent(session, (int)Lannono.Logic.EvtType.QuestCommit, 0, 1);
 
             // The next quest of the same type in the table, if the role may take it, is offered.
             Done(role).Add(quest.data_id);

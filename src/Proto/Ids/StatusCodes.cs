@@ -21,10 +21,13 @@ namespace Lannono.Proto.CS
         OpenBox_HaveGot = 602,              // activity award box already taken
         PRIORITY_NOT_REACHED = 701,         // playing not unlocked yet
         CROSS_BATTLE_NO_PASS = 702,         // previous level of the playing not passed
+        PLAYING_TRIES_USED_UP = 703,        // no tries of the playing left
+        PLAYING_TEAM_NOT_READY = 704,       // a team member refused the playing's ready round
         RechargeUnpaid = 801,               // no top-up paid: the first top-up gift cannot be claimed
         EE_CE_GUILD_APPLYED_FLOW = 1820,    // guild application sent
         EE_CE_GUILD_APPLY_SUESS = 1821,     // guild application accepted
         GuildNameExist = 1822,              // guild name already taken
+        GuildLevelLimit = 1823,             // the role's level is below the guild creation's
         TeamMemberFull = 1831,              // the team applied to is full
         TeamLevelLimit = 1832,              // the team applied to asks for a higher level
         FRIEND_OUT_NUM = 1901,              // friend or block list full

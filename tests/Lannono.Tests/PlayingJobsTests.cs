@@ -1,0 +1,205 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using Herm;
+using Lannono.Proto.CS;
+using Xunit;
+using static Lannono.Tests.LoginJobsTests;
+
+namespace Lannono.Tests
+{
+    // Jobs J17, J18 and J21's info tab of analysis/jobs.md (daily goals, dungeons, role info), played through the host example.
+    public class PlayingJobsTests
+    {
+        private const string Top = "Canvas/Middle/LayoutTopWidget(Clone)";
+        private const string Adventure = Hud + "/ButtonWidget(Clone)/Btn_adventure";
+        private const string AdventureTab = Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/MyTeamWidgetTab(Clone)";
+        private const string Dialog = "Canvas/Middle/LayoutDialogWidget(Clone)/DialogWidget(Clone)";
+        private const string DialogButton = Dialog + "/dialoginfo/button/npc/NPCDialogDefaultTab(Clone)";
+        private const string Target = Hud + "/ButtonWidget(Clone)/PlayingTargetWidget(Clone)/bg";
+        private const string Clearing = "Canvas/Middle/LayoutClearingWidget(Clone)/ClearingWidget(Clone)";
+        private const string Goals = Top + "/DailyGoalsWidget(Clone)";
+        private const string FirstBox = Goals + "/RewardPlate/ActiveReward/ActiveBoxs/DailyGoalsAwardWidget(Clone)/getBtn";
+        private const string InfoCount = Top + "/RoleInfoWidget(Clone)/ScrollView/Viewport/Content/RoleInfoGridWidget(Clone)#4";
+
+        // The adventure panel's gold challenge tab: its start button walks to the dungeon guard, whose dialog opens.
+        private static readonly string[] ToGuard =
+        {
+            "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30", "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait 400",
+        };
+
+        // At the guard: the dungeon's button (first: the cave, second: the nest), then "enter" on its dialog.
+        private static string[] Enter(string button, int wait)
+        {
+            return new[] { "click " + DialogButton + button, "wait 30", "click " + DialogButton, "wait " + wait };
+        }
+
+        // In the cave: the target switch picks its boss, and the attack key hits it until it dies.
+        private static readonly string[] KillTheBoss =
+            new[] { "click " + Hud + "/SkillBoard(Clone)/bg_switch/btn_switch", "wait 30" }.Concat(Enumerable.Repeat(new[] { "key J 3", "wait 80" }, 8).SelectMany(k => k)).ToArray();
+
+        // The clearing award accepted, and once out of battle the target HUD's leave button.
+        private static readonly string[] Leave = { "click " + Clearing + "/accept", "wait 200", "click " + Target + "/leave", "wait 300" };
+
+        // The bag's role panel, its info tab.
+        private static readonly string[] ToRoleInfo =
+        {
+            "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30",
+            "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#4", "wait 60",
+        };
+
+        [Fact]
+        public void J17_ADailyGoalAwardIsRefusedBeforeItsActivenessAndClaimedOnceAfterADungeon()
+        {
+            string[] screens = Play(ToWorld("p17"), new[] { "click " + Adventure, "wait 30", "click " + FirstBox, "wait 20", "show",
+                                                           "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" },
+                ToGuard, Enter("", 400), KillTheBoss, Leave,
+                new[] { "click " + Adventure, "wait 30", "show", "click " + FirstBox, "wait 30", "show", "click " + FirstBox, "wait 10", "show" });
+
+            // Before: no activeness, so the box only shows its award's tip.
+            Assert.Contains(Goals + "/RewardPlate/Active/Num/Text  \"0/250\"", screens[0]);
+            Assert.Contains("Canvas/Top/BagTips(Clone)/ItemTips/ItemTips(Clone)/Name  \"<color=ui_color_qtwhite>item_hp_small</color>\"", screens[0]);
+            Assert.DoesNotContain("ui_rolemsg_additem", screens[0]);
+            // The cleared cave is the dungeon goal: 80 activeness, and the 25 box opens once.
+            Assert.Contains(Goals + "/DayTarget/Content/DailyGoalsTabWidget(Clone)#2/count/Text  \"1/1\"", screens[1]);
+            Assert.Contains(Goals + "/RewardPlate/Active/Num/Text  \"80/250\"", screens[1]);
+            Assert.Contains(FirstBox + "/TextBG/Text  \"ui_pray_canOpen\"", screens[1]);
+            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ui_rolemsg_additem item_hp_small * 1\"", screens[2]);
+            Assert.Contains(FirstBox + "/TextBG/Text  \"ui_pray_open\"", screens[2]);
+            Assert.Contains("\"OpenBox_HaveGot\"", screens[3]);
+        }
+
+        [Fact]
+        public void J18_TheCaveIsEnteredFromItsGuardClearedForItsAwardAndLeftWhileTheNestRefusesALevelOneRole()
+        {
+            string[] screens = Play(ToWorld("p18"), ToGuard, new[] { "show" }, Enter("#2", 10), new[] { "show" },
+                new[] { "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30", "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait 100" },
+                Enter("", 400), new[] { "show" }, KillTheBoss, new[] { "show" }, Leave, new[] { "show" }, ToRoleInfo, new[] { "show" });
+
+            // The start button closed the adventure panel and walked to the guard.
+            Assert.Contains(Dialog + "/dialoginfo/name  \"npc_guard\"", screens[0]);
+            Assert.Contains(DialogButton + "#2/Text  \"playing_dungeon_nest\"", screens[0]);
+            Assert.Contains("Canvas/Top/PromptBox(Clone)#2/Text  \"playing_dungeon_nestPRIORITY_NOT_REACHED\"", screens[1]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[1]);
+            Assert.DoesNotContain("DungeonWidget", screens[1]);
+            // In the cave: its HUD names the boss to kill.
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[2]);
+            Assert.Contains(Target + "/content/text  \"ui_playing_killmonster monster_cave_boss\"", screens[2]);
+            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[3]);
+            // Left: back where the role came from, with a try fewer.
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[4]);
+            Assert.DoesNotContain("PlayingTargetWidget", screens[4]);
+            Assert.Contains(InfoCount + "/txtValue  \"2\"", screens[5]);
+        }
+
+        [Fact]
+        public void J18_AClearedTowerFloorOpensTheNextTheLastFinishesTheTowerAndItsUsedTryRefusesItThen()
+        {
+            const string Tower = Hud + "/ButtonWidget(Clone)/PlayingTowerWidget(Clone)/bg";
+            string[] screens = Play(ToWorld("p18t"), ToGuard, Enter("#3", 400), new[] { "show" }, KillTheBoss,
+                new[] { "click " + Tower + "/toNext", "wait 100", "show" }, KillTheBoss, new[] { "show", "click " + Clearing + "/accept", "wait 200",
+                        "click " + Tower + "/leave", "wait 300" }, ToGuard, Enter("#3", 10), new[] { "show" });
+
+            Assert.Contains(Tower + "/title  \"playing_tower_1\"", screens[0]);
+            Assert.Contains(Tower + "/title  \"playing_tower_2\"", screens[1]);
+            Assert.DoesNotContain("ClearingWidget", screens[1]);
+            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[2]);
+            // The tower's one try a day is used: it refuses the role now.
+            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"PLAYING_TRIES_USED_UP\"", screens[3]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[3]);
+        }
+
+        [Fact]
+        public async Task J18_ATeamOfTwoEntersTheCaveOnceItsMemberAcceptsTheCaptainsReadyRound()
+        {
+            const string TeamReady = "Canvas/Middle/LayoutTeamReadyWidget(Clone)/TeamReadyWidget(Clone)/bg";
+            // The host plays the member; the captain is another player's client on a connection of its own.
+            using (Process host = HostRun.Start())
+            using (TcpClient captain = new TcpClient())
+            {
+                _ = host.StandardError.ReadToEndAsync();
+                StringBuilder output = new StringBuilder();
+                Stream stream = null;
+                try
+                {
+                    // Each step's commands end with a `show`; its start means the step is played.
+                    async Task Step(params string[] commands)
+                    {
+                        foreach (string command in commands.Append("show"))
+                        {
+                            host.StandardInput.WriteLine(command);
+                        }
+                        host.StandardInput.Flush();
+                        await Task.Run(() =>
+                        {
+                            string line;
+                            while ((line = host.StandardOutput.ReadLine()) != null && line != "Canvas")
+                            {
+                                output.AppendLine(line);
+                            }
+                            output.AppendLine(line);
+                        }).WaitAsync(TimeSpan.FromSeconds(90));
+                    }
+                    void Captain(int id, object msg)
+                    {
+                        Frames.Write(stream, new MsgBody { msg_id = id }, msg);
+                        Thread.Sleep(200);
+                    }
+
+                    // The fresh server numbers roles from 1: the host's role is 1, the captain's 2.
+                    await Step(ToWorld("p18m"));
+                    captain.Connect("127.0.0.1", Frames.Port);
+                    stream = captain.GetStream();
+                    _ = Task.Run(() => { try { while (true) { Frames.Read(stream); } } catch (Exception) { } });
+                    Captain(MsgNo.LoginReq, new LoginReq { account = "p18c" });
+                    Captain(MsgNo.RoleCreateReq, new RoleCreateReq { login_role_info = new LoginRoleInfo { name = "Captain", classes = 1, gender = 1, hair = 1 } });
+                    Captain(MsgNo.LoginEnterReq, new LoginEnterReq { active_role_id = 2 });
+                    Captain(MsgNo.TeamCreateNtf, new TeamCreateNtf { team_config = new TeamConfig { name = "Cavers" } });
+                    Captain(MsgNo.TeamInviteReq, new TeamInviteReq { role_id = 1 });
+                    // The invite was taken by itself (auto-agree is the option's default); the captain readies the cave.
+                    await Step("wait 30");
+                    Captain(MsgNo.PlayingReadyReq, new PlayingReadyReq { playing_id = 201 });
+                    await Step("wait 30", "show", "click " + TeamReady + "/refuse", "wait 20");
+                    Captain(MsgNo.PlayingReadyReq, new PlayingReadyReq { playing_id = 201 });
+                    await Step("wait 30", "click " + TeamReady + "/accept", "wait 400");
+                    host.StandardInput.WriteLine("quit");
+                    host.StandardInput.Close();
+                    output.Append(await host.StandardOutput.ReadToEndAsync().WaitAsync(TimeSpan.FromSeconds(60)));
+                    string[] screens = Regex.Split(output.ToString(), "^Canvas$", RegexOptions.Multiline).Skip(1).ToArray();
+
+                    // The round shows the captain ready and asks the member; a refusal ends it, naming who refused.
+                    Assert.Contains(TeamReady + "/panel/role1/roleInfo/name  \"Captain\"", screens[2]);
+                    Assert.Contains(TeamReady + "/panel/role1/ready  \"ui_playing_team_isReady\"", screens[2]);
+                    Assert.Contains(TeamReady + "/accept", screens[2]);
+                    Assert.Contains("Canvas/Top/MessageBox(Clone)/Panel/Content  \"Hero_p18mPLAYING_TEAM_NOT_READY\"", screens[3]);
+                    // Readied again and accepted: the team is in the cave.
+                    Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[4]);
+                    Assert.Contains(Target + "/content/text  \"ui_playing_killmonster monster_cave_boss\"", screens[4]);
+                }
+                finally
+                {
+                    if (!host.HasExited)
+                    {
+                        host.Kill(true);
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void J21_TheRoleInfoTabShowsTheRolesIdAndItsDungeonTriesLeft()
+        {
+            string[] screens = Play(ToWorld("p21"), ToRoleInfo, new[] { "show" });
+
+            Assert.Contains(Top + "/RoleInfoWidget(Clone)/ScrollView/Viewport/Content/RoleInfoGridWidget(Clone)/txtValue  \"1\"", screens[0]);
+            Assert.Contains(InfoCount + "/txtName  \"每日副本次数：\"", screens[0]);
+            Assert.Contains(InfoCount + "/txtValue  \"3\"", screens[0]);
+        }
+    }
+}
