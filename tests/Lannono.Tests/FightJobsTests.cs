@@ -114,18 +114,18 @@ namespace Lannono.Tests
                         "click " + QuestRow, "wait 400", "click " + Dialog + "/dialoginfo/closezone", "wait 30", "click " + QuestRow, "wait 100", QuestEnd, "wait 60",
                         "click " + QuestRow, "wait 100", DialogButton, "wait 30", DialogButton, "wait 30", QuestEnd, "wait 60",
                         // A few steps right, within the fight range of the slime.
-                        "key D 30", "wait 10", "show", Auto, "wait 1500", "show", Auto, "wait 60", "show", "wait 300", "show" });
+                        "key D 30", "wait 10", "show", Auto, "show", "wait 1500", "show", Auto, "wait 60", "show", "wait 300", "show" });
 
             Assert.Contains("quest_101_desc (0/3)", Text(screens[0], Quest));
-            // Two slimes or more are dead and counted; below half HP (the tab's default) a potion of the 5 (put on the
-            // potion bar as auto fight starts) was drunk.
-            Assert.DoesNotContain("(0/3)", Text(screens[1], Quest));
-            Assert.DoesNotContain("(1/3)", Text(screens[1], Quest));
-            Assert.InRange(int.Parse(Text(screens[1], HpPotion)), 0, 4);
+            // Two slimes or more are dead and counted; below half HP (the tab's default) a potion (put on the potion bar
+            // as auto fight starts) was drunk.
+            Assert.DoesNotContain("(0/3)", Text(screens[2], Quest));
+            Assert.DoesNotContain("(1/3)", Text(screens[2], Quest));
+            Assert.True(int.Parse(Text(screens[2], HpPotion)) < int.Parse(Text(screens[1], HpPotion)));
             // Off: nothing more happens.
-            Assert.Equal(Text(screens[2], Quest), Text(screens[3], Quest));
-            Assert.Equal(Text(screens[2], RoleHp), Text(screens[3], RoleHp));
-            Assert.Equal(Text(screens[2], Exp), Text(screens[3], Exp));
+            Assert.Equal(Text(screens[3], Quest), Text(screens[4], Quest));
+            Assert.Equal(Text(screens[3], RoleHp), Text(screens[4], RoleHp));
+            Assert.Equal(Text(screens[3], Exp), Text(screens[4], Exp));
         }
 
         [Fact]
