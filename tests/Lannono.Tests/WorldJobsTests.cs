@@ -15,6 +15,9 @@ namespace Lannono.Tests
         private const string MapRow = CurMap + "/element/rightScroll/view/content/CurMapSmallTab(Clone)";
         private const string QuestEnd = Dialog + "/QuestDialogWidget(Clone)/panel/questEnd/NPCDialogDefaultTab(Clone)";
         private const string BranchRow = Hud + "/LeftTabWidget(Clone)/show/Quest(Clone)/VerticalScrollRect/Container/QuestItem(Clone)#2/desc/Button";
+        private const string Top = "Canvas/Middle/LayoutTopWidget(Clone)";
+        private const string Bag = Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)";
+        private static readonly string[] OpenBag = { "click " + LoginJobsTests.Menu + "/btn_menu", "wait 30", "click " + LoginJobsTests.Menu + "/FunctionButton_UP/bag", "wait 30", "show" };
         private static readonly string[] TapAreaMap = { "click " + Hud + "/MapWidget(Clone)/bg", "wait 30", "click " + CurMap + "/bg_right/map/view/content/Map/Button" };
 
         // At the elder: "next", then accept on the quest dialog's last line.
@@ -89,16 +92,58 @@ namespace Lannono.Tests
         public void J16_AQuestIsAcceptedWalkedToAnotherSceneAndHandedInForItsRewardAndTheNextQuest()
         {
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j16"), AcceptFirstQuest,
-                new[] { "click " + QuestRow, "wait 400", "show", "click " + Dialog + "/dialoginfo/closezone", "wait 30", "click " + QuestRow, "wait 100", "show",
-                        "click " + Dialog + "/QuestDialogWidget(Clone)/panel/questEnd/NPCDialogDefaultTab(Clone)", "wait 60", "show" });
+                new[] { "click " + QuestRow, "wait 400", "show", "click " + Dialog + "/dialoginfo/closezone", "wait 30", "show", "click " + QuestRow, "wait 100", "show",
+                        "click " + QuestEnd, "wait 60", "show" }, OpenBag);
 
-            // The quest row walks to the hunter through the field's map point; talking to him fulfils the quest.
+            // The quest row walks to the hunter through the field's map point; talking to him fulfils the quest, and
+            // the row counts it.
             Assert.Contains(Dialog + "/dialoginfo/name  \"npc_hunter\"", screens[0]);
-            Assert.Contains(Dialog + "/dialoginfo/desc  \"dialog_quest_100_commit\"", screens[1]);
-            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_field\"", screens[2]);
-            Assert.Contains(Hud + "/BottomWidget(Clone)/EXPSlider/Text_percent  \"100%\"", screens[2]);
-            Assert.Contains("quest_101_desc (0/3)", screens[2]);
-            Assert.DoesNotContain("quest_100", screens[2]);
+            Assert.Contains("quest_100_desc (1/1)", screens[1]);
+            Assert.Contains(Dialog + "/dialoginfo/desc  \"dialog_quest_100_commit\"", screens[2]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_field\"", screens[3]);
+            Assert.Contains(Hud + "/BottomWidget(Clone)/EXPSlider/Text_percent  \"100%\"", screens[3]);
+            Assert.Contains("quest_101_desc (0/3)", screens[3]);
+            Assert.DoesNotContain("quest_100", screens[3]);
+            // Its award items, five item_hp_small, are a third stack of 5 beside the starting bag's (5, 5, 3, 4).
+            Assert.Equal(3, SocialJobsTests.Count(screens[4], Bag, "Count  \"5\""));
+        }
+
+        // A new role's branch quests: quest 110 walks to the smith (shop and repair) and is handed in there for its
+        // items; quest 111, taken at the smith, runs on to the courier, whose teleport costs gold: short of it (most of
+        // the gold made bind gold in the mall) the server refuses, and with it the role goes to the town's map point.
+        [Fact]
+        public void J16_TheBranchQuestsWalkToTheSmithAndTheCourierWhoseTeleportIsPaidOrRefused()
+        {
+            string mall = Top + "/TopWidget(Clone)/ScrollView/Content/GoldItem(Clone)/add";
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j16b"),
+                new[] { "click " + BranchRow, "wait 300", "click " + DialogButton + "#2", "wait 30", "click " + QuestEnd, "wait 60",
+                        "click " + BranchRow, "wait 300", "show", "click " + Dialog + "/dialoginfo/closezone", "wait 30", "show",
+                        "click " + BranchRow, "wait 100", "click " + QuestEnd, "wait 60" }, OpenBag,
+                new[] { "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "click " + LoginJobsTests.Menu + "/btn_menu", "wait 30",
+                        "click " + LoginJobsTests.Menu + "/FunctionButton_UP/mall", "wait 60", "click " + mall, "wait 60", "click " + mall, "wait 30",
+                        "type Canvas/Top/BuyItemPanel(Clone)/bg/bg_buy/bg_number/UpDownWidget(Clone)/txtValue 1090",
+                        "click Canvas/Top/BuyItemPanel(Clone)/bg/bg_buy/Btn_accept", "wait 30", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
+                        "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
+                        "click " + BranchRow, "wait 100", "click " + DialogButton, "wait 30", "click " + QuestEnd, "wait 300", "show",
+                        "click " + DialogButton + "#2", "wait 30", "show", "click " + DialogButton, "show",
+                        "click " + BranchRow, "wait 100", "click " + DialogButton, "wait 30", "click " + DialogButton, "wait 100", "show" });
+
+            Assert.Contains(Dialog + "/dialoginfo/name  \"npc_smith\"", screens[0]);
+            Assert.Contains(DialogButton + "/Text  \"dialog_5\"", screens[0]);
+            Assert.Contains(DialogButton + "#2/Text  \"ui_bag_equip_durable\"", screens[0]);
+            Assert.Contains("quest_110_desc (1/1)", screens[1]);
+            // Handed in: two item_strength_stone, a stack of 2 in the bag.
+            Assert.Equal(1, SocialJobsTests.Count(screens[2], Bag, "Count  \"2\""));
+            Assert.Contains(Dialog + "/dialoginfo/name  \"npc_courier\"", screens[3]);
+            Assert.Contains(DialogButton + "/Text  \"portal_town\"", screens[3]);
+            Assert.Contains(DialogButton + "#2/Text  \"portal_field\"", screens[3]);
+            // The field costs 20 gold; 10 are left.
+            Assert.Contains(DialogButton + "/Text  \"dialog_transferui_playing_consumeitem ui_money_mtgold20\"", screens[4]);
+            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"MoneyUnenough\"", screens[5]);
+            Assert.Contains(Position + "  \"30,20\"", screens[5]);
+            // The town costs 10: paid, the role stands at the town's map point.
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[6]);
+            Assert.Contains(Position + "  \"30,30\"", screens[6]);
         }
     }
 }
