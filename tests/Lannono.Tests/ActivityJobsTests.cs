@@ -25,19 +25,30 @@ namespace Lannono.Tests
         };
 
         [Fact]
-        public void J14_TheSoundSwitchTurnedOffStaysOffWhenTheOptionsOpenAgain()
+        public void J14_TheSoundSwitchTheNumberOfRolesShownAndThe25DViewStayAsSetWhenTheOptionsOpenAgain()
         {
+            string quality = "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#2";
+            string number = Top + "/OptionVedioWidget(Clone)/bg/Text_number/Slider/Handle Slide Area/Handle/Text_value";
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j14"), ToOptions, new[] { "show", "click " + Sound,
-                "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show" }, ToOptions, new[] { "show" });
+                quality, "wait 30", "show", "slide " + Top + "/OptionVedioWidget(Clone)/bg/Text_number/Slider 5",
+                "click " + Top + "/OptionVedioWidget(Clone)/bg/Text_view/Toggle_2.5D", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show" },
+                ToOptions, new[] { "show", quality, "wait 30", "show" });
 
             Assert.Contains(Top + "/TopWidget(Clone)/Title  \"ui_text_setting\"", screens[0]);
             Assert.Contains(Top + "/OptionBaseWidget(Clone)/bg/bg_bottom/Text_number/Text_value  \"j14\"", screens[0]);
             // Sound is on by default: its switch shows no "off" background.
             Assert.Contains(Sound, screens[0]);
             Assert.DoesNotContain(Sound + "/Background", screens[0]);
-            Assert.DoesNotContain(Top, screens[1]);
-            // Opened again, the switch is loaded from the saved option: off.
-            Assert.Contains(Sound + "/Background", screens[2]);
+            Assert.Contains("\nCanvas/SimpleMove\n", screens[0]);
+            // The quality tab shows the saved number of roles shown (10 by default); it is dragged to 5 and the 2.5D view
+            // is chosen, which hides the 3D view's touch controls.
+            Assert.Contains(number + "  \"10\"", screens[1]);
+            Assert.DoesNotContain(Top, screens[2]);
+            Assert.DoesNotContain("Canvas/SimpleMove", screens[2]);
+            // Opened again, the switch is loaded from the saved option: off; the number and the view are kept.
+            Assert.Contains(Sound + "/Background", screens[3]);
+            Assert.Contains(number + "  \"5\"", screens[4]);
+            Assert.DoesNotContain("Canvas/SimpleMove", screens[4]);
         }
 
         // The rows of a list share a name; these tests tell them apart by their order in the listing.
@@ -81,12 +92,12 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J35_TheHudTipsTheNextFeatureAndTheNextQuestBringsItsGuide()
+        public void J35_TheHudTipsTheNextFeatureAndTheNextQuestBringsItsGuideWhichItsTargetAdvances()
         {
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j35"), new[] { "show",
                 "click " + QuestRow, "wait 300", "click " + NpcButton, "wait 30", "click " + NpcButton, "wait 30", "click " + QuestEnd, "wait 60", "show",
                 "click " + QuestRow, "wait 400", "click " + Dialog + "/dialoginfo/closezone", "wait 30", "click " + QuestRow, "wait 100",
-                "click " + QuestEnd, "wait 60", "show" });
+                "click " + QuestEnd, "wait 60", "show", "click " + Hud + "/ButtonWidget(Clone)/Btn_adventure", "wait 60", "show" });
 
             // From the start the HUD tips the next feature's level (the dungeon at level 5).
             Assert.Contains(Hud + "/TipWidget(Clone)/bg/content  \"tip_desc_dungeon\"", screens[0]);
@@ -94,6 +105,9 @@ namespace Lannono.Tests
             // Accepting the first quest brings no guide; handing it in brings quest 101, whose guide opens with its dialog.
             Assert.DoesNotContain("GuideWidget", screens[1]);
             Assert.Contains("Canvas/Top/GuideWidget(Clone)/GuideDialogWidget(Clone)/dialoginfo/desc  \"dialog_guide_1\"", screens[2]);
+            // Clicking its target, the adventure button, advances the guide to its next step, which has no dialog.
+            Assert.Contains("Canvas/Top/GuideWidget(Clone)/hw/GuideTips", screens[3]);
+            Assert.DoesNotContain("dialog_guide_1", screens[3]);
         }
 
         // The sign-in tab is the welfare panel's 2nd tab.
