@@ -235,7 +235,8 @@ namespace GameServer
         }
 
         // EquipDurableFixReq -> each equipment asked for goes back to its row's durability for its EquipDurableHash
-        // money per point lost; EquipDurableFixRes gives the points restored. What the purse cannot pay is left as
+        // price per point lost (money: an item prop whose param is the money item, as the repair screen reads it);
+        // EquipDurableFixRes gives the points restored. What the purse cannot pay is left as
         // it is (the response with an error, when nothing could be paid).
         private void OnEquipDurableFixReq(Session session, MsgBody mb)
         {
@@ -255,11 +256,11 @@ namespace GameServer
                 }
                 int lost = _equipRows.Value[equip.info.item_info.data_id].durable - equip.info.equip_spec_info.durable;
                 long cost = (long)price.money.val * lost;
-                if (lost <= 0 || MoneyOf(role, price.money.type) < cost)
+                if (lost <= 0 || MoneyOf(role, price.money.param) < cost)
                 {
                     continue;
                 }
-                AddMoney(role, price.money.type, -cost);
+                AddMoney(role, price.money.param, -cost);
                 equip.info.equip_spec_info.durable += lost;
                 res.fix_res.Add(new EquipDurableFixInfo { equip_id = id, fix_durable = lost });
             }

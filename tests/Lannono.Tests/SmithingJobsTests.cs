@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Lannono.Tests
 {
-    // Jobs J20, J21 and J23 of analysis/jobs.md (refine, compose, decompose; the role panel; the normal skill bar), played
+    // Jobs J20-J23 of analysis/jobs.md (refine, compose, decompose; the role panel; repair; the normal skill bar), played
     // through the host example. A new role has 100
     // diamonds, 1000 gold, 4 iron ores and its class's gear; the mall's gem tab sells attack gems for 50 diamonds.
     public class SmithingJobsTests
@@ -181,6 +181,60 @@ namespace Lannono.Tests
             // On the HUD the second skill button (SkillB) holds it; the first is still empty.
             Assert.DoesNotContain(Board + "/btn_skill_bg_4/icon_empty", screens[2]);
             Assert.Contains(Board + "/btn_skill_bg_3/icon_empty", screens[2]);
+        }
+
+        private const string QuestRow = LoginJobsTests.Hud + "/LeftTabWidget(Clone)/show/Quest(Clone)/VerticalScrollRect/Container/QuestItem(Clone)";
+        private const string Dialog = "Canvas/Middle/LayoutDialogWidget(Clone)/DialogWidget(Clone)";
+        private const string DialogButton = Dialog + "/dialoginfo/button/npc/NPCDialogDefaultTab(Clone)";
+
+        // The elder's branch quest (the second row) is accepted: its row then walks to the smith.
+        private static readonly string[] AcceptSmithQuest =
+        {
+            "click " + QuestRow + "#2/desc/Button", "wait 300", "click " + DialogButton + "#2", "wait 30", "click " + DialogButton, "wait 30",
+            "click " + Dialog + "/QuestDialogWidget(Clone)/panel/questEnd/NPCDialogDefaultTab(Clone)", "wait 60",
+        };
+
+        [Fact]
+        public void J22_ASlimesBlowWearsTheWeaponWhichTheSmithRepairsForAGoldPiece()
+        {
+            const string Tips = "Canvas/Top/BagTips(Clone)/EquipTips_wear/EquipTips(Clone)";
+            const string Durable = "Canvas/Top/EquipDurableWidget(Clone)";
+            const string Skills = LoginJobsTests.Hud + "/SkillBoard(Clone)";
+            string[] toWeapon = { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30",
+                                  "click " + Top + "/EquipPanelWidget(Clone)/panel/weapon/BagGridWidget(Clone)", "wait 10", "show" };
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js22"), AcceptSmithQuest,
+                new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30",
+                        "click " + Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)#6", "wait 5",
+                        "click Canvas/Top/BagTips(Clone)/EquipTips_bag/EquipTips(Clone)/ButtonList/BtnItem(Clone)", "wait 30",
+                        "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
+                        // In the field the slime is chosen and hit once; it strikes back once.
+                        "click " + LoginJobsTests.Hud + "/MapWidget(Clone)/bg", "wait 30",
+                        "click " + Top + "/CurMap(Clone)/element/rightScroll/transferBtn/Button", "wait 300",
+                        "click " + Skills + "/bg_switch/btn_switch", "wait 30", "click " + Skills + "/btn_skill_bg_0", "wait 100" },
+                toWeapon, new[] { "click Canvas/Top/BagTips(Clone)/Mask", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
+                                  "click " + QuestRow + "#2/desc/Button", "wait 600", "show", "click " + DialogButton + "#2", "wait 30", "show",
+                                  "click " + Durable + "/btn", "wait 10", "show", "click Canvas/Top/MessageBox(Clone)/Panel/Ok", "wait 5", "show" },
+                toWeapon);
+
+            Assert.Contains(Tips + "/Durability/content  \"99\"", screens[0]);
+            // The smith's dialog offers the repair; a point lost costs a gold piece.
+            Assert.Contains(Dialog + "/dialoginfo/name  \"npc_smith\"", screens[1]);
+            Assert.Contains(DialogButton + "#2/Text  \"ui_bag_equip_durable\"", screens[1]);
+            Assert.Contains(Durable + "/consume/text  \"1\"", screens[2]);
+            Assert.Contains("Canvas/Top/MessageBox(Clone)/Panel/Content  \"ui_bag_equip_need_money:1\"", screens[3]);
+            Assert.True(Prompted(screens[4], "ui_bag_equip_succeed"));
+            Assert.Contains(Tips + "/Durability/content  \"100\"", screens[5]);
+            Assert.Contains(Gold + "  \"999\"", screens[5]);
+        }
+
+        [Fact]
+        public void J22_WithNothingWornDownTheSmithSaysNoRepairIsNeeded()
+        {
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js22n"), AcceptSmithQuest,
+                new[] { "click " + QuestRow + "#2/desc/Button", "wait 300", "click " + DialogButton + "#2", "wait 10", "show" });
+
+            Assert.True(Prompted(screens[0], "ui_bag_equip_no_need_repair"));
+            Assert.DoesNotContain("EquipDurableWidget", screens[0]);
         }
     }
 }
