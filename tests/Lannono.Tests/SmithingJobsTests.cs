@@ -161,7 +161,7 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J23_ALearnedNormalSkillPutOnTheBarsSecondSlotReachesTheHud()
+        public void J23_ALearnedNormalSkillPutOnTheBarsSecondSlotIsUsedFromTheHud()
         {
             const string Tree = Top + "/NomalSkillTreeWidget(Clone)";
             const string Content = Tree + "/SkillInfoWidget(Clone)/bg/ScrollView/Viewport/Content";
@@ -171,7 +171,11 @@ namespace Lannono.Tests
                 new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/skill", "wait 30",
                         "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#2", "wait 30",
                         "click " + Content + "/btnStudy", "wait 30", "click " + Content + "/btnConfig", "wait 10", "show",
-                        "click " + Slots + "/skill2/mask/icon", "wait 30", "show", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show" });
+                        "click " + Slots + "/skill2/mask/icon", "wait 30", "show", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show",
+                        // In the field, with the slime chosen, SkillB's key (I) uses it.
+                        "click " + LoginJobsTests.Hud + "/MapWidget(Clone)/bg", "wait 30",
+                        "click " + Top + "/CurMap(Clone)/element/rightScroll/transferBtn/Button", "wait 300",
+                        "click " + Board + "/bg_switch/btn_switch", "wait 30", "show", "key I 2", "wait 100", "show" });
 
             // The bar's five slots are empty (their label shows); the learned whirl goes into the second.
             Assert.Contains(Slots + "/skill5/Text", screens[0]);
@@ -181,6 +185,9 @@ namespace Lannono.Tests
             // On the HUD the second skill button (SkillB) holds it; the first is still empty.
             Assert.DoesNotContain(Board + "/btn_skill_bg_4/icon_empty", screens[2]);
             Assert.Contains(Board + "/btn_skill_bg_3/icon_empty", screens[2]);
+            // The whirl hits the slime (100 HP) for 30.
+            Assert.Contains(LoginJobsTests.Hud + "/UIHead(Clone)#2/head/HpSlider/Text_percent  \"100%\"", screens[3]);
+            Assert.Contains(LoginJobsTests.Hud + "/UIHead(Clone)#2/head/HpSlider/Text_percent  \"70%\"", screens[4]);
         }
 
         private const string QuestRow = LoginJobsTests.Hud + "/LeftTabWidget(Clone)/show/Quest(Clone)/VerticalScrollRect/Container/QuestItem(Clone)";
