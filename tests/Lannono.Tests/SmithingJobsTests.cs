@@ -21,15 +21,23 @@ namespace Lannono.Tests
             return SocialJobsTests.Count(screen, Prompt, "Text  \"" + text + "\"") > 0;
         }
 
-        // count attack gems bought in the mall, back to the HUD.
-        private static string[] BuyGems(int count)
+        // The mall's gem tab, where count of each goods (by its place) are bought, then back to the HUD.
+        private static string[] BuyGems(params string[] placeCounts)
         {
             const string Buy = Top + "/BuyItemPanel(Clone)/bg/bg_buy";
-            return new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/mall", "wait 60",
-                           "click " + Top + "/ShopTabWidget(Clone)/element/ScrollView/Content/MyTeamWidgetTab(Clone)#2", "wait 30",
-                           "click " + Top + "/ShopWidget(Clone)/bg/ScrollView/Content/ShopItem(Clone)/Btn_buy", "wait 10",
-                           "type " + Buy + "/bg_number/UpDownWidget(Clone)/txtValue " + count, "click " + Buy + "/Btn_accept", "wait 30",
-                           "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" };
+            var lines = new System.Collections.Generic.List<string>
+            {
+                "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/mall", "wait 60",
+                "click " + Top + "/ShopTabWidget(Clone)/element/ScrollView/Content/MyTeamWidgetTab(Clone)#2", "wait 30",
+            };
+            foreach (string placeCount in placeCounts)
+            {
+                string[] pc = placeCount.Split(' ');
+                lines.AddRange(new[] { "click " + Top + "/ShopWidget(Clone)/bg/ScrollView/Content/ShopItem(Clone)" + pc[0] + "/Btn_buy", "wait 10",
+                                       "type " + Buy + "/bg_number/UpDownWidget(Clone)/txtValue " + pc[1], "click " + Buy + "/Btn_accept", "wait 30" });
+            }
+            lines.AddRange(new[] { "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" });
+            return lines.ToArray();
         }
 
         // The smithing screen at its tab'th tab.
@@ -40,31 +48,47 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J20_ARefineLineIsAddedForAGemAndTheNextGemNotHeldOpensWhereToGetIt()
+        public void J20_ARefineLineIsAddedUpgradedAndDeletedForItsStonesAndAStoneNotHeldOpensWhereToGetIt()
         {
             const string Refine = Top + "/RefineWidget(Clone)/bg/refineInfos";
             const string Gems = Top + "/RefineGemsWidget(Clone)";
-            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js20r"), BuyGems(1), Smithing(2),
+            const string Line = "click " + Refine + "/bg/Refines/refine";
+            const string Tab = "click " + Top + "/RefineTabWidget(Clone)/bg/element/ScrollView/Content/DefaultTabLevel2(Clone)";
+            // The first line is chosen (from the second slot back to the first) before its tab opens.
+            string[] choose = { Line + "2/RefineGridWidget(Clone)", "wait 5", Line + "1/RefineGridWidget(Clone)", "wait 5" };
+            // An attack gem, an upgrade stone (to level 2) and a delete stone.
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js20r"), BuyGems(" 1", "#3 1", "#4 1"), Smithing(2),
                 new[] { "click " + Top + "/RefineBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 30", "show",
-                        "click " + Gems + "/btnCompulsion", "wait 30", "show", "click " + Gems + "/btnCompulsion", "wait 30", "show" });
+                        "click " + Gems + "/btnCompulsion", "wait 30", "show" },
+                choose, new[] { Tab + "#2", "wait 30", "click " + Gems + "/btnCompulsion", "wait 30", "show" },
+                choose, new[] { Tab + "#4", "wait 30", "click " + Gems + "/btnCompulsion", "wait 30", "show",
+                                "click " + Gems + "/btnCompulsion", "wait 30", "show" });
 
             // The weapon's three refine slots are shown, none filled; the bought gem is offered.
             Assert.Contains(Refine + "/itemName  \"<color=ui_color_qtgreen>equip_ds_weapon</color>\"", screens[0]);
             Assert.Contains(Refine + "/bg/Refines/refine3/RefineGridWidget(Clone)", screens[0]);
             Assert.DoesNotContain(Refine + "/bg/Refines/refine1/RefineGridWidget(Clone)/Level  \"+1\"", screens[0]);
             Assert.Contains(Gems + "/bg/Gems/RefineGemGridWidget(Clone)/count  \"1/1\"", screens[0]);
-            // The gem is spent on a level-1 attack refine; the second line asks for a defense gem, which is not held.
+            // The gem is spent on a level-1 attack refine.
             Assert.Contains(Refine + "/bg/Refines/refine1/RefineGridWidget(Clone)/Level  \"+1\"", screens[1]);
             Assert.Contains(Refine + "/propertyPos/property1/RefineInfoText(Clone)  \"refine_11ui_text_level\"", screens[1]);
             Assert.Contains(Gems + "/bg/Gems/RefineGemGridWidget(Clone)/count  \"<color=red>0/1</color>\"", screens[1]);
-            Assert.Contains(Top + "/GainsWidget(Clone)/itemName  \"<color=ui_color_qtgreen>item_gem_defense</color>\"", screens[2]);
-            Assert.DoesNotContain(Refine + "/bg/Refines/refine2/RefineGridWidget(Clone)/Level  \"+1\"", screens[2]);
+            // The upgrade stone takes it to level 2.
+            Assert.Contains(Refine + "/bg/Refines/refine1/RefineGridWidget(Clone)/Level  \"+2\"", screens[2]);
+            Assert.Contains(Refine + "/propertyPos/property1/RefineInfoText(Clone)  \"refine_12ui_text_level\"", screens[2]);
+            // The delete stone takes the line off: only adding is offered again, for the attack gem no longer held...
+            Assert.DoesNotContain(Refine + "/bg/Refines/refine1/RefineGridWidget(Clone)/Level  \"+", screens[3]);
+            Assert.Contains(Gems + "/btnCompulsion/Text  \"ui_refine_new\"", screens[3]);
+            Assert.Contains(Gems + "/bg/Gems/RefineGemGridWidget(Clone)/count  \"<color=red>0/1</color>\"", screens[3]);
+            // ...which opens where to get it.
+            Assert.Contains(Top + "/GainsWidget(Clone)/itemName  \"<color=ui_color_qtgreen>item_gem_attack</color>\"", screens[4]);
+            Assert.DoesNotContain(Refine + "/bg/Refines/refine1/RefineGridWidget(Clone)/Level  \"+", screens[4]);
         }
 
         [Fact]
         public void J20_ComposingTakesTheRecipesItemsAndGoldAndIsRefusedWhenTheBagCannotPay()
         {
-            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js20c"), BuyGems(2), Smithing(3),
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js20c"), BuyGems(" 2"), Smithing(3),
                 // The other items' page holds the defense gem's recipe: 2 attack gems and 200 gold.
                 new[] { "click " + SubTabs + "#4", "wait 20", "click " + Grid, "wait 20", "show",
                         "click " + Compose + "/btnUse", "wait 30", "show",
