@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Lannono.Tests
 {
-    // Jobs J20, J21 and J23 of analysis/jobs.md (refine, compose, decompose; the role panel; the normal skill bar), played
+    // Jobs J20-J23 of analysis/jobs.md (refine, compose, decompose; the role panel; repair; the normal skill bar), played
     // through the host example. A new role has 100
     // diamonds, 1000 gold, 4 iron ores and its class's gear; the mall's gem tab sells attack gems for 50 diamonds.
     public class SmithingJobsTests
@@ -21,15 +21,23 @@ namespace Lannono.Tests
             return SocialJobsTests.Count(screen, Prompt, "Text  \"" + text + "\"") > 0;
         }
 
-        // count attack gems bought in the mall, back to the HUD.
-        private static string[] BuyGems(int count)
+        // The mall's gem tab, where count of each goods (by its place) are bought, then back to the HUD.
+        private static string[] BuyGems(params string[] placeCounts)
         {
             const string Buy = Top + "/BuyItemPanel(Clone)/bg/bg_buy";
-            return new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/mall", "wait 60",
-                           "click " + Top + "/ShopTabWidget(Clone)/element/ScrollView/Content/MyTeamWidgetTab(Clone)#2", "wait 30",
-                           "click " + Top + "/ShopWidget(Clone)/bg/ScrollView/Content/ShopItem(Clone)/Btn_buy", "wait 10",
-                           "type " + Buy + "/bg_number/UpDownWidget(Clone)/txtValue " + count, "click " + Buy + "/Btn_accept", "wait 30",
-                           "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" };
+            var lines = new System.Collections.Generic.List<string>
+            {
+                "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/mall", "wait 60",
+                "click " + Top + "/ShopTabWidget(Clone)/element/ScrollView/Content/MyTeamWidgetTab(Clone)#2", "wait 30",
+            };
+            foreach (string placeCount in placeCounts)
+            {
+                string[] pc = placeCount.Split(' ');
+                lines.AddRange(new[] { "click " + Top + "/ShopWidget(Clone)/bg/ScrollView/Content/ShopItem(Clone)" + pc[0] + "/Btn_buy", "wait 10",
+                                       "type " + Buy + "/bg_number/UpDownWidget(Clone)/txtValue " + pc[1], "click " + Buy + "/Btn_accept", "wait 30" });
+            }
+            lines.AddRange(new[] { "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" });
+            return lines.ToArray();
         }
 
         // The smithing screen at its tab'th tab.
@@ -40,31 +48,47 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J20_ARefineLineIsAddedForAGemAndTheNextGemNotHeldOpensWhereToGetIt()
+        public void J20_ARefineLineIsAddedUpgradedAndDeletedForItsStonesAndAStoneNotHeldOpensWhereToGetIt()
         {
             const string Refine = Top + "/RefineWidget(Clone)/bg/refineInfos";
             const string Gems = Top + "/RefineGemsWidget(Clone)";
-            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js20r"), BuyGems(1), Smithing(2),
+            const string Line = "click " + Refine + "/bg/Refines/refine";
+            const string Tab = "click " + Top + "/RefineTabWidget(Clone)/bg/element/ScrollView/Content/DefaultTabLevel2(Clone)";
+            // The first line is chosen (from the second slot back to the first) before its tab opens.
+            string[] choose = { Line + "2/RefineGridWidget(Clone)", "wait 5", Line + "1/RefineGridWidget(Clone)", "wait 5" };
+            // An attack gem, an upgrade stone (to level 2) and a delete stone.
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js20r"), BuyGems(" 1", "#3 1", "#4 1"), Smithing(2),
                 new[] { "click " + Top + "/RefineBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 30", "show",
-                        "click " + Gems + "/btnCompulsion", "wait 30", "show", "click " + Gems + "/btnCompulsion", "wait 30", "show" });
+                        "click " + Gems + "/btnCompulsion", "wait 30", "show" },
+                choose, new[] { Tab + "#2", "wait 30", "click " + Gems + "/btnCompulsion", "wait 30", "show" },
+                choose, new[] { Tab + "#4", "wait 30", "click " + Gems + "/btnCompulsion", "wait 30", "show",
+                                "click " + Gems + "/btnCompulsion", "wait 30", "show" });
 
             // The weapon's three refine slots are shown, none filled; the bought gem is offered.
             Assert.Contains(Refine + "/itemName  \"<color=ui_color_qtgreen>equip_ds_weapon</color>\"", screens[0]);
             Assert.Contains(Refine + "/bg/Refines/refine3/RefineGridWidget(Clone)", screens[0]);
             Assert.DoesNotContain(Refine + "/bg/Refines/refine1/RefineGridWidget(Clone)/Level  \"+1\"", screens[0]);
             Assert.Contains(Gems + "/bg/Gems/RefineGemGridWidget(Clone)/count  \"1/1\"", screens[0]);
-            // The gem is spent on a level-1 attack refine; the second line asks for a defense gem, which is not held.
+            // The gem is spent on a level-1 attack refine.
             Assert.Contains(Refine + "/bg/Refines/refine1/RefineGridWidget(Clone)/Level  \"+1\"", screens[1]);
             Assert.Contains(Refine + "/propertyPos/property1/RefineInfoText(Clone)  \"refine_11ui_text_level\"", screens[1]);
             Assert.Contains(Gems + "/bg/Gems/RefineGemGridWidget(Clone)/count  \"<color=red>0/1</color>\"", screens[1]);
-            Assert.Contains(Top + "/GainsWidget(Clone)/itemName  \"<color=ui_color_qtgreen>item_gem_defense</color>\"", screens[2]);
-            Assert.DoesNotContain(Refine + "/bg/Refines/refine2/RefineGridWidget(Clone)/Level  \"+1\"", screens[2]);
+            // The upgrade stone takes it to level 2.
+            Assert.Contains(Refine + "/bg/Refines/refine1/RefineGridWidget(Clone)/Level  \"+2\"", screens[2]);
+            Assert.Contains(Refine + "/propertyPos/property1/RefineInfoText(Clone)  \"refine_12ui_text_level\"", screens[2]);
+            // The delete stone takes the line off: only adding is offered again, for the attack gem no longer held...
+            Assert.DoesNotContain(Refine + "/bg/Refines/refine1/RefineGridWidget(Clone)/Level  \"+", screens[3]);
+            Assert.Contains(Gems + "/btnCompulsion/Text  \"ui_refine_new\"", screens[3]);
+            Assert.Contains(Gems + "/bg/Gems/RefineGemGridWidget(Clone)/count  \"<color=red>0/1</color>\"", screens[3]);
+            // ...which opens where to get it.
+            Assert.Contains(Top + "/GainsWidget(Clone)/itemName  \"<color=ui_color_qtgreen>item_gem_attack</color>\"", screens[4]);
+            Assert.DoesNotContain(Refine + "/bg/Refines/refine1/RefineGridWidget(Clone)/Level  \"+", screens[4]);
         }
 
         [Fact]
         public void J20_ComposingTakesTheRecipesItemsAndGoldAndIsRefusedWhenTheBagCannotPay()
         {
-            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js20c"), BuyGems(2), Smithing(3),
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js20c"), BuyGems(" 2"), Smithing(3),
                 // The other items' page holds the defense gem's recipe: 2 attack gems and 200 gold.
                 new[] { "click " + SubTabs + "#4", "wait 20", "click " + Grid, "wait 20", "show",
                         "click " + Compose + "/btnUse", "wait 30", "show",
@@ -161,7 +185,7 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J23_ALearnedNormalSkillPutOnTheBarsSecondSlotReachesTheHud()
+        public void J23_ALearnedNormalSkillPutOnTheBarsSecondSlotIsUsedFromTheHud()
         {
             const string Tree = Top + "/NomalSkillTreeWidget(Clone)";
             const string Content = Tree + "/SkillInfoWidget(Clone)/bg/ScrollView/Viewport/Content";
@@ -171,7 +195,11 @@ namespace Lannono.Tests
                 new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/skill", "wait 30",
                         "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#2", "wait 30",
                         "click " + Content + "/btnStudy", "wait 30", "click " + Content + "/btnConfig", "wait 10", "show",
-                        "click " + Slots + "/skill2/mask/icon", "wait 30", "show", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show" });
+                        "click " + Slots + "/skill2/mask/icon", "wait 30", "show", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show",
+                        // In the field, with the slime chosen, SkillB's key (I) uses it.
+                        "click " + LoginJobsTests.Hud + "/MapWidget(Clone)/bg", "wait 30",
+                        "click " + Top + "/CurMap(Clone)/element/rightScroll/transferBtn/Button", "wait 300",
+                        "click " + Board + "/bg_switch/btn_switch", "wait 30", "show", "key I 2", "wait 100", "show" });
 
             // The bar's five slots are empty (their label shows); the learned whirl goes into the second.
             Assert.Contains(Slots + "/skill5/Text", screens[0]);
@@ -181,6 +209,63 @@ namespace Lannono.Tests
             // On the HUD the second skill button (SkillB) holds it; the first is still empty.
             Assert.DoesNotContain(Board + "/btn_skill_bg_4/icon_empty", screens[2]);
             Assert.Contains(Board + "/btn_skill_bg_3/icon_empty", screens[2]);
+            // The whirl hits the slime (100 HP) for 30.
+            Assert.Contains(LoginJobsTests.Hud + "/UIHead(Clone)#2/head/HpSlider/Text_percent  \"100%\"", screens[3]);
+            Assert.Contains(LoginJobsTests.Hud + "/UIHead(Clone)#2/head/HpSlider/Text_percent  \"70%\"", screens[4]);
+        }
+
+        private const string QuestRow = LoginJobsTests.Hud + "/LeftTabWidget(Clone)/show/Quest(Clone)/VerticalScrollRect/Container/QuestItem(Clone)";
+        private const string Dialog = "Canvas/Middle/LayoutDialogWidget(Clone)/DialogWidget(Clone)";
+        private const string DialogButton = Dialog + "/dialoginfo/button/npc/NPCDialogDefaultTab(Clone)";
+
+        // The elder's branch quest (the second row) is accepted: its row then walks to the smith.
+        private static readonly string[] AcceptSmithQuest =
+        {
+            "click " + QuestRow + "#2/desc/Button", "wait 300", "click " + DialogButton + "#2", "wait 30", "click " + DialogButton, "wait 30",
+            "click " + Dialog + "/QuestDialogWidget(Clone)/panel/questEnd/NPCDialogDefaultTab(Clone)", "wait 60",
+        };
+
+        [Fact]
+        public void J22_ASlimesBlowWearsTheWeaponWhichTheSmithRepairsForAGoldPiece()
+        {
+            const string Tips = "Canvas/Top/BagTips(Clone)/EquipTips_wear/EquipTips(Clone)";
+            const string Durable = "Canvas/Top/EquipDurableWidget(Clone)";
+            const string Skills = LoginJobsTests.Hud + "/SkillBoard(Clone)";
+            string[] toWeapon = { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30",
+                                  "click " + Top + "/EquipPanelWidget(Clone)/panel/weapon/BagGridWidget(Clone)", "wait 10", "show" };
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js22"), AcceptSmithQuest,
+                new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30",
+                        "click " + Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)#6", "wait 5",
+                        "click Canvas/Top/BagTips(Clone)/EquipTips_bag/EquipTips(Clone)/ButtonList/BtnItem(Clone)", "wait 30",
+                        "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
+                        // In the field the slime is chosen and hit once; it strikes back once.
+                        "click " + LoginJobsTests.Hud + "/MapWidget(Clone)/bg", "wait 30",
+                        "click " + Top + "/CurMap(Clone)/element/rightScroll/transferBtn/Button", "wait 300",
+                        "click " + Skills + "/bg_switch/btn_switch", "wait 30", "click " + Skills + "/btn_skill_bg_0", "wait 100" },
+                toWeapon, new[] { "click Canvas/Top/BagTips(Clone)/Mask", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
+                                  "click " + QuestRow + "#2/desc/Button", "wait 600", "show", "click " + DialogButton + "#2", "wait 30", "show",
+                                  "click " + Durable + "/btn", "wait 10", "show", "click Canvas/Top/MessageBox(Clone)/Panel/Ok", "wait 5", "show" },
+                toWeapon);
+
+            Assert.Contains(Tips + "/Durability/content  \"99\"", screens[0]);
+            // The smith's dialog offers the repair; a point lost costs a gold piece.
+            Assert.Contains(Dialog + "/dialoginfo/name  \"npc_smith\"", screens[1]);
+            Assert.Contains(DialogButton + "#2/Text  \"ui_bag_equip_durable\"", screens[1]);
+            Assert.Contains(Durable + "/consume/text  \"1\"", screens[2]);
+            Assert.Contains("Canvas/Top/MessageBox(Clone)/Panel/Content  \"ui_bag_equip_need_money:1\"", screens[3]);
+            Assert.True(Prompted(screens[4], "ui_bag_equip_succeed"));
+            Assert.Contains(Tips + "/Durability/content  \"100\"", screens[5]);
+            Assert.Contains(Gold + "  \"999\"", screens[5]);
+        }
+
+        [Fact]
+        public void J22_WithNothingWornDownTheSmithSaysNoRepairIsNeeded()
+        {
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js22n"), AcceptSmithQuest,
+                new[] { "click " + QuestRow + "#2/desc/Button", "wait 300", "click " + DialogButton + "#2", "wait 10", "show" });
+
+            Assert.True(Prompted(screens[0], "ui_bag_equip_no_need_repair"));
+            Assert.DoesNotContain("EquipDurableWidget", screens[0]);
         }
     }
 }
