@@ -33,6 +33,9 @@ namespace GameServer
         // Seconds from the ready answer to the run's start (the server's own rule): the client builds its HUD in
         // the scene in the meantime.
         private const int PlayingStartSecs = 2;
+        // Seconds a free-for-all playing (Danluandou) gathers its players where they stand before it takes them in
+        // (the server's own rule).
+        private const int PlayingGatherSecs = 10;
 
         private static readonly Lazy<List<PlayingData>> _playingRows = new Lazy<List<PlayingData>>(() => ServerData.Read<PlayingData>("PlayingHash"));
         private static readonly Lazy<List<PlayingMapData>> _playingMapRows = new Lazy<List<PlayingMapData>>(() => ServerData.Read<PlayingMapData>("PlayingMapHash"));
@@ -252,13 +255,53 @@ namespace GameServer
             }
         }
 
-        // The role enters the playing: PlayingReadyRes, then it goes to the playing's scene at the map point of the
-        // playing's first map row; the start trap follows once the scene is loaded (PlayingEntered).
+        // The role enters the playing: PlayingReadyRes, then it goes to the playing's scene (ToPlayingScene). A
+        // free-for-all playing first gathers its players for PlayingGatherSecs where they stand, each waiting one told
+        // how many wait (PlayingReadyTrap, before the answer, whose screen shows the count).
         private void Enter(Session session, PlayingData row)
         {
             Role role = session.Role;
-            _inPlaying[role.Id] = new RolePlaying { Row = row, FromScene = role.SceneId, FromPos = role.Pos };
-            Send(session, MsgNo.PlayingReadyRes, new PlayingReadyRes { start_left_secs = PlayingStartSecs });
+            RolePlaying run = new RolePlaying { Row = row, FromScene = role.SceneId, FromPos = role.Pos };
+            _inPlaying[role.Id] = run;
+            bool gathers = row.category == (int)Lannono.DataMgr.PlayingCategory.Danluandou;
+            if (!gathers)
+            {
+                Send(session, MsgNo.PlayingReadyRes, new PlayingReadyRes { start_left_secs = PlayingStartSecs });
+                ToPlayingScene(session, row);
+                return;
+            }
+            List<ulong> waiting = new List<ulong>();
+            foreach (KeyValuePair<ulong, RolePlaying> other in _inPlaying)
+            {
+                if (other.Value.Row.id == row.id && !other.Value.Started)
+                {
+                    waiting.Add(other.Key);
+                }
+            }
+            foreach (ulong id in waiting)
+            {
+                Send(SessionOf(id), MsgNo.PlayingReadyTrap, new PlayingReadyTrap { join_count = waiting.Count });
+            }
+            Send(session, MsgNo.PlayingReadyRes, new PlayingReadyRes { start_left_secs = PlayingGatherSecs + PlayingStartSecs });
+            run.Start = new System.Threading.Timer(_ =>
+            {
+                lock (_lock)
+                {
+                    RolePlaying now;
+                    if (_inPlaying.TryGetValue(role.Id, out now) && now == run)
+                    {
+                        run.Start = null;
+                        ToPlayingScene(session, row);
+                    }
+                }
+            }, null, PlayingGatherSecs * 1000, System.Threading.Timeout.Infinite);
+        }
+
+        // The role goes to the playing's scene at the map point of the playing's first map row; the start trap
+        // follows once the scene is loaded (PlayingEntered).
+        private void ToPlayingScene(Session session, PlayingData row)
+        {
+            Role role = session.Role;
             PlayingMapData map = _playingMapRows.Value.Find(m => m.id == row.id && m.from_scene == 0);
             SceneData scene = _data.Scenes.Find(s => s.id == row.scene_id);
             LayoutData point = _data.Layouts.Find(l => l.id == scene.layout_id && l.entity_type == (int)SpaceEntityType.SpaceEntityType_Map_Point &&

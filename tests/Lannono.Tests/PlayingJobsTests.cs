@@ -116,6 +116,26 @@ namespace Lannono.Tests
         }
 
         [Fact]
+        public void J18_TheArenaGathersItsPlayersWhereTheyStandAndOneWhoCancelsStaysOut()
+        {
+            const string JoinCount = Hud + "/ButtonWidget(Clone)/PlayingJoinCountWidget(Clone)/bg";
+            string[] screens = Play(ToWorld("p18a"), ToGuard, Enter("#4", 30), new[] { "show", "click " + JoinCount + "/cancel", "wait 1300", "show" },
+                new[] { "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30", "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait 100" },
+                Enter("#4", 1300), new[] { "show" });
+
+            Assert.Contains(JoinCount + "/title  \"playing_arena\"", screens[0]);
+            Assert.Contains(JoinCount + "/count/Text  \"1\"", screens[0]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[0]);
+            // Cancelled: the gathering went on without the role.
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[1]);
+            Assert.DoesNotContain("PlayingJoinCountWidget", screens[1]);
+            Assert.DoesNotContain("SurvivalArenaWidget", screens[1]);
+            // Waited out: the arena took the role in.
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[2]);
+            Assert.Contains(Hud + "/ButtonWidget(Clone)/SurvivalArenaWidget(Clone)/bg/leave/Text  \"ui_playing_leave\"", screens[2]);
+        }
+
+        [Fact]
         public async Task J18_ATeamOfTwoEntersTheCaveOnceItsMemberAcceptsTheCaptainsReadyRound()
         {
             const string TeamReady = "Canvas/Middle/LayoutTeamReadyWidget(Clone)/TeamReadyWidget(Clone)/bg";
