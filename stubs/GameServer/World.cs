@@ -130,6 +130,7 @@ namespace GameServer
             int hp = System.Math.Max(0, RoleHp(role) - damage);
             _roleHp[role.Id] = hp;
             SendHp(session, role.Id, hp);
+            WearDurability(session, role, 1);
             if (hp == 0)
             {
                 FightHitTrap die = new FightHitTrap();
@@ -167,7 +168,7 @@ namespace GameServer
         }
 
         // SpaceTransferReq (an NPC's teleport) -> SpaceTransferTrap, paid with the portal's money cost;
-        // a role short of it stays where it is.
+        // a role short of it stays where it is (its money again, status MoneyUnenough).
         private void OnSpaceTransferReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -182,6 +183,7 @@ namespace GameServer
                 MoneyInfo money = role.Info.money_infos.Find(m => m.m_type == cost.param);
                 if (cost.type == (int)GenralType.Money && (money == null || money.m_val < cost.val))
                 {
+                    SendMoney(session, role, (int)ErrorCode.MoneyUnenough);
                     return;
                 }
             }
@@ -291,7 +293,7 @@ namespace GameServer
             }
         }
 
-        // QuestCommitReq -> the quest's exp and money on the role (RoleInfoTrap), then QuestCommitRes:
+        // QuestCommitReq -> the quest's exp and money on the role (RoleInfoTrap), its items in the bag, then QuestCommitRes:
         // a completed quest is handed in and leaves the role's list.
         private void OnQuestCommitReq(Session session, MsgBody mb)
         {
@@ -314,6 +316,14 @@ namespace GameServer
                     role.Info.money_infos.Add(money);
                 }
                 money.m_val += reward.val;
+            }
+            // The award items of the role's class, or of every class (type 0, the client's universalClasses).
+            foreach (TypeParamVal award in data.items)
+            {
+                if (award.type == 0 || award.type == role.Info.classes)
+                {
+                    GiveItem(session, role, award.param, award.val, false);
+                }
             }
             RoleInfoTrap info = new RoleInfoTrap();
             info.role_infos.Add(role.Info);

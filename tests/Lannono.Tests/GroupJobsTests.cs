@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Threading.Tasks;
+using Lannono.Proto.CS;
 using Xunit;
 using static Lannono.Tests.LoginJobsTests;
 
@@ -14,6 +16,14 @@ namespace Lannono.Tests
         private const string Panel = Top + "/GuildPanelWidget(Clone)";
 
         private static readonly string[] OpenGuild = { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/guild", "wait 60" };
+
+        // GM commands typed in the main chat.
+        private static string[] Gm(params string[] commands)
+        {
+            const string Chat = Hud + "/ChatMainWidget(Clone)/bg";
+            return new[] { "click " + Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30" }
+                .Concat(commands.SelectMany(c => new[] { "type " + Chat + "/input/InputField " + c, "click " + Chat + "/input/btn_send", "wait 20" })).ToArray();
+        }
 
         private static string[] CreateGuild(string name, int wait)
         {
@@ -34,10 +44,11 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J28_AGuildIsCreatedListedJoinedAndLeftAndATakenNameIsRefused()
+        public void J28_AGuildIsCreatedListedJoinedAndLeftAndATakenNameOrALowLevelIsRefused()
         {
-            string[] screens = Play(ToWorld("g1"), OpenGuild, new[] { "show" }, CreateGuild("Lions", 60), new[] { "show" },
+            string[] screens = Play(ToWorld("g1"), Gm("-SetLevel 10"), OpenGuild, new[] { "show" }, CreateGuild("Lions", 60), new[] { "show" },
                 Relog("g2"), OpenGuild, new[] { "show" }, CreateGuild("Lions", 15), new[] { "show" },
+                new[] { "type " + CreatePanel + "/InputField Tigers", "click " + CreatePanel + "/Btn_accept", "wait 15", "show" },
                 new[] { "click " + CreatePanel + "/Btn_exit", "click " + Row + "/Btn_join", "wait 80", "show" },
                 new[] { "click " + Panel + "/bg_right/btn_leave", "wait 5", "click Canvas/Top/MessageBox(Clone)/Panel/Ok", "wait 30" },
                 OpenGuild, new[] { "show" });
@@ -58,16 +69,57 @@ namespace Lannono.Tests
             Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"GuildNameExist\"", screens[3]);
             Assert.Contains(List + "/bg/Btn_create", screens[3]);
             Assert.DoesNotContain(Panel, screens[3]);
+            // A level-1 role is below the creation's level 10: refused.
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[4], "Canvas/Top/PromptBox(Clone)", "Text  \"GuildLevelLimit\""));
+            Assert.DoesNotContain(Panel, screens[4]);
             // Joined: a member (office 4) of a guild of two.
-            Assert.Contains(Panel + "/bg_left/Text_title  \"Lions\"", screens[4]);
-            Assert.Contains(Panel + "/bg_left/Text_member/Value  \"2/10\"", screens[4]);
-            Assert.Contains(Panel + "/bg_right/Text_name/Value  \"Hero_g2\"", screens[4]);
-            Assert.Contains(Panel + "/bg_right/Text_work/Value  \"ui_guild_off_4\"", screens[4]);
+            Assert.Contains(Panel + "/bg_left/Text_title  \"Lions\"", screens[5]);
+            Assert.Contains(Panel + "/bg_left/Text_member/Value  \"2/10\"", screens[5]);
+            Assert.Contains(Panel + "/bg_right/Text_name/Value  \"Hero_g2\"", screens[5]);
+            Assert.Contains(Panel + "/bg_right/Text_work/Value  \"ui_guild_off_4\"", screens[5]);
             // Left: the list again, the guild back to one member.
-            Assert.Contains(Row + "/number  \"1/10\"", screens[5]);
-            Assert.DoesNotContain(Panel, screens[5]);
+            Assert.Contains(Row + "/number  \"1/10\"", screens[6]);
+            Assert.DoesNotContain(Panel, screens[6]);
         }
     
+
+        [Fact]
+        public void J28_GuildQuestsFillTheGuildsMoneyWhichResearchesASkillFinishedAtOnceWhileABuildingIsTooDearAndContributionBuysInTheShop()
+        {
+            const string Tabs = Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)";
+            const string Award = Top + "/GuildAwardWidget(Clone)/element/ScrollView/Content/DefaultTabLevel2(Clone)";
+            const string Quest = Top + "/GuildQuestWidget(Clone)";
+            const string Research = Top + "/GuildSkillResearchWidget(Clone)";
+            string[] screens = Play(ToWorld("g3"), Gm("-SetLevel 10", "-AddItem 30006 12 0", "-AddPoint 100"), OpenGuild, CreateGuild("Owls", 60),
+                new[] { "click " + Tabs + "#4", "wait 30", "click " + Award + "#4", "wait 30", "show",
+                        "click " + Quest + "/bg/Quest/Button", "wait 20", "click " + Quest + "/bg/Quest/Button", "wait 20",
+                        "click " + Quest + "/bg/Quest/Button", "wait 20", "show",
+                        "click " + Quest + "/bg/buttons/Button1", "wait 20", "show",
+                        "click " + Award, "wait 30", "click " + Research + "/left/skill3/btn_lvUp", "wait 30", "show",
+                        "click " + Research + "/left/skill3/btn_lvUp", "wait 30", "show",
+                        "click " + Tabs + "#3", "wait 30", "click " + Top + "/GuildBuildWidget(Clone)/Buildings/Building2/btn_levelup", "wait 30", "show",
+                        "click " + Tabs + "#4", "wait 30", "click " + Award + "#3", "wait 30",
+                        "click " + Top + "/GuildShopWidget(Clone)/ScrollView/Content/GuildShopItem(Clone)/Button", "wait 20", "show",
+                        "click " + Top + "/BuyItemPanel(Clone)/bg/bg_buy/Btn_accept", "wait 30", "show" });
+            const string Prompt = "Canvas/Top/PromptBox(Clone)";
+
+            // Three quests handed in (2, 4 and 6 tokens): the guild has done 3, the role 3 of its 4; the first chest needs 10.
+            Assert.Contains(Quest + "/bg/Quest/icon/Text_Value  \"12/2\"", screens[0]);
+            Assert.Contains(Quest + "/bg/Quest/Text/Text_value  \"3/4\"", screens[1]);
+            Assert.Contains(Quest + "/bg/Text_Count/Value  \"3\"", screens[1]);
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[2], Prompt, "Text  \"ERR_SYSTEM\""));
+            // The awards (50 + 100 + 150) pay a research of 300; it would take 900 seconds, finished now for 150 points.
+            Assert.Contains(Research + "/left/skill3/btn_lvUp/Text  \"立即完成\"", screens[3]);
+            Assert.Contains(Research + "/left/skill3/gold_imm_cost/Text_value  \"150\"", screens[3]);
+            Assert.Contains(Research + "/left/skill1/skillLevel/Text_value  \"1\"", screens[4]);
+            Assert.Contains(Research + "/left/skill3/gold_guild/Text_value  \"0\"", screens[4]);
+            // The guild's money is spent: a building's 1000 is refused.
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[5], Prompt, "Text  \"MoneyUnenough\""));
+            Assert.Contains(Top + "/GuildBuildWidget(Clone)/Buildings/Building2/Text_level  \"1级\"", screens[5]);
+            // The contribution (300) buys a stone for 20.
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[7], Prompt, "Text  \"ui_rolemsg_additem item_strength_stone * 1\""));
+            Assert.Contains(Top + "/TopWidget(Clone)/ScrollView/Content/GoldItem(Clone)/text  \"280\"", screens[7]);
+        }
 
         private const string TeamTab = Hud + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTabLevel2(Clone)#2";
         private const string HudTeam = Hud + "/LeftTabWidget(Clone)/show/TeamWidget(Clone)";
@@ -96,6 +148,56 @@ namespace Lannono.Tests
             // Left: no team again.
             Assert.Contains(HudTeam + "/noTeam/createTeam", screens[4]);
             Assert.DoesNotContain(HudTeam + "/haveTeam", screens[4]);
+        }
+
+        [Fact]
+        public async Task J27_ARecruitingTeamIsListedJoinedFromItsCaptainsMenuHandedOverAndItsMemberKicked()
+        {
+            const string Rows = Hud + "/ChatMainWidget(Clone)/bg/input/content/ScrollView/Content/ChatMainItem(Clone)";
+            const string Entries = "Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)";
+            const string Recruit = Top + "/RecruitWidget(Clone)/element/ScrollView/content";
+            using (var host = await SocialJobsTests.LiveHost.InWorld("t3"))
+            using (var bob = new SocialJobsTests.OtherPlayer("t3b"))
+            using (var cid = new SocialJobsTests.OtherPlayer("t3c"))
+            {
+                // bob leads a team that recruits for the cave (playing 201); the host finds it among the cave's recruits.
+                bob.Send(MsgNo.TeamCreateNtf, new TeamCreateNtf { team_config = new TeamConfig { name = "Bears", playing_id = 201, is_recruit = true } });
+                ulong bobId = bob.Receive<TeamJoinTrap>(MsgNo.TeamJoinTrap).joiner_id;
+                string[] listed = await host.Run("click " + TeamTab, "wait 30", "click " + HudTeam + "/noTeam/mainTeam", "wait 60",
+                                                 "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#3", "wait 60",
+                                                 "click " + Recruit + "/InstanceActivityWidgetBigTab(Clone)#2", "wait 30",
+                                                 "click " + Recruit + "/bigTabList/InstanceActivityWidgetSmallTab(Clone)", "wait 60", "show",
+                                                 "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
+                                                 "click " + Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30");
+                // The host asks to join from the menu of a name in the chat: cid leads no team (refused), bob's team
+                // takes the host once bob agrees.
+                cid.Chat(ChannelType.World, "hello");
+                string[] refused = await host.Run("wait 30", "click " + Rows + "/other/Text_name/Button", "wait 10", "click " + Entries + "#6", "wait 30", "show");
+                bob.Chat(ChannelType.World, "join us");
+                await host.Run("wait 30", "click " + Rows + "#2/other/Text_name/Button", "wait 10", "click " + Entries + "#6", "wait 30");
+                bob.Send(MsgNo.TeamApprovalNtf, new TeamApprovalNtf { applyer_id = bob.Receive<TeamApplyTrap>(MsgNo.TeamApplyTrap).applyer_id, is_agree = true });
+                ulong hostId = bob.Receive<TeamJoinTrap>(MsgNo.TeamJoinTrap).joiner_id;
+                string[] joined = await host.Run("wait 60", "show");
+                // bob hands the team over; he is no captain now, so his kick of the host is dropped.
+                bob.Send(MsgNo.TeamTransferCaptainNtf, new TeamTransferCaptainNtf { new_captain_id = hostId });
+                bob.Send(MsgNo.TeamKickoffNtf, new TeamKickoffNtf { kickoffed_id = hostId });
+                Assert.Equal(hostId, bob.Receive<TeamTransferCaptainTrap>(MsgNo.TeamTransferCaptainTrap).new_captain_id);
+                // The new captain kicks bob from the team screen's menu of his slot.
+                string[] kicked = await host.Finish("wait 30", "click " + TeamTab, "wait 30", "click " + TeamTab, "wait 30", "show",
+                                                    "click " + Top + "/TeammateWidget(Clone)/plane/role2/roleInfo/menu", "wait 30",
+                                                    "click " + Entries + "#2", "wait 10", "click Canvas/Top/MessageBox(Clone)/Panel/Ok", "wait 60", "show");
+
+                Assert.Contains(Top + "/RecruitWidget(Clone)/plane/content/ApplyListItem(Clone)/plane/ApplyListPart(Clone)/text  \"Bears\"", listed[0]);
+                Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ERR_SYSTEM\"", refused[0]);
+                Assert.Contains(HudTeam + "/haveTeam/Container/TeamWidgetTeammate(Clone)/Text_name  \"Hero_t3b\"", joined[0]);
+                Assert.Contains(HudTeam + "/haveTeam/Container/TeamWidgetTeammate(Clone)/leader", joined[0]);
+                // Handed over: the host leads; kicked: bob's slot is empty again.
+                Assert.Contains(Top + "/TeammateWidget(Clone)/plane/role1/roleInfo/info/name  \"Hero_t3\"", kicked[0]);
+                Assert.Contains(Top + "/TeammateWidget(Clone)/plane/role2/roleInfo/info/name  \"Hero_t3b\"", kicked[0]);
+                Assert.Contains(Top + "/TeammateWidget(Clone)/plane/role2/invite", kicked[1]);
+                // bob hears that he left.
+                Assert.Equal(bobId, bob.Receive<TeamLeaveTrap>(MsgNo.TeamLeaveTrap).leaver_id);
+            }
         }
     }
 }
