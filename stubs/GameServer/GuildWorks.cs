@@ -1,5 +1,6 @@
 // Stand-in for the game server: the guild's works (building levels and skill research, each on a timer or finished
-// at once for points), its shop, its quests and their awards, and the guild names of roles.
+// at once for points), its shop, its quests and their awards, and the guild names of roles. A refusal comes as the
+// role's money again with the status (RoleInfoTrap): the answers' handlers read no status.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -90,18 +91,22 @@ namespace GameServer
         // (ERR_SYSTEM, MoneyUnenough).
         private void OnGuildBuildUpLevelReq(Session session, MsgBody mb)
         {
+            if (session.Role == null)
+            {
+                return;
+            }
             ServerGuild guild = OfficerGuild(session, GuildOfficial.ViceChairman);
             int idx = mb.GetValue<GuildBuildUpLevelReq>(MsgNo.GuildBuildUpLevelReq).idx;
             if (guild == null || idx < 0 || idx >= guild.Info.build_levels.Count || _builds.ContainsKey(guild) ||
                 guild.Info.build_levels[idx] >= _misc.Value["guild_max_level"])
             {
-                Send(session, MsgNo.GuildBuildUpLevelRes, null, 0, (int)ErrorCode.ERR_SYSTEM);
+                SendMoney(session, session.Role, (int)ErrorCode.ERR_SYSTEM);
                 return;
             }
             GuildData next = _guildRows.Value.Find(r => r.id == guild.Info.build_levels[idx] + 1);
             if (guild.Info.money < next.buildspend[idx])
             {
-                Send(session, MsgNo.GuildBuildUpLevelRes, null, 0, (int)ErrorCode.MoneyUnenough);
+                SendMoney(session, session.Role, (int)ErrorCode.MoneyUnenough);
                 return;
             }
             guild.Info.money -= next.buildspend[idx];
@@ -157,19 +162,23 @@ namespace GameServer
         // the guild's level, or too little guild money is refused (ERR_SYSTEM, MoneyUnenough).
         private void OnGuildSkillUpLevelReq(Session session, MsgBody mb)
         {
+            if (session.Role == null)
+            {
+                return;
+            }
             ServerGuild guild = OfficerGuild(session, GuildOfficial.ViceChairman);
             int skillId = mb.GetValue<GuildSkillUpLevelReq>(MsgNo.GuildSkillUpLevelReq).skillid;
             GuildSkillData row = _guildSkillRows.Value.Find(r => r.skill_id == skillId);
             if (guild == null || row == null || _researches.ContainsKey(guild) || guild.Info.skill_levels[row.idx] >= guild.Info.level)
             {
-                Send(session, MsgNo.GuildSkillUpLevelRes, null, 0, (int)ErrorCode.ERR_SYSTEM);
+                SendMoney(session, session.Role, (int)ErrorCode.ERR_SYSTEM);
                 return;
             }
             int next = guild.Info.skill_levels[row.idx] + 1;
             int cost = _misc.Value["guild_research_skill_spend_value"] + next * _misc.Value["guild_research_skill_spend_add"];
             if (guild.Info.money < cost)
             {
-                Send(session, MsgNo.GuildSkillUpLevelRes, null, 0, (int)ErrorCode.MoneyUnenough);
+                SendMoney(session, session.Role, (int)ErrorCode.MoneyUnenough);
                 return;
             }
             guild.Info.money -= cost;
@@ -208,16 +217,20 @@ namespace GameServer
             Role role = session.Role;
             GuildShopBuyReq req = mb.GetValue<GuildShopBuyReq>(MsgNo.GuildShopBuyReq);
             GeneralShopData row = _shopRows.Value.Find(r => r.id == req.shop_id && r.goods_idx == req.goods_data_idx);
-            if (role == null || !_guildOf.ContainsKey(role.Id) || row == null || req.shop_id != _misc.Value["guild_shop_id"] || req.count <= 0)
+            if (role == null)
             {
-                Send(session, MsgNo.GuildShopBuyRes, null, 0, (int)ErrorCode.ERR_SYSTEM);
+                return;
+            }
+            if (!_guildOf.ContainsKey(role.Id) || row == null || req.shop_id != _misc.Value["guild_shop_id"] || req.count <= 0)
+            {
+                SendMoney(session, session.Role, (int)ErrorCode.ERR_SYSTEM);
                 return;
             }
             long cost = (long)row.price.val * req.count;
             RoleInfoAlways always = AlwaysOf(role);
             if ((row.price.type == ContributionPrice ? always.cur_contribution : MoneyOf(role, row.price.type)) < cost)
             {
-                Send(session, MsgNo.GuildShopBuyRes, null, 0, (int)ErrorCode.MoneyUnenough);
+                SendMoney(session, session.Role, (int)ErrorCode.MoneyUnenough);
                 return;
             }
             if (row.price.type == ContributionPrice)
@@ -253,7 +266,7 @@ namespace GameServer
             role.Items.FindAll(i => quest != null && i.data_id == quest.item).ForEach(i => held += i.overlap_count);
             if (quest == null || req.quest_id != quest.id || held < quest.count || always.quest_count >= _misc.Value["guild_quest_4time_count"])
             {
-                Send(session, MsgNo.GuildQuestSubmitRes, null, 0, (int)ErrorCode.ERR_SYSTEM);
+                SendMoney(session, session.Role, (int)ErrorCode.ERR_SYSTEM);
                 return;
             }
             int left = quest.count;
@@ -293,7 +306,7 @@ namespace GameServer
             RoleInfoAlways always = AlwaysOf(role);
             if (idx < 0 || idx >= always.awards.Count || always.awards[idx] || guild.Info.quest_count < (idx + 1) * 10)
             {
-                Send(session, MsgNo.GuildGetAwardRes, null, 0, (int)ErrorCode.ERR_SYSTEM);
+                SendMoney(session, session.Role, (int)ErrorCode.ERR_SYSTEM);
                 return;
             }
             always.awards[idx] = true;
