@@ -39,6 +39,7 @@ namespace GameServer
             if (session.Role != null)
             {
                 Show(session, WorldUnits(session.Role.SceneId));
+                PlayingEntered(session);
             }
         }
 
@@ -66,14 +67,14 @@ namespace GameServer
             Send(session, MsgNo.SpaceVisibleTrap, visible);
         }
 
-        // FIGHT_ATTACK_RLY: the role's attack is played back to it (its unit's attack reply), each
+        // FIGHT_ATTACK_RLY: the role pays the skill's MP, its attack is played back to it (its unit's attack reply), each
         // living monster it hits loses phy_attack - phy_defense HP (at least 1) and strikes back the
-        // same way; a monster at 0 HP dies (the kill counts for quests) and another takes its place.
+        // same way; a monster at 0 HP dies (the kill gives exp and counts for quests) and another takes its place.
         private void OnFightAttackRly(Session session, MsgBody mb)
         {
             Role role = session.Role;
             FightAttackRly attack = mb.GetValue<FightAttackRly>(MsgNo.FightAttackRly);
-            if (role == null || attack.attacker_id != role.Id || RoleHp(role) <= 0)
+            if (role == null || attack.attacker_id != role.Id || RoleHp(role) <= 0 || !PaySkill(session, role, attack.phase_id))
             {
                 return;
             }
@@ -117,7 +118,9 @@ namespace GameServer
                 Send(session, MsgNo.SpaceExitTrap, exit);
                 units.Remove(unit);
                 Show(session, new List<WorldUnit> { Spawn(units, unit.Type, unit.Info.classes, unit.Pos) });
+                KillExp(session, role, unit);
                 QuestEvent(session, (int)Lannono.Logic.EvtType.FightDie, unit.Info.classes, 1);
+                PlayingKill(session, unit.Info.classes);
             }
         }
 
@@ -127,6 +130,7 @@ namespace GameServer
             int hp = System.Math.Max(0, RoleHp(role) - damage);
             _roleHp[role.Id] = hp;
             SendHp(session, role.Id, hp);
+            WearDurability(session, role, 1);
             if (hp == 0)
             {
                 FightHitTrap die = new FightHitTrap();
@@ -164,7 +168,7 @@ namespace GameServer
         }
 
         // SpaceTransferReq (an NPC's teleport) -> SpaceTransferTrap, paid with the portal's money cost;
-        // a role short of it stays where it is.
+        // a role short of it stays where it is (its money again, status MoneyUnenough).
         private void OnSpaceTransferReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -179,6 +183,7 @@ namespace GameServer
                 MoneyInfo money = role.Info.money_infos.Find(m => m.m_type == cost.param);
                 if (cost.type == (int)GenralType.Money && (money == null || money.m_val < cost.val))
                 {
+                    SendMoney(session, role, (int)ErrorCode.MoneyUnenough);
                     return;
                 }
             }
@@ -283,11 +288,12 @@ namespace GameServer
                     QuestCompleteTrap complete = new QuestCompleteTrap();
                     complete.quest_id = quest.data_id;
                     Send(session, MsgNo.QuestCompleteTrap, complete);
+                    ActiveQuestDone(session, data);
                 }
             }
         }
 
-        // QuestCommitReq -> the quest's exp and money on the role (RoleInfoTrap), then QuestCommitRes:
+        // QuestCommitReq -> the quest's exp and money on the role (RoleInfoTrap), its items in the bag, then QuestCommitRes:
         // a completed quest is handed in and leaves the role's list.
         private void OnQuestCommitReq(Session session, MsgBody mb)
         {
@@ -311,6 +317,14 @@ namespace GameServer
                 }
                 money.m_val += reward.val;
             }
+            // The award items of the role's class, or of every class (type 0, the client's universalClasses).
+            foreach (TypeParamVal award in data.items)
+            {
+                if (award.type == 0 || award.type == role.Info.classes)
+                {
+                    GiveItem(session, role, award.param, award.val, false);
+                }
+            }
             RoleInfoTrap info = new RoleInfoTrap();
             info.role_infos.Add(role.Info);
             Send(session, MsgNo.RoleInfoTrap, info);
@@ -318,6 +332,7 @@ namespace GameServer
             QuestCommitRes res = new QuestCommitRes();
             res.quest_id = quest.data_id;
             Send(session, MsgNo.QuestCommitRes, res);
+            QuestEvent(session, (int)Lannono.Logic.EvtType.QuestCommit, 0, 1);
 
             // The next quest of the same type in the table, if the role may take it, is offered.
             Done(role).Add(quest.data_id);
@@ -389,7 +404,7 @@ namespace GameServer
         }
 
         // A new NPC or monster of the data id at pos, added to units. Monsters have the server's own
-        // values: 100 HP, attack 60, defence 20.
+        // values, by the level of their row (MonsterAttr).
         private WorldUnit Spawn(List<WorldUnit> units, SpaceEntityType type, int dataId, Vec3 pos)
         {
             WorldUnit unit = new WorldUnit();
@@ -401,9 +416,7 @@ namespace GameServer
             unit.Attr = NewAttr(unit.Info.id);
             if (type == SpaceEntityType.Monster)
             {
-                unit.Attr.max_hp = 100;
-                unit.Attr.phy_attack = 60;
-                unit.Attr.phy_defense = 20;
+                MonsterAttr(unit);
             }
             unit.Hp = unit.Attr.max_hp;
             unit.Pos = pos;
