@@ -1,6 +1,6 @@
 // The host example: does what the Unity host does for the hot-fix assembly (starts it and runs its frames) and
 // reads the player's input from standard input, one command a line:
-//   click PATH | type PATH TEXT | show | wait N | key K N | quit      (PATH: names from the UI root joined by '/')
+//   click PATH | type PATH TEXT | show | wait N | key K N | slide PATH VALUE | quit      (PATH: names from the UI root joined by '/')
 using System;
 using System.Collections.Concurrent;
 using System.Text;
