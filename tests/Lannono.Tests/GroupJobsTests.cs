@@ -151,6 +151,31 @@ namespace Lannono.Tests
         }
 
         [Fact]
+        public async Task J27_AMemberKickedByItsCaptainIsToldAndHasNoTeam()
+        {
+            using (var host = await SocialJobsTests.LiveHost.InWorld("t5"))
+            using (var eve = new SocialJobsTests.OtherPlayer("t5e"))
+            {
+                // eve leads a team that takes whoever applies; the host joins it from the menu of eve's chat line.
+                eve.Send(MsgNo.TeamCreateNtf, new TeamCreateNtf { team_config = new TeamConfig { name = "Foxes", is_auto_agree = true } });
+                eve.Receive<TeamJoinTrap>(MsgNo.TeamJoinTrap);
+                eve.Chat(ChannelType.World, "join us");
+                string[] joined = await host.Run("click " + Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30",
+                                                 "click " + Hud + "/ChatMainWidget(Clone)/bg/input/content/ScrollView/Content/ChatMainItem(Clone)/other/Text_name/Button", "wait 10",
+                                                 "click Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)#6", "wait 60", "click " + TeamTab, "wait 30", "show");
+                eve.Send(MsgNo.TeamKickoffNtf, new TeamKickoffNtf { kickoffed_id = eve.Receive<TeamJoinTrap>(MsgNo.TeamJoinTrap).joiner_id });
+                string[] kicked = await host.Finish("wait 60", "show");
+
+                Assert.Contains(HudTeam + "/haveTeam/Container/TeamWidgetTeammate(Clone)/Text_name  \"Hero_t5e\"", joined[0]);
+                Assert.Contains(HudTeam + "/haveTeam/Container/TeamWidgetTeammate(Clone)#2/Text_name  \"Hero_t5\"", joined[0]);
+                // Kicked: the host is told so and its HUD shows no team.
+                Assert.Contains("Canvas/Top/MessageBox(Clone)/Panel/Content  \"ui_team_kickouttips\"", kicked[0]);
+                Assert.Contains(HudTeam + "/noTeam/createTeam", kicked[0]);
+                Assert.DoesNotContain(HudTeam + "/haveTeam", kicked[0]);
+            }
+        }
+
+        [Fact]
         public async Task J27_ARecruitingTeamIsListedJoinedFromItsCaptainsMenuHandedOverAndItsMemberKicked()
         {
             const string Rows = Hud + "/ChatMainWidget(Clone)/bg/input/content/ScrollView/Content/ChatMainItem(Clone)";

@@ -382,6 +382,10 @@ namespace Lannono.Logic.Social.Team
                 TeamInfo = null;
                 TeamMembers.Clear();
                 TeamConfig = null;
+                // Only a kick-off tells a role that it left (leaving by itself goes by TeamLeaveNtf): the team
+                // screens hear it (TeamMessageMrg's kick-off prompt) and show no team.
+                EvtDispatcher.Dispatch(EvtType.TeamLeave, null);
+                EvtDispatcher.Dispatch(EventCmd.MAN_TEAM_CHANGE, null);
             }
             else if (TeamMembers.Contains(ntf.leaver_id))
             {
