@@ -516,7 +516,7 @@ namespace GameServer
             Send(session, MsgNo.TeamApplyRes, res);
         }
 
-        // The role applies to the team (null: none is left out).
+        // The role applies to the team (null: a team gone, nothing to do).
         private void ApplyTo(ServerTeam team, Role role, TeamApplyRes res)
         {
             if (team == null || _teamOf.ContainsKey(role.Id))
