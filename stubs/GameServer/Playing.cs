@@ -345,7 +345,9 @@ namespace GameServer
 
         // A monster the role killed: in a started run, killing the playing's target clears it. A tower floor with a
         // floor after it opens the way on (PlayingTowerNextFloorTrap); any other run finishes: the shown items into
-        // the bag, a try used, PlayingFinishTrap with the rewards, and the run counts for quests (PlayingLeave).
+        // the bag, a try used, PlayingFinishTrap with the rewards, and the run counts for quests (PlayingLeave). A
+        // cleared survival arena (Danluandou) run adds one to the role's match score (RoleInfoTrap), which the
+        // survival shop and the opening-server survival competition read.
         private void PlayingKill(Session session, int monsterId)
         {
             Role role = session.Role;
@@ -380,6 +382,11 @@ namespace GameServer
                 _triesUsed[key] = used + 1;
             }
             Send(session, MsgNo.PlayingFinishTrap, finish);
+            if (run.Row.category == (int)Lannono.DataMgr.PlayingCategory.Danluandou)
+            {
+                role.Info.match_exp++;
+                SendMoney(session, role);
+            }
             QuestEvent(session, (int)EvtType.PlayingLeave, run.Row.id, 1);
         }
 

@@ -22,6 +22,13 @@ namespace Lannono.Tests
         private const string OpenSuit = Hud + "/ButtonWidget(Clone)/Btn_openSuit";
         private const string Prompt = "Canvas/Top/PromptBox(Clone)/Text  ";
 
+        // A GM command typed in the chat and sent.
+        private static string[] Gm(string command)
+        {
+            string chat = Hud + "/ChatMainWidget(Clone)/bg/input";
+            return new[] { "type " + chat + "/InputField " + command, "click " + chat + "/btn_send", "wait 30" };
+        }
+
         private static readonly string[] ToOptions =
         {
             "click " + OpenOptions + "/btn_menu", "wait 30", "click " + OpenOptions + "/FunctionButton_UP/set", "wait 30",
@@ -152,9 +159,10 @@ namespace Lannono.Tests
         }
 
         // The lucky draw (5th tab) and the mystical shop (8th) take their price; the growth fund (7th) and a dear good are
-        // refused to a new role's 100 diamonds.
+        // refused to a new role's 100 diamonds. With diamonds and levels from GM commands the fund is bought and gives the
+        // gift of a level the role reached.
         [Fact]
-        public void J33_TheLuckyDrawAndTheMysticalShopTakeTheirPriceAndTooLittleMoneyIsRefused()
+        public void J33_TheLuckyDrawTheMysticalShopAndTheGrowthFundTakeTheirPriceTooLittleMoneyIsRefusedAndTheFundGivesTheLevelsReached()
         {
             string lucky = Top + "/LuckyWidget(Clone)/bg/bg2/pray";
             string fund = Top + "/GrowthFundWidget(Clone)/bg";
@@ -163,7 +171,10 @@ namespace Lannono.Tests
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j33m"), new[] { "click " + Welfare, "wait 60",
                 "click " + WelfareTab + "#5", "wait 60", "show", "click " + lucky + "/btn1", "wait 20", "show", "wait 300", "show",
                 "click " + WelfareTab + "#7", "wait 60", "click " + fund + "/title/btn", "wait 30", "show",
-                "click " + WelfareTab + "#8", "wait 60", "click " + shop + "/btn", "wait 30", "show", "click " + shop + "#4/btn", "wait 30", "show" });
+                "click " + WelfareTab + "#8", "wait 60", "click " + shop + "/btn", "wait 30", "show", "click " + shop + "#4/btn", "wait 30", "show",
+                "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "click " + Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30" },
+                Gm("-AddPoint 1000"), Gm("-SetLevel 15"), new[] { "click " + Welfare, "wait 60", "click " + WelfareTab + "#7", "wait 60",
+                "click " + fund + "/title/btn", "wait 30", "show", "click " + fund + "/scroll/content/GrowthFundTabWidget(Clone)/btns/get", "wait 30", "show" });
 
             Assert.Contains(lucky + "/keyInfo/luckyCount  \"1000\"", screens[0]);
             Assert.Contains(lucky + "/consumeOnce/luckyCount  \"100\"", screens[0]);
@@ -183,18 +194,36 @@ namespace Lannono.Tests
             Assert.Contains(Prompt + "\"MoneyUnenough\"", screens[5]);
             Assert.Contains(money + "/text  \"80\"", screens[5]);
             Assert.DoesNotContain(shop + "#4/btn/cantBuy", screens[5]);
+            // Given 1000 diamonds and level 15: the fund is bought (the buy button masked), the level-10 gift can be taken.
+            string gift = fund + "/scroll/content/GrowthFundTabWidget(Clone)";
+            Assert.Contains(money + "/text  \"80\"", screens[6]);
+            Assert.Contains(fund + "/title/btn/mask", screens[6]);
+            Assert.Contains(gift + "/limintText  \"10ui_text_level\"", screens[6]);
+            Assert.Contains(gift + "/btns/get", screens[6]);
+            // Its rebate (50% of the price) comes as gift money once and it is listed taken, after level 20, which is not
+            // reached and stays locked, and level 30.
+            Assert.Contains(Prompt + "\"ui_rolemsg_addmoney 500 ui_money_mtcoupon\"", screens[7]);
+            Assert.DoesNotContain("/btns/get", screens[7]);
+            Assert.Contains(gift + "/limintText  \"20ui_text_level\"", screens[7]);
+            Assert.Contains(gift + "/btns/no/text  \"ui_welfare_lv_lvlow\"", screens[7]);
+            Assert.Contains(gift + "#3/limintText  \"10ui_text_level\"", screens[7]);
+            Assert.Contains(gift + "#3/btns/received", screens[7]);
         }
 
-        // The fighting-compare (2nd) and survival-competition (3rd) tabs of the opening-server activity.
+        // The fighting-compare (2nd) and survival-competition (3rd) tabs of the opening-server activity; the survival
+        // competition counts the role's match score, which a cleared survival arena run raises.
         [Fact]
-        public void J34_AFightingCompareGiftThePowerReachedIsClaimedOnceAndTheSurvivalGiftsStayBelowTarget()
+        public void J34_AFightingCompareGiftThePowerReachedAndASurvivalGiftTheArenaScoreReachedAreClaimedOnce()
         {
             string tabs = Top + "/OpenSuitWidget(Clone)/element/ScrollView/Content/OpenSuitMenuBtn(Clone)";
             string fight = Top + "/FightingCompareWidget(Clone)/bg/scroll/content/OpenSuitGiftWidget(Clone)";
             string survival = Top + "/SurvivalCompetitionWidget(Clone)/bg/scroll/content/OpenSuitGiftWidget(Clone)";
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j34f"), new[] { "click " + OpenSuit, "wait 60",
                 "click " + tabs + "#2", "wait 60", "show", "click " + fight + "/btns/get", "wait 30", "show",
-                "click " + tabs + "#3", "wait 60", "show" }).Select(Unnumbered).ToArray();
+                "click " + tabs + "#3", "wait 60", "show", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" },
+                PlayingJobsTests.ToGuard, PlayingJobsTests.Enter("#4", 1300), PlayingJobsTests.KillTheBoss,
+                new[] { "click " + PlayingJobsTests.Clearing + "/accept", "wait 200", "click " + OpenSuit, "wait 60", "click " + tabs + "#3", "wait 60", "show",
+                "click " + survival + "/btns/get", "wait 30", "show" }).Select(Unnumbered).ToArray();
 
             // A new role's power is 100: the 100 gift can be taken, the 1000 one is below target.
             int power100 = screens[0].IndexOf(fight + "/limintText  \"100ui_phase_open_suit_attack\"");
@@ -207,6 +236,16 @@ namespace Lannono.Tests
             Assert.Contains(survival + "/limintText  \"1ui_phase_open_suit_dungeOn\"", screens[2]);
             Assert.DoesNotContain(survival + "/btns/get", screens[2]);
             Assert.DoesNotContain("ui_integral_reach", screens[2]);
+            // The arena won once: the score is 1, the gift of 1 can be taken, the one of 3 is below target.
+            int score1 = screens[3].IndexOf(survival + "/limintText  \"1ui_phase_open_suit_dungeOn\"");
+            int get = screens[3].IndexOf(survival + "/btns/get");
+            Assert.True(score1 >= 0 && score1 < get && get < screens[3].IndexOf(survival + "/limintText  \"3ui_phase_open_suit_dungeOn\""));
+            Assert.Contains(survival + "/tipsText  \"ui_integral_reach\"", screens[3]);
+            Assert.Contains(survival + "/btns/no/text  \"ui_phase_open_suit_belowTarget\"", screens[3]);
+            // Claimed: its prize reaches the bag and it is listed taken, after the locked ones.
+            Assert.Contains(Prompt + "\"ui_rolemsg_additem item_amulet_jade * 1\"", screens[4]);
+            Assert.DoesNotContain(survival + "/btns/get", screens[4]);
+            Assert.True(screens[4].IndexOf(survival + "/btns/received") > screens[4].IndexOf(survival + "/limintText  \"5ui_phase_open_suit_dungeOn\""));
         }
 
         // The pray tab (2nd of the activity): gold pays each pray, the prays add up to the luck value and its boxes.

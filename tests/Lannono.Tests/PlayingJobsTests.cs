@@ -23,25 +23,25 @@ namespace Lannono.Tests
         private const string Dialog = "Canvas/Middle/LayoutDialogWidget(Clone)/DialogWidget(Clone)";
         private const string DialogButton = Dialog + "/dialoginfo/button/npc/NPCDialogDefaultTab(Clone)";
         private const string Target = Hud + "/ButtonWidget(Clone)/PlayingTargetWidget(Clone)/bg";
-        private const string Clearing = "Canvas/Middle/LayoutClearingWidget(Clone)/ClearingWidget(Clone)";
+        internal const string Clearing = "Canvas/Middle/LayoutClearingWidget(Clone)/ClearingWidget(Clone)";
         private const string Goals = Top + "/DailyGoalsWidget(Clone)";
         private const string FirstBox = Goals + "/RewardPlate/ActiveReward/ActiveBoxs/DailyGoalsAwardWidget(Clone)/getBtn";
         private const string InfoCount = Top + "/RoleInfoWidget(Clone)/ScrollView/Viewport/Content/RoleInfoGridWidget(Clone)#4";
 
         // The adventure panel's gold challenge tab: its start button walks to the dungeon guard, whose dialog opens.
-        private static readonly string[] ToGuard =
+        internal static readonly string[] ToGuard =
         {
             "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30", "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait 400",
         };
 
         // At the guard: the dungeon's button (first: the cave, second: the nest), then "enter" on its dialog.
-        private static string[] Enter(string button, int wait)
+        internal static string[] Enter(string button, int wait)
         {
             return new[] { "click " + DialogButton + button, "wait 30", "click " + DialogButton, "wait " + wait };
         }
 
         // In the cave: the target switch picks its boss, and the attack key hits it until it dies.
-        private static readonly string[] KillTheBoss =
+        internal static readonly string[] KillTheBoss =
             new[] { "click " + Hud + "/SkillBoard(Clone)/bg_switch/btn_switch", "wait 30" }.Concat(Enumerable.Repeat(new[] { "key J 3", "wait 80" }, 8).SelectMany(k => k)).ToArray();
 
         // The clearing award accepted, and once out of battle the target HUD's leave button.
