@@ -111,11 +111,12 @@ namespace Lannono.Tests
                         "key D 30", "wait 10", "show", Auto, "wait 1000", "show", Auto, "wait 60", "show", "wait 300", "show" });
 
             Assert.Contains("quest_101_desc (0/3)", Text(screens[0], Quest));
-            Assert.Equal("5", Text(screens[0], HpPotion));
+            // The starting five potions and quest 100's award of five.
+            Assert.Equal("10", Text(screens[0], HpPotion));
             // Two slimes or more are dead and counted; below half HP (the tab's default) a potion was drunk.
             Assert.DoesNotContain("(0/3)", Text(screens[1], Quest));
             Assert.DoesNotContain("(1/3)", Text(screens[1], Quest));
-            Assert.NotEqual("5", Text(screens[1], HpPotion));
+            Assert.NotEqual("10", Text(screens[1], HpPotion));
             // Off: nothing more happens.
             Assert.Equal(Text(screens[2], Quest), Text(screens[3], Quest));
             Assert.Equal(Text(screens[2], RoleHp), Text(screens[3], RoleHp));
