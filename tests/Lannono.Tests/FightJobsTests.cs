@@ -39,12 +39,18 @@ namespace Lannono.Tests
         [Fact]
         public void J10_TheAttackButtonAndTheSkillKeyKillTheTargetForExpAndAPotionIsDrunkAtOnce()
         {
-            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("jf10"), ToField,
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("jf10"),
+                // The HP potion (the bag's first item) put on the potion bar from its tips.
+                new[] { "click " + LoginJobsTests.Menu + "/btn_menu", "wait 30", "click " + LoginJobsTests.Menu + "/FunctionButton_UP/bag", "wait 30",
+                        "click " + Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 5",
+                        "click Canvas/Top/BagTips(Clone)/ItemTips/ItemTips(Clone)/ButtonList/BtnItem(Clone)#3", "wait 5",
+                        "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" },
+                ToField,
                 new[] { "click " + Skills + "/bg_switch/btn_switch", "wait 30", "show",
                         Attack, "wait 100", Attack, "wait 100", Attack, "wait 100", "key J 2", "wait 100", "key J 2", "wait 100", "show",
                         "click " + Skills + "/Potion/btn_HP/icon", "show" });
 
-            // The switch selects the slime; five attacks (30 a hit) kill it (100 HP): its exp moves the bar. It hits back.
+            // The switch selects the slime; four of the five attacks (30 a hit) kill it (100 HP): its exp moves the bar. It hits back.
             Assert.Contains(TargetHead + "/Text_name  \"monster_slime\"", screens[0]);
             Assert.Contains(TargetHead + "/HpSlider/Text_percent  \"100%\"", screens[0]);
             Assert.Equal("0%", Text(screens[0], Exp));
@@ -108,19 +114,35 @@ namespace Lannono.Tests
                         "click " + QuestRow, "wait 400", "click " + Dialog + "/dialoginfo/closezone", "wait 30", "click " + QuestRow, "wait 100", QuestEnd, "wait 60",
                         "click " + QuestRow, "wait 100", DialogButton, "wait 30", DialogButton, "wait 30", QuestEnd, "wait 60",
                         // A few steps right, within the fight range of the slime.
-                        "key D 30", "wait 10", "show", Auto, "wait 1000", "show", Auto, "wait 60", "show", "wait 300", "show" });
+                        "key D 30", "wait 10", "show", Auto, "show", "wait 1500", "show", Auto, "wait 60", "show", "wait 300", "show" });
 
             Assert.Contains("quest_101_desc (0/3)", Text(screens[0], Quest));
-            // The starting five potions and quest 100's award of five.
-            Assert.Equal("10", Text(screens[0], HpPotion));
-            // Two slimes or more are dead and counted; below half HP (the tab's default) a potion was drunk.
-            Assert.DoesNotContain("(0/3)", Text(screens[1], Quest));
-            Assert.DoesNotContain("(1/3)", Text(screens[1], Quest));
-            Assert.NotEqual("10", Text(screens[1], HpPotion));
+            // Two slimes or more are dead and counted; below half HP (the tab's default) a potion (put on the potion bar
+            // as auto fight starts) was drunk.
+            Assert.DoesNotContain("(0/3)", Text(screens[2], Quest));
+            Assert.DoesNotContain("(1/3)", Text(screens[2], Quest));
+            Assert.True(int.Parse(Text(screens[2], HpPotion)) < int.Parse(Text(screens[1], HpPotion)));
             // Off: nothing more happens.
-            Assert.Equal(Text(screens[2], Quest), Text(screens[3], Quest));
-            Assert.Equal(Text(screens[2], RoleHp), Text(screens[3], RoleHp));
-            Assert.Equal(Text(screens[2], Exp), Text(screens[3], Exp));
+            Assert.Equal(Text(screens[3], Quest), Text(screens[4], Quest));
+            Assert.Equal(Text(screens[3], RoleHp), Text(screens[4], RoleHp));
+            Assert.Equal(Text(screens[3], Exp), Text(screens[4], Exp));
+        }
+
+        [Fact]
+        public void AMapTeleportAutoFightAndALogoutLogNoException()
+        {
+            HostRun run = HostRun.Play(LoginJobsTests.ToWorld("jf10e").Concat(ToField).Concat(new[]
+            {
+                Auto, "wait 200", Auto, "wait 30", "click " + LoginJobsTests.Menu + "/btn_menu", "wait 30", "click " + LoginJobsTests.Menu + "/FunctionButton_UP/set", "wait 30",
+                "click " + Top + "/OptionBaseWidget(Clone)/bg/bg_bottom/Button_login", "wait 100", "show",
+            }).ToArray());
+
+            // Back at the login; the old scene's main role is gone with its view, the selected slime shows its
+            // selection effect, and the potion counts are read from the bag.
+            Assert.Contains("Canvas/Middle/LayoutLogin(Clone)/Login(Clone)/StartBtn", run.Out);
+            Assert.DoesNotContain("Exception", run.Out + run.Err);
+            Assert.DoesNotContain("EffectHash key[", run.Out + run.Err);
+            Assert.DoesNotContain("EquipHash key[", run.Out + run.Err);
         }
     }
 }
