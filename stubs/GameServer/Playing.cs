@@ -208,8 +208,8 @@ namespace GameServer
         }
 
         // PlayingTeamReadyNtf -> every member is told each member's answer so far (PlayingTeamReadyRly: 0 for none yet,
-        // 1 ready, 2 refused); a refusal ends the
-        // round (PlayingTeamReadyErrorTrap naming who refused), and once every member is ready the team enters.
+        // 1 ready, 2 refused); a refusal ends the round (PlayingTeamReadyErrorTrap naming who refused), and once every
+        // member is ready the team enters.
         private void OnPlayingTeamReadyNtf(Session session, MsgBody mb)
         {
             PlayingTeamReadyNtf ntf = mb.GetValue<PlayingTeamReadyNtf>(MsgNo.PlayingTeamReadyNtf);
@@ -280,7 +280,11 @@ namespace GameServer
             }
             foreach (ulong id in waiting)
             {
-                Send(SessionOf(id), MsgNo.PlayingReadyTrap, new PlayingReadyTrap { join_count = waiting.Count });
+                Session other = SessionOf(id);
+                if (other != null)
+                {
+                    Send(other, MsgNo.PlayingReadyTrap, new PlayingReadyTrap { join_count = waiting.Count });
+                }
             }
             Send(session, MsgNo.PlayingReadyRes, new PlayingReadyRes { start_left_secs = PlayingGatherSecs + PlayingStartSecs });
             run.Start = new System.Threading.Timer(_ =>
