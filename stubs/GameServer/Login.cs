@@ -25,6 +25,7 @@ namespace GameServer
                 _accounts.Add(account.Name, account);
             }
             Play(session, account);
+            LeaveSight(session);
             session.Role = null;
 
             LoginRes res = new LoginRes();

@@ -259,6 +259,7 @@ namespace GameServer
         {
             lock (_lock)
             {
+                LeaveSight(session);
                 _sessions.Remove(session);
             }
         }

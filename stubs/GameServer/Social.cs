@@ -402,8 +402,7 @@ namespace GameServer
             SendMoney(session, role);
         }
 
-        // SPACE_MOTION_RLY: the role plays an emote; the other roles in its scene that play see it (the message for
-        // that role's unit).
+        // SPACE_MOTION_RLY: the role plays an emote; the other roles in its view see it (the message for that role's unit).
         private void OnSpaceMotionRly(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -413,12 +412,9 @@ namespace GameServer
             }
             SpaceMotionRly rly = mb.GetValue<SpaceMotionRly>(MsgNo.SpaceMotionRly);
             rly.id = role.Id;
-            foreach (Session other in _sessions)
+            foreach (Session other in InSight(session))
             {
-                if (other != session && other.Role != null && other.Role.SceneId == role.SceneId)
-                {
-                    Send(other, MsgNo.SpaceMotionRly, rly, role.Id);
-                }
+                Send(other, MsgNo.SpaceMotionRly, rly, role.Id);
             }
         }
 

@@ -39,6 +39,7 @@ namespace GameServer
             if (session.Role != null)
             {
                 Show(session, WorldUnits(session.Role.SceneId));
+                EnterSight(session);
                 PlayingEntered(session);
             }
         }

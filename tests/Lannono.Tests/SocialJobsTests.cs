@@ -144,6 +144,10 @@ namespace Lannono.Tests
             using (var host = await LiveHost.InWorld("j25g"))
             using (var bob = new OtherPlayer("j25h"))
             {
+                // Bob enters the host's scene: each is a unit on the other's client.
+                bob.Enter();
+                bob.Receive<SpaceVisibleTrap>(MsgNo.SpaceVisibleTrap);
+                Assert.Equal((int)SpaceEntityType.Role, bob.Receive<SpaceVisibleTrap>(MsgNo.SpaceVisibleTrap).visible_infos[0].entity_type);
                 const string Emotes = LoginJobsTests.Hud + "/ButtonWidget(Clone)/MotionButtonWidget(Clone)/bg/ScrollView/Content/MotionButton(Clone)";
                 // The emote grid: three emotes and empty cells to fill four rows of four; the second emote is played.
                 string[] screens = await host.Run(new[] { "click " + LoginJobsTests.Hud + "/ChatWidget(Clone)/mask/Btn_motion", "wait 30", "show",
@@ -166,6 +170,10 @@ namespace Lannono.Tests
                 Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ERR_SYSTEM\"", screens[2]);
                 Assert.Contains(LoginJobsTests.Hud + "/UIHead(Clone)/head/bg_Lv/Text_value  \"5\"", screens[3]);
                 Assert.Contains(Top + "/TopWidget(Clone)/ScrollView/Content/GoldItem(Clone)#2/text  \"1500\"", screens[4]);
+                // Bob's emote was played by his unit on the host's client (its view logs the animation).
+                bob.Send(MsgNo.SpaceMotionRly, new SpaceMotionRly { motion_id = 3 });
+                await host.Finish("wait 30");
+                Assert.Contains("动作:dance", host.Errors);
             }
         }
 
@@ -232,6 +240,12 @@ namespace Lannono.Tests
                 return Regex.Split(output.ToString(), "^Canvas$", RegexOptions.Multiline).Skip(1).ToArray();
             }
 
+            // What the host printed on its error stream, once it has quit.
+            public string Errors
+            {
+                get { return _errors.Result; }
+            }
+
             // Runs the last commands and quits.
             public async Task<string[]> Finish(params string[] commands)
             {
@@ -280,6 +294,14 @@ namespace Lannono.Tests
                 Send(MsgNo.SocialMappingIdReq, new SocialMappingIdReq { type = (int)SocialIdType.ROLE_NAME, name = name });
                 FoundId = Receive<SocialMappingIdRes>(MsgNo.SocialMappingIdRes).id;
                 Send(MsgNo.FriendAddNtf, new FriendAddNtf { role_id = FoundId });
+            }
+
+            // Enters its scene as the client does once the scene is loaded.
+            public void Enter()
+            {
+                Send(MsgNo.SpaceEnterReq, null);
+                Receive<SpaceEnterRes>(MsgNo.SpaceEnterRes);
+                Send(MsgNo.SpaceEnterCompletely, null);
             }
 
             public void Chat(ChannelType channel, string text)
