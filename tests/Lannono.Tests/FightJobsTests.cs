@@ -48,7 +48,9 @@ namespace Lannono.Tests
                 ToField,
                 new[] { "click " + Skills + "/bg_switch/btn_switch", "wait 30", "show",
                         Attack, "wait 100", Attack, "wait 100", Attack, "wait 100", "key J 2", "wait 100", "key J 2", "wait 100", "show",
-                        "click " + Skills + "/Potion/btn_HP/icon", "show" });
+                        "click " + Skills + "/Potion/btn_HP/icon", "show" },
+                // The other four are drunk: the last one leaves the bag, and its button shows none.
+                Enumerable.Repeat(new[] { "wait 60", "click " + Skills + "/Potion/btn_HP/icon" }, 4).SelectMany(c => c).Append("wait 60").Append("show").ToArray());
 
             // The switch selects the slime; four of the five attacks (30 a hit) kill it (100 HP): its exp moves the bar. It hits back.
             Assert.Contains(TargetHead + "/Text_name  \"monster_slime\"", screens[0]);
@@ -60,6 +62,7 @@ namespace Lannono.Tests
             Assert.Equal("5", Text(screens[1], HpPotion));
             Assert.Equal("4", Text(screens[2], HpPotion));
             Assert.Equal(int.Parse(Text(screens[1], RoleHp).TrimEnd('%')) + 10, int.Parse(Text(screens[2], RoleHp).TrimEnd('%')));
+            Assert.Equal("0", Text(screens[3], HpPotion));
         }
 
         [Fact]

@@ -112,6 +112,7 @@ namespace Lannono.UI.Fight
             EvtDispatcher.Register((int)Proto.EventId.EVENT_ON_CHANGE_SKILL_PAGE, OnChangeSkillPage);
             EvtDispatcher.Register((int)Proto.EventId.EVENT_ON_CHANGE_SKILL_SLOT, OnChangeSkillSlot);
             EvtDispatcher.Register((int)Proto.EventId.EVENT_ITEM_SKILL_BAR_UPDATE, SetPotionPic);
+            EvtDispatcher.Register(EventID.Item.ITEM_DELETE, SetPotionPic);
             EvtDispatcher.Register((int)Proto.EventId.EVENT_AFTER_USE_SKILL, OnUseSkill,Helper.MainRole.Id);
             // A key's release casts as the button's release does.
             Singleton<InputManager>.Instance.InputButtonUp += OnInputButtonUp;
@@ -312,6 +313,7 @@ namespace Lannono.UI.Fight
             EvtDispatcher.Remove((int)Proto.EventId.EVENT_ON_CHANGE_SKILL_PAGE, OnChangeSkillPage);
             EvtDispatcher.Remove((int)Proto.EventId.EVENT_ON_CHANGE_SKILL_SLOT, OnChangeSkillSlot);
             EvtDispatcher.Remove((int)Proto.EventId.EVENT_ITEM_SKILL_BAR_UPDATE, SetPotionPic);
+            EvtDispatcher.Remove(EventID.Item.ITEM_DELETE, SetPotionPic);
             EvtDispatcher.Remove((int)Proto.EventId.EVENT_AFTER_USE_SKILL, OnUseSkill,Helper.MainRole.Id);
             Singleton<InputManager>.Instance.InputButtonUp -= OnInputButtonUp;
         }
