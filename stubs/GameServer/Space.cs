@@ -1,7 +1,6 @@
 // Stand-in for the game server: entering the role's scene and following its moves; the roles in one scene see each other.
 using System.Collections.Generic;
 using Herm;
-using Lannono.Proto.Com;
 using Lannono.Proto.CS;
 
 namespace GameServer
