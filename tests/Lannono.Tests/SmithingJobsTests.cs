@@ -175,13 +175,16 @@ namespace Lannono.Tests
                         "click " + Menu + "/FunctionButton_UP/rank", "wait 60",
                         "click " + Top + "/RankList(Clone)/bg/ScrollView/Content/RankItem(Clone)", "wait 20", "show",
                         "click Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)#2", "wait 60",
-                        "click " + Top + "/EquipPanelWidget(Clone)/panel/weapon/BagGridWidget(Clone)", "wait 10", "show" });
+                        "click " + Top + "/EquipPanelWidget(Clone)/panel/weapon/BagGridWidget(Clone)", "wait 10", "show",
+                        "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#2", "wait 30", "show" });
 
             Assert.Contains(Top + "/RankList(Clone)/bg/ScrollView/Content/RankItem(Clone)/Text_name  \"Hero_js21v\"", screens[0]);
             Assert.Contains("Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)#2/Text  \"ui_menu_charactor\"", screens[0]);
             // His weapon's tips: the server answered with his equipment.
             Assert.Contains(Tips + "/Name  \"<color=ui_color_qtgreen>equip_ds_weapon</color>\"", screens[1]);
             Assert.Contains(Tips + "/ScrollView/Viewport/Content/base_0  \"ui_attr_at_physicattackpower+20\"", screens[1]);
+            // His amulet tab: its bars, beside his attributes.
+            Assert.Contains(Top + "/AmuletPanelWidget(Clone)/bg/ScrollView/Viewport/Content/AmuletBarWidget(Clone)", screens[2]);
         }
 
         [Fact]

@@ -12,8 +12,8 @@ namespace Lannono.UI.Base
     /// A UI panel or part made from a prefab. Create instantiates it and runs Awake and OnEnable;
     /// PushLayout, SinkWidget and the other layout calls place it in WidgetMgr's layout stack.
     /// GetWidget returns the live widget of the type that was created last.
-    /// OnRefresh runs when the widget is shown (OnEnable, or newly sunk into a layout) and when a
-    /// message listed by GetRegisterMsg arrives while it is active.
+    /// OnRefresh runs when the widget is newly sunk into a layout and when a message listed by
+    /// GetRegisterMsg arrives while it is active; a widget that refreshes on OnEnable says so itself.
     /// </summary>
     public class Widget<T> : UIMonoBehaviour where T : Widget<T>, new()
     {
@@ -222,11 +222,6 @@ namespace Lannono.UI.Base
         /// </summary>
         protected virtual void OnRiseWidget()
         {
-        }
-
-        public override void OnEnable()
-        {
-            OnRefresh();
         }
 
         public override void Destroying()
