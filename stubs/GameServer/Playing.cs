@@ -1,5 +1,5 @@
 // Stand-in for the game server: dungeons (ready, team ready, start, finish, leave, tower floors, tries, boss list,
-// fight reports) and the daily goals' activeness and its awards.
+// fight reports, guild city revenue) and the daily goals' activeness and its awards.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +23,7 @@ namespace GameServer
         public int FromScene;
         public Vec3 FromPos;
         public bool Started;
+        // The timer of the run's start, or of its close after its finish.
         public System.Threading.Timer Start;
         public bool Cleared;
         public int Kills;
@@ -40,6 +41,7 @@ namespace GameServer
         private static readonly Lazy<List<PlayingData>> _playingRows = new Lazy<List<PlayingData>>(() => ServerData.Read<PlayingData>("PlayingHash"));
         private static readonly Lazy<List<PlayingMapData>> _playingMapRows = new Lazy<List<PlayingMapData>>(() => ServerData.Read<PlayingMapData>("PlayingMapHash"));
         private static readonly Lazy<List<PlayingTriesLimitData>> _triesRows = new Lazy<List<PlayingTriesLimitData>>(() => ServerData.Read<PlayingTriesLimitData>("PlayingTriesLimit"));
+        private static readonly Lazy<int> _finishWait = new Lazy<int>(() => ServerData.Read<MiscData>("MiscHash").Find(m => m.key == "WaitForPlayingFinishTime").value);
         private static readonly Lazy<List<QuestActiveAwardData>> _activeAwardRows = new Lazy<List<QuestActiveAwardData>>(() => ServerData.Read<QuestActiveAwardData>("QuestActiveAward"));
 
         // The run each role is in, by role id.
@@ -392,6 +394,25 @@ namespace GameServer
                 SendMoney(session, role);
             }
             QuestEvent(session, (int)EvtType.PlayingLeave, run.Row.id, 1);
+            // A free-for-all or ghost town run's screen, with its leave button, goes on its finish: the server closes
+            // the run WaitForPlayingFinishTime seconds later (the scene change clears the clearing's layout) and takes
+            // the role back where it came from (LeavePlayingRes), if it is still in it.
+            if (run.Row.category == (int)Lannono.DataMgr.PlayingCategory.Danluandou || run.Row.category == (int)Lannono.DataMgr.PlayingCategory.GhostTown)
+            {
+                run.Start = new System.Threading.Timer(_ =>
+                {
+                    lock (_lock)
+                    {
+                        RolePlaying now;
+                        if (_inPlaying.TryGetValue(role.Id, out now) && now == run)
+                        {
+                            _inPlaying.Remove(role.Id);
+                            Send(session, MsgNo.LeavePlayingRes, null);
+                            MoveRole(session, run.FromScene, run.FromPos);
+                        }
+                    }
+                }, null, _finishWait.Value * 1000, System.Threading.Timeout.Infinite);
+            }
         }
 
         // The tower floor after the playing (the next id of the same category), or null.
@@ -455,6 +476,20 @@ namespace GameServer
                 res.playing_weekly_count = TriesLeft(session.Role, row, true);
             }
             Send(session, MsgNo.PlayingCountGetRes, res);
+        }
+
+        // PlayingGetCityGuildAwardListReq -> the revenue of the cities the role's guild holds. A city is held by the
+        // guild that won its siege (a GongChengZhan playing); the data has none, so no guild holds a city and the list
+        // is empty.
+        private void OnPlayingGetCityGuildAwardListReq(Session session, MsgBody mb)
+        {
+            Send(session, MsgNo.PlayingGetCityGuildAwardListRes, new PlayingGetCityGuildAwardListRes());
+        }
+
+        // PlayingGetCityGuildAwardReq -> with no city revenue to take, the claim is refused (OpenBox_Id_Invalid).
+        private void OnPlayingGetCityGuildAwardReq(Session session, MsgBody mb)
+        {
+            Send(session, MsgNo.PlayingGetCityGuildAwardRes, null, 0, (int)ErrorCode.OpenBox_Id_Invalid);
         }
 
         // PlayingBossReq -> the boss of the playing and the milliseconds until it is back: 0, since the stand-in

@@ -169,6 +169,8 @@ namespace GameServer
             _handlers[MsgNo.PlayingCountGetReq] = OnPlayingCountGetReq;
             _handlers[MsgNo.PlayingBossReq] = OnPlayingBossReq;
             _handlers[MsgNo.PlayingFightReportGetReq] = OnPlayingFightReportGetReq;
+            _handlers[MsgNo.PlayingGetCityGuildAwardListReq] = OnPlayingGetCityGuildAwardListReq;
+            _handlers[MsgNo.PlayingGetCityGuildAwardReq] = OnPlayingGetCityGuildAwardReq;
             _handlers[MsgNo.EquipRefineNewReq] = OnEquipRefineNewReq;
             _handlers[MsgNo.EquipRefineUpgradeReq] = OnEquipRefineUpgradeReq;
             _handlers[MsgNo.EquipRefineDeleteReq] = OnEquipRefineDeleteReq;

@@ -116,12 +116,12 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J18_TheArenaGathersItsPlayersWhereTheyStandAndOneWhoCancelsStaysOut()
+        public void J18_TheArenaGathersItsPlayersWhereTheyStandOneWhoCancelsStaysOutAndAWonArenaTakesTheRoleBack()
         {
             const string JoinCount = Hud + "/ButtonWidget(Clone)/PlayingJoinCountWidget(Clone)/bg";
             string[] screens = Play(ToWorld("p18a"), ToGuard, Enter("#4", 30), new[] { "show", "click " + JoinCount + "/cancel", "wait 1300", "show" },
                 new[] { "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30", "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait 100" },
-                Enter("#4", 1300), new[] { "show" });
+                Enter("#4", 1300), new[] { "show" }, KillTheBoss, new[] { "show", "click " + Clearing + "/accept", "wait 200", "show", "wait 1100", "show" });
 
             Assert.Contains(JoinCount + "/title  \"playing_arena\"", screens[0]);
             Assert.Contains(JoinCount + "/count/Text  \"1\"", screens[0]);
@@ -133,6 +133,13 @@ namespace Lannono.Tests
             // Waited out: the arena took the role in.
             Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[2]);
             Assert.Contains(Hud + "/ButtonWidget(Clone)/SurvivalArenaWidget(Clone)/bg/leave/Text  \"ui_playing_leave\"", screens[2]);
+            // Won: its clearing shows the award; accepted, the arena's screen is gone, and the arena then closes and takes
+            // the role back.
+            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[3]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[4]);
+            Assert.DoesNotContain("SurvivalArenaWidget", screens[4]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[5]);
+            Assert.DoesNotContain("ClearingWidget", screens[5]);
         }
 
         [Fact]
