@@ -70,13 +70,6 @@ namespace GameServer
             return _roleMp.TryGetValue(role.Id, out mp) ? mp : role.Attr.max_mp;
         }
 
-        private static void SendAttr(Session session, ulong unitId, AttrType type, int val)
-        {
-            FightAttrTrap attrs = new FightAttrTrap();
-            attrs.attrs.Add(new TypeVal { type = (int)type, val = val });
-            Send(session, MsgNo.FightAttrTrap, attrs, unitId);
-        }
-
         // The killer gains the monster's exp; at the exp of its level the role goes up a level (RoleInfoTrap).
         private void KillExp(Session session, Role role, WorldUnit monster)
         {
@@ -105,7 +98,7 @@ namespace GameServer
             if (buff.effect.type == (int)FightEffectType.FEFFECT_ADD_HP)
             {
                 _roleHp[role.Id] = Math.Min(role.Attr.max_hp, RoleHp(role) + buff.effect.param * num);
-                SendHp(session, role.Id, _roleHp[role.Id]);
+                SendAttr(session, role.Id, AttrType.Hp, _roleHp[role.Id]);
             }
             else if (buff.effect.type == (int)FightEffectType.FEFFECT_ADD_MP)
             {
@@ -158,16 +151,11 @@ namespace GameServer
                 }
                 if (point != null)
                 {
-                    role.Pos = new Vec3 { x = point.x, y = point.y, z = point.z };
-                    SpaceTransferTrap trap = new SpaceTransferTrap();
-                    trap.scene_id = role.SceneId;
-                    trap.pos = role.Pos;
-                    trap.angle = role.Angle;
-                    Send(session, MsgNo.SpaceTransferTrap, trap, role.Id);
+                    MoveRole(session, role.SceneId, new Vec3 { x = point.x, y = point.y, z = point.z });
                 }
             }
             _roleHp[role.Id] = role.Attr.max_hp;
-            SendHp(session, role.Id, role.Attr.max_hp);
+            SendAttr(session, role.Id, AttrType.Hp, role.Attr.max_hp);
         }
 
         // MSG_CS_BATTLE_RESTART (the HUD's jump button, which shows the death screen at once): the role gives up

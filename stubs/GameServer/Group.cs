@@ -40,8 +40,6 @@ namespace GameServer
         private readonly List<ServerTeam> _teams = new List<ServerTeam>();
         private readonly Dictionary<ulong, ServerTeam> _teamOf = new Dictionary<ulong, ServerTeam>();
         private int _nextTeamId = 1;
-        // Most members of a team (MiscHash teamMaxCount).
-        private static readonly Lazy<int> _teamMax = new Lazy<int>(() => ServerData.Read<MiscData>("MiscHash").Find(m => m.key == "teamMaxCount").value);
         private static readonly Lazy<List<GuildData>> _guildRows = new Lazy<List<GuildData>>(() => ServerData.Read<GuildData>("GuildHash"));
         // Per role: its guild contribution, guild quest and guild awards taken.
         private readonly Dictionary<ulong, RoleInfoAlways> _always = new Dictionary<ulong, RoleInfoAlways>();
@@ -523,7 +521,7 @@ namespace GameServer
             {
                 return;
             }
-            if (team.Members.Count >= _teamMax.Value)
+            if (team.Members.Count >= _misc.Value["teamMaxCount"])
             {
                 res.fail_rets.Add(new ApplyFailRet { ret = (int)ErrorCode.TeamMemberFull });
             }
@@ -609,7 +607,7 @@ namespace GameServer
             {
                 return;
             }
-            if (ntf.is_agree && !_teamOf.ContainsKey(ntf.applyer_id) && team.Members.Count < _teamMax.Value)
+            if (ntf.is_agree && !_teamOf.ContainsKey(ntf.applyer_id) && team.Members.Count < _misc.Value["teamMaxCount"])
             {
                 JoinTeam(team, ntf.applyer_id);
             }
@@ -642,7 +640,7 @@ namespace GameServer
         {
             TeamBeInvitedReq req = mb.GetValue<TeamBeInvitedReq>(MsgNo.TeamBeInvitedReq);
             ServerTeam team = _teams.Find(t => t.Info.id == req.team_id);
-            if (req.is_agree && session.Role != null && team != null && !_teamOf.ContainsKey(session.Role.Id) && team.Members.Count < _teamMax.Value)
+            if (req.is_agree && session.Role != null && team != null && !_teamOf.ContainsKey(session.Role.Id) && team.Members.Count < _misc.Value["teamMaxCount"])
             {
                 JoinTeam(team, session.Role.Id);
             }

@@ -41,7 +41,6 @@ namespace GameServer
         private static readonly Lazy<List<PlayingData>> _playingRows = new Lazy<List<PlayingData>>(() => ServerData.Read<PlayingData>("PlayingHash"));
         private static readonly Lazy<List<PlayingMapData>> _playingMapRows = new Lazy<List<PlayingMapData>>(() => ServerData.Read<PlayingMapData>("PlayingMapHash"));
         private static readonly Lazy<List<PlayingTriesLimitData>> _triesRows = new Lazy<List<PlayingTriesLimitData>>(() => ServerData.Read<PlayingTriesLimitData>("PlayingTriesLimit"));
-        private static readonly Lazy<int> _finishWait = new Lazy<int>(() => ServerData.Read<MiscData>("MiscHash").Find(m => m.key == "WaitForPlayingFinishTime").value);
         private static readonly Lazy<List<QuestActiveAwardData>> _activeAwardRows = new Lazy<List<QuestActiveAwardData>>(() => ServerData.Read<QuestActiveAwardData>("QuestActiveAward"));
 
         // The run each role is in, by role id.
@@ -315,18 +314,6 @@ namespace GameServer
             MoveRole(session, scene.id, point == null ? role.Pos : new Vec3 { x = point.x, y = point.y, z = point.z });
         }
 
-        private static void MoveRole(Session session, int sceneId, Vec3 pos)
-        {
-            Role role = session.Role;
-            role.SceneId = sceneId;
-            role.Pos = pos;
-            SpaceTransferTrap trap = new SpaceTransferTrap();
-            trap.scene_id = sceneId;
-            trap.pos = pos;
-            trap.angle = role.Angle;
-            Send(session, MsgNo.SpaceTransferTrap, trap, role.Id);
-        }
-
         // The scene is loaded: a run waiting in this scene starts PlayingStartSecs later (PlayingStartTrap), if the
         // role is still in it.
         private void PlayingEntered(Session session)
@@ -411,7 +398,7 @@ namespace GameServer
                             MoveRole(session, run.FromScene, run.FromPos);
                         }
                     }
-                }, null, _finishWait.Value * 1000, System.Threading.Timeout.Infinite);
+                }, null, _misc.Value["WaitForPlayingFinishTime"] * 1000, System.Threading.Timeout.Infinite);
             }
         }
 

@@ -97,7 +97,7 @@ namespace GameServer
                 unit.Hp = System.Math.Max(0, unit.Hp - hit.damage);
                 hit.is_dead = unit.Hp == 0;
                 hits.hit_infos.Add(hit);
-                SendHp(session, unit.Info.id, unit.Hp);
+                SendAttr(session, unit.Info.id, AttrType.Hp, unit.Hp);
                 if (hit.is_dead)
                 {
                     dead.Add(unit);
@@ -130,7 +130,7 @@ namespace GameServer
         {
             int hp = System.Math.Max(0, RoleHp(role) - damage);
             _roleHp[role.Id] = hp;
-            SendHp(session, role.Id, hp);
+            SendAttr(session, role.Id, AttrType.Hp, hp);
             WearDurability(session, role, 1);
             if (hp == 0)
             {
@@ -150,11 +150,11 @@ namespace GameServer
             return _roleHp.TryGetValue(role.Id, out hp) ? hp : role.Attr.max_hp;
         }
 
-        // The unit's HP, as its attribute trap.
-        private static void SendHp(Session session, ulong unitId, int hp)
+        // One attribute of the unit (its HP, its MP), as its attribute trap.
+        private static void SendAttr(Session session, ulong unitId, AttrType type, int val)
         {
             FightAttrTrap attrs = new FightAttrTrap();
-            attrs.attrs.Add(new TypeVal { type = (int)AttrType.Hp, val = hp });
+            attrs.attrs.Add(new TypeVal { type = (int)type, val = val });
             Send(session, MsgNo.FightAttrTrap, attrs, unitId);
         }
 
@@ -205,7 +205,6 @@ namespace GameServer
         // it anew, or within the scene it stands in.
         private void Transfer(Session session, int portalId)
         {
-            Role role = session.Role;
             PortalData portal = _data.Portals.Find(p => p.id == portalId);
             LayoutData point = portal == null ? null : _data.Layouts.Find(l => l.entity_val == portal.entity_id && l.entity_type == (int)SpaceEntityType.SpaceEntityType_Map_Point);
             SceneData scene = point == null ? null : _data.Scenes.Find(sc => sc.layout_id == point.id);
@@ -213,11 +212,19 @@ namespace GameServer
             {
                 return;
             }
-            role.SceneId = scene.id;
-            role.Pos = new Vec3 { x = point.x, y = point.y, z = point.z };
+            MoveRole(session, scene.id, new Vec3 { x = point.x, y = point.y, z = point.z });
+        }
+
+        // The role stands at pos in the scene (SpaceTransferTrap): the client enters that scene anew, or jumps within
+        // the one it is in.
+        private static void MoveRole(Session session, int sceneId, Vec3 pos)
+        {
+            Role role = session.Role;
+            role.SceneId = sceneId;
+            role.Pos = pos;
             SpaceTransferTrap trap = new SpaceTransferTrap();
-            trap.scene_id = role.SceneId;
-            trap.pos = role.Pos;
+            trap.scene_id = sceneId;
+            trap.pos = pos;
             trap.angle = role.Angle;
             Send(session, MsgNo.SpaceTransferTrap, trap, role.Id);
         }
