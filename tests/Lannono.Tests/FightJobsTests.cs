@@ -24,7 +24,7 @@ namespace Lannono.Tests
         private const string QuestEnd = "click " + Dialog + "/QuestDialogWidget(Clone)/panel/questEnd/NPCDialogDefaultTab(Clone)";
 
         // From the town to the field's map point, where a slime stands.
-        private static readonly string[] ToField =
+        internal static readonly string[] ToField =
         {
             "click " + Hud + "/MapWidget(Clone)/bg", "wait 30", "click " + Top + "/CurMap(Clone)/element/rightScroll/transferBtn/Button", "wait 300",
         };

@@ -198,11 +198,10 @@ namespace Lannono.Tests
                 new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/skill", "wait 30",
                         "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#2", "wait 30",
                         "click " + Content + "/btnStudy", "wait 30", "click " + Content + "/btnConfig", "wait 10", "show",
-                        "click " + Slots + "/skill2/mask/icon", "wait 30", "show", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show",
-                        // In the field, with the slime chosen, SkillB's key (I) uses it.
-                        "click " + LoginJobsTests.Hud + "/MapWidget(Clone)/bg", "wait 30",
-                        "click " + Top + "/CurMap(Clone)/element/rightScroll/transferBtn/Button", "wait 300",
-                        "click " + Board + "/bg_switch/btn_switch", "wait 30", "show", "key I 2", "wait 100", "show" });
+                        "click " + Slots + "/skill2/mask/icon", "wait 30", "show", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show" },
+                // In the field, with the slime chosen, SkillB's key (I) uses it.
+                FightJobsTests.ToField,
+                new[] { "click " + Board + "/bg_switch/btn_switch", "wait 30", "show", "key I 2", "wait 100", "show" });
 
             // The bar's five slots are empty (their label shows); the learned whirl goes into the second.
             Assert.Contains(Slots + "/skill5/Text", screens[0]);
@@ -240,11 +239,10 @@ namespace Lannono.Tests
                 new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30",
                         "click " + Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)#6", "wait 5",
                         "click Canvas/Top/BagTips(Clone)/EquipTips_bag/EquipTips(Clone)/ButtonList/BtnItem(Clone)", "wait 30",
-                        "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
-                        // In the field the slime is chosen and hit once; it strikes back once.
-                        "click " + LoginJobsTests.Hud + "/MapWidget(Clone)/bg", "wait 30",
-                        "click " + Top + "/CurMap(Clone)/element/rightScroll/transferBtn/Button", "wait 300",
-                        "click " + Skills + "/bg_switch/btn_switch", "wait 30", "click " + Skills + "/btn_skill_bg_0", "wait 100" },
+                        "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" },
+                // In the field the slime is chosen and hit once; it strikes back once.
+                FightJobsTests.ToField,
+                new[] { "click " + Skills + "/bg_switch/btn_switch", "wait 30", "click " + Skills + "/btn_skill_bg_0", "wait 100" },
                 toWeapon, new[] { "click Canvas/Top/BagTips(Clone)/Mask", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
                                   "click " + QuestRow + "#2/desc/Button", "wait 600", "show", "click " + DialogButton + "#2", "wait 30", "show",
                                   "click " + Durable + "/btn", "wait 10", "show", "click Canvas/Top/MessageBox(Clone)/Panel/Ok", "wait 5", "show" },
