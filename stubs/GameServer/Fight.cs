@@ -70,10 +70,20 @@ namespace GameServer
             return _roleMp.TryGetValue(role.Id, out mp) ? mp : role.Attr.max_mp;
         }
 
-        // The killer gains the monster's exp; at the exp of its level the role goes up a level (RoleInfoTrap).
+        // The killer gains the monster's exp (RoleInfoTrap), and the quests that a risen level lets it take are offered.
         private void KillExp(Session session, Role role, WorldUnit monster)
         {
-            role.Info.exp += KillExpPerLevel * monster.Info.level;
+            GainExp(role, KillExpPerLevel * monster.Info.level);
+            RoleInfoTrap info = new RoleInfoTrap();
+            info.role_infos.Add(role.Info);
+            Send(session, MsgNo.RoleInfoTrap, info);
+            OfferQuests(session, role);
+        }
+
+        // Exp from a kill or a quest: at the exp of its level the role goes up a level.
+        private static void GainExp(Role role, int exp)
+        {
+            role.Info.exp += exp;
             ExpData need = _expRows.Value.Find(e => e.id == role.Info.level);
             while (need != null && role.Info.exp >= need.exp && _expRows.Value.Exists(e => e.id == role.Info.level + 1))
             {
@@ -81,9 +91,6 @@ namespace GameServer
                 role.Info.level++;
                 need = _expRows.Value.Find(e => e.id == role.Info.level);
             }
-            RoleInfoTrap info = new RoleInfoTrap();
-            info.role_infos.Add(role.Info);
-            Send(session, MsgNo.RoleInfoTrap, info);
         }
 
         // A used potion (an item whose effect is a buff group) restores the HP or MP of its group's first buff, up

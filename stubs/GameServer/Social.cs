@@ -346,10 +346,10 @@ namespace GameServer
         };
 
         // GmCmdExeReq: the command the chat sends ("-Name arg ..."), run on the role: -AddGold/-AddBindGold/-AddPoint/
-        // -AddBindPoint n add money, -SetLevel n sets the level (1 to RoleMaxLevel), both told by RoleInfoTrap;
-        // -AddItem id count bind puts an ItemHash item in the bag (or its money), -AddSkill id level gives a
-        // SkillHash skill at that level (SkillInfoTrap). An unknown command, or one with arguments out of the rows,
-        // is refused: the money as it stands, status ERR_SYSTEM.
+        // -AddBindPoint n add money, -SetLevel n sets the level (1 to RoleMaxLevel, offering the quests it lets the role
+        // take), both told by RoleInfoTrap; -AddItem id count bind puts an ItemHash item in the bag (or its money),
+        // -AddSkill id level gives a SkillHash skill at that level (SkillInfoTrap). An unknown command, or one with
+        // arguments out of the rows, is refused: the money as it stands, status ERR_SYSTEM.
         private void OnGmCmdExeReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -374,6 +374,7 @@ namespace GameServer
             else if (words.Length == 2 && words[0] == "-SetLevel" && args[1] >= 1 && args[1] <= _misc.Value["RoleMaxLevel"])
             {
                 role.Info.level = args[1];
+                OfferQuests(session, role);
             }
             else if (words.Length == 4 && words[0] == "-AddItem" && _itemRows.Value.ContainsKey(args[1]) && args[2] > 0)
             {

@@ -301,8 +301,8 @@ namespace GameServer
             }
         }
 
-        // QuestCommitReq -> the quest's exp and money on the role (RoleInfoTrap), its items in the bag, then QuestCommitRes:
-        // a completed quest is handed in and leaves the role's list.
+        // QuestCommitReq -> the quest's exp (levelling the role as a kill's does) and money on the role (RoleInfoTrap), its
+        // items in the bag, then QuestCommitRes: a completed quest is handed in and leaves the role's list.
         private void OnQuestCommitReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -313,7 +313,7 @@ namespace GameServer
             }
             role.Quests.Remove(quest);
             QuestData data = _data.Quests[quest.data_id];
-            role.Info.exp += data.exp;
+            GainExp(role, data.exp);
             foreach (TypeVal reward in data.reward_moneys)
             {
                 MoneyInfo money = role.Info.money_infos.Find(m => m.m_type == reward.type);
@@ -341,19 +341,23 @@ namespace GameServer
             res.quest_id = quest.data_id;
             Send(session, MsgNo.QuestCommitRes, res);
             QuestEvent(session, (int)Lannono.Logic.EvtType.QuestCommit, 0, 1);
-
-            // The next quest of the same type in the table, if the role may take it, is offered.
             Done(role).Add(quest.data_id);
+            OfferQuests(session, role);
+        }
+
+        // Of each quest type that the role holds none of, the first quest in the table that it has not handed in and
+        // may take is offered: the next of a handed-in quest, or one that a risen level lets it take.
+        private void OfferQuests(Session session, Role role)
+        {
             foreach (QuestData next in _data.Quests.Values)
             {
-                if (next.type == data.type && next.id > data.id && !Done(role).Contains(next.id) && CanAccept(role, next))
+                if (!Done(role).Contains(next.id) && CanAccept(role, next) && !role.Quests.Exists(q => _data.Quests[q.data_id].type == next.type))
                 {
                     QuestNewTrap trap = new QuestNewTrap();
                     PendingQuestInfo offered = PendingQuest(next);
                     role.Quests.Add(offered);
                     trap.pending_quest_info.Add(offered);
                     Send(session, MsgNo.QuestNewTrap, trap);
-                    break;
                 }
             }
         }

@@ -18,7 +18,7 @@ namespace Lannono.Tests
         private static readonly string[] OpenGuild = { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/guild", "wait 60" };
 
         // GM commands typed in the main chat.
-        private static string[] Gm(params string[] commands)
+        internal static string[] Gm(params string[] commands)
         {
             const string Chat = Hud + "/ChatMainWidget(Clone)/bg";
             return new[] { "click " + Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30" }

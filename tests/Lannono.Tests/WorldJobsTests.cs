@@ -51,6 +51,8 @@ namespace Lannono.Tests
                                     "click " + Hud + "/MapWidget(Clone)/bg", "wait 30", "click " + MapTransfer, "wait 300", "show" });
 
             Assert.Contains(MapRow + "/Text  \"map_pice_field\"", screens[0]);
+            // The selected tab, the role's scene, shows its name in the selected colour's format.
+            Assert.Contains(CurMap + "/element/leftScroll/view/content/CurMapBigTab(Clone)/Text  \"scene_town\"", screens[0]);
             Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_field\"", screens[1]);
             Assert.Contains(Position + "  \"25,25\"", screens[1]);
             Assert.DoesNotContain("CurMap(Clone)", screens[1]);
@@ -93,7 +95,8 @@ namespace Lannono.Tests
         {
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j16"), AcceptFirstQuest,
                 new[] { "click " + QuestRow, "wait 400", "show", "click " + Dialog + "/dialoginfo/closezone", "wait 30", "show", "click " + QuestRow, "wait 100", "show",
-                        "click " + QuestEnd, "wait 60", "show" }, OpenBag);
+                        "click " + QuestEnd, "wait 60", "show" }, OpenBag,
+                new[] { "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" }, GroupJobsTests.Gm("-SetLevel 5"), new[] { "show" });
 
             // The quest row walks to the hunter through the field's map point; talking to him fulfils the quest, and
             // the row counts it.
@@ -101,16 +104,23 @@ namespace Lannono.Tests
             Assert.Contains("quest_100_desc (1/1)", screens[1]);
             Assert.Contains(Dialog + "/dialoginfo/desc  \"dialog_quest_100_commit\"", screens[2]);
             Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_field\"", screens[3]);
-            Assert.Contains(Hud + "/BottomWidget(Clone)/EXPSlider/Text_percent  \"100%\"", screens[3]);
+            // Its 100 exp are the 100 of level 1: the role is level 2, its bar empty.
+            Assert.Contains(Hud + "/UIHead(Clone)/head/bg_Lv/Text_value  \"2\"", screens[3]);
+            Assert.Contains(Hud + "/BottomWidget(Clone)/EXPSlider/Text_percent  \"0%\"", screens[3]);
             Assert.Contains("quest_101_desc (0/3)", screens[3]);
             Assert.DoesNotContain("quest_100", screens[3]);
             // Its award items, five item_hp_small, are a third stack of 5 beside the starting bag's (5, 5, 3, 4).
             Assert.Equal(3, SocialJobsTests.Count(screens[4], Bag, "Count  \"5\""));
+            // Raised to level 5, the role is offered the daily quest of level 3; the main quest of level 5 waits for
+            // quest 101 to be handed in.
+            Assert.Contains("quest_120_desc (0/5)", screens[5]);
+            Assert.DoesNotContain("quest_102", screens[5]);
         }
 
         // A new role's branch quests: quest 110 walks to the smith (shop and repair) and is handed in there for its
-        // items; quest 111, taken at the smith, runs on to the courier, whose teleport costs gold: short of it (most of
-        // the gold made bind gold in the mall) the server refuses, and with it the role goes to the town's map point.
+        // items; quest 111, taken at the smith by its dialog's accept button, runs on to the courier, whose teleport costs
+        // gold: short of it (most of the gold made bind gold in the mall) the server refuses, and with it the role goes to
+        // the town's map point; back at the courier, 111 is handed in by its dialog's commit button.
         [Fact]
         public void J16_TheBranchQuestsWalkToTheSmithAndTheCourierWhoseTeleportIsPaidOrRefused()
         {
@@ -124,9 +134,10 @@ namespace Lannono.Tests
                         "type Canvas/Top/BuyItemPanel(Clone)/bg/bg_buy/bg_number/UpDownWidget(Clone)/txtValue 1090",
                         "click Canvas/Top/BuyItemPanel(Clone)/bg/bg_buy/Btn_accept", "wait 30", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
                         "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
-                        "click " + BranchRow, "wait 100", "click " + DialogButton, "wait 30", "click " + QuestEnd, "wait 300", "show",
-                        "click " + DialogButton + "#2", "wait 30", "show", "click " + DialogButton, "show",
-                        "click " + BranchRow, "wait 100", "click " + DialogButton, "wait 30", "click " + DialogButton, "wait 100", "show" });
+                        "click " + BranchRow, "wait 100", "click " + DialogButton, "wait 30", "show", "click " + QuestEnd, "wait 30",
+                        "click " + BranchRow, "wait 300", "show", "click " + DialogButton + "#2", "wait 30", "show", "click " + DialogButton, "show",
+                        "click " + BranchRow, "wait 100", "click " + DialogButton, "wait 30", "click " + DialogButton, "wait 100", "show",
+                        "click " + BranchRow, "wait 100", "show", "click " + QuestEnd, "wait 60", "show" });
 
             Assert.Contains(Dialog + "/dialoginfo/name  \"npc_smith\"", screens[0]);
             Assert.Contains(DialogButton + "/Text  \"dialog_5\"", screens[0]);
@@ -134,16 +145,21 @@ namespace Lannono.Tests
             Assert.Contains("quest_110_desc (1/1)", screens[1]);
             // Handed in: two item_strength_stone, a stack of 2 in the bag.
             Assert.Equal(1, SocialJobsTests.Count(screens[2], Bag, "Count  \"2\""));
-            Assert.Contains(Dialog + "/dialoginfo/name  \"npc_courier\"", screens[3]);
-            Assert.Contains(DialogButton + "/Text  \"portal_town\"", screens[3]);
-            Assert.Contains(DialogButton + "#2/Text  \"portal_field\"", screens[3]);
+            Assert.Contains(QuestEnd + "/Text  \"dialog_accept\"", screens[3]);
+            Assert.Contains(Dialog + "/dialoginfo/name  \"npc_courier\"", screens[4]);
+            Assert.Contains(DialogButton + "/Text  \"portal_town\"", screens[4]);
+            Assert.Contains(DialogButton + "#2/Text  \"portal_field\"", screens[4]);
             // The field costs 20 gold; 10 are left.
-            Assert.Contains(DialogButton + "/Text  \"dialog_transferui_playing_consumeitem ui_money_mtgold20\"", screens[4]);
-            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"MoneyUnenough\"", screens[5]);
-            Assert.Contains(Position + "  \"30,20\"", screens[5]);
+            Assert.Contains(DialogButton + "/Text  \"dialog_transferui_playing_consumeitem ui_money_mtgold20\"", screens[5]);
+            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"MoneyUnenough\"", screens[6]);
+            Assert.Contains(Position + "  \"30,20\"", screens[6]);
             // The town costs 10: paid, the role stands at the town's map point.
-            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[6]);
-            Assert.Contains(Position + "  \"30,30\"", screens[6]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[7]);
+            Assert.Contains(Position + "  \"30,30\"", screens[7]);
+            // Talked to twice, the courier takes quest 111 back, before its dialog's own countdown would.
+            Assert.Contains(QuestEnd + "/Text  \"dialog_commit\"", screens[8]);
+            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ui_rolemsg_exp 100\"", screens[9]);
+            Assert.DoesNotContain("quest_111", screens[9]);
         }
     }
 }
