@@ -101,9 +101,22 @@ namespace Lannono.Tests
                                                               "click Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)#2", "wait 30" }).ToArray());
                 // The request reaches dan, who agrees.
                 dan.Answer(dan.Receive<FriendAddTrap>(MsgNo.FriendAddTrap).apply_role_id, true);
-                string[] screens = await host.Finish("wait 30", "click " + Tabs + "/FriendBigTab(Clone)#2", "wait 30", "show");
+                const string Box = "Canvas/Top/MessageBox(Clone)/Panel";
+                const string MenuTab = "click Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)";
+                string[] screens = await host.Finish("wait 30", "click " + Tabs + "/FriendBigTab(Clone)#2", "wait 30", "show",
+                                                     "click " + Tabs + "/bigTabList/FriendSmallTab(Clone)/Button", "wait 20", MenuTab + "#2", "wait 10", "show",
+                                                     "click " + Box + "/Cancel", "wait 30", "click " + Tabs + "/bigTabList/FriendSmallTab(Clone)/Button", "wait 20",
+                                                     MenuTab + "#4", "wait 30", "click " + Tabs + "/FriendBigTab(Clone)#4", "wait 30",
+                                                     "click " + Friends + "/FriendListWidget(Clone)/bg/ScrollView/Content/FriendRoleTab(Clone)", "wait 20",
+                                                     MenuTab + "#2", "wait 10", "show", "click " + Box + "/Ok", "wait 30", "show");
 
                 Assert.Contains(Tabs + "/bigTabList/FriendSmallTab(Clone)/Text_name  \"Hero_j26d\"", screens[0]);
+                // Removing him asks first, by his name; kept, he can be blacklisted, and taking him off the blacklist asks
+                // by his name too.
+                Assert.Contains(Box + "/Content  \"ui_friend_ifremovefriend Hero_j26d\"", screens[1]);
+                Assert.Contains(Box + "/Content  \"ui_friend_ifremoveblack Hero_j26d\"", screens[2]);
+                Assert.Contains(Friends + "/FriendListWidget(Clone)/bg/ScrollView/Content", screens[3]);
+                Assert.DoesNotContain("FriendRoleTab", screens[3]);
             }
         }
 
