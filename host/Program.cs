@@ -88,7 +88,9 @@ public static class Program
                     // As a drag does: the Slider takes the value (within its range) and fires onValueChanged.
                     target.GetComponent<Slider>().value = float.Parse(parts.Length > 2 ? parts[2] : "0", System.Globalization.CultureInfo.InvariantCulture);
                 }
-                else if (target.gameObject.TryGetComponent(out Toggle toggle))
+                // The object's first Selectable decides: a Toggle that the code asked for later on a placeholder Button
+                // (GuideWidget does) leaves it a Button.
+                else if (target.gameObject.TryGetComponent(out Selectable selectable) && selectable is Toggle toggle)
                 {
                     Input.Click();
                     toggle.OnPointerClick(null);

@@ -13,9 +13,10 @@ namespace Lannono.UI.Common
         public const int Event_NPCTalk = (int)EvtType.NPCTalk;
         public const int Event_RoleDie = (int)EvtType.FightDie;
         /// <summary>
-        /// Raised and heard only under this name (loading widget closed, walk resumes).
+        /// The scene is loaded (GameEventType.SceneLoadComplete on each entry, or the loading widget closed): a walk
+        /// resumes.
         /// </summary>
-        public const int Event_Scene_Load = 20900;
+        public const int Event_Scene_Load = (int)EvtType.OnLoadGuide;
         public const int Event_OnOpenHouSeWindow = 20901;
         public const int Event_RefreshTime = 20902;
     }

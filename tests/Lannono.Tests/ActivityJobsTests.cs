@@ -107,7 +107,11 @@ namespace Lannono.Tests
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j35"), new[] { "show",
                 "click " + QuestRow, "wait 300", "click " + NpcButton, "wait 30", "click " + NpcButton, "wait 30", "click " + QuestEnd, "wait 60", "show",
                 "click " + QuestRow, "wait 400", "click " + Dialog + "/dialoginfo/closezone", "wait 30", "click " + QuestRow, "wait 100",
-                "click " + QuestEnd, "wait 60", "show", "click " + Hud + "/ButtonWidget(Clone)/Btn_adventure", "wait 60", "show" });
+                "click " + QuestEnd, "wait 60", "show", "click " + Hud + "/ButtonWidget(Clone)/Btn_adventure", "wait 60", "show",
+                "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
+                "click " + Hud + "/PKModeWidget(Clone)/bg/pk", "wait 30", "show", "click " + Hud + "/PKModeWidget(Clone)/bg/pk", "wait 30",
+                "click " + OpenOptions + "/btn_menu", "wait 30", "show", "click " + OpenOptions + "/btn_menu", "wait 30", "show",
+                "click " + OpenOptions + "/btn_menu", "wait 30", "click " + Hud + "/ButtonWidget(Clone)/Btn_adventure", "wait 60", "show" });
 
             // From the start the HUD tips the next feature's level (the dungeon at level 5).
             Assert.Contains(Hud + "/TipWidget(Clone)/bg/content  \"tip_desc_dungeon\"", screens[0]);
@@ -118,6 +122,12 @@ namespace Lannono.Tests
             // Clicking its target, the adventure button, advances the guide to its next step, which has no dialog.
             Assert.Contains("Canvas/Top/GuideWidget(Clone)/hw/GuideTips", screens[3]);
             Assert.DoesNotContain("dialog_guide_1", screens[3]);
+            // Another button leaves it waiting; its target, the menu button, ends it. The buttons it pointed at are
+            // buttons still: the menu opens, and so does the adventure panel.
+            Assert.Contains("Canvas/Top/GuideWidget(Clone)/hw/GuideTips", screens[4]);
+            Assert.DoesNotContain("GuideWidget", screens[5]);
+            Assert.Contains(OpenOptions + "/FunctionButton_UP", screens[6]);
+            Assert.Contains(Top + "/TopWidget(Clone)/Title  \"ui_text_adventure\"", screens[7]);
         }
 
         // The sign-in tab is the welfare panel's 2nd tab.

@@ -78,11 +78,12 @@ namespace Lannono.Tests
         [Fact]
         public void J18_TheCaveIsEnteredFromItsGuardClearedForItsAwardAndLeftWhileTheNestRefusesALevelOneRole()
         {
-            string[] screens = Play(ToWorld("p18"), ToGuard, new[] { "show" }, Enter("#2", 10), new[] { "show" },
+            string[] screens = Play(ToWorld("p18"), FightJobsTests.ToField, ToGuard, new[] { "show" }, Enter("#2", 10), new[] { "show" },
                 new[] { "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30", "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait 100" },
                 Enter("", 400), new[] { "show" }, KillTheBoss, new[] { "show" }, Leave, new[] { "show" }, ToRoleInfo, new[] { "show" });
 
-            // The start button closed the adventure panel and walked to the guard.
+            // Pressed in the field, the start button closed the adventure panel and walked to the guard, on from the town's
+            // map point.
             Assert.Contains(Dialog + "/dialoginfo/name  \"npc_guard\"", screens[0]);
             Assert.Contains(DialogButton + "#2/Text  \"playing_dungeon_nest\"", screens[0]);
             Assert.Contains("Canvas/Top/PromptBox(Clone)#2/Text  \"playing_dungeon_nestPRIORITY_NOT_REACHED\"", screens[1]);
