@@ -40,13 +40,18 @@ namespace Lannono.UI
             PromptBoxMgr.Open(Language.GetStr(((ErrorCode)obj).ToString()), 1);
         }
 
+        // The codes whose handlers prompt them in their own words (RoleQuests, Playing, ChatMgr).
+        private static readonly ErrorCode[] HandlerPrompted =
+            { ErrorCode.Ban, ErrorCode.OpenBox_Id_Invalid, ErrorCode.OpenBox_HaveGot, ErrorCode.PRIORITY_NOT_REACHED, ErrorCode.PLAYING_TEAM_NOT_READY };
+
         /// <summary>
         /// Runs for every received message before its handlers: an answer carrying an ErrorCode
-        /// shows that error's prompt. Other status codes are left to the handlers.
+        /// shows that error's prompt, unless its handler prompts it. Other status codes are left to the handlers.
         /// </summary>
         public static void OnPreDispatch(Herm.MsgBody mb, int extId)
         {
-            if (mb.err_code != 0 && System.Enum.IsDefined(typeof(ErrorCode), mb.err_code))
+            if (mb.err_code != 0 && System.Enum.IsDefined(typeof(ErrorCode), mb.err_code) &&
+                System.Array.IndexOf(HandlerPrompted, (ErrorCode)mb.err_code) < 0)
             {
                 EvtDispatcher.Dispatch((int)UIEventType.UI_ErrorTips, (ErrorCode)mb.err_code);
             }

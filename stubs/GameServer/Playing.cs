@@ -473,10 +473,10 @@ namespace GameServer
             Send(session, MsgNo.PlayingGetCityGuildAwardListRes, new PlayingGetCityGuildAwardListRes());
         }
 
-        // PlayingGetCityGuildAwardReq -> with no city revenue to take, the claim is refused (OpenBox_Id_Invalid).
+        // PlayingGetCityGuildAwardReq -> with no city revenue to take, the claim is refused (ERR_SYSTEM).
         private void OnPlayingGetCityGuildAwardReq(Session session, MsgBody mb)
         {
-            Send(session, MsgNo.PlayingGetCityGuildAwardRes, null, 0, (int)ErrorCode.OpenBox_Id_Invalid);
+            Send(session, MsgNo.PlayingGetCityGuildAwardRes, null, 0, (int)ErrorCode.ERR_SYSTEM);
         }
 
         // PlayingBossReq -> the boss of the playing and the milliseconds until it is back: 0, since the stand-in
