@@ -119,7 +119,7 @@ namespace Lannono.UI.Culture.Item
         }
         /// <summary>
         /// Builds a reward slot from a type/param/val triple: experience and guild currency map to
-        /// fixed ids, the current HP/MP percentage types use param as the id, and every other type
+        /// fixed ids, money and item (GTCurhpPer, GTCurmpPer) use param as the id, and every other type
         /// leaves the id at 0.
         /// </summary>
         public static AwardItemGrid CreateAwardItemGrid(TypeParamVal tpv, string path = "Culture/Item/BagGridWidget")
