@@ -140,13 +140,16 @@ namespace Lannono.Tests
             string seven = Top + "/SevenDayWidget(Clone)/bg";
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j33o"), new[] { "click " + Welfare, "wait 60",
                 "click " + WelfareTab + "#4", "wait 60", "show", "click " + online + "/btns/get", "wait 30", "show",
-                "click " + WelfareTab + "#6", "wait 60", "show", "click " + seven + "/bg2/get", "wait 30", "show" }).Select(Unnumbered).ToArray();
+                "click " + WelfareTab + "#6", "wait 60", "show", "click " + seven + "/content/SevenDayGridWidget(Clone)#2/icon/BagGridWidget(Clone)", "wait 30",
+                "click " + seven + "/bg2/get", "wait 30", "show", "click " + seven + "/content/SevenDayGridWidget(Clone)/icon/BagGridWidget(Clone)", "wait 30",
+                "click " + seven + "/bg2/get", "wait 30", "show" }).Select(Unnumbered).ToArray();
 
             // Just online: the gift of minute 0 is reached, the one of minute 5 is not.
             int minute0 = screens[0].IndexOf(online + "/limintText  \"ui_welfare_online_time 0\"");
             int get = screens[0].IndexOf(online + "/btns/get");
             Assert.True(minute0 >= 0 && minute0 < get && get < screens[0].IndexOf(online + "/limintText  \"ui_welfare_online_time 5\""));
             Assert.Contains(online + "/btns/no/text  \"ui_welfare_online_notintime\"", screens[0]);
+            Assert.Contains(online + "/scroll/content/BagGridWidget(Clone)/Icon", screens[0]);
             // Claimed: its prize reaches the bag and the server lists it taken, after the locked ones.
             Assert.Contains(Prompt + "\"ui_rolemsg_additem item_mp_small * 1\"", screens[1]);
             Assert.DoesNotContain(online + "/btns/get", screens[1]);
@@ -154,13 +157,17 @@ namespace Lannono.Tests
             // The first login day counts one: day 1's gift is claimed once.
             Assert.Contains(seven + "/title/text  \"ui_welfare_seven_title 1\"", screens[2]);
             Assert.Contains(seven + "/bg2/get/text  \"ui_mail_accept\"", screens[2]);
-            Assert.Contains(Prompt + "\"ui_rolemsg_additem item_hp_small * 1\"", screens[3]);
-            Assert.Contains(seven + "/bg2/get/text  \"ui_mail_accepted\"", screens[3]);
+            // Day 2's grid chooses that day, whose prize shows; it is not reached, so its gift is not given.
+            Assert.Contains(seven + "/bg2/upTips  \"ui_welfare_seven_addup 2\"", screens[3]);
+            Assert.Contains(seven + "/bg2/content/BagGridWidget(Clone)/Icon", screens[3]);
+            Assert.DoesNotContain("item_strength_stone * 2", screens[3]);
+            Assert.Contains(Prompt + "\"ui_rolemsg_additem item_hp_small * 1\"", screens[4]);
+            Assert.Contains(seven + "/bg2/get/text  \"ui_mail_accepted\"", screens[4]);
         }
 
-        // The lucky draw (5th tab) and the mystical shop (8th) take their price; the growth fund (7th) and a dear good are
-        // refused to a new role's 100 diamonds. With diamonds and levels from GM commands the fund is bought and gives the
-        // gift of a level the role reached.
+        // The lucky draw (5th tab) and the mystical shop (8th, its present price) take their price, their prizes shown with
+        // their items; the growth fund (7th) and a dear good are refused to a new role's 100 diamonds. With diamonds and
+        // levels from GM commands the fund is bought and gives the gift of a level the role reached.
         [Fact]
         public void J33_TheLuckyDrawTheMysticalShopAndTheGrowthFundTakeTheirPriceTooLittleMoneyIsRefusedAndTheFundGivesTheLevelsReached()
         {
@@ -178,6 +185,7 @@ namespace Lannono.Tests
 
             Assert.Contains(lucky + "/keyInfo/luckyCount  \"1000\"", screens[0]);
             Assert.Contains(lucky + "/consumeOnce/luckyCount  \"100\"", screens[0]);
+            Assert.Contains(Top + "/LuckyWidget(Clone)/bg/content/1/LuckyGridWidget(Clone)/item/BagGridWidget(Clone)/Icon", screens[0]);
             // One draw costs 100 gold; the item drawn reaches the bag and the wheel stops on it.
             Assert.Contains(lucky + "/keyInfo/luckyCount  \"900\"", screens[1]);
             Assert.Contains(money + "#2/text  \"900\"", screens[1]);
@@ -187,16 +195,20 @@ namespace Lannono.Tests
             Assert.Contains(Prompt + "\"MoneyUnenough\"", screens[3]);
             Assert.Contains(fund + "/scroll/content/GrowthFundTabWidget(Clone)/btns/no/text  \"ui_welfare_growth_no_buy\"", screens[3]);
             Assert.Contains(money + "/text  \"100\"", screens[3]);
-            // The shop's first good costs 20 diamonds: bought once into the bag; the 4th (400) is refused.
+            // The shop's first good, shown with its item, costs 10 diamonds, down from 20: bought once into the bag; the 4th
+            // (200) is refused.
+            Assert.Contains(shop + "/icon/BagGridWidget(Clone)/Icon", screens[4]);
+            Assert.Contains(shop + "/source/value  \"20\"", screens[4]);
+            Assert.Contains(shop + "/now/value  \"10\"", screens[4]);
             Assert.Contains(Prompt + "\"ui_rolemsg_additem item_hp_big * 5\"", screens[4]);
-            Assert.Contains(money + "/text  \"80\"", screens[4]);
+            Assert.Contains(money + "/text  \"90\"", screens[4]);
             Assert.Contains(shop + "/btn/cantBuy", screens[4]);
             Assert.Contains(Prompt + "\"MoneyUnenough\"", screens[5]);
-            Assert.Contains(money + "/text  \"80\"", screens[5]);
+            Assert.Contains(money + "/text  \"90\"", screens[5]);
             Assert.DoesNotContain(shop + "#4/btn/cantBuy", screens[5]);
             // Given 1000 diamonds and level 15: the fund is bought (the buy button masked), the level-10 gift can be taken.
             string gift = fund + "/scroll/content/GrowthFundTabWidget(Clone)";
-            Assert.Contains(money + "/text  \"80\"", screens[6]);
+            Assert.Contains(money + "/text  \"90\"", screens[6]);
             Assert.Contains(fund + "/title/btn/mask", screens[6]);
             Assert.Contains(gift + "/limintText  \"10ui_text_level\"", screens[6]);
             Assert.Contains(gift + "/btns/get", screens[6]);

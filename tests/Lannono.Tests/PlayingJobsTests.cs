@@ -72,7 +72,8 @@ namespace Lannono.Tests
             Assert.Contains(FirstBox + "/TextBG/Text  \"ui_pray_canOpen\"", screens[1]);
             Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ui_rolemsg_additem item_hp_small * 1\"", screens[2]);
             Assert.Contains(FirstBox + "/TextBG/Text  \"ui_pray_open\"", screens[2]);
-            Assert.Contains("\"OpenBox_HaveGot\"", screens[3]);
+            // Claimed again: refused, and prompted once.
+            Assert.Single(Regex.Matches(screens[3], "\"OpenBox_HaveGot\""));
         }
 
         [Fact]
@@ -80,18 +81,24 @@ namespace Lannono.Tests
         {
             string[] screens = Play(ToWorld("p18"), ToGuard, new[] { "show" }, Enter("#2", 10), new[] { "show" },
                 new[] { "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30", "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait 100" },
-                Enter("", 400), new[] { "show" }, KillTheBoss, new[] { "show" }, Leave, new[] { "show" }, ToRoleInfo, new[] { "show" });
+                Enter("", 400), new[] { "show" }, KillTheBoss, new[] { "click " + Clearing + "/item/items/BagGridWidget(Clone)", "wait 10", "show" },
+                Leave, new[] { "show" }, ToRoleInfo, new[] { "show" });
 
             // The start button closed the adventure panel and walked to the guard.
             Assert.Contains(Dialog + "/dialoginfo/name  \"npc_guard\"", screens[0]);
             Assert.Contains(DialogButton + "#2/Text  \"playing_dungeon_nest\"", screens[0]);
-            Assert.Contains("Canvas/Top/PromptBox(Clone)#2/Text  \"playing_dungeon_nestPRIORITY_NOT_REACHED\"", screens[1]);
+            // Refused with one prompt, the handler's, which names the dungeon.
+            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"playing_dungeon_nestPRIORITY_NOT_REACHED\"", screens[1]);
+            Assert.DoesNotContain("PromptBox(Clone)#2", screens[1]);
             Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[1]);
             Assert.DoesNotContain("DungeonWidget", screens[1]);
             // In the cave: its HUD names the boss to kill.
             Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[2]);
             Assert.Contains(Target + "/content/text  \"ui_playing_killmonster monster_cave_boss\"", screens[2]);
+            // Its award grid shows the item, which a tap shows in its tip.
             Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[3]);
+            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Icon", screens[3]);
+            Assert.Contains("Canvas/Top/BagTips(Clone)/ItemTips/ItemTips(Clone)/Name  \"<color=ui_color_qtwhite>item_hp_small</color>\"", screens[3]);
             // Left: back where the role came from, with a try fewer.
             Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[4]);
             Assert.DoesNotContain("PlayingTargetWidget", screens[4]);
@@ -205,6 +212,7 @@ namespace Lannono.Tests
                     Assert.Contains(TeamReady + "/panel/role1/ready  \"ui_playing_team_isReady\"", screens[2]);
                     Assert.Contains(TeamReady + "/accept", screens[2]);
                     Assert.Contains("Canvas/Top/MessageBox(Clone)/Panel/Content  \"Hero_p18mPLAYING_TEAM_NOT_READY\"", screens[3]);
+                    Assert.DoesNotContain("\"PLAYING_TEAM_NOT_READY\"", screens[3]);
                     // Readied again and accepted: the team is in the cave.
                     Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[4]);
                     Assert.Contains(Target + "/content/text  \"ui_playing_killmonster monster_cave_boss\"", screens[4]);
