@@ -119,7 +119,8 @@ namespace GameServer
         }
 
         // FIGHT_REVIVE_NTF: a dead role lives again with its max HP, where it fell (paying the scene's revive
-        // cost, SceneReviveHash, if the scene has one) or at its scene's birth point.
+        // cost, SceneReviveHash, if the scene has one) or at its scene's birth point. A cost the bag cannot pay
+        // is refused: the error alone, under the request's id.
         private void OnFightReviveNtf(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -136,6 +137,7 @@ namespace GameServer
                     ItemInfo item = role.Items.Find(i => i.data_id == cost.consume.param && i.overlap_count >= cost.consume.val);
                     if (item == null)
                     {
+                        Send(session, MsgNo.FightReviveNtf, null, 0, (int)ErrorCode.ItemUnenough);
                         return;
                     }
                     TakeItem(session, role, item, cost.consume.val);

@@ -66,7 +66,7 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J11_MonstersKillTheRoleWhichRevivesAtTheBirthPointOrWhereItFellForAPotion()
+        public void J11_MonstersKillTheRoleWhichRevivesAtTheBirthPointOrWhereItFellForAPotionAndIsToldWhenItHasNone()
         {
             const string Options = Top + "/OptionAutoFightWidget(Clone)";
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("jf11"),
@@ -76,7 +76,13 @@ namespace Lannono.Tests
                         "click " + Options + "/bg/hp/toggle", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" },
                 ToField,
                 new[] { Auto, "wait 2000", "show", "click " + Dead + "/bg/resurgence3", "wait 200", "show",
-                        "click " + Skills + "/btn_jump/jump", "wait 30", "show", "click " + Dead + "/bg/resurgence2", "wait 60", "show" });
+                        "click " + Skills + "/btn_jump/jump", "wait 30", "show", "click " + Dead + "/bg/resurgence2", "wait 60", "show",
+                        // The other four potions are drunk from the bag: reviving where it is is refused.
+                        "click " + LoginJobsTests.Menu + "/btn_menu", "wait 30", "click " + LoginJobsTests.Menu + "/FunctionButton_UP/bag", "wait 30",
+                        "click " + Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 5",
+                        "click Canvas/Top/BagTips(Clone)/ItemTips/ItemTips(Clone)/ButtonList/BtnItem(Clone)", "wait 5",
+                        "click Canvas/Top/SelectItemNumWidget(Clone)/btnOK", "wait 30", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
+                        "click " + Skills + "/btn_jump/jump", "wait 30", "click " + Dead + "/bg/resurgence2", "wait 10", "show" });
 
             // Fighting the slimes, the role dies where it stood (by the slime), then lives again at the field's map point.
             Assert.Contains(Dead + "/bg/resurgence3/Text  \"ui_dead_frpbrithpoint\"", screens[0]);
@@ -91,7 +97,11 @@ namespace Lannono.Tests
             Assert.DoesNotContain(Dead, screens[3]);
             Assert.Equal("100%", Text(screens[3], RoleHp));
             Assert.Equal("25,25", Text(screens[3], Position));
-            Assert.Equal(new[] { "5", "5", "5", "4" }, screens.Select(s => Text(s, HpPotion)).ToArray());
+            // With none left the server says why, and the role stays dead.
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[4], "Canvas/Top/PromptBox(Clone)", "Text  \"ItemUnenough\""));
+            Assert.DoesNotContain(Dead, screens[4]);
+            Assert.Equal("0%", Text(screens[4], RoleHp));
+            Assert.Equal(new[] { "5", "5", "5", "4", "0" }, screens.Select(s => Text(s, HpPotion)).ToArray());
         }
 
         [Fact]

@@ -17,6 +17,7 @@ namespace Lannono.Proto.CS
         MuUnenough = 403,                   // not enough mana for a skill
         Ban = 501,                          // the sender may not chat
         MoneyUnenough = 502,                // not enough money for a purchase
+        ItemUnenough = 503,                 // too few of the item a deed costs (a revive in place)
         OpenBox_Id_Invalid = 601,           // activity award box unknown
         OpenBox_HaveGot = 602,              // activity award box already taken
         PRIORITY_NOT_REACHED = 701,         // playing not unlocked yet
