@@ -223,7 +223,8 @@ namespace GameServer
             }
         }
 
-        // EquipWearReq -> EquipGridTrap: wear_pos 0 takes the equipment off, another position puts it on there
+        // EquipWearReq -> the attributes with what is worn now (SendWornAttrs), then EquipGridTrap, on which the role
+        // panel reads them: wear_pos 0 takes the equipment off, another position puts it on there
         // (one of its wear parts) in place of what was worn there. Equipment not held, or a position it cannot
         // be worn at, is refused (nothing is sent).
         private void OnEquipWearReq(Session session, MsgBody mb)
@@ -247,10 +248,10 @@ namespace GameServer
             {
                 role.Grids.Add(grid);
             }
+            SendWornAttrs(session, role);
             EquipGridTrap trap = new EquipGridTrap();
             trap.grid_info = grid;
             Send(session, MsgNo.EquipGridTrap, trap, role.Id);
-            SendWornAttrs(session, role);
         }
 
         // SkillSlotUpdateReq -> SkillSlotUpdateRes and the role's slots again: data_id goes to pos on the bar of

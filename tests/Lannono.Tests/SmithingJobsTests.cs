@@ -22,7 +22,7 @@ namespace Lannono.Tests
         }
 
         // The mall's gem tab, where count of each goods (by its place) are bought, then back to the HUD.
-        private static string[] BuyGems(params string[] placeCounts)
+        internal static string[] BuyGems(params string[] placeCounts)
         {
             const string Buy = Top + "/BuyItemPanel(Clone)/bg/bg_buy";
             var lines = new System.Collections.Generic.List<string>
@@ -92,7 +92,9 @@ namespace Lannono.Tests
                 // The other items' page holds the defense gem's recipe: 2 attack gems and 200 gold.
                 new[] { "click " + SubTabs + "#4", "wait 20", "click " + Grid, "wait 20", "show",
                         "click " + Compose + "/btnUse", "wait 30", "show",
-                        "click " + Compose + "/btnUse", "wait 30", "show" });
+                        "click " + Compose + "/btnUse", "wait 30", "show",
+                        // The consumables' page holds the large HP potion's: 3 small ones and 50 gold.
+                        "click " + SubTabs + "#3", "wait 20", "click " + Grid, "wait 20", "click " + Compose + "/btnUse", "wait 30", "show" });
 
             Assert.Contains(Compose + "/itemName  \"<color=ui_color_qtgreen>item_gem_defense</color>\"", screens[0]);
             Assert.Contains(Compose + "/CostMoneyPos/CostItemWidget(Clone)/txtItem  \"200\"", screens[0]);
@@ -104,6 +106,10 @@ namespace Lannono.Tests
             Assert.True(Prompted(screens[2], "ERR_SYSTEM"));
             Assert.Contains(Compose + "/BagNumTips  \"ui_compose_havenum 1\"", screens[2]);
             Assert.Contains(Gold + "  \"800\"", screens[2]);
+            Assert.Contains(Compose + "/itemName  \"<color=ui_color_qtgreen>item_hp_big</color>\"", screens[3]);
+            Assert.Contains(Compose + "/NeedItemsPos/ComposeItemsWidget(Clone)/ScrollView/Viewport/Content/BagGridWidget(Clone)/Count  \"2/3\"", screens[3]);
+            Assert.Contains(Compose + "/BagNumTips  \"ui_compose_havenum 1\"", screens[3]);
+            Assert.Contains(Gold + "  \"750\"", screens[3]);
         }
 
         [Fact]
@@ -135,27 +141,34 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J21_WearingTheWeaponRaisesTheAttackAndFightPowerTheAttributeTabLists()
+        public void J21_WearingTheWeaponRaisesTheAttackAndFightPowerTheAttributeTabsList()
         {
             const string Grid = Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)";
             const string Attrs = Top + "/RoleBasicAttrWidget(Clone)/ScrollView/Viewport/Content/AttrGridWidget(Clone)";
+            const string Advance = Top + "/RoleAdvanceAttrWidget(Clone)";
             const string Power = Top + "/RolePanelWidget(Clone)/FightPower/TextValue";
             const string Tab = "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#2";
             string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js21"),
                 new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30", Tab, "wait 30", "show",
                         // The bag's sixth grid is the weapon (after the potions, stones, books and ores).
                         "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)", "wait 30", "click " + Grid + "#6", "wait 5",
-                        "click Canvas/Top/BagTips(Clone)/EquipTips_bag/EquipTips(Clone)/ButtonList/BtnItem(Clone)", "wait 30", Tab, "wait 30", "show" });
+                        "click Canvas/Top/BagTips(Clone)/EquipTips_bag/EquipTips(Clone)/ButtonList/BtnItem(Clone)", "wait 30", "show", Tab, "wait 30", "show",
+                        "click " + Top + "/NewRightTop4TabWidget(Clone)/element/ScrollView/Content/DefaultRight4Tab(Clone)#2", "wait 30", "show" });
 
             Assert.Contains(Power + "  \"100\"", screens[0]);
             Assert.Contains(Attrs + "/txtValue  \"50\"", screens[0]);
             // Every attribute of the tab is listed, the last the control degree.
             Assert.Contains(Attrs + "#8/txtName  \"ui_shortattr_at_control_degree\"", screens[0]);
-            // The weapon's 20 physical and 20 magic attack count in.
+            // The weapon's 20 physical and 20 magic attack count in, on the panel as soon as it is worn.
             Assert.Contains(Power + "  \"140\"", screens[1]);
-            Assert.Contains(Attrs + "/txtValue  \"70\"", screens[1]);
-            Assert.Contains(Attrs + "#2/txtValue  \"70\"", screens[1]);
-            Assert.Contains(Attrs + "#3/txtValue  \"20\"", screens[1]);
+            Assert.Contains(Power + "  \"140\"", screens[2]);
+            Assert.Contains(Attrs + "/txtValue  \"70\"", screens[2]);
+            Assert.Contains(Attrs + "#2/txtValue  \"70\"", screens[2]);
+            Assert.Contains(Attrs + "#3/txtValue  \"20\"", screens[2]);
+            // The advanced tab lists its attributes, from the max rage to the last magic one.
+            Assert.Contains(Advance + "/duanluo_1/AttrGridWidget(Clone)#3/txtName  \"ui_shortattr_at_maxrage\"", screens[3]);
+            Assert.Contains(Advance + "/ScrollView/Viewport/Content/AttrGridWidget(Clone)#7/txtValue  \"70\"", screens[3]);
+            Assert.Contains(Advance + "/ScrollView/Viewport/Content/AttrGridWidget(Clone)#44/txtName  \"ui_shortattr_at_ignoremagicparryper\"", screens[3]);
         }
 
         [Fact]

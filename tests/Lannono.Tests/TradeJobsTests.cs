@@ -72,7 +72,7 @@ namespace Lannono.Tests
         {
             string[] screens = await PlayWith("j30", () => { Sell("j30_seller", 60, 500); return Task.CompletedTask; },
                 new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/sale", "wait 60",
-                        "click " + Goods + "/element/ScrollView/Content/tog_3_0", "wait 30", "click " + Goods + "/element/ScrollView/Content/subtog_3_1", "wait 30",
+                        "click " + Goods + "/element/ScrollView/Content/tog_7_0", "wait 30", "click " + Goods + "/element/ScrollView/Content/subtog_7_1", "wait 30",
                         "click " + Goods + "/ScrollView/Viewport/Content/GoodsTypeGridWidget(Clone)", "wait 30", "show",
                         "click " + Goods + "/ScrollView/Viewport/Content/GoodsInfoGridWidget(Clone)", "wait 30", "show",
                         "click " + Top + "/GoodsActWidget(Clone)/Left/btnOffSale", "wait 30", "show",

@@ -101,6 +101,27 @@ namespace Lannono.Logic.Fight
             _attrs[(int)AttrType.AttrPhysicsAntiDamageApp] = cltUnit.RoleAttr.phy_anti_damage_app;
             _attrs[(int)AttrType.AttrMagicAntiDamageApp] = cltUnit.RoleAttr.magic_anti_damage_app;
             _attrs[(int)AttrType.AT_CONTROL_DEGREE] = cltUnit.RoleAttr.control_degree;
+            _attrs[(int)AttrType.AT_MaxRage] = cltUnit.RoleAttr.max_rage;
+            _attrs[(int)AttrType.AT_PhysicFuryPer] = cltUnit.RoleAttr.phy_fury_per;
+            _attrs[(int)AttrType.AT_MagicFuryPer] = cltUnit.RoleAttr.magic_fury_per;
+            _attrs[(int)AttrType.AT_ReducePhysicFuryPer] = cltUnit.RoleAttr.phy_anti_fury_per;
+            _attrs[(int)AttrType.AT_ReduceMagicFuryPer] = cltUnit.RoleAttr.magic_anti_fury_per;
+            _attrs[(int)AttrType.AT_PhysicAttackMinPower] = cltUnit.RoleAttr.phy_attack_min;
+            _attrs[(int)AttrType.AT_MagicAttackMinPower] = cltUnit.RoleAttr.magic_attack_min;
+            _attrs[(int)AttrType.AT_PhysicCritPer] = cltUnit.RoleAttr.phy_crit_per;
+            _attrs[(int)AttrType.AT_MagicCritPer] = cltUnit.RoleAttr.magic_crit_per;
+            _attrs[(int)AttrType.AT_PhysicPenetrationPer] = cltUnit.RoleAttr.phy_pen_per;
+            _attrs[(int)AttrType.AT_MagicPenetrationPer] = cltUnit.RoleAttr.magic_pen_per;
+            _attrs[(int)AttrType.AT_PhysicLifePer] = cltUnit.RoleAttr.phy_life_per;
+            _attrs[(int)AttrType.AT_MagicLifePer] = cltUnit.RoleAttr.magic_life_per;
+            _attrs[(int)AttrType.AT_PhysicManaPer] = cltUnit.RoleAttr.phy_mana_per;
+            _attrs[(int)AttrType.AT_MagicManaPer] = cltUnit.RoleAttr.magic_mana_per;
+            _attrs[(int)AttrType.AT_IgnorePhysicHitPer] = cltUnit.RoleAttr.phy_ignore_hit_per;
+            _attrs[(int)AttrType.AT_IgnoreMagicHitPer] = cltUnit.RoleAttr.magic_ignore_hit_per;
+            _attrs[(int)AttrType.AT_IgnorePhysicDodgePer] = cltUnit.RoleAttr.phy_ignore_dodge_per;
+            _attrs[(int)AttrType.AT_IgnoreMagicDodgePer] = cltUnit.RoleAttr.magic_ignore_dodge_per;
+            _attrs[(int)AttrType.AT_IgnorePhysicParryPer] = cltUnit.RoleAttr.phy_ignore_parry_per;
+            _attrs[(int)AttrType.AT_IgnoreMagicParryPer] = cltUnit.RoleAttr.magic_ignore_parry_per;
         }
 
         private Dictionary<int, int> _attrs = new Dictionary<int, int>();

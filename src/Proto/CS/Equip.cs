@@ -457,9 +457,9 @@ namespace Lannono.Proto.CS
         AT_PhysicLifePer = 73,
         AT_PhysicManaPer = 74,
         AT_PhysicPenetrationPer = 75,
-        AT_ReduceHitRate = 76,
+        AT_ReduceHitRate = 42,              // disperse lowers the attacker's hit as focus lowers the target's dodge
         AT_ReduceMagicFuryPer = 77,
-        AT_ReduceMagicHitRate = 78,
+        AT_ReduceMagicHitRate = 44,
         AT_ReducePhysicFuryPer = 79,
     }
 

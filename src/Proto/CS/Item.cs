@@ -101,7 +101,7 @@ namespace Lannono.Proto.CS
         ITEM_TYPE_MATERIAL = 2,
         GEM = 5,
         ORE = 6,
-        WING = 7,
+        WING = 12,
         AMULET = 8,
         HandbookRefine = 9,
         ITEM_TYPE_CARD = 10,
@@ -133,7 +133,7 @@ namespace Lannono.Proto.CS
 
     public static class ItemClassify
     {
-        public const int ITEM_CLASSIFY_MISCELLANEOUSES = 3;
+        public const int ITEM_CLASSIFY_MISCELLANEOUSES = 7; // consumables, as the potion buttons and the consumables' compose page read them
     }
 
     public enum ItemEffect
@@ -166,7 +166,7 @@ namespace Lannono.Proto.CS
     public enum PropClassify
     {
         PROPERTY = 1,
-        Effect = 12,                        // a classify of its own: the market's menu titles must differ
+        Effect = 12,                        // ItemType.WING: the market's Effect menu lists the wings
         Task = 11,
     }
 }

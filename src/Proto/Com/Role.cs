@@ -150,6 +150,48 @@ namespace Lannono.Proto.Com
         public int magic_anti_damage_app { get; set; }
         [ProtoMember(53)]
         public int control_degree { get; set; }
+        [ProtoMember(54)]
+        public int max_rage { get; set; }
+        [ProtoMember(55)]
+        public int phy_fury_per { get; set; }
+        [ProtoMember(56)]
+        public int magic_fury_per { get; set; }
+        [ProtoMember(57)]
+        public int phy_anti_fury_per { get; set; }
+        [ProtoMember(58)]
+        public int magic_anti_fury_per { get; set; }
+        [ProtoMember(59)]
+        public int phy_attack_min { get; set; }
+        [ProtoMember(60)]
+        public int magic_attack_min { get; set; }
+        [ProtoMember(61)]
+        public int phy_crit_per { get; set; }
+        [ProtoMember(62)]
+        public int magic_crit_per { get; set; }
+        [ProtoMember(63)]
+        public int phy_pen_per { get; set; }
+        [ProtoMember(64)]
+        public int magic_pen_per { get; set; }
+        [ProtoMember(65)]
+        public int phy_life_per { get; set; }
+        [ProtoMember(66)]
+        public int magic_life_per { get; set; }
+        [ProtoMember(67)]
+        public int phy_mana_per { get; set; }
+        [ProtoMember(68)]
+        public int magic_mana_per { get; set; }
+        [ProtoMember(69)]
+        public int phy_ignore_hit_per { get; set; }
+        [ProtoMember(70)]
+        public int magic_ignore_hit_per { get; set; }
+        [ProtoMember(71)]
+        public int phy_ignore_dodge_per { get; set; }
+        [ProtoMember(72)]
+        public int magic_ignore_dodge_per { get; set; }
+        [ProtoMember(73)]
+        public int phy_ignore_parry_per { get; set; }
+        [ProtoMember(74)]
+        public int magic_ignore_parry_per { get; set; }
     }
 
     [ProtoContract]

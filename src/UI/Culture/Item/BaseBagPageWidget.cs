@@ -262,6 +262,17 @@ namespace Lannono.UI.Culture.Item
             Init();
         }
 
+        /// <summary>
+        /// Builds the page again from GetItems (a whole bag received, a sort).
+        /// </summary>
+        protected override void OnRefresh()
+        {
+            _posInfos.Clear();
+            _idPosInfo.Clear();
+            _scrollViewEX.Clear();
+            Init();
+        }
+
         virtual protected IEnumerable<ulong> GetItems()
         {
             return Enumerable.Empty<ulong>();

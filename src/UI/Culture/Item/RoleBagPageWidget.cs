@@ -18,6 +18,15 @@ namespace Lannono.UI.Culture.Item
     {
         private RoleBagInfoWidget _pageInfo;
         public bool IsLinkage;
+
+        /// <summary>
+        /// The whole bag (the answer to a sort) builds the page again.
+        /// </summary>
+        protected override void GetRegisterMsg(List<int> registerCmds)
+        {
+            registerCmds.Add((int)Proto.CS.Code.ITEM_GET_RES);
+        }
+
         /// <summary>
         /// 获取信息显示Widget位置
         /// </summary>
