@@ -110,9 +110,9 @@ namespace Lannono.UI.Culture.Item
                         case ETipsBtnType.eTipsBtnType_HP:
                         case ETipsBtnType.eTipsBtnType_MP:
                             {
-                                // Potion slot buttons need a usable medicine and a nonzero
+                                // Potion slot buttons need classify 7, a usable item and a nonzero
                                 // effect type.
-                                if (itemData.classify == (int)Lannono.Proto.FM.ItemData.type_t.Medicine && itemData.can_use && (itemData.effect.type != 0))
+                                if (itemData.classify == 7 && itemData.can_use && (itemData.effect.type != 0))
                                 {
                                     _btns[i].gameObject.SetActive(true);
                                 }
