@@ -1,5 +1,6 @@
 // Stand-in for the game server: dungeons (ready, team ready, start, finish, leave, tower floors, tries, boss list,
-// fight reports, guild city revenue) and the daily goals' activeness and its awards.
+// fight reports, the free-for-all's member counts, guild city revenue) and the daily goals' activeness and its
+// awards.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -297,29 +298,67 @@ namespace GameServer
                     {
                         run.Start = null;
                         ToPlayingScene(session, row);
+                        SendArenaCount(row);
                     }
                 }
             }, null, PlayingGatherSecs * 1000, System.Threading.Timeout.Infinite);
         }
 
-        // The role goes to the playing's scene at the map point of the playing's first map row; the start trap
+        // The free-for-all's member counts, which its screen shows (PlayingMemberCountTrap), to each role in it: the
+        // roles taken in (type 5) and those still gathering for it (type 6).
+        private void SendArenaCount(PlayingData row)
+        {
+            List<Session> taken = new List<Session>();
+            int gathering = 0;
+            foreach (KeyValuePair<ulong, RolePlaying> run in _inPlaying)
+            {
+                Session other = SessionOf(run.Key);
+                if (other == null || run.Value.Row.id != row.id)
+                {
+                    continue;
+                }
+                if (other.Role.SceneId == row.scene_id)
+                {
+                    taken.Add(other);
+                }
+                else
+                {
+                    gathering++;
+                }
+            }
+            PlayingMemberCountTrap count = new PlayingMemberCountTrap();
+            count.members.Add(new TypeVal { type = 5, val = taken.Count });
+            count.members.Add(new TypeVal { type = 6, val = gathering });
+            foreach (Session other in taken)
+            {
+                Send(other, MsgNo.PlayingMemberCountTrap, count);
+            }
+        }
+
+        // The role goes to the playing's scene at the map point of the playing's first map row, or at the scene's
+        // first map point where that row leads straight to a monster (the auto run's kill node); the start trap
         // follows once the scene is loaded (PlayingEntered).
         private void ToPlayingScene(Session session, PlayingData row)
         {
             Role role = session.Role;
             PlayingMapData map = _playingMapRows.Value.Find(m => m.id == row.id && m.from_scene == 0);
             SceneData scene = _data.Scenes.Find(s => s.id == row.scene_id);
-            LayoutData point = _data.Layouts.Find(l => l.id == scene.layout_id && l.entity_type == (int)SpaceEntityType.SpaceEntityType_Map_Point &&
-                                                      (map == null || l.entity_val == map.to_scene));
+            List<LayoutData> points = _data.Layouts.FindAll(l => l.id == scene.layout_id && l.entity_type == (int)SpaceEntityType.SpaceEntityType_Map_Point);
+            LayoutData point = points.Find(l => map != null && l.entity_val == map.to_scene) ?? (points.Count > 0 ? points[0] : null);
             MoveRole(session, scene.id, point == null ? role.Pos : new Vec3 { x = point.x, y = point.y, z = point.z });
         }
 
         // The scene is loaded: a run waiting in this scene starts PlayingStartSecs later (PlayingStartTrap), if the
-        // role is still in it.
+        // role is still in it. A started run whose role has gone to another scene (a playing with no screen to leave
+        // it, walked out of after its finish) is left.
         private void PlayingEntered(Session session)
         {
             RolePlaying run;
-            if (_inPlaying.TryGetValue(session.Role.Id, out run) && !run.Started && run.Start == null && session.Role.SceneId == run.Row.scene_id)
+            if (_inPlaying.TryGetValue(session.Role.Id, out run) && run.Started && session.Role.SceneId != run.Row.scene_id)
+            {
+                _inPlaying.Remove(session.Role.Id);
+            }
+            else if (_inPlaying.TryGetValue(session.Role.Id, out run) && !run.Started && run.Start == null && session.Role.SceneId == run.Row.scene_id)
             {
                 run.Start = new System.Threading.Timer(_ =>
                 {
