@@ -23,16 +23,21 @@ namespace Lannono.Tests
         private const string Dialog = "Canvas/Middle/LayoutDialogWidget(Clone)/DialogWidget(Clone)";
         private const string DialogButton = Dialog + "/dialoginfo/button/npc/NPCDialogDefaultTab(Clone)";
         private const string Target = Hud + "/ButtonWidget(Clone)/PlayingTargetWidget(Clone)/bg";
+        private const string Arena = Hud + "/ButtonWidget(Clone)/SurvivalArenaWidget(Clone)/bg";
         internal const string Clearing = "Canvas/Middle/LayoutClearingWidget(Clone)/ClearingWidget(Clone)";
         private const string Goals = Top + "/DailyGoalsWidget(Clone)";
         private const string FirstBox = Goals + "/RewardPlate/ActiveReward/ActiveBoxs/DailyGoalsAwardWidget(Clone)/getBtn";
         private const string InfoCount = Top + "/RoleInfoWidget(Clone)/ScrollView/Viewport/Content/RoleInfoGridWidget(Clone)#4";
 
         // The adventure panel's gold challenge tab: its start button walks to the dungeon guard, whose dialog opens.
-        internal static readonly string[] ToGuard =
+        internal static readonly string[] ToGuard = Walk(400);
+
+        // That walk, waiting the frames given (fewer from near the guard).
+        private static string[] Walk(int wait)
         {
-            "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30", "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait 400",
-        };
+            return new[] { "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30",
+                           "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait " + wait };
+        }
 
         // At the guard: the dungeon's button (first: the cave, second: the nest), then "enter" on its dialog.
         internal static string[] Enter(string button, int wait)
@@ -76,43 +81,77 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J18_TheCaveIsEnteredFromItsGuardClearedForItsAwardAndLeftWhileTheNestRefusesALevelOneRole()
+        public void J18_TheCaveAndTheAdventureTabsPlayingsAreEnteredFromTheGuardClearedAndLeftWhileTheNestRefusesALevelOneRole()
         {
             string[] screens = Play(ToWorld("p18"), ToGuard, new[] { "show" }, Enter("#2", 10), new[] { "show" },
-                new[] { "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30", "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait 100" },
-                Enter("", 400), new[] { "show" }, KillTheBoss, new[] { "show" }, Leave, new[] { "show" }, ToRoleInfo, new[] { "show" });
+                Walk(100), new[] { "click " + DialogButton + "#5", "wait 30", "click " + DialogButton + "#2", "wait 30", "show" }, Walk(100),
+                Enter("", 400), new[] { "show" }, KillTheBoss, new[] { "show" }, Leave, new[] { "show" },
+                Walk(100), Enter("#5", 400), new[] { "show" }, KillTheBoss, new[] { "show", "click " + Clearing + "/accept" }, Walk(400), ToGuard,
+                Enter("#5", 400), new[] { "show" }, ToRoleInfo, new[] { "show" });
 
-            // The start button closed the adventure panel and walked to the guard.
+            // The start button closed the adventure panel and walked to the guard, whose dialog offers the playings
+            // of the panel's tabs too.
             Assert.Contains(Dialog + "/dialoginfo/name  \"npc_guard\"", screens[0]);
             Assert.Contains(DialogButton + "#2/Text  \"playing_dungeon_nest\"", screens[0]);
+            string[] tabs = { "playing_gold", "playing_materials", "playing_wild_boss", "playing_multi", "playing_active" };
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                Assert.Contains(DialogButton + "#" + (i + 5) + "/Text  \"" + tabs[i] + "\"", screens[0]);
+            }
             Assert.Contains("Canvas/Top/PromptBox(Clone)#2/Text  \"playing_dungeon_nestPRIORITY_NOT_REACHED\"", screens[1]);
             Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[1]);
             Assert.DoesNotContain("DungeonWidget", screens[1]);
+            // The gold challenge's dialog closed: nothing entered.
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[2]);
+            Assert.DoesNotContain(Dialog, screens[2]);
             // In the cave: its HUD names the boss to kill.
-            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[2]);
-            Assert.Contains(Target + "/content/text  \"ui_playing_killmonster monster_cave_boss\"", screens[2]);
-            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[3]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[3]);
+            Assert.Contains(Target + "/content/text  \"ui_playing_killmonster monster_cave_boss\"", screens[3]);
+            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[4]);
             // Left: back where the role came from, with a try fewer.
-            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[4]);
-            Assert.DoesNotContain("PlayingTargetWidget", screens[4]);
-            Assert.Contains(InfoCount + "/txtValue  \"2\"", screens[5]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[5]);
+            Assert.DoesNotContain("PlayingTargetWidget", screens[5]);
+            // The gold challenge runs as the cave does, with no screen of its own: cleared for its gold, its start
+            // button walks out of it, and the guard lets the role in again.
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[6]);
+            Assert.DoesNotContain("Btn_adventure", screens[6]);
+            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"1000\"", screens[7]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[8]);
+            Assert.Contains(InfoCount + "/txtValue  \"2\"", screens[9]);
         }
 
         [Fact]
-        public void J18_AClearedTowerFloorOpensTheNextTheLastFinishesTheTowerAndItsUsedTryRefusesItThen()
+        public void J18_TheSkyTowerTabShowsTheTowerAndWalksToItAutoRunClearsAFloorWhileOnAndItsUsedTryRefusesItThen()
         {
             const string Tower = Hud + "/ButtonWidget(Clone)/PlayingTowerWidget(Clone)/bg";
-            string[] screens = Play(ToWorld("p18t"), ToGuard, Enter("#3", 400), new[] { "show" }, KillTheBoss,
-                new[] { "click " + Tower + "/toNext", "wait 100", "show" }, KillTheBoss, new[] { "show", "click " + Clearing + "/accept", "wait 200",
-                        "click " + Tower + "/leave", "wait 300" }, ToGuard, Enter("#3", 10), new[] { "show" });
+            const string Panel = Top + "/DungeonWidget(Clone)/bg";
+            const string SubTab = Panel + "/element/ScrollView/Content/DungeonWidgetTab(Clone)";
+            const string Towers = Panel + "/model/Towers(Clone)/modelPanel";
+            const string AutoRun = "click " + Menu + "/autoPlaying/btn_autoPlay";
+            // The adventure tab's sky tower sub-tab, the other sub-tab and back, the tower's slot; its start button
+            // walks to the guard. In the tower the auto run clears the first floor; turned off, it leaves the second
+            // floor's boss to the player.
+            string[] screens = Play(ToWorld("p18t"),
+                new[] { "click " + Adventure, "wait 30", "click " + AdventureTab + "#2", "wait 30", "click " + SubTab + "#2", "wait 30", "show",
+                        "click " + SubTab, "wait 30", "show", "click " + SubTab + "#2", "wait 30", "click " + Towers + "/tower1", "wait 30",
+                        "click " + Panel + "/StartButton", "wait 400" },
+                Enter("#3", 400), new[] { "show", AutoRun, "wait 500", AutoRun, "click " + Tower + "/toNext", "wait 300", "show" }, KillTheBoss,
+                new[] { "show", "click " + Clearing + "/accept", "wait 200", "click " + Tower + "/leave", "wait 300" },
+                ToGuard, Enter("#3", 10), new[] { "show" });
 
-            Assert.Contains(Tower + "/title  \"playing_tower_1\"", screens[0]);
-            Assert.Contains(Tower + "/title  \"playing_tower_2\"", screens[1]);
-            Assert.DoesNotContain("ClearingWidget", screens[1]);
-            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[2]);
+            Assert.Contains(Towers + "/tower1/Text  \"playing_tower_1\"", screens[0]);
+            Assert.Contains(Panel + "/desc/title_1/title  \"playing_tower_1\"", screens[0]);
+            Assert.Contains(Panel + "/desc/title_1/title  \"playing_active\"", screens[1]);
+            Assert.DoesNotContain(Towers, screens[1]);
+            Assert.Contains(Tower + "/title  \"playing_tower_1\"", screens[2]);
+            Assert.Contains(Menu + "/autoPlaying/btn_autoPlay", screens[2]);
+            // The next floor opens once a floor is cleared: the auto run cleared the first.
+            Assert.Contains(Tower + "/title  \"playing_tower_2\"", screens[3]);
+            Assert.DoesNotContain("ClearingWidget", screens[3]);
+            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[4]);
             // The tower's one try a day is used: it refuses the role now.
-            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"PLAYING_TRIES_USED_UP\"", screens[3]);
-            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[3]);
+            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"PLAYING_TRIES_USED_UP\"", screens[5]);
+            Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[5]);
         }
 
         [Fact]
@@ -120,7 +159,7 @@ namespace Lannono.Tests
         {
             const string JoinCount = Hud + "/ButtonWidget(Clone)/PlayingJoinCountWidget(Clone)/bg";
             string[] screens = Play(ToWorld("p18a"), ToGuard, Enter("#4", 30), new[] { "show", "click " + JoinCount + "/cancel", "wait 1300", "show" },
-                new[] { "click " + Adventure, "wait 30", "click " + AdventureTab + "#3", "wait 30", "click " + Top + "/DungeonWidget(Clone)/bg/StartButton", "wait 100" },
+                Walk(100),
                 Enter("#4", 1300), new[] { "show" }, KillTheBoss, new[] { "show", "click " + Clearing + "/accept", "wait 200", "show", "wait 1100", "show" });
 
             Assert.Contains(JoinCount + "/title  \"playing_arena\"", screens[0]);
@@ -132,7 +171,10 @@ namespace Lannono.Tests
             Assert.DoesNotContain("SurvivalArenaWidget", screens[1]);
             // Waited out: the arena took the role in.
             Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[2]);
-            Assert.Contains(Hud + "/ButtonWidget(Clone)/SurvivalArenaWidget(Clone)/bg/leave/Text  \"ui_playing_leave\"", screens[2]);
+            Assert.Contains(Arena + "/leave/Text  \"ui_playing_leave\"", screens[2]);
+            // Its score shows the role alone in it: the one who cancelled is not counted.
+            Assert.Contains(Arena + "/score/blue  \"1\"", screens[2]);
+            Assert.Contains(Arena + "/score/red  \"0\"", screens[2]);
             // Won: its clearing shows the award; accepted, the arena's screen is gone, and the arena then closes and takes
             // the role back.
             Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[3]);
@@ -143,7 +185,7 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public async Task J18_ATeamOfTwoEntersTheCaveOnceItsMemberAcceptsTheCaptainsReadyRound()
+        public async Task J18_ATeamOfTwoEntersTheCaveOnceItsMemberAcceptsTheCaptainsReadyRoundAndTheArenaCountsTheTwo()
         {
             const string TeamReady = "Canvas/Middle/LayoutTeamReadyWidget(Clone)/TeamReadyWidget(Clone)/bg";
             // The host plays the member; the captain is another player's client on a connection of its own.
@@ -195,6 +237,11 @@ namespace Lannono.Tests
                     await Step("wait 30", "show", "click " + TeamReady + "/refuse", "wait 20");
                     Captain(MsgNo.PlayingReadyReq, new PlayingReadyReq { playing_id = 201 });
                     await Step("wait 30", "click " + TeamReady + "/accept", "wait 400");
+                    // Both leave the cave; the captain readies the arena, which takes the two in after its gathering.
+                    await Step("click " + Target + "/leave", "wait 300");
+                    Captain(MsgNo.PlayingLeaveProtoReq, null);
+                    Captain(MsgNo.PlayingReadyReq, new PlayingReadyReq { playing_id = 205 });
+                    await Step("wait 30", "click " + TeamReady + "/accept", "wait 1300");
                     host.StandardInput.WriteLine("quit");
                     host.StandardInput.Close();
                     output.Append(await host.StandardOutput.ReadToEndAsync().WaitAsync(TimeSpan.FromSeconds(60)));
@@ -208,6 +255,9 @@ namespace Lannono.Tests
                     // Readied again and accepted: the team is in the cave.
                     Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_dungeon\"", screens[4]);
                     Assert.Contains(Target + "/content/text  \"ui_playing_killmonster monster_cave_boss\"", screens[4]);
+                    // In the arena its score counts the two taken in.
+                    Assert.Contains(Arena + "/score/blue  \"2\"", screens[6]);
+                    Assert.Contains(Arena + "/score/red  \"0\"", screens[6]);
                 }
                 finally
                 {
