@@ -65,7 +65,8 @@ namespace Lannono.Tests
             string[] screens = Play(ToWorld("p17"), new[] { "click " + Adventure, "wait 30", "click " + FirstBox, "wait 20", "show",
                                                            "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" },
                 ToGuard, Enter("", 400), KillTheBoss, Leave,
-                new[] { "click " + Adventure, "wait 30", "show", "click " + FirstBox, "wait 30", "show", "click " + FirstBox, "wait 10", "show" });
+                new[] { "click " + Adventure, "wait 30", "show", "click " + FirstBox, "wait 30", "show", "click " + FirstBox, "wait 10", "show",
+                        "click " + Goals + "/RewardPlate/Calendar", "wait 10", "show" });
 
             // Before: no activeness, so the box only shows its award's tip.
             Assert.Contains(Goals + "/RewardPlate/Active/Num/Text  \"0/250\"", screens[0]);
@@ -79,6 +80,14 @@ namespace Lannono.Tests
             Assert.Contains(FirstBox + "/TextBG/Text  \"ui_pray_open\"", screens[2]);
             // Claimed again: refused, and prompted once.
             Assert.Single(Regex.Matches(screens[3], "\"OpenBox_HaveGot\""));
+            // The weekly calendar lists the playings of the adventure panel's tabs and the arena, each on every day.
+            string[] listed = { "playing_multi", "playing_gold", "playing_materials", "playing_arena", "playing_wild_boss" };
+            for (int i = 0; i < listed.Length; i++)
+            {
+                string row = Top + "/InstanceAdventureWeekCalendarWidget(Clone)/adventures/content/InstanceTimeLine(Clone)" + (i == 0 ? "" : "#" + (i + 1));
+                Assert.Contains(row + "/time  \"00:00~23:59\"", screens[4]);
+                Assert.Contains(row + "/sunday  \"" + listed[i] + "\"", screens[4]);
+            }
         }
 
         [Fact]
