@@ -336,16 +336,32 @@ namespace GameServer
         }
 
         // The role goes to the playing's scene at the map point of the playing's first map row, or at the scene's
-        // first map point where that row leads straight to a monster (the auto run's kill node); the start trap
-        // follows once the scene is loaded (PlayingEntered).
+        // first map point where that row leads straight to a monster (the auto run's kill node), where the playing's
+        // target stands (StandTarget); the start trap follows once the scene is loaded (PlayingEntered).
         private void ToPlayingScene(Session session, PlayingData row)
         {
             Role role = session.Role;
+            StandTarget(row);
             PlayingMapData map = _playingMapRows.Value.Find(m => m.id == row.id && m.from_scene == 0);
             SceneData scene = _data.Scenes.Find(s => s.id == row.scene_id);
             List<LayoutData> points = _data.Layouts.FindAll(l => l.id == scene.layout_id && l.entity_type == (int)SpaceEntityType.SpaceEntityType_Map_Point);
             LayoutData point = points.Find(l => map != null && l.entity_val == map.to_scene) ?? (points.Count > 0 ? points[0] : null);
             MoveRole(session, scene.id, point == null ? role.Pos : new Vec3 { x = point.x, y = point.y, z = point.z });
+        }
+
+        // The playing's target stands in its scene: one that a run's clearing kill left down is brought back at its
+        // layout place. The units brought back (none if it stood).
+        private List<WorldUnit> StandTarget(PlayingData row)
+        {
+            List<WorldUnit> units = WorldUnits(row.scene_id);
+            SceneData scene = _data.Scenes.Find(s => s.id == row.scene_id);
+            LayoutData place = _data.Layouts.Find(l => l.id == scene.layout_id && l.entity_type == (int)SpaceEntityType.Monster && l.entity_val == row.target_id);
+            List<WorldUnit> back = new List<WorldUnit>();
+            if (place != null && !units.Exists(u => u.Info.classes == row.target_id))
+            {
+                back.Add(Spawn(units, SpaceEntityType.Monster, row.target_id, new Vec3 { x = place.x, y = place.y, z = place.z }));
+            }
+            return back;
         }
 
         // The scene is loaded: a run waiting in this scene starts PlayingStartSecs later (PlayingStartTrap), if the
@@ -379,25 +395,25 @@ namespace GameServer
         // floor after it opens the way on (PlayingTowerNextFloorTrap); any other run finishes: the shown items into
         // the bag, a try used, PlayingFinishTrap with the rewards, and the run counts for quests (PlayingLeave). A
         // cleared survival arena (Danluandou) run adds one to the role's match score (RoleInfoTrap), which the
-        // survival shop and the opening-server survival competition read.
-        private void PlayingKill(Session session, int monsterId)
+        // survival shop and the opening-server survival competition read. Whether the kill cleared the run.
+        private bool PlayingKill(Session session, int monsterId)
         {
             Role role = session.Role;
             RolePlaying run;
             if (!_inPlaying.TryGetValue(role.Id, out run) || !run.Started || run.Cleared)
             {
-                return;
+                return false;
             }
             run.Kills++;
             if (monsterId != run.Row.target_id)
             {
-                return;
+                return false;
             }
             run.Cleared = true;
             if (NextFloor(run.Row) != null)
             {
                 Send(session, MsgNo.PlayingTowerNextFloorTrap, null);
-                return;
+                return true;
             }
             PlayingFinishTrap finish = new PlayingFinishTrap();
             foreach (TypeParamVal item in run.Row.show_items)
@@ -439,6 +455,7 @@ namespace GameServer
                     }
                 }, null, _misc.Value["WaitForPlayingFinishTime"] * 1000, System.Threading.Timeout.Infinite);
             }
+            return true;
         }
 
         // The tower floor after the playing (the next id of the same category), or null.
@@ -447,7 +464,8 @@ namespace GameServer
             return row.category != (int)Lannono.DataMgr.PlayingCategory.SkyTower ? null : _playingRows.Value.Find(p => p.id == row.id + 1 && p.category == row.category);
         }
 
-        // PlayingTowerNextFloorNtf -> a cleared floor's run goes on to the next floor (PlayingTowerFloorTrap).
+        // PlayingTowerNextFloorNtf -> a cleared floor's run goes on to the next floor (PlayingTowerFloorTrap), whose target
+        // stands (StandTarget, shown to the role).
         private void OnPlayingTowerNextFloorNtf(Session session, MsgBody mb)
         {
             RolePlaying run;
@@ -457,6 +475,7 @@ namespace GameServer
             }
             run.Row = NextFloor(run.Row);
             run.Cleared = false;
+            Show(session, StandTarget(run.Row));
             Send(session, MsgNo.PlayingTowerFloorTrap, new PlayingTowerFloorTrap { playing_id = run.Row.id });
         }
 
@@ -518,8 +537,8 @@ namespace GameServer
             Send(session, MsgNo.PlayingGetCityGuildAwardRes, null, 0, (int)ErrorCode.ERR_SYSTEM);
         }
 
-        // PlayingBossReq -> the boss of the playing and the milliseconds until it is back: 0, since the stand-in
-        // brings a killed monster back at once.
+        // PlayingBossReq -> the boss of the playing and the milliseconds until it is back: 0, since a run finds its
+        // target standing (StandTarget).
         private void OnPlayingBossReq(Session session, MsgBody mb)
         {
             int id = mb.GetValue<PlayingBossReq>(MsgNo.PlayingBossReq).playing_id;

@@ -70,7 +70,8 @@ namespace GameServer
 
         // FIGHT_ATTACK_RLY: the role pays the skill's MP, its attack is played back to it (its unit's attack reply), each
         // living monster it hits loses phy_attack - phy_defense HP (at least 1) and strikes back the
-        // same way; a monster at 0 HP dies (the kill gives exp and counts for quests) and another takes its place.
+        // same way; a monster at 0 HP dies (the kill gives exp and counts for quests) and another takes its place, unless
+        // its kill cleared the role's run (PlayingKill): a run's target stays down for the rest of it.
         private void OnFightAttackRly(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -118,10 +119,12 @@ namespace GameServer
                 exit.role_id = unit.Info.id;
                 Send(session, MsgNo.SpaceExitTrap, exit);
                 units.Remove(unit);
-                Show(session, new List<WorldUnit> { Spawn(units, unit.Type, unit.Info.classes, unit.Pos) });
                 KillExp(session, role, unit);
                 QuestEvent(session, (int)Lannono.Logic.EvtType.FightDie, unit.Info.classes, 1);
-                PlayingKill(session, unit.Info.classes);
+                if (!PlayingKill(session, unit.Info.classes))
+                {
+                    Show(session, new List<WorldUnit> { Spawn(units, unit.Type, unit.Info.classes, unit.Pos) });
+                }
             }
         }
 

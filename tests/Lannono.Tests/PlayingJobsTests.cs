@@ -137,7 +137,7 @@ namespace Lannono.Tests
         }
 
         [Fact]
-        public void J18_TheSkyTowerTabShowsTheTowerAndWalksToItAutoRunClearsAFloorWhileOnAndItsUsedTryRefusesItThen()
+        public void J18_TheSkyTowerTabShowsTheTowerAndWalksToItAutoRunClearsItsFloorsAndLetsTheRoleLeaveAndItsUsedTryRefusesItThen()
         {
             const string Tower = Hud + "/ButtonWidget(Clone)/PlayingTowerWidget(Clone)/bg";
             const string Panel = Top + "/DungeonWidget(Clone)/bg";
@@ -145,14 +145,14 @@ namespace Lannono.Tests
             const string Towers = Panel + "/model/Towers(Clone)/modelPanel";
             const string AutoRun = "click " + Menu + "/autoPlaying/btn_autoPlay";
             // The adventure tab's sky tower sub-tab, the other sub-tab and back, the tower's slot; its start button
-            // walks to the guard. In the tower the auto run clears the first floor; turned off, it leaves the second
-            // floor's boss to the player.
+            // walks to the guard. In the tower the auto run clears the first floor and, left on, the second; the role then
+            // leaves.
             string[] screens = Play(ToWorld("p18t"),
                 new[] { "click " + Adventure, "wait 30", "click " + AdventureTab + "#2", "wait 30", "click " + SubTab + "#2", "wait 30", "show",
                         "click " + SubTab, "wait 30", "show", "click " + SubTab + "#2", "wait 30", "click " + Towers + "/tower1", "wait 30",
                         "click " + Panel + "/StartButton", "wait 400" },
-                Enter("#3", 400), new[] { "show", AutoRun, "wait 500", AutoRun, "click " + Tower + "/toNext", "wait 300", "show" }, KillTheBoss,
-                new[] { "show", "click " + Clearing + "/accept", "wait 200", "click " + Tower + "/leave", "wait 300" },
+                Enter("#3", 400), new[] { "show", AutoRun, "wait 500", "click " + Tower + "/toNext", "wait 550", "show" },
+                new[] { "click " + Clearing + "/accept", "wait 200", "show", "click " + Tower + "/leave", "wait 300" },
                 ToGuard, Enter("#3", 10), new[] { "show" });
 
             Assert.Contains(Towers + "/tower1/Text  \"playing_tower_1\"", screens[0]);
@@ -161,10 +161,12 @@ namespace Lannono.Tests
             Assert.DoesNotContain(Towers, screens[1]);
             Assert.Contains(Tower + "/title  \"playing_tower_1\"", screens[2]);
             Assert.Contains(Menu + "/autoPlaying/btn_autoPlay", screens[2]);
-            // The next floor opens once a floor is cleared: the auto run cleared the first.
-            Assert.Contains(Tower + "/title  \"playing_tower_2\"", screens[3]);
-            Assert.DoesNotContain("ClearingWidget", screens[3]);
-            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[4]);
+            // The next floor opens once a floor is cleared: the auto run cleared the first, then the second, the last.
+            Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[3]);
+            Assert.Contains(Tower + "/title  \"playing_tower_2\"", screens[4]);
+            // Its boss stays down: the auto run, still on, fights nothing, so the role can leave.
+            Assert.Contains(Hud + "/MenuWidget(Clone)/AutoBattle", screens[4]);
+            Assert.DoesNotContain("UIHead(Clone)#2/head", screens[4]);
             // The tower's one try a day is used: it refuses the role now.
             Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"PLAYING_TRIES_USED_UP\"", screens[5]);
             Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[5]);
