@@ -86,26 +86,31 @@ namespace Lannono.Tests
         {
             const string Potion = LoginJobsTests.Hud + "/SkillBoard(Clone)/Potion";
             const string Info = Top + "/NewBagPageWidget(Clone)/bg/PageInfoPos/BagInfoWidget(Clone)";
-            // Two attack gems bought one at a time: two stacks of one.
-            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("ji19p"), SmithingJobsTests.BuyGems(" 1", " 1"), ToBag,
+            const string Quick = LoginJobsTests.Hud + "/QuickWidget(Clone)/GameObject";
+            // An elixir (classify 3) got on the HUD offers its quick use, which drinks it. Then two attack gems bought
+            // one at a time: two stacks of one.
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("ji19p"), GroupJobsTests.Gm("-AddItem 20004 1 0"),
+                new[] { "show", "click " + Quick + "/btnOK", "wait 30" }, SmithingJobsTests.BuyGems(" 1", " 1"), ToBag,
                 FirstButton(ItemButton + "#3"), new[] { "show", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show",
                                                         "click " + Potion + "/btn_HP/icon", "wait 30" }, ToBag,
                 // A second sort within ten seconds is not sent.
                 new[] { "show", "click " + Info + "/btnSort", "wait 30", "show", "click " + Info + "/btnSort", "wait 5", "show" });
 
-            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"药水栏设置成功!\"", screens[0]);
+            Assert.Contains(Quick + "/caption  \"<color=ui_color_qtgreen>item_hp_elixir</color>\"", screens[0]);
+            Assert.Contains(Quick + "/btnOK/Text  \"使用\"", screens[0]);
+            Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"药水栏设置成功!\"", screens[1]);
             // The server's slots reach the HUD: the HP slot holds the 5 potions, the MP slot nothing.
-            Assert.Contains(Potion + "/btn_HP/Text_value  \"5\"", screens[1]);
-            Assert.DoesNotContain(Potion + "/btn_MP/Text_value  \"", screens[1]);
-            Assert.Contains(Grid + "/Count  \"4\"", screens[2]);
-            Assert.Contains(Grid + "#2/Count  \"5\"", screens[2]);
-            // The open page shows the sorted bag: the gems in one stack of two, one grid fewer.
-            Assert.Contains(Info + "/txtNum  \"11/50\"", screens[2]);
-            Assert.Equal(0, Count(screens[2], Grid + "/Count  \"2\""));
-            Assert.Contains(Info + "/txtNum  \"10/50\"", screens[3]);
-            Assert.Contains(Grid + "#6/Count  \"2\"", screens[3]);
-            Assert.NotEqual(0, SocialJobsTests.Count(screens[4], "Canvas/Top/PromptBox(Clone)", "Text  \"ui_sortbag_tips\""));
+            Assert.Contains(Potion + "/btn_HP/Text_value  \"5\"", screens[2]);
+            Assert.DoesNotContain(Potion + "/btn_MP/Text_value  \"", screens[2]);
+            Assert.Contains(Grid + "/Count  \"4\"", screens[3]);
+            Assert.Contains(Grid + "#2/Count  \"5\"", screens[3]);
+            // The open page shows the sorted bag (the elixir drunk): the gems in one stack of two, one grid fewer.
+            Assert.Contains(Info + "/txtNum  \"11/50\"", screens[3]);
+            Assert.Equal(0, Count(screens[3], Grid + "/Count  \"2\""));
+            Assert.Contains(Info + "/txtNum  \"10/50\"", screens[4]);
             Assert.Contains(Grid + "#6/Count  \"2\"", screens[4]);
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[5], "Canvas/Top/PromptBox(Clone)", "Text  \"ui_sortbag_tips\""));
+            Assert.Contains(Grid + "#6/Count  \"2\"", screens[5]);
         }
 
         [Fact]

@@ -143,7 +143,7 @@ namespace Lannono.Tests
             Assert.Contains(DialogButton + "/Text  \"dialog_5\"", screens[0]);
             Assert.Contains(DialogButton + "#2/Text  \"ui_bag_equip_durable\"", screens[0]);
             Assert.Contains("quest_110_desc (1/1)", screens[1]);
-            // Handed in: two item_strength_stone, a stack of 2 in the bag.
+            // Handed in: two item_strength_stone, a stack of 2 in the bag, and an item_hp_elixir.
             Assert.Equal(1, SocialJobsTests.Count(screens[2], Bag, "Count  \"2\""));
             Assert.Contains(QuestEnd + "/Text  \"dialog_accept\"", screens[3]);
             Assert.Contains(Dialog + "/dialoginfo/name  \"npc_courier\"", screens[4]);
