@@ -5,6 +5,7 @@ using Herm;
 using Lannono.Proto.Com;
 using Lannono.Proto.CS;
 using Lannono.Proto.FM;
+using ProtoBuf;
 
 namespace GameServer
 {
@@ -176,6 +177,8 @@ namespace GameServer
         // The market: every listing (sold ones stay until their seller collects the income), and each role's log.
         private readonly List<ExchangeInfo> _listings = new List<ExchangeInfo>();
         private readonly Dictionary<ulong, List<ExchangeLogInfo>> _tradeLogs = new Dictionary<ulong, List<ExchangeLogInfo>>();
+        // The pieces of equipment on sale, under their listing's id: each goes back, or to its buyer, as it was.
+        private readonly Dictionary<ulong, EquipTrap> _listedEquips = new Dictionary<ulong, EquipTrap>();
 
         // How long a listing stays on sale (the server's own rule).
         private const long ListingSeconds = 24 * 3600;
@@ -199,7 +202,25 @@ namespace GameServer
             log.Add(entry);
         }
 
-        // ExchangeListReq -> ExchangeListRes: the listings on sale whose item is of the classify asked (0: all).
+        // What the listing holds enters the role's bag: its piece of equipment as it was listed, new to the bag as
+        // GiveItem's pieces are (EquipTrap), or count of its item.
+        private void GiveListed(Session session, Role role, ExchangeInfo listing, int count)
+        {
+            EquipTrap equip;
+            if (_listedEquips.Remove(listing.item_info.id, out equip))
+            {
+                equip.info.item_info.is_new = true;
+                role.Equips.Add(equip);
+                Send(session, MsgNo.EquipTrap, equip, role.Id);
+            }
+            else
+            {
+                GiveItem(session, role, listing.item_info.data_id, count, false);
+            }
+        }
+
+        // ExchangeListReq -> ExchangeListRes: the listings on sale whose item (or equipment) is of the ItemHash classify
+        // asked (0: all): the buy tab's equipment menus ask 1, its Effect menu 12 (the wing).
         private void OnExchangeListReq(Session session, MsgBody mb)
         {
             int type = mb.GetValue<ExchangeListReq>(MsgNo.ExchangeListReq).type;
@@ -240,10 +261,12 @@ namespace GameServer
             Send(session, MsgNo.ExchangeListLogRes, res);
         }
 
-        // ExchangePutOnReq -> count of the bag item leaves the bag into a new listing at the unit price asked, the
-        // fee (exchange_factorage percent of the whole price, rounded up, in bind gold) is paid, then
-        // ExchangePutOnRes. An item not held, a count above the stack, exchange_max_count unsold listings, or a fee
-        // above the bind gold held is refused (ERR_SYSTEM, MoneyUnenough).
+        // ExchangePutOnReq -> count of the bag item leaves the bag into a new listing at the unit price asked, or an
+        // unworn piece of equipment (count 1) leaves the equipment (ItemDelTrap) into a listing of its own id that
+        // carries its strengthening and refine lines (equip_info); the fee (exchange_factorage percent of the whole
+        // price, rounded up, in bind gold) is paid, then ExchangePutOnRes. An item or unworn piece not held, a count
+        // above the stack, exchange_max_count unsold listings, or a fee above the bind gold held is refused
+        // (ERR_SYSTEM, MoneyUnenough).
         private void OnExchangePutOnReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -252,7 +275,8 @@ namespace GameServer
                 return;
             }
             ExchangePutOnReq req = mb.GetValue<ExchangePutOnReq>(MsgNo.ExchangePutOnReq);
-            ItemInfo item = role.Items.Find(i => i.id == req.item_id);
+            EquipTrap equip = role.Grids.Exists(g => g.equip_id == req.item_id) ? null : role.Equips.Find(e => e.info.item_info.id == req.item_id);
+            ItemInfo item = equip != null ? equip.info.item_info : role.Items.Find(i => i.id == req.item_id);
             if (item == null || req.count <= 0 || req.count > item.overlap_count || req.price == null || req.price.m_val <= 0 ||
                 _listings.FindAll(l => l.role_id == role.Id && !l.sold).Count >= _misc.Value["exchange_max_count"])
             {
@@ -266,11 +290,23 @@ namespace GameServer
                 return;
             }
             AddMoney(role, (int)MoneyType.MtCoupon, -fee);
-            TakeItem(session, role, item, req.count);
-            SendMoney(session, role);
-
             ExchangeInfo info = new ExchangeInfo();
-            info.item_info = NewItem(item.data_id, req.count);
+            if (equip != null)
+            {
+                role.Equips.Remove(equip);
+                ItemDelTrap del = new ItemDelTrap();
+                del.del_ids.Add(item.id);
+                Send(session, MsgNo.ItemDelTrap, del, role.Id);
+                _listedEquips.Add(item.id, equip);
+                info.item_info = Serializer.DeepClone(item);
+                info.equip_info = Serializer.DeepClone(equip.info.equip_spec_info);
+            }
+            else
+            {
+                TakeItem(session, role, item, req.count);
+                info.item_info = NewItem(item.data_id, req.count);
+            }
+            SendMoney(session, role);
             info.item_info.is_new = false;
             info.price = req.price;
             info.role_id = role.Id;
@@ -282,11 +318,11 @@ namespace GameServer
             Send(session, MsgNo.ExchangePutOnRes, res);
         }
 
-        // ExchangeBuyReq -> the buyer pays count times the unit price (RoleInfoTrap) and gets the items, the bought
-        // part becomes a sold listing of the seller (its income to collect), both logs record it, then
-        // ExchangeBuyRes. A listing gone or sold, a count above it, or a price above the money held is refused with
-        // the money as it stands and the status ERR_SYSTEM or MoneyUnenough (the buy answer's handler reads no
-        // status: it would report a purchase).
+        // ExchangeBuyReq -> the buyer pays count times the unit price (RoleInfoTrap) and gets the items, or the listed
+        // piece of equipment as it was (EquipTrap), the bought part becomes a sold listing of the seller (its income to
+        // collect), both logs record it, then ExchangeBuyRes. A listing gone or sold, a count above it, or a price above
+        // the money held is refused with the money as it stands and the status ERR_SYSTEM or MoneyUnenough (the buy
+        // answer's handler reads no status: it would report a purchase).
         private void OnExchangeBuyReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -308,7 +344,7 @@ namespace GameServer
                 return;
             }
             AddMoney(role, listing.price.m_type, -cost);
-            GiveItem(session, role, listing.item_info.data_id, want.count, false);
+            GiveListed(session, role, listing, want.count);
             SendMoney(session, role);
 
             ExchangeInfo sold = listing;
@@ -332,9 +368,9 @@ namespace GameServer
             Send(session, MsgNo.ExchangeBuyRes, res);
         }
 
-        // ExchangePullOffReq -> the role's listing leaves the market: an unsold one goes back to the bag, a sold one
-        // pays its income less the exchange_tax_rate (ten-thousandths) into the money (RoleInfoTrap); then
-        // ExchangePullOffRes. A listing that is not the role's is refused (ERR_SYSTEM).
+        // ExchangePullOffReq -> the role's listing leaves the market: an unsold one goes back to the bag (a piece of
+        // equipment as it was), a sold one pays its income less the exchange_tax_rate (ten-thousandths) into the money
+        // (RoleInfoTrap); then ExchangePullOffRes. A listing that is not the role's is refused (ERR_SYSTEM).
         private void OnExchangePullOffReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -360,7 +396,7 @@ namespace GameServer
             }
             else
             {
-                GiveItem(session, role, listing.item_info.data_id, listing.item_info.overlap_count, false);
+                GiveListed(session, role, listing, listing.item_info.overlap_count);
             }
             Send(session, MsgNo.ExchangePullOffRes, res);
         }

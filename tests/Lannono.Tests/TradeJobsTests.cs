@@ -78,8 +78,22 @@ namespace Lannono.Tests
                         "click " + Top + "/GoodsActWidget(Clone)/Left/btnOffSale", "wait 30", "show",
                         "click " + Goods + "/ScrollView/Viewport/Content/GoodsInfoGridWidget(Clone)", "wait 30",
                         "click " + Top + "/GoodsActWidget(Clone)/Left/btnOffSale", "wait 30", "show",
-                        // The sale tab: a consumable of the bag goes on sale at 25, then is pulled off again.
-                        "click " + Tabs + "#2", "wait 60", "click " + Top + "/RightTop4TabWidget(Clone)/element/ScrollView/Content/DefaultRight4Tab(Clone)#3", "wait 30",
+                        // The equipment menu's first level lists the strengthened weapon, bought; the Effect menu the wing, too dear.
+                        "click " + Goods + "/element/ScrollView/Content/tog_1_0", "wait 10", "click " + Goods + "/element/ScrollView/Content/subtog_1_1", "wait 10",
+                        "click " + Goods + "/ScrollView/Viewport/Content/GoodsTypeGridWidget(Clone)", "wait 5", "show",
+                        "click " + Goods + "/ScrollView/Viewport/Content/GoodsInfoGridWidget(Clone)", "wait 5", "click " + Top + "/GoodsActWidget(Clone)/Left/btnOffSale", "wait 10",
+                        "click " + Goods + "/element/ScrollView/Content/tog_12_0", "wait 10", "click " + Goods + "/ScrollView/Viewport/Content/GoodsTypeGridWidget(Clone)", "wait 5", "show",
+                        "click " + Goods + "/ScrollView/Viewport/Content/GoodsInfoGridWidget(Clone)", "wait 5", "click " + Top + "/GoodsActWidget(Clone)/Left/btnOffSale", "wait 10", "show",
+                        // The bag shows the bought weapon, which is worn.
+                        "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 10", "click " + Menu + "/btn_menu", "wait 10", "click " + Menu + "/FunctionButton_UP/bag", "wait 20", "show",
+                        "click " + Bag + "#7", "wait 5", "click Canvas/Top/BagTips(Clone)/EquipTips_bag/EquipTips(Clone)/ButtonList/BtnItem(Clone)", "wait 10",
+                        "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 10", "click " + Menu + "/btn_menu", "wait 10", "click " + Menu + "/FunctionButton_UP/sale", "wait 30",
+                        // The sale tab's equipment page: a piece goes on sale at 80 and is pulled off; then a consumable at 25, pulled off too.
+                        "click " + Tabs + "#2", "wait 30", "show", "click " + Top + "/BagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 10",
+                        "type " + Top + "/OnSaleWidget(Clone)/Left/imgPrice/txtType/UpDownPos/UpDownWidget(Clone)/txtValue 80",
+                        "click " + Top + "/OnSaleWidget(Clone)/Left/btnOnSale", "wait 20", "show",
+                        "click " + Mine, "wait 10", "click " + Top + "/GoodsActWidget(Clone)/Left/btnOffSale", "wait 20",
+                        "click " + Top + "/RightTop4TabWidget(Clone)/element/ScrollView/Content/DefaultRight4Tab(Clone)#3", "wait 30",
                         "click " + Top + "/BagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 30",
                         "type " + Top + "/OnSaleWidget(Clone)/Left/imgPrice/txtType/UpDownPos/UpDownWidget(Clone)/txtValue 25",
                         "click " + Top + "/OnSaleWidget(Clone)/Left/btnOnSale", "wait 60", "show",
@@ -98,16 +112,37 @@ namespace Lannono.Tests
             Assert.NotEqual(0, SocialJobsTests.Count(screens[3], Prompt, "Text  \"MoneyUnenough\""));
             Assert.Contains(Money + "  \"40\"", screens[3]);
             Assert.DoesNotContain("ui_buy_text_buysuccess", screens[3]);
-            // Listed: the own sales show it on offer at 25; pulled off: none left.
-            Assert.Contains(Mine + "/txtName  \"item_hp_small\"", screens[4]);
-            Assert.Contains(Mine + "/bgPrice/Text  \"25\"", screens[4]);
-            Assert.Contains(Top + "/SaleWidget(Clone)/bg/bgOnsaleInfo/txtOnSaleInfo/Text  \"1/8\"", screens[4]);
-            Assert.DoesNotContain(Mine, screens[5]);
-            Assert.Contains(Top + "/SaleWidget(Clone)/bg/bgOnsaleInfo/txtOnSaleInfo/Text  \"0/8\"", screens[5]);
-            // The log holds the purchase.
+            // The equipment menu lists the weapon at 30 with its strengthening; bought, the 30 are paid. The Effect menu
+            // lists the wing at 500: refused, nothing paid.
+            string listing = Goods + "/ScrollView/Viewport/Content/GoodsInfoGridWidget(Clone)";
+            Assert.Contains(listing + "/txtName  \"equip_ds_weapon\"", screens[4]);
+            Assert.Contains(listing + "/ItemPos/BagGridWidget(Clone)/Level  \"+1\"", screens[4]);
+            Assert.Contains(listing + "/txtName  \"equip_wing\"", screens[5]);
+            Assert.Contains(listing + "/bgPrice/Text  \"500\"", screens[5]);
+            Assert.NotEqual(0, SocialJobsTests.Count(screens[6], Prompt, "Text  \"MoneyUnenough\""));
+            Assert.Contains(Money + "  \"10\"", screens[6]);
+            // The bag holds the weapon as it was listed, strengthened (after the potions, stones, books and ores).
+            Assert.Contains(Bag + "#7/Level  \"+1\"", screens[7]);
+            // Worn, it is not on the sale tab's equipment page, which holds the six other pieces; one of them listed
+            // at 80 leaves the page for the own sales.
+            string page = Top + "/BagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)";
+            Assert.Contains(page + "#6/Icon", screens[8]);
+            Assert.DoesNotContain(page + "#7/Icon", screens[8]);
+            Assert.DoesNotContain("/Level  \"+1\"", screens[8]);
+            Assert.Contains(Mine + "/txtName  \"equip_ds_weapon\"", screens[9]);
+            Assert.Contains(Mine + "/bgPrice/Text  \"80\"", screens[9]);
+            Assert.DoesNotContain(page + "#6/Icon", screens[9]);
+            // Listed: the own sales show the consumable alone on offer at 25 (the piece was pulled off); pulled off: none left.
+            Assert.Contains(Mine + "/txtName  \"item_hp_small\"", screens[10]);
+            Assert.Contains(Mine + "/bgPrice/Text  \"25\"", screens[10]);
+            Assert.Contains(Top + "/SaleWidget(Clone)/bg/bgOnsaleInfo/txtOnSaleInfo/Text  \"1/8\"", screens[10]);
+            Assert.DoesNotContain(Mine, screens[11]);
+            Assert.Contains(Top + "/SaleWidget(Clone)/bg/bgOnsaleInfo/txtOnSaleInfo/Text  \"0/8\"", screens[11]);
+            // The log holds both purchases, the weapon with its strengthening.
             string log = Top + "/TradeLogWidget(Clone)/Panel/ScrollView/Viewport/Content/MiniGoodsInfoGridWidget(Clone)";
-            Assert.Contains(log + "/bgPrice/Text  \"60\"", screens[6]);
-            Assert.Contains(log + "/bgTag/Text  \"ui_buy_text_havebought\"", screens[6]);
+            Assert.Contains(log + "/ItemPos/BagGridWidget(Clone)/Level  \"+1\"", screens[12]);
+            Assert.Contains(log + "#2/bgPrice/Text  \"60\"", screens[12]);
+            Assert.Contains(log + "#2/bgTag/Text  \"ui_buy_text_havebought\"", screens[12]);
         }
 
         [Fact]
@@ -270,7 +305,8 @@ namespace Lannono.Tests
             return client;
         }
 
-        // Another player lists one item_hp_small of its starting bag at each price.
+        // Another player lists one item_hp_small of its starting bag at each price, then its weapon, strengthened once,
+        // at 30 and its wing at 500.
         private static void Sell(string account, params int[] prices)
         {
             using (TcpClient client = Enter(account))
@@ -281,6 +317,16 @@ namespace Lannono.Tests
                     // Each listing's stack shrinks by one, so the bag is asked again for the item's id.
                     ItemInfo potion = Request(stream, MsgNo.ItemSortReq, null, MsgNo.ItemGetRes).GetValue<ItemGetRes>(MsgNo.ItemGetRes).item_infos.First(i => i.data_id == 20001);
                     Request(stream, MsgNo.ExchangePutOnReq, new ExchangePutOnReq { item_id = potion.id, count = 1, price = new MoneyInfo { m_type = 3, m_val = price } }, MsgNo.ExchangePutOnRes);
+                }
+                ulong me = Request(stream, MsgNo.SocialMappingIdReq, new SocialMappingIdReq { type = (int)SocialIdType.ROLE_NAME, name = account }, MsgNo.SocialMappingIdRes)
+                           .GetValue<SocialMappingIdRes>(MsgNo.SocialMappingIdRes).id;
+                var equips = Request(stream, MsgNo.EquipViewOtherReq, new EquipViewOtherReq { role_id = me }, MsgNo.EquipViewOtherRes).GetValue<EquipViewOtherRes>(MsgNo.EquipViewOtherRes).Equips;
+                ulong weapon = equips.First(e => e.info.item_info.data_id == 10101).info.item_info.id;
+                Request(stream, MsgNo.EquipStrengthReq, new EquipStrengthReq { equip_id = weapon }, MsgNo.EquipStrengthRes);
+                foreach (ulong id in new[] { weapon, equips.First(e => e.info.item_info.data_id == 10911).info.item_info.id })
+                {
+                    Request(stream, MsgNo.ExchangePutOnReq, new ExchangePutOnReq { item_id = id, count = 1, price = new MoneyInfo { m_type = 3, m_val = id == weapon ? 30 : 500 } },
+                            MsgNo.ExchangePutOnRes);
                 }
             }
         }

@@ -76,7 +76,7 @@ namespace Lannono.Logic.Culture
             var info = mb.GetValue<EquipTrap>(exId);
             // The new-item check must run before Create, which makes the entry exist; after that
             // Get would never return null and bAdd would always be false.
-            bool bAdd = info.info.item_info.is_new && Get(info.info.item_info.id) == null;
+            bool bAdd = info.info.item_info.is_new && Get(info.info.item_info.id, false) == null;
             // Create is expected to return the existing entry or a new one for this id; every
             // field is then overwritten with the server copy.
             var eqp = Create(info.info.item_info.id);
