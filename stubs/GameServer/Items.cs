@@ -93,6 +93,16 @@ namespace GameServer
             Send(session, MsgNo.ItemGetRes, items);
         }
 
+        // The piece leaves the role's equipment, and its wear slot if worn (ItemDelTrap).
+        private static void TakeEquip(Session session, Role role, EquipTrap equip)
+        {
+            role.Equips.Remove(equip);
+            role.Grids.RemoveAll(g => g.equip_id == equip.info.item_info.id);
+            ItemDelTrap del = new ItemDelTrap();
+            del.del_ids.Add(equip.info.item_info.id);
+            Send(session, MsgNo.ItemDelTrap, del, role.Id);
+        }
+
         // Takes count from the item's stack: the emptied stack leaves the bag (ItemDelTrap), a smaller one is sent again.
         private static void TakeItem(Session session, Role role, ItemInfo item, int count)
         {

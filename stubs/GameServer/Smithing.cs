@@ -193,11 +193,7 @@ namespace GameServer
                 }
                 if (equip != null)
                 {
-                    role.Equips.Remove(equip);
-                    role.Grids.RemoveAll(g => g.equip_id == equip.info.item_info.id);
-                    ItemDelTrap del = new ItemDelTrap();
-                    del.del_ids.Add(info.id);
-                    Send(session, MsgNo.ItemDelTrap, del, role.Id);
+                    TakeEquip(session, role, equip);
                 }
                 else
                 {

@@ -262,7 +262,7 @@ namespace GameServer
         }
 
         // ExchangePutOnReq -> count of the bag item leaves the bag into a new listing at the unit price asked, or an
-        // unworn piece of equipment (count 1) leaves the equipment (ItemDelTrap) into a listing of its own id that
+        // unworn piece of equipment (count 1) leaves the equipment (TakeEquip) into a listing of its own id that
         // carries its strengthening and refine lines (equip_info); the fee (exchange_factorage percent of the whole
         // price, rounded up, in bind gold) is paid, then ExchangePutOnRes. An item or unworn piece not held, a count
         // above the stack, exchange_max_count unsold listings, or a fee above the bind gold held is refused
@@ -293,10 +293,7 @@ namespace GameServer
             ExchangeInfo info = new ExchangeInfo();
             if (equip != null)
             {
-                role.Equips.Remove(equip);
-                ItemDelTrap del = new ItemDelTrap();
-                del.del_ids.Add(item.id);
-                Send(session, MsgNo.ItemDelTrap, del, role.Id);
+                TakeEquip(session, role, equip);
                 _listedEquips.Add(item.id, equip);
                 info.item_info = Serializer.DeepClone(item);
                 info.equip_info = Serializer.DeepClone(equip.info.equip_spec_info);
