@@ -54,7 +54,7 @@ namespace Lannono.Base
             for (int i = 0; i < _needFixedUpdate.Count; i++)
             {
                 // Components still waiting to start get no FixedUpdate.
-                if (!_needStart.Contains(_needFixedUpdate[i]))
+                if (!_needStart.Contains(_needFixedUpdate[i]) && !_runStart.Contains(_needFixedUpdate[i]))
                 {
                     _needFixedUpdate[i].FixedUpdate();
                 }
@@ -158,6 +158,10 @@ namespace Lannono.Base
             {
                 _needStart.Remove(widget);
             }
+            foreach (List<HotFixBase> list in _gameObjectToHotFixBases.Values)
+            {
+                list.Remove(widget);
+            }
             widget.Destroying();
         }
         /// <summary>
@@ -171,7 +175,7 @@ namespace Lannono.Base
             }
             if (_gameObjectToHotFixBases.ContainsKey(go.gameObject))
             {
-                List<HotFixBase> temp = _gameObjectToHotFixBases[go.gameObject];
+                List<HotFixBase> temp = new List<HotFixBase>(_gameObjectToHotFixBases[go.gameObject]);
                 for (int i = 0; i < temp.Count; i++)
                 {
                     Destroy(temp[i]);
