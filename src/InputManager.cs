@@ -188,9 +188,8 @@ public class InputManager : Singleton<InputManager>
                 {
                     if (tc.OnClickDown != null)
                         tc.OnClickDown(tc.Behaviour);
-                    // InputClickItem is invoked without a null check, so a listener must be
-                    // attached before any click lands on a unit.
-                    if (tc.Behaviour.transform != null)
+                    // InputClickItem is invoked only when a listener is attached.
+                    if (tc.Behaviour.transform != null && InputClickItem != null)
                         InputClickItem(tc.Behaviour.transform.gameObject);
                 }
             }
@@ -250,10 +249,9 @@ public class InputManager : Singleton<InputManager>
                         foreach (var m_tc in m_tcs)
                         {
                             var trans = m_tc.Behaviour.transform;
-                            // A registered context matches only when its transform is within 2
-                            // units of the hit point. When several match, the first in
-                            // registration order wins.
-                            if (Vector3.Distance(hit.point, trans.position) < 2f)
+                            // A registered context matches only when its transform is the hit
+                            // transform. When several match, the first in registration order wins.
+                            if (trans == hit.transform)
                             {
                                 return m_tc;
                             }
