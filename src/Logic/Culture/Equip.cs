@@ -46,7 +46,8 @@ namespace Lannono.Logic.Culture
         public bool IsBeenSmithing()
         {
             return EquipSpecInfo.strength_level > 0
-                || (RefineAttrs.Count > 0);
+                || (RefineAttrs != null && RefineAttrs.Count > 0)
+                || EquipSpecInfo.refine_infos.Count > 0;
         }
 
         public override bool IsValuable()
