@@ -85,7 +85,8 @@ namespace Lannono.Logic.Culture
             if (data.animator_controller != 0)
             {
                 Role other = RoleHash.Get(data.animator_controller);
-                anim = other.ModelName();
+                if (other != null)
+                    anim = other.ModelName();
             }
             return anim;
         }
