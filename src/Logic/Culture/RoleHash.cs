@@ -214,14 +214,17 @@ namespace Lannono.Logic.Culture
         private static void AddSocialInfoByRoleInfo(ulong roleID)
         {
             Role role = Roles.Get(roleID, false);
-            // Ensures the role has a SocialInfo; RoleAttr must already be set, because fight_power
-            // is read from it.
+            // Ensures the role has a SocialInfo; fight_power is read from RoleAttr only when it is
+            // already set.
             role.SocialInfo = SocialInfoHash.SocialInfo(roleID) ?? new SocialInfo();
             role.SocialInfo.name = role.RoleInfo.name;
             role.SocialInfo.level = role.RoleInfo.level;
             role.SocialInfo.career = role.RoleInfo.classes;
             role.SocialInfo.gender = role.RoleInfo.gender;
-            role.SocialInfo.fight_value = role.RoleAttr.fight_power;
+            if (role.RoleAttr != null)
+            {
+                role.SocialInfo.fight_value = role.RoleAttr.fight_power;
+            }
             role.SocialInfo.id = roleID;
             role.SocialInfo.hair = role.RoleInfo.hair;
             role.SocialInfo.online = true;
