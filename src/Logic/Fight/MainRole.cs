@@ -487,8 +487,8 @@ namespace Lannono.Logic.Fight
                 }
 
                 float distance = Vector3.Distance(unit.Transform.position, attackPos);
-                // This keeps units whose distance lies strictly between radius-0.5 and radius+0.5,
-                // so a unit at distance 2 with radius 5 is excluded.
+                // Both terms keep units whose distance is below radius+0.5, so a unit at distance
+                // 2 with radius 5 is included.
                 if (!(distance - 0.5 < radius && distance - radius < 0.5))
                 {
                     continue;
