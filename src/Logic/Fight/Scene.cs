@@ -243,9 +243,9 @@ namespace Lannono.Logic.Fight
                     // destroys it after the configured body refresh time.
                     unit.Attr[AttrType.Hp] = 0;
                     int homeChangeTime = DataMgr.Wrapper.MiscHash.GetUnit("body_refresh_time").value;
-                    // Captures the id rather than the unit, so a unit already removed by then is
-                    // skipped by DestroyUnit.
-                    Helper.TimerHeap.CreateTimer(homeChangeTime, delegate(object p) { DestroyUnit(RoleId); }, null);
+                    // Destroys the body only while it is still the unit of that id: one that
+                    // comes back into view by then has taken its place.
+                    Helper.TimerHeap.CreateTimer(homeChangeTime, delegate(object p) { if (Unit(RoleId) == unit) DestroyUnit(RoleId); }, null);
                 }
                 else if (_createdUnits.ContainsKey(RoleId))
                 {
@@ -271,6 +271,15 @@ namespace Lannono.Logic.Fight
             foreach (var info in infos)
             {
                 ulong eid = info.id;
+                // The body an exit left (a unit no longer created) goes at once for the unit that
+                // comes back, which keeps its cached role.
+                if (_units.ContainsKey(eid) && !_createdUnits.ContainsKey(eid) && eid != MainRole.Id)
+                {
+                    Lannono.Logic.Culture.Role back = RoleHash.Get(eid, false);
+                    DestroyUnit(eid);
+                    if (back != null)
+                        RoleHash.Roles.Insert(eid, back);
+                }
                 // Skips ids already known anywhere, so duplicate visibility messages create
                 // nothing twice.
                 if (_unitUnloader.ContainsUnit(eid) || _units.ContainsKey(eid) || _entitys.Contains(eid) || _createdUnits.ContainsKey(eid))
@@ -340,7 +349,9 @@ namespace Lannono.Logic.Fight
                         break;
                 }
 
-                // If the type matched no branch, entity is still null here and this line throws.
+                // If the type matched no branch, entity is still null here and the entry is skipped.
+                if (entity == null)
+                    continue;
                 entity.AngleOfCreate = info.angle;
                 entity.PositionOfCreate = pos;
 
