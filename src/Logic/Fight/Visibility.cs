@@ -47,6 +47,8 @@ namespace Lannono.Logic.Fight
         public void SceneId(int id, int rowFactor = 1, int colFactor = 1)
         {
             _firstEnter = true;
+            _preIdx = -1;
+            _preVisibleIdxs.Clear();
             SceneData data = SceneHash.GetUnit(id, true);
             _rowCount = data.cell_row_count * rowFactor;
             _colCount = data.cell_col_count * colFactor;
