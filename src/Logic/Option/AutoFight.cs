@@ -135,8 +135,7 @@ namespace Lannono.Logic.Option
         }
 
         /// <summary>
-        /// Adds the skill without checking for an existing entry. A second delete for the same buff
-        /// puts the skill in the list twice.
+        /// Adds the skill only when it is not already in the list, so it appears at most once.
         /// </summary>
         void OnBuffDelete(object obj)
         {
@@ -144,7 +143,8 @@ namespace Lannono.Logic.Option
             if (_buffIDToSkill.ContainsKey(buffId))
             {
                 int skillId = _buffIDToSkill[buffId];
-                _canUseBuff.Add(skillId);
+                if (!_canUseBuff.Contains(skillId))
+                    _canUseBuff.Add(skillId);
             }
         }
 
