@@ -140,7 +140,7 @@ namespace Lannono.Logic.Social
             ChatInfoItemDic[item.Type].Enqueue(item);
             CheckQueue(ChatInfoItemDic[item.Type]);
             // The widget list is trimmed before enqueuing, so it holds up to
-            // _chatWidgetMaxRecordCount + 1 (6) items. AddSelfMessage never trims it.
+            // _chatWidgetMaxRecordCount + 1 (6) items. AddSelfMessage trims it the same way.
             if (ChatInfoList.Count>_chatWidgetMaxRecordCount)
             {
                 ChatInfoList.Dequeue();
@@ -210,6 +210,10 @@ namespace Lannono.Logic.Social
             }
             CheckQueue(ChatInfoItemDic[item.Type]);
             ChatInfoItemDic[item.Type].Enqueue(item);
+            if (ChatInfoList.Count>_chatWidgetMaxRecordCount)
+            {
+                ChatInfoList.Dequeue();
+            }
             ChatInfoList.Enqueue(item);
             if (ChatRlyEventCallback!=null)
             {
