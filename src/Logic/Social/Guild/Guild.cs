@@ -402,7 +402,7 @@ namespace Lannono.Logic.Social.Guild
                 }
                 else
                 {
-                    return -1;
+                    return t2.id == Helper.MainRole.Id ? 0 : -1;
                 }
             });
             // The second sort groups online members first. Being unstable, it can break the order
