@@ -39,6 +39,7 @@ namespace Lannono.Logic.Target
         public List<uint> AwardIds { get; set; }
         private Channel _channel;
         private bool _autoQuest;
+        private bool _autoQuestPaused;
 
         public bool AutoQuest
         {
@@ -118,6 +119,7 @@ namespace Lannono.Logic.Target
         {
             Executing = false;
             AutoQuest = false;
+            _autoQuestPaused = false;
         }
 
         /// <summary>
@@ -195,6 +197,7 @@ namespace Lannono.Logic.Target
             if (AutoQuest)
             {
                 AutoQuest = false;
+                _autoQuestPaused = true;
                 Helper.TimerHeap.CreateTimer(_questCommitDelay,AutoQuestContinue);
             }
             if (MainOrBranchQuest.Count < 1)
@@ -315,6 +318,7 @@ namespace Lannono.Logic.Target
                 // Any transfer is cancelled, then auto questing resumes after
                 // _questOnCompleteDelay (2000 ms).
                 EvtDispatcher.Dispatch((int)EvtType.User_Clicked_Transfer_Btn, false);
+                _autoQuestPaused = true;
                 Helper.TimerHeap.CreateTimer(_questOnCompleteDelay, AutoQuestContinue);
             }
             #endregion
@@ -322,6 +326,11 @@ namespace Lannono.Logic.Target
 
         private void AutoQuestContinue(object obj)
         {
+            if (!_autoQuestPaused)
+            {
+                return;
+            }
+            _autoQuestPaused = false;
             AutoQuest = true;
         }
 
