@@ -166,9 +166,9 @@ namespace Lannono.Logic.Trade
         public void OnExchangeListRes(MsgBody mb, int extId)
         {
             var exc = mb.GetValue<ExchangeListRes>(extId);
-            // An empty or missing list keeps the previous AllSales and server time, yet the
+            // A missing list keeps the previous AllSales and server time, yet the
             // refresh event still fires.
-            if (exc != null && (exc.infos.Count != 0))
+            if (exc != null)
             {
                 AllSales = exc;
                 _utime = AllSales.server_time;
