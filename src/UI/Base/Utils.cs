@@ -516,11 +516,12 @@ namespace Lannono.UI.Base
          public static void SetToggleChoiceFX(Toggle to, string FXpath)
          {
              var choice = to.transform.Find("choice");
-             // When the "choice" child is missing, the message is only logged. The next lines
-             // still use choice and would throw.
+             // When the "choice" child is missing, the message is logged and no effect is
+             // created.
              if(choice == null)
              {
                  Debug.Log(to.name + "没有choice子节点");
+                 return;
              }
              
              var go = ResourceMgr.Instantiate(FXpath);
