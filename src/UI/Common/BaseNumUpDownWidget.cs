@@ -29,6 +29,7 @@ namespace Lannono.UI.Common
 
         protected override void ShowNum()
         {
+            _txtNum.contentType = InputField.ContentType.Standard;
             if (_num != 0)
             {
                 // The added part is shown in yellow through Unity rich text, e.g. "50+3".
