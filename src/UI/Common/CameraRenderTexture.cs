@@ -24,12 +24,18 @@ namespace Lannono.UI.Common
         {  
             _model = targetImg;
             // The camera object is reused across Init calls, but each call makes a new texture;
-            // the previous one is not released here.
+            // the previous one is released here.
             if (_rowCamera == null)
             {
                 _rowCamera = new GameObject();
                 _rowCamera.name = "rowCamera";
                 _camera = _rowCamera.AddComponent<Camera>();
+            }
+            if (_tex != null)
+            {
+                _camera.targetTexture = null;
+                _tex.Release();
+                Object.Destroy(_tex);
             }
             _tex = new RenderTexture(width, height, 1);
             _camera.targetTexture = _tex;
@@ -74,6 +80,14 @@ namespace Lannono.UI.Common
 
         public void OnDestroy()
         {
+            if (_tex != null)
+            {
+                if (_camera != null)
+                    _camera.targetTexture = null;
+                _tex.Release();
+                Object.Destroy(_tex);
+                _tex = null;
+            }
             if (_rowCamera != null)
             {
                 Object.Destroy(_rowCamera);

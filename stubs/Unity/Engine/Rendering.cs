@@ -79,6 +79,11 @@ namespace UnityEngine
             m_Height = height;
         }
 
+        // No GPU holds the texture here, so there is nothing to free.
+        public void Release()
+        {
+        }
+
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
             m_Width = width;
