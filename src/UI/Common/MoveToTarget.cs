@@ -73,7 +73,7 @@ namespace Lannono.UI.Common
 						GotoMonster(pos, callBack, isAutoFight);
 						break;
 					default:
-						Move(new Vector3(_layout.x, _layout.y, _layout.z), callBack);
+						Move(new Vector3(_layout.x, _layout.y, _layout.z), () => { _targetID = 0; _targetPos = Vector3.zero; callBack?.Invoke(); });
 						break;
 				}
 			}	
@@ -101,6 +101,7 @@ namespace Lannono.UI.Common
 				sceneID = Singleton<LogicScene>.Instance.Id;
 			}
 			_targetPos = targetPos;
+			_targetID = 0;
 			_scene = Wrapper.SceneHash.GetUnit(sceneID);
 			// A height of 0 is treated as unknown and taken from the scene terrain.
 			if (_targetPos.y == 0)
@@ -231,6 +232,7 @@ namespace Lannono.UI.Common
 		* */
 		public void AutoMove(int sceneID, Vector3 pos)
         {
+			_targetID = 0;
 			if (!Transfer(sceneID, pos))
 			{
 				Move(pos, null);
@@ -284,6 +286,8 @@ namespace Lannono.UI.Common
             Move(new Vector3(_layout.x, _layout.y, _layout.z), () =>
             {
                 var npc = SingletonBehaviour<ViewScene>.Instance.GetNPC(_targetID);
+                _targetID = 0;
+                _targetPos = Vector3.zero;
                 if (npc != null)
                 {
                     ((Npc)npc).SetNPCSelected(true);
@@ -295,6 +299,8 @@ namespace Lannono.UI.Common
         {
             Move(new Vector3(_layout.x, _layout.y, _layout.z), () =>
             {
+				_targetID = 0;
+				_targetPos = Vector3.zero;
 				callBack?.Invoke();
                 if(isAutoFight)
 				{
