@@ -130,6 +130,7 @@ namespace Lannono.UI.Common
                 var prompt = _boxs.Dequeue();
                 if (prompt != null)
                 {
+                    prompt.CancelInvoke();
                     UnityEngine.Object.Destroy(prompt.gameObject);
                 }
             }
@@ -137,6 +138,7 @@ namespace Lannono.UI.Common
 
             if (_box != null)
             {
+                _box.CancelInvoke();
                 UnityEngine.Object.Destroy(_box.gameObject);
                 _box = null;
             }
