@@ -142,6 +142,9 @@ namespace Lannono.UI.Common
         {
             EvtDispatcher.Remove(EvtStopMoving, StopMoving);
             EvtDispatcher.Remove(EvtPlayerHandling, OnPlayerHandling);
+            FingerGestures.OnFingerDown -= OnFingerDown;
+            FingerGestures.OnFingerDragMove -= OnFingerDragMove;
+            FingerGestures.OnFingerUp -= OnFingerUp;
             DestroyImmediate(_moveEffect.gameObject);
         }
 
@@ -159,19 +162,19 @@ namespace Lannono.UI.Common
                 var fg = fgPrefab.GetComponent<FingerGestures>();
                 Debug.Log("Creating FingerGestures using " + fg.name);
                 Object.Instantiate(fg).name = fg.name;
-                // The finger handlers are hooked only when this call creates FingerGestures; if an
-                // instance already exists, no camera or tap handling is registered.
-                FingerGestures.OnFingerDown += OnFingerDown;
-                FingerGestures.OnFingerDragMove += OnFingerDragMove;
-                FingerGestures.OnFingerUp += OnFingerUp;
             }
+            // The finger handlers are hooked whether this call creates FingerGestures or an
+            // instance already exists.
+            FingerGestures.OnFingerDown += OnFingerDown;
+            FingerGestures.OnFingerDragMove += OnFingerDragMove;
+            FingerGestures.OnFingerUp += OnFingerUp;
         }
 
         private void OnFingerDown(int fingerIndex, Vector2 fingerPos)
         {
             // A touch on any UI element is ignored, so dragging over buttons never turns the
             // camera.
-            if (!IsPointerOverUIObject(Input.mousePosition)) //支点位于屏幕外
+            if (!IsPointerOverUIObject(fingerPos)) //支点位于屏幕外
             {
                 _canDragMove = true;
                 InputManager.Instance.isCameraRotTouch = true;
