@@ -161,14 +161,14 @@ namespace Lannono.UI.Culture.Equip
 
         /// <summary>
         /// SetBaseInfo runs before NowNum is set, because for equipment it forces NowNum to 1 and
-        /// the caller's count then overrides it. Costs are redrawn only through ud's value
-        /// callback.
+        /// the caller's count then applies only while the picker is shown. Costs are redrawn only
+        /// through ud's value callback.
         /// </summary>
         public void Init(int nId = 0, int nCount = 1)
         {
             Index = nId;
             SetBaseInfo();
-            ud.NowNum = nCount;
+            ud.NowNum = ud.gameObject.activeSelf ? nCount : 1;
         }
 
         public override void OnEnable()
