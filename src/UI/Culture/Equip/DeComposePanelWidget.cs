@@ -313,6 +313,8 @@ namespace Lannono.UI.Culture.Equip
                 //获得精炼分解信息
                 _spaceName1.text = Language.GetStr("ui_decompose_refine");
                 _txtOptNum.gameObject.SetActive(false);
+                Ud.MaxNum = 1;
+                Ud.NowNum = 1;
                 dropId = equip.GetData(true).resolve_drop_id;
 
                 foreach (var refine in equip.EquipSpecInfo.refine_infos)
