@@ -401,6 +401,8 @@ namespace Lannono.UI.Culture.Equip
             // A visible tip means no refinement is chosen, so the button does nothing.
             if (!transform.Find("Tip").gameObject.activeSelf)
             {
+                if (_selectGem == null)
+                    return;
                 ItemData itemHash = ItemHash.GetUnit(_selectGem.data_id);
                 EquipData equipHash =MainRole.Equips.Get(_equipID).GetEquipData();
                 if (itemHash.effect.type == (int)ItemEffectType.RefineUpgradeLv)
@@ -410,7 +412,7 @@ namespace Lannono.UI.Culture.Equip
                         EvtDispatcher.Dispatch((ushort)Hades.Proto.CS.ClientCmd.CLIENT_REFINE_ERROR, "ui_refine_cannotusebiglv");
                         return;
                     }
-                    else if (itemHash.effect.val == _refineinfo.level)
+                    else if (_refineinfo != null && itemHash.effect.val == _refineinfo.level)
                     {
                         EvtDispatcher.Dispatch((ushort)Hades.Proto.CS.ClientCmd.CLIENT_REFINE_ERROR, "ui_refine_cannotuseequalitylv");
                         return;
@@ -438,6 +440,8 @@ namespace Lannono.UI.Culture.Equip
 
         protected override void OnCompulsionClicked()
         {
+            if (_selectGem == null)
+                return;
             if (_selectGem.count == 0)
             {
                 var gainshow = Widget<GainsWidget>.Create("");
