@@ -153,9 +153,9 @@ namespace Lannono.UI.Culture.Equip
             }
 
             // This calls Get with true while ShowEquipRefine's FixedSet calls it with false. It
-            // runs before InitRefineAttributeGrid checks that the equip exists, so the equip ID
-            // must already resolve here.
-            List<RefineInfo> refineInfos = Helper.MainRole.Equips.Get(_equipID, true).EquipSpecInfo.refine_infos;
+            // runs before InitRefineAttributeGrid checks that the equip exists, so an equip ID
+            // that does not resolve is treated as having no entries.
+            List<RefineInfo> refineInfos = Helper.MainRole.Equips.Gets().ContainsKey(_equipID) ? Helper.MainRole.Equips.Get(_equipID, true).EquipSpecInfo.refine_infos : new List<RefineInfo>();
             if (refineInfos.Count > 0)
             {
                 // With N refine entries the toggle on grid N-1 is switched on, so the newest
