@@ -304,8 +304,8 @@ namespace Lannono.UI.Culture.Item
         }
 
         /// <summary>
-        /// Lookup order is equips, then bag items, then the static item table. The table case only
-        /// fills _full while it is still null, so a stale value from an earlier Id is kept.
+        /// Lookup order is equips, then bag items, then the static item table. The table case
+        /// always builds a new _full for the current Id.
         /// </summary>
         virtual protected void SetFullInfo()
         {
@@ -322,7 +322,7 @@ namespace Lannono.UI.Culture.Item
                 _full = new Logic.Culture.Equip();
                 _full.ItemInfo = Helper.MainRole.Items.Get(Id).ItemInfo;
             }
-            else if ( _full == null && Lannono.DataMgr.Wrapper.ItemHash.GetUnit((int)Id, false) != null )
+            else if ( Lannono.DataMgr.Wrapper.ItemHash.GetUnit((int)Id, false) != null )
             {
                 _full = new Logic.Culture.Equip();
 
