@@ -161,11 +161,13 @@ namespace Lannono.UI.Culture.Item
                 return;
             }
 
-            // The last slot, expected to be empty padding, is dropped so the total slot count
-            // stays the same after the insert. With no padding left, a real item would be dropped
-            // from the list.
-            _posInfos.RemoveAt(_posInfos.Count - 1);
-            _scrollViewEX.Remove(_posInfos.Count);
+            // The last slot, when it is empty padding, is dropped so the total slot count stays
+            // the same after the insert. With no padding left, the page grows by one slot instead.
+            if (_posInfos.Count > 0 && _posInfos[_posInfos.Count - 1].id == 0)
+            {
+                _posInfos.RemoveAt(_posInfos.Count - 1);
+                _scrollViewEX.Remove(_posInfos.Count);
+            }
 
             _scrollViewEX.InsertCallBack(pos, () =>
             {
