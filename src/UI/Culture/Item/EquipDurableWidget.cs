@@ -145,21 +145,20 @@ namespace Lannono.UI.Culture.Item
                 // Set loads _equip, _fullInfo and _equipDurableData for this id; id 0 leaves the
                 // previous item's data in place.
                 Set(v.equip_id);
-                if (_equip != null && _equip.durable != 0)
+                if (v.equip_id != 0 && _equip != null && _equip.durable != 0)
                 {
                     _durableEquips.Add(v.equip_id);
                     _durableGrids.Add(v.equip_id);
                     EquipInit(v.equip_id);
+                    // _bagGrid is the grid EquipInit just created for this item.
+                    if (_bagGrid.IsSelect)
+                    {
+                        SetPayMoney(isOn: true);
+                    }
+                    // Consume returns early when current durability already equals the base value,
+                    // so undamaged items add no material cost.
+                    Consume(_equipDurableData);
                 }
-                // _bagGrid is whichever grid EquipInit created last, so this relies on a durable
-                // item having been seen earlier in the loop.
-                if (_bagGrid.IsSelect)
-                {
-                    SetPayMoney(isOn: true);
-                }
-                // Consume returns early when current durability already equals the base value, so
-                // undamaged items add no material cost.
-                Consume(_equipDurableData);
             }
         }
         #endregion
@@ -329,7 +328,7 @@ namespace Lannono.UI.Culture.Item
                         // Assumes the first children of _content line up index for index with
                         // _durableEquips.
                         var isOn = Utils.FindComponent<Toggle>(_content.GetChild(i), "togCheck").isOn;
-                        if (!isOn)
+                        if (!isOn && _durableEquips[i] != 0)
                         {
                             Set(_durableEquips[i]);
                             SetPayMoney(false);
