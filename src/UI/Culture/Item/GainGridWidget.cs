@@ -150,7 +150,7 @@ namespace Lannono.UI.Culture.Item
                     name += Language.GetStr(monster.name);
                 }
             }
-            return Language.GetStr("ui_gaintype_monster");
+            return name;
         }
 
         protected override void OnClickGoTo()
