@@ -37,7 +37,7 @@ namespace Lannono.UI.Culture.Item
         private EquipTips _wearEquipTips = null;
         private EquipTips _aloneEquipTips = null;
         private bool _bEquipGrid = false;
-        private bool _bAlone = false;
+        protected bool _bAlone = false;
 
         /// <summary>
         /// Null when no source matches the id. Refresh then shows nothing.

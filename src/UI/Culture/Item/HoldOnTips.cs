@@ -16,7 +16,8 @@ namespace Lannono.UI.Culture.Item
         {
             var holdOnTips = new HoldOnTips();
             holdOnTips.SetGameObject(ResourceMgr.Instantiate("Prefabs/UI/Culture/Item/BagTips"));
-            Open((ulong)id, false, true, false);
+            holdOnTips.FullInfo = holdOnTips.GetFullInfo((ulong)id);
+            holdOnTips._bAlone = true;
             return holdOnTips;
         }
     }
