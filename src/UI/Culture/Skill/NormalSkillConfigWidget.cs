@@ -175,9 +175,13 @@ namespace Lannono.UI.Culture.Skill
             {
                 _imgComboSkill.sprite = ResourceMgr.LoadSprite("Culture/Skill/UIMain_icon_skill_empty");
             }
-            // Looked up with true while combo is used without a null check, so the AttackA id is
-            // expected to have combo data.
+            // Looked up with true. When the AttackA id has no combo data, the type icon is left
+            // as it is.
             SkillComboData combo = DataMgr.Wrapper.SkillComboHash.GetUnit(comboSkillID, true);
+            if (combo == null)
+            {
+                return;
+            }
             ComboSkillSubType comboType = (ComboSkillSubType)combo.combo_type;
             // Drops the first four characters of the enum name to build the sprite name. Every
             // ComboSkillSubType name must be longer than four characters, and the remainder must
