@@ -18,7 +18,7 @@ namespace Lannono.UI.Fight
 
         public AutoFightSkillMgr()
         {
-            // This subscription lives until OnDestroy, and the handler runs whether or not Start
+            // This subscription lives until OnDestroy, and the handler acts only while Start
             // has enabled auto-fight.
             EvtDispatcher.Register((int) Proto.EventId.EVENT_COMBO_SKILL_NEED_SP, OnComboSkillNeedSP);
         }
@@ -45,6 +45,8 @@ namespace Lannono.UI.Fight
 
         private void OnComboSkillNeedSP(object obj)
         {
+            if (!_autoChangeSkill)
+                return;
             // The event payload must be a boxed int skill id, or the cast throws.
             int skillid = (int) obj;
            Item item = Helper.MainRole.Items.GetItemsByEffect((int)ItemEffect.ITEM_SP, skillid);
