@@ -244,7 +244,7 @@ namespace Lannono.UI.Login
                     }
                     else if (sex == (int)RoleGender.Female)
                     {
-                        modelName = equipData.model.Replace("male", "female");
+                        modelName = equipData.model.Replace("female", "male").Replace("male", "female");
                     }
                     _clothes = ResourceMgr.Instantiate("Prefabs/Character/Role/" + modelName).transform;
                     ShowEffect((EquipWearPos)fl.pos, _clothes, fl);
