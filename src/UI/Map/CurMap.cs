@@ -301,9 +301,12 @@ namespace Lannono.UI.Map
             }
             if (sceneId == 10)
             {
-                // Region 10 uses its own offset, and the change is never reverted, so later
-                // regions keep it too.
+                // Region 10 uses its own offset; other regions use the default one.
                 _offSet = new Vector3(10f, 5f, 0f);
+            }
+            else
+            {
+                _offSet = new Vector3(5, 0, 0);
             }
             _sceneId = sceneId;
             SceneData scene = Wrapper.SceneHash.GetUnit(sceneId);
@@ -520,11 +523,12 @@ namespace Lannono.UI.Map
             Dictionary<string, LayoutData> monsterNameToPoint = new Dictionary<string, LayoutData>();
             for (int i = 0; i < names.Count; i++)
             {
-                // Keys are localised names, so two monsters sharing a name throw on Add.
+                // Keys are localised names; when two monsters share a name, the first one is kept.
                 if (points.ContainsKey(names[i].id)) //怪物名称对应的ID在point表中点位有对应的ID 将怪物名称和点位位于同一场景信息存入字典
                 {
                     string key = Wrapper.Language.GetStr(names[i].name);
-                    monsterNameToPoint.Add(key, points[names[i].id]);
+                    if (!monsterNameToPoint.ContainsKey(key))
+                        monsterNameToPoint.Add(key, points[names[i].id]);
                 }
             }
             //执行后 所有在同一地图的怪物点都增加到字典中
