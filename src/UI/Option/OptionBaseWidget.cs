@@ -211,18 +211,19 @@ namespace Lannono.UI.Option
         }
 
         /// <summary>
-        /// Language is saved as one bool: false means Chinese, true means English. Both handlers
-        /// ignore isOn. If the pair is not in a toggle group, unticking one still saves that one's
-        /// language.
+        /// Language is saved as one bool: false means Chinese, true means English. Each handler
+        /// saves its language only when its toggle is turned on; unticking saves nothing.
         /// </summary>
         private void OnChineseClicked(bool isOn)
         {
-            Helper.MainRole.Option.SetToggleOption("Language", false);
+            if (isOn)
+                Helper.MainRole.Option.SetToggleOption("Language", false);
         }
 
         private void OnEnglishClicked(bool isOn)
         {
-            Helper.MainRole.Option.SetToggleOption("Language", true);
+            if (isOn)
+                Helper.MainRole.Option.SetToggleOption("Language", true);
         }
 
         private void OnReportClicked()
