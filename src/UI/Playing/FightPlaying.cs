@@ -94,7 +94,7 @@ namespace Lannono.UI.Playing
                 // TimeSpan.ToString gives "hh:mm:ss.fffffff", so "00:05:07.6000000" has 00 hours
                 // removed to give "05:07.6000000".
                 string str = (_overTime - DateTime.Now).ToString();
-                if (str.IndexOf("00") != -1)
+                if (str.StartsWith("00:"))
                 {
                     str = str.Substring(3);
                 }
