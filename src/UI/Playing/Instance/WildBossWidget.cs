@@ -173,8 +173,12 @@ namespace Lannono.UI.Playing.Instance
             _bossDic[bossRes.id] = Mathf.CeilToInt(bossRes.expiry / 1000);
             // A reply for any boss is stored, but the countdown always shows the boss now
             // selected.
-            _over = _bossDic[_curPlay.id];
-            SetOpenTime();
+            int over;
+            if (_bossDic.TryGetValue(_curPlay.id, out over))
+            {
+                _over = over;
+                SetOpenTime();
+            }
         }
         public override void Update()
         {
