@@ -129,9 +129,9 @@ namespace Lannono.UI.Playing
             {
                 _exitTime = 0;
             }
-            // _exitTime is used as milliseconds here, while PlayingCountDown counts it down once
+            // _exitTime is used as seconds here, matching PlayingCountDown, which counts it down once
             // per one-second tick.
-            _date = DateTime.Now.AddMilliseconds(_exitTime);
+            _date = DateTime.Now.AddSeconds(_exitTime);
             ButtonWidget button = Widget<ButtonWidget>.GetWidget();
             button.SetAdventrueButton(true);
             // The reward screen is opened only when the finish message carries rewards.
