@@ -245,8 +245,9 @@ namespace Lannono.UI.Scene
                 return;
             }
             _mail.gameObject.SetActive(true);
-            Sequence move = DOTween.Sequence();
-            Sequence fade = DOTween.Sequence();
+            _mail.DOKill();
+            Sequence move = DOTween.Sequence().SetTarget(_mail);
+            Sequence fade = DOTween.Sequence().SetTarget(_mail);
             // One cycle takes 2 seconds: 0.5 s fade out, 0.5 s fade in, then 1 s held at full
             // alpha. SetLoops(-1) repeats it without end.
             move.Append(_mail.GetComponent<Image>().DOFade(0f, 0.5f));
@@ -326,8 +327,14 @@ namespace Lannono.UI.Scene
 
         private void OnFriendClick()
         {
-            // Handles one request per click, the oldest first. The icon is only clickable while
-            // the list is non-empty, because visibility follows Count > 0.
+            // Handles one request per click, the oldest first. The visibility may lag behind
+            // removals, so an empty list only hides the icon.
+            if (_friendAddMSG.Count == 0)
+            {
+                _friend.gameObject.SetActive(false);
+                SetFriendMsgCount();
+                return;
+            }
             EvtDispatcher.Dispatch(11500, _friendAddMSG[0]);
             _friendAddMSG.Remove(_friendAddMSG[0]);
             _friend.gameObject.SetActive(_friendAddMSG.Count > 0);
