@@ -40,13 +40,11 @@ namespace Lannono.UI.Scene
             {
                 // A quest counts for the accepting NPC only in the Accept state, and for the
                 // hand-in NPC only in the Submit state.
-                if (quest.QuestData.accept_npc == _npc.id)
+                if (quest.QuestData.accept_npc == _npc.id
+                    && quest.QuestInfo.cur_state == (int)QuestState.Accept)
                 {
-                    if (quest.QuestInfo.cur_state == (int)QuestState.Accept)
-                    {
-                        InitQuestButton(quest);
-                        isQuest = true;
-                    }
+                    InitQuestButton(quest);
+                    isQuest = true;
                 }
                 else if (quest.QuestData.pay_npc == _npc.id
                     && quest.QuestInfo.cur_state == (int)QuestState.Submit)
