@@ -92,6 +92,7 @@ namespace Lannono.UI.Social.Team
                     case InviteWidgetTab.IWTNear:
                         // Nearby ids are collected first so the social info request can cover
                         // exactly those roles.
+                        _curRoles.Clear();
                         FromNear();
                         SocialInfoHash.SocialInfoGetReq(_curRoles);
                         break;
@@ -103,7 +104,7 @@ namespace Lannono.UI.Social.Team
         }
 
         /// <summary>
-        /// Rebuilds only _curRoles. The entries on screen are rebuilt by InitTab on a tab change.
+        /// Rebuilds _curRoles and the entries on screen.
         /// </summary>
         protected override void OnRefresh()
         {
@@ -121,6 +122,7 @@ namespace Lannono.UI.Social.Team
                 default:
                     break;
             }
+            InitTab();
         }
 
         /// <summary>
