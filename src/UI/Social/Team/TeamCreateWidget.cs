@@ -96,9 +96,9 @@ namespace Lannono.UI.Social.Team
         
         private void InitLevelSelectCell()
         {
-            // One cell per 10 levels from 0; a max level of 85 gives 8 cells (0 to 70), integer
+            // One cell per 10 levels from 0; a max level of 85 gives 9 cells (0 to 80), integer
             // division dropping the remainder.
-            var num = Hades.DataMgr.Wrapper.MiscHash.GetUnit("RoleMaxLevel").value/_levelPerCell;
+            var num = Hades.DataMgr.Wrapper.MiscHash.GetUnit("RoleMaxLevel").value/_levelPerCell + 1;
             for (int i = 0; i < num; i++)
             {
                 var obj = Lannono.Base.ResourceMgr.Instantiate("Prefabs/UI/Social/Team/LevelTab");
