@@ -67,8 +67,8 @@ namespace Lannono.UI.Social.Team
 
             // Event 11408 triggers a redraw; it is removed again in OnDestroy.
             EvtDispatcher.Register(11408, OnTeamListRefresh);
-            // Holds the same list object as Team.TeamMembers, so the Clear in OnDestroy empties
-            // the team's own member list too.
+            // Holds the same list object as Team.TeamMembers; OnDestroy only drops this reference
+            // and leaves the team's own member list intact.
             _teams = Helper.MainRole.Team.TeamMembers;
             // Repeating 60000 ms timer that requests social info for the current members once a
             // minute.
@@ -278,7 +278,7 @@ namespace Lannono.UI.Social.Team
             // gone.
             _timer.DeleteTag = true;
             if (_teams != null)
-                _teams.Clear();
+                _teams = null;
         }
     }
 }
