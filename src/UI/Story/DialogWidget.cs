@@ -57,6 +57,7 @@ namespace Lannono.UI.Story
 
         private void OnMainRoleDie(object obj)
         {
+            UIRoot.CloseJoystick(false);
             PopLayoutMyself();
         }
 
