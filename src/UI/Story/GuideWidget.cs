@@ -292,6 +292,7 @@ namespace Lannono.UI.Story
             Utils.RectTransform(_GuideTips).anchorMax = Vector2.zero;
             Utils.RectTransform(_GuideTips).anchorMin = Vector2.zero;
             Utils.RectTransform(_GuideTips).pivot = Vector2.one * .5f;
+            _GuideTips.localScale = Vector3.one;
             switch (_curGuide.tips_dir)
             {
                 case (int)GuideTipsDir.Down:
@@ -307,8 +308,8 @@ namespace Lannono.UI.Story
                     _GuideTips.localPosition = new Vector2(_hollowOut.localPosition.x + _hollowOut.rect.width * .5f, _hollowOut.localPosition.y - Utils.RectTransform(_GuideTips).rect.width * .5f);
                     break;
                 case (int)GuideTipsDir.Right:
-                    // Right reuses the left arrow mirrored with a negative x scale. Other
-                    // directions never reset the scale, so a later guide keeps the mirror.
+                    // Right reuses the left arrow mirrored with a negative x scale. The scale is
+                    // reset before each guide, so a later guide does not keep the mirror.
                     _GuideTips.localRotation = Quaternion.identity;
                     _GuideTips.localScale = new Vector3(-1, 1, 1);
                     _GuideTips.localPosition = new Vector2(_hollowOut.localPosition.x + _hollowOut.rect.width * .5f, _hollowOut.localPosition.y + _hollowOut.rect.height * .5f);
