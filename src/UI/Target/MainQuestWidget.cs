@@ -17,6 +17,7 @@ namespace Lannono.UI.Target
         private Transform _content;
         private Transform _questDesc;
         private MainQuestItem _curItem;
+        private int _curQuestKey;
         private int _curTab;
         /// <summary>
         /// Each of these server notifications refreshes the list, so a change to quest state,
@@ -102,30 +103,48 @@ namespace Lannono.UI.Target
         /// </summary>
         private void InitQuestTab(Proto.CS.QuestType qc)
         {
-            Dictionary<int, Lannono.Logic.Target.Quest>.ValueCollection quests = global::Helper.MainRole.Quests.Get(qc, true).Gets().Values;
+            Dictionary<int, Lannono.Logic.Target.Quest> quests = global::Helper.MainRole.Quests.Get(qc, true).Gets();
+            bool hasCur = _curItem != null;
             Utils.DestroyChilds(_content);
             bool isSelect = false;
-            foreach (Lannono.Logic.Target.Quest quest in quests)
+            MainQuestItem firstItem = null;
+            MainQuestItem matchItem = null;
+            foreach (KeyValuePair<int, Lannono.Logic.Target.Quest> pair in quests)
             {
+                int questKey = pair.Key;
+                Lannono.Logic.Target.Quest quest = pair.Value;
                 MainQuestItem contact = CustomUI.Create<MainQuestItem>("Target/MainQuestItem");
                 Utils.SetParent(_content, contact.transform);
                 contact.gameObject.GetComponent<Toggle>().group = _content.GetComponent<ToggleGroup>();
                 contact.Root = _questDesc;
                 contact.Quest = quest;
-                contact.OnItemClick = CurItem;
+                contact.OnItemClick = item => { _curQuestKey = questKey; CurItem(item); };
+                if (firstItem == null)
+                {
+                    firstItem = contact;
+                }
+                if (hasCur && questKey == _curQuestKey)
+                {
+                    matchItem = contact;
+                }
                 // With nothing remembered, the first row created is turned on. Turning it on is
                 // expected to call CurItem, which sets _curItem.
-                if (!isSelect && _curItem == null)
+                if (!isSelect && !hasCur)
                 {
                     isSelect = true;
                     contact.gameObject.GetComponent<Toggle>().isOn = true;
                 }
             }
-            // This re-selects the remembered row. After DestroyChilds it may refer to a destroyed
-            // row instead of one of the rows just built.
-            if (!isSelect && _curItem != null)
+            // This re-selects the rebuilt row of the remembered quest, or the first row when that
+            // quest is gone.
+            if (!isSelect && hasCur)
             {
-                _curItem.gameObject.GetComponent<Toggle>().isOn = true;
+                _curItem = null;
+                MainQuestItem target = matchItem != null ? matchItem : firstItem;
+                if (target != null)
+                {
+                    target.gameObject.GetComponent<Toggle>().isOn = true;
+                }
             }
         }
 
