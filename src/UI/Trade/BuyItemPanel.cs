@@ -56,7 +56,7 @@ namespace Lannono.UI.Trade
             long limitEveryTimes = _itemData.max_count;
             // A max_count of zero or less is treated as 1; otherwise the cap equals max_count.
             limitEveryTimes = (limitEveryTimes <= 0 ? 1 : (int)limitEveryTimes);
-            _udNum.MaxNum = ((_itemData.max_count <= limitEveryTimes) ? _itemData.max_count : (int)limitEveryTimes);
+            _udNum.MaxNum = (int)limitEveryTimes;
             _moneyIcon.sprite = Utils.GetItemIconByDataId(_item.price.type);
         }
 
