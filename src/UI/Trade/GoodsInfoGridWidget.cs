@@ -117,14 +117,13 @@ namespace Lannono.UI.Trade
         }
 
         /// <summary>
-        /// The tag text passes through Language.GetStr here, and callers also pass in text that is
-        /// already localized.
+        /// The tag text is shown as given; callers pass in text that is already localized.
         /// </summary>
         protected void SetTag(bool bShow, Sprite sprite, string szTagName)
         {
             _imgTag.gameObject.SetActive(bShow);
             _imgTag.sprite = sprite;
-            _txtTag.text = Language.GetStr(szTagName);
+            _txtTag.text = szTagName;
         }
     }
 
@@ -177,6 +176,7 @@ namespace Lannono.UI.Trade
         {
             base.ShowGoodsInfo();
             _txtTime.gameObject.SetActive(false);
+            if (GoodsInfo == null) return;
 
             if (GoodsInfo.sold)
             {
@@ -204,6 +204,7 @@ namespace Lannono.UI.Trade
         {
             base.ShowGoodsInfo();
             _txtTime.gameObject.SetActive(false);
+            if (GoodsInfo == null) return;
 
             if (GoodsInfo.buyer_id == Helper.MainRole.Id)
             {
