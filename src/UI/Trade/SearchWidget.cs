@@ -145,14 +145,14 @@ namespace Lannono.UI.Trade
 
             var searchList =
                 DataMgr.Wrapper.ItemHash.GetUnits()
-                    .Where(i => i.can_trade && i.name.Contains(szSearch))
-                    .Select(i => new SearchRes {name = i.name, data_id = i.id});
+                    .Where(i => i.can_trade && DataMgr.Wrapper.Language.GetStr(i.name).Contains(szSearch))
+                    .Select(i => new SearchRes {name = DataMgr.Wrapper.Language.GetStr(i.name), data_id = i.id});
             // Union removes duplicates by struct value equality, so an item and an equipment entry
             // with the same name and id appear once.
             searchList= searchList.Union(
                 DataMgr.Wrapper.EquipHash.GetUnits()
-                    .Where(i => i.can_trade && i.name.Contains(szSearch))
-                    .Select(i => new SearchRes {name = i.name, data_id = i.id}));
+                    .Where(i => i.can_trade && DataMgr.Wrapper.Language.GetStr(i.name).Contains(szSearch))
+                    .Select(i => new SearchRes {name = DataMgr.Wrapper.Language.GetStr(i.name), data_id = i.id}));
             // Only the first Max_Logs_Count matches are shown, in table order.
             foreach (var A in searchList.Take(Max_Logs_Count))
             {
