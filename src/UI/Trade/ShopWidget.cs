@@ -105,12 +105,9 @@ namespace Lannono.UI.Trade
         private HotFixBase GetShopItem(GeneralShopData item)
         {
             var hotFix = InitShopItem(item);
-            // Keeps the first cell built for a goods_idx, so OnRefresh updates that one even if
+            // Keeps the latest cell built for a goods_idx, so OnRefresh updates the live one when
             // the scroll view builds the cell again.
-            if (!_items.ContainsKey(item.goods_idx))
-            {
-                _items.Add(item.goods_idx, hotFix);
-            }
+            _items[item.goods_idx] = hotFix;
 
             return hotFix;
         }
