@@ -109,6 +109,7 @@ namespace Lannono.UI.Welfare
             // Each click shifts the content by one cell plus spacing; with 100 cells and 10
             // spacing, left moves +110 and right moves -110 over 0.2 s. Nothing limits how far it
             // can move.
+            _content.transform.DOComplete();
             _content.transform.DOLocalMoveX(_content.transform.localPosition.x + (left ? 1 : -1) * (_content.cellSize.x + _content.spacing.x), 0.2f);
         }
     }

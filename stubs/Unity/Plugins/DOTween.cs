@@ -141,6 +141,12 @@ namespace DG.Tweening
             return 0;
         }
 
+        // Likewise no tween is left running to complete.
+        public static int DOComplete(this Component target, bool withCallbacks = false)
+        {
+            return 0;
+        }
+
         internal static float Snap(float v, bool snapping)
         {
             return snapping ? (float)Math.Round(v) : v;
