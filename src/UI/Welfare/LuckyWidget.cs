@@ -254,13 +254,14 @@ namespace Lannono.UI.Welfare
 
         protected void Lottoing(List<LottoData> awards)
         {
-             // The mask is shown before the empty check. An empty award list therefore leaves the
-             // mask on with no spin running.
+             // The mask is shown before the empty check. An empty award list hides it again,
+             // since no spin runs.
              _mask.gameObject.SetActive(true);
             this._awards = awards;
 
             if(this._awards.Count < 1)
             {
+                _mask.gameObject.SetActive(false);
                 return;
             }
 
