@@ -104,7 +104,7 @@ namespace Lannono.UI.Welfare
         {
             // Example: 12 sign-ins in a 30-entry month gives a fill of 0.4. With an empty config
             // this divides by zero; as floats, a nonzero count gives Infinity and zero gives NaN.
-            float daysLen = WelfareDaily.GetUnit((int)ActivityType.ACT_MONTHSIGN).Count;
+            float daysLen = _monthDays > 0 ? _monthDays : WelfareDaily.GetUnit((int)ActivityType.ACT_MONTHSIGN).Count;
             float posLen = MainRole.Welfare.SignInCount();
             _progress.fillAmount = posLen / daysLen;
             _title.text = string.Format(Language.GetStr("ui_welfare_signin_title"), MainRole.Welfare.SignInCount());
