@@ -148,10 +148,10 @@ namespace Lannono.View.Base
         /// </summary>
         public static string GetColorStr(Color color)
         {
-            string colorStr = "#" + Convert.ToString((int)(color.r * 255f), 16) +
-                Convert.ToString((int)(color.g * 255f), 16) +
-                Convert.ToString((int)(color.b * 255f), 16) +
-                Convert.ToString((int)(color.a * 255f), 16);
+            string colorStr = "#" + Convert.ToString((int)(color.r * 255f), 16).PadLeft(2, '0') +
+                Convert.ToString((int)(color.g * 255f), 16).PadLeft(2, '0') +
+                Convert.ToString((int)(color.b * 255f), 16).PadLeft(2, '0') +
+                Convert.ToString((int)(color.a * 255f), 16).PadLeft(2, '0');
             return colorStr;
         }
 
