@@ -28,6 +28,7 @@ namespace Lannono.View.Fight
         bool    m_bUpdate = false;
 
         private bool m_valid = true;
+        private int m_playSerial = 0;
 
         public bool Valid
         {
@@ -109,8 +110,10 @@ namespace Lannono.View.Fight
             }
 
             // This is a fallback release after 800 ms, in case the animation is not played or
-            // stalls. Reset can run twice without harm.
-            Helper.TimerHeap.CreateTimer(800, (obj) => Reset());
+            // stalls. Only the latest play's timer resets the text, so a text reused before an
+            // older timer fires is not hidden and freed early.
+            int serial = ++m_playSerial;
+            Helper.TimerHeap.CreateTimer(800, (obj) => { if (serial == m_playSerial) Reset(); });
         }
 
         void SetPosition(Transform tf)
