@@ -115,6 +115,7 @@ namespace Lannono.View.Fight
                 {
                     autoMove = false;
                     yield return null;
+                    continue;
                 }
 
                 if (!Singleton<Lannono.Logic.Fight.Scene>.Instance.MainRole.IsAlive)
@@ -148,7 +149,7 @@ namespace Lannono.View.Fight
             }
 
             // Once the walk ends, a stop is issued only when the logic role says so.
-            if (Singleton<Lannono.Logic.Fight.Scene>.Instance.MainRole.AutoMoveLastPos())
+            if (Singleton<Lannono.Logic.Fight.Scene>.Instance.MainRole != null && Singleton<Lannono.Logic.Fight.Scene>.Instance.MainRole.AutoMoveLastPos())
                 Singleton<Lannono.Logic.Fight.Scene>.Instance.MainRole.OnStopMove();
 
         }
@@ -191,6 +192,12 @@ namespace Lannono.View.Fight
         public override void OnDestroy()
         {
             base.OnDestroy();
+
+            if (autoMoveCoroutine != null)
+            {
+                CSHotFixMain.Instance.StopCoroutine(autoMoveCoroutine);
+                autoMoveCoroutine = null;
+            }
 
             _checkSafeZone = null;
         }
