@@ -16,6 +16,7 @@ namespace Lannono.View.Fight
         MonsterData _dMonster;
         Logic.Fight.Unit _attackTarget = null;
         bool _isMovePause = false;
+        bool _isDestroyed = false;
         Vector3 moveTarget;
 
         protected override void OnModelCreate()
@@ -123,6 +124,7 @@ namespace Lannono.View.Fight
 
         public override void OnDestroy()
         {
+            _isDestroyed = true;
             base.OnDestroy();
             _attackTarget = null;
         }
@@ -139,6 +141,8 @@ namespace Lannono.View.Fight
             // timer. The timer is created before the pause begins.
             Helper.TimerHeap.CreateTimer(phases.attack_animation_time, (p) => 
             {
+                if (_isDestroyed)
+                    return;
                 MoveContinue();
                 _attackTarget = null;
             }, null);
