@@ -128,8 +128,8 @@ namespace Lannono.View.Fight
             {
                 AttachPart(UnitMount.LeftShank, tmp, aei);
                 // A second model is generated because one transform cannot sit under both shank
-                // mounts; both share the same info object.
-                AttachPart(UnitMount.RightShank, Utils.GenEquipModel(dEquip, _cultureRole.RoleInfo.gender).transform, aei);
+                // mounts; each gets its own info object.
+                AttachPart(UnitMount.RightShank, Utils.GenEquipModel(dEquip, _cultureRole.RoleInfo.gender).transform, new AttachedEquipInfos { EquipDataIdCount = equipDataIdCount, DEquip = dEquip });
                 return;
             }
 
@@ -202,7 +202,7 @@ namespace Lannono.View.Fight
             if (pegi != null)
             {
                 EquipWearPos ewp = (EquipWearPos)pegi.wear_pos;
-                // Armor never has an entry in the attached map, so the lookup below would fail for
+                // Armor never has an entry in the attached map, so there is no effect to refresh for
                 // it.
                 if (ewp == EquipWearPos.Armor) { return; }
 
@@ -211,14 +211,15 @@ namespace Lannono.View.Fight
                 EquipData dEquip = DataMgr.Wrapper.EquipHash.GetUnit(didc.data_id);
                 UnitMount unitMount = EquipWearPosToUnitMount(ewp, dEquip, _isBattle, _cultureRole.RoleInfo.classes);
 
-                // Throws if this mount has no attached entry, for example when the equipment has
-                // no model.
-                AttachedEquipInfos aei = _attachedEquips[unitMount];
+                // Nothing is refreshed if this mount has no attached entry, for example when the
+                // equipment has no model.
+                AttachedEquipInfos aei;
+                if (!_attachedEquips.TryGetValue(unitMount, out aei)) { return; }
                 aei.EquipDataIdCount = _cultureRole.EquipBar.GetShowEquipDataIdCount(ewp);
                 ShowEffect(unitMount, aei);
 
                 // Shank effects live on two mounts, so the right one is refreshed after the left.
-                if (unitMount == UnitMount.LeftShank) { unitMount = UnitMount.RightShank; aei = _attachedEquips[unitMount]; ShowEffect(unitMount, aei); }
+                if (unitMount == UnitMount.LeftShank && _attachedEquips.TryGetValue(UnitMount.RightShank, out aei)) { aei.EquipDataIdCount = _cultureRole.EquipBar.GetShowEquipDataIdCount(ewp); ShowEffect(UnitMount.RightShank, aei); }
             }
         }
 
