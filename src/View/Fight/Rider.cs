@@ -59,6 +59,8 @@ namespace Lannono.View.Fight
                 _isUp = false;
                 // Restores the root before the horse object holding it is destroyed.
                 _root.SetParent2(_modelTF);
+                // The camera follows the role's Origin mount again, as before the ride.
+                SingletonBehaviour<CameraController>.Instance.Target = _root.FindChildRecursively(Logic.UnitMount.Origin.ToString());
                 UnityEngine.Object.Destroy(_ma.gameObject);
                 _animator = null;
                 _ma = null;
