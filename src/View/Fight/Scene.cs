@@ -161,7 +161,8 @@ namespace Lannono.View.Fight
             Entity.Init();
             _createdList.Clear();
             _entitys.Clear();
-            // _createdDefualtRoles is not cleared here.
+            // _createdDefualtRoles is cleared here as well.
+            _createdDefualtRoles.Clear();
             _createdRoles.Clear();
 
             // The main role is created before the logic scene is told that entering has finished.
