@@ -147,6 +147,11 @@ namespace Lannono.Tests
                 Assert.Equal("second", cid.Receive<IMChatRly>(MsgNo.IMChatRly).content);
                 cid.Chat(ChannelType.World, "third");
                 Assert.Equal("third", bob.Receive<IMChatRly>(MsgNo.IMChatRly).content);
+
+                // The HUD's chat, made again by a teleport, shows the last six lines, own lines counted as others'.
+                string[] hud = await host.Run(Enumerable.Range(4, 4).SelectMany(i => new[] { "type " + Chat + "/input/InputField l" + i, "click " + Chat + "/input/btn_send", "wait 30" })
+                    .Concat(new[] { "click " + LoginJobsTests.Hud + "/MapWidget(Clone)/bg", "wait 30", "click " + Top + "/CurMap(Clone)/element/rightScroll/transferBtn/Button", "wait 300", "show" }).ToArray());
+                Assert.Equal(6, Count(hud[0], LoginJobsTests.Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/Container/ChatUIItem(Clone)", "chat_tag"));
             }
         }
 
