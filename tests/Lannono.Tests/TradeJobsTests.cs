@@ -179,6 +179,26 @@ namespace Lannono.Tests
         }
 
         [Fact]
+        public void J30_AnOwnPotionListedShowsOnTheBuyTabUntilItIsPulledOff()
+        {
+            const string Potions = Goods + "/element/ScrollView/Content/subtog_7_1";
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("j30p"),
+                new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/sale", "wait 60", "click " + Tabs + "#2", "wait 30",
+                        "click " + Top + "/RightTop4TabWidget(Clone)/element/ScrollView/Content/DefaultRight4Tab(Clone)#3", "wait 30",
+                        "click " + Top + "/BagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)", "wait 30",
+                        "type " + Top + "/OnSaleWidget(Clone)/Left/imgPrice/txtType/UpDownPos/UpDownWidget(Clone)/txtValue 25",
+                        "click " + Top + "/OnSaleWidget(Clone)/Left/btnOnSale", "wait 60",
+                        "click " + Tabs, "wait 30", "click " + Goods + "/element/ScrollView/Content/tog_7_0", "wait 30", "click " + Potions, "wait 30", "show",
+                        "click " + Tabs + "#2", "wait 30", "click " + Mine, "wait 30", "click " + Top + "/GoodsActWidget(Clone)/Left/btnOffSale", "wait 60",
+                        // The potion page asked again: the server's list of potions is empty now.
+                        "click " + Tabs, "wait 30", "click " + Potions, "wait 10", "click " + Potions, "wait 30", "show" });
+
+            Assert.Contains(Goods + "/ScrollView/Viewport/Content/GoodsTypeGridWidget(Clone)/txtName  \"item_hp_small\"", screens[0]);
+            Assert.DoesNotContain("GoodsTypeGridWidget", screens[1]);
+            Assert.Contains(Goods + "/imgHint/Text  \"ui_buy_text_noclassifycommodity\"", screens[1]);
+        }
+
+        [Fact]
         public async Task J32_ATradeAskedByAnotherPlayerSwapsBothOffersOnceBothConfirm()
         {
             string swap = Top + "/FTFSwapWidget(Clone)/bg";
