@@ -83,7 +83,7 @@ namespace Lannono.UI.Login
 				{
 					// A female model path comes from the male one by replacing "male" with
 					// "female" in the name.
-					path = "Character/Role/" + data.model.Replace("male", "female");
+					path = "Character/Role/" + data.model.Replace("female", "male").Replace("male", "female");
 				}	
 			}
             return path;
