@@ -97,7 +97,7 @@ namespace Lannono.View.Fight
                 if (FightUnit.CltUnit.IsMale()) {
                     path = "Character/Role/" + clothesData.model;
                 } else {
-                    path = "Character/Role/" + clothesData.model.Replace("male", "female");
+                    path = "Character/Role/" + clothesData.model.Replace("female", "male").Replace("male", "female");
                 }
             }
 
