@@ -127,7 +127,7 @@ namespace Lannono.UI.Playing
                 }
                 // The text is trimmed and rounded the same way as in FightPlaying.Update:
                 // "00:05:07.6000000" shows as "05:08".
-                if (str.IndexOf("00") != -1)
+                if (str.StartsWith("00:"))
                 {
                     str = str.Substring(3);
                 }
