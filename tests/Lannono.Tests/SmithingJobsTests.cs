@@ -281,5 +281,26 @@ namespace Lannono.Tests
             Assert.True(Prompted(screens[0], "ui_bag_equip_no_need_repair"));
             Assert.DoesNotContain("EquipDurableWidget", screens[0]);
         }
+
+        [Fact]
+        public void J22_UntickingBothWornDownPiecesLeavesNothingToPay()
+        {
+            const string Durable = "Canvas/Top/EquipDurableWidget(Clone)";
+            const string Check = Durable + "/bg/bg/ScrollView/Content/BagGridWidget(Clone)";
+            const string Skills = LoginJobsTests.Hud + "/SkillBoard(Clone)";
+            // The bag's first piece of equipment is worn, twice: a weapon, then the piece that takes its place.
+            string[] wear = { "click " + Top + "/NewBagPageWidget(Clone)/bg/ScrollView/Content/BagGridWidget(Clone)#6", "wait 5",
+                              "click Canvas/Top/BagTips(Clone)/EquipTips_bag/EquipTips(Clone)/ButtonList/BtnItem(Clone)", "wait 30" };
+            string[] screens = LoginJobsTests.Play(LoginJobsTests.ToWorld("js22u"), AcceptSmithQuest,
+                new[] { "click " + Menu + "/btn_menu", "wait 30", "click " + Menu + "/FunctionButton_UP/bag", "wait 30" }, wear, wear,
+                new[] { "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30" }, FightJobsTests.ToField,
+                new[] { "click " + Skills + "/bg_switch/btn_switch", "wait 30", "click " + Skills + "/btn_skill_bg_0", "wait 100",
+                        "click " + QuestRow + "#2/desc/Button", "wait 600", "click " + DialogButton + "#2", "wait 30", "show",
+                        "click " + Check + "/togCheck", "wait 5", "click " + Check + "#2/togCheck", "wait 5", "show" });
+
+            // The slime's blow wore both worn pieces a point; with neither ticked the repair costs nothing.
+            Assert.Contains(Durable + "/consume/text  \"2\"", screens[0]);
+            Assert.Contains(Durable + "/consume/text  \"0\"", screens[1]);
+        }
     }
 }
