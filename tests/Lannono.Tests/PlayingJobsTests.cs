@@ -124,6 +124,8 @@ namespace Lannono.Tests
             Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Count  \"2\"", screens[4]);
             Assert.Contains(Clearing + "/item/items/BagGridWidget(Clone)/Icon", screens[4]);
             Assert.Contains("Canvas/Top/BagTips(Clone)/ItemTips/ItemTips(Clone)/Name  \"<color=ui_color_qtwhite>item_hp_small</color>\"", screens[4]);
+            // Cleared, the notice counts down the seconds until the run closes.
+            Assert.Matches("\"ui_playing_fighting_finish0[0-9]ui_playing_fighting_close\"", screens[4]);
             // Left: back where the role came from, with a try fewer.
             Assert.Contains(Hud + "/MapWidget(Clone)/Bg/Text_name  \"scene_town\"", screens[5]);
             Assert.DoesNotContain("PlayingTargetWidget", screens[5]);
