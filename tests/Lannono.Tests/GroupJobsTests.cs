@@ -134,7 +134,8 @@ namespace Lannono.Tests
                         "click " + Top + "/MyTeamWidget(Clone)/bg/target/Button", "wait 20",
                         "click " + TeamForm + "/element/ScrollView/content/RecruitBigTab(Clone)#2",
                         "click " + TeamForm + "/element/ScrollView/content/bigTabList/RecruitSmallTab(Clone)", "click " + TeamForm + "/createTeam", "wait 30", "show",
-                        "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show", "click " + HudTeam + "/haveTeam/quit", "wait 30", "show" });
+                        "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30", "show", "click " + HudTeam + "/haveTeam/quit", "wait 30", "show",
+                        "click " + HudTeam + "/noTeam/createTeam", "wait 30", "show" });
 
             Assert.Contains(HudTeam + "/noTeam/createTeam", screens[0]);
             // Created: the captain fills the first slot of the team screen, the others wait for invites.
@@ -148,6 +149,8 @@ namespace Lannono.Tests
             // Left: no team again.
             Assert.Contains(HudTeam + "/noTeam/createTeam", screens[4]);
             Assert.DoesNotContain(HudTeam + "/haveTeam", screens[4]);
+            // The form's level bands reach the maximum level (60).
+            Assert.Contains(TeamForm + "/lv/scrollview/content/LevelTab(Clone)#7/Text  \"ui_team_lv 60\"", screens[5]);
         }
 
         [Fact]
