@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Lannono.Tests
@@ -160,6 +161,16 @@ namespace Lannono.Tests
             Assert.Contains(QuestEnd + "/Text  \"dialog_commit\"", screens[8]);
             Assert.Contains("Canvas/Top/PromptBox(Clone)/Text  \"ui_rolemsg_exp 100\"", screens[9]);
             Assert.DoesNotContain("quest_111", screens[9]);
+        }
+
+        // A quest row's walk cut short by the area map's teleport ends with the role's view in the old scene.
+        [Fact]
+        public void J9_AWalkCutShortByTheAreaMapsTeleportLogsNoException()
+        {
+            HostRun run = HostRun.Play(LoginJobsTests.ToWorld("j9w").Concat(new[] { "click " + QuestRow, "wait 5" }).Concat(FightJobsTests.ToField).Append("show").ToArray());
+
+            Assert.Contains(Position + "  \"25,25\"", run.Out);
+            Assert.DoesNotContain("Exception", run.Err);
         }
     }
 }
