@@ -75,6 +75,11 @@ namespace DG.Tweening
             return t;
         }
 
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            return t;
+        }
+
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
             return t.SetLoops(loops, LoopType.Restart);
@@ -132,6 +137,12 @@ namespace DG.Tweening
         // Every finite tween has already completed and endless ones hold their end value, so there
         // is nothing left running to stop.
         public static int DOKill(this Component target, bool complete = false)
+        {
+            return 0;
+        }
+
+        // Likewise no tween is left running to complete.
+        public static int DOComplete(this Component target, bool withCallbacks = false)
         {
             return 0;
         }
