@@ -245,7 +245,7 @@ namespace Lannono.Logic.Fight
             {
                 var buff = new Buff(buffID, trap.buff.overlap, trap.buff.downtime);
                 buffdic[buffID] = buff;
-                Base.EvtDispatcher.Dispatch(10726, buffID, roleID);
+                Base.EvtDispatcher.Dispatch((int)EvtType.FightBuffAdd, buffID, roleID);
                 //根据buffID与roleID
             }
             else
@@ -254,7 +254,7 @@ namespace Lannono.Logic.Fight
                 Buff buff = new Buff(buffID, trap.buff.overlap, trap.buff.downtime);
                 buffdic[buffID] = buff;
                 buff.Overlap = trap.buff.overlap;
-                Base.EvtDispatcher.Dispatch(10726, buffID, roleID);
+                Base.EvtDispatcher.Dispatch((int)EvtType.FightBuffAdd, buffID, roleID);
             }
         }
 
@@ -267,7 +267,7 @@ namespace Lannono.Logic.Fight
             if (_roleBuffs.ContainsKey(roleID))
             {
                 _roleBuffs[roleID].Remove(trap.buff_id);
-                Base.EvtDispatcher.Dispatch(10728, trap.buff_id, roleID);
+                Base.EvtDispatcher.Dispatch((int)EvtType.FightBuffDelete, trap.buff_id, roleID);
             }
         }
 

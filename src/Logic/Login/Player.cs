@@ -131,7 +131,7 @@ namespace Lannono.Logic.Login
             _loginRoleList.AddRange(res.login_role_infos);
             active_role_id = res.active_role_id;
 
-            EvtDispatcher.Dispatch(10002);
+            EvtDispatcher.Dispatch((int)EvtType.RoleListRes);
         }
 
         public void RoleCreateReq(int classes, int gender, int hair, string name)
@@ -156,7 +156,7 @@ namespace Lannono.Logic.Login
             {
                 return;
             }
-            EvtDispatcher.Dispatch(10007);
+            EvtDispatcher.Dispatch((int)EvtType.RoleCreateSuccess);
             GetLoginRoleListReq();
         }
 

@@ -414,7 +414,7 @@ namespace Lannono.Logic.Playing
         {
             var msg = Extensible.GetValue<PlayingBossRes>(mb, extId);
             // Boss replies are dispatched under a numeric event ID, not a named constant.
-            EvtDispatcher.Dispatch(11208, msg);
+            EvtDispatcher.Dispatch((int)EvtType.PlayingBoss, msg);
         }
 
 

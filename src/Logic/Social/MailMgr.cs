@@ -56,7 +56,7 @@ namespace Lannono.Logic.Social {
 			}
 			// The event is raised on both passes, including the one where the cache was not yet
 			// updated.
-			EvtDispatcher.Dispatch(11380, true);
+			EvtDispatcher.Dispatch((int)EvtType.MailAttachFetch, true);
 
 		}
 		public void MailReadNtf(MailInfo info) {
@@ -79,7 +79,7 @@ namespace Lannono.Logic.Social {
 		}
 		private void OnMailSendTrap(MsgBody mb, int extId) {
 			_getNewMail = true;
-			EvtDispatcher.Dispatch(11801, "ui_mail_trap");
+			EvtDispatcher.Dispatch((int)EvtType.ErrorTips, "ui_mail_trap");
 		}
 
 		public void MailAttachFetchReq(ulong id) {
@@ -103,7 +103,7 @@ namespace Lannono.Logic.Social {
 					GetRewardsFromAll = false;
 				}
 			}
-			EvtDispatcher.Dispatch(11380, GetRewardsFromAll);
+			EvtDispatcher.Dispatch((int)EvtType.MailAttachFetch, GetRewardsFromAll);
 		}
 		public void MailDeleteNtf(ulong id) {
 			MailDelNtf ntf = new MailDelNtf();
