@@ -4,22 +4,22 @@ using System;
 namespace Lannono.UI.Common
 {
 	/// <summary>
-	/// Keeps at most one spinner alive; events 10021 and 10022 show and hide it.
+	/// Keeps at most one spinner alive; events CreateWaitingWidget and WaitCMDBack show and hide it.
 	/// </summary>
 	public class WaitWidgetHandle
 	{
 		private WaitingWidget _curWaitingWidget;
 		public WaitWidgetHandle()
 		{
-			EvtDispatcher.Register(10022, new Action<object>(this.OnWaitCMDBack), 0uL);
-			EvtDispatcher.Register(10021, new Action<object>(this.OnCreateWaitingWidget), 0uL);
+			EvtDispatcher.Register((int)Logic.EvtType.WaitCMDBack, new Action<object>(this.OnWaitCMDBack), 0uL);
+			EvtDispatcher.Register((int)Logic.EvtType.CreateWaitingWidget, new Action<object>(this.OnCreateWaitingWidget), 0uL);
 		}
 		~WaitWidgetHandle()
 		{
 			// New delegate instances are passed here; removal depends on the dispatcher matching
 			// them by target and method.
-			EvtDispatcher.Remove(10022, new Action<object>(this.OnWaitCMDBack), 0uL);
-			EvtDispatcher.Remove(10021, new Action<object>(this.OnCreateWaitingWidget), 0uL);
+			EvtDispatcher.Remove((int)Logic.EvtType.WaitCMDBack, new Action<object>(this.OnWaitCMDBack), 0uL);
+			EvtDispatcher.Remove((int)Logic.EvtType.CreateWaitingWidget, new Action<object>(this.OnCreateWaitingWidget), 0uL);
 		}
 		private void OnWaitCMDBack(object obj)
 		{

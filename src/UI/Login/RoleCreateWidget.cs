@@ -39,7 +39,7 @@ namespace Lannono.UI.Login
             _classesTitle = Utils.FindComponent<Text>(transform, "JobInfo/title");
             _classesDesc = Utils.FindComponent<Text>(transform, "JobInfo/Text");
             _classesList = transform.Find("JobList/content");
-            EvtDispatcher.Register(10007, RoleCreateSuccess);
+            EvtDispatcher.Register((int)EvtType.RoleCreateSuccess, RoleCreateSuccess);
 
             // Only the first career unit is applied here so a class is set before Init builds the
             // tabs; the first open tab selected in AddClassButton then replaces it.
@@ -213,7 +213,7 @@ namespace Lannono.UI.Login
             // request.
             if (_roleName.text == string.Empty)
             {
-                EvtDispatcher.Dispatch(11801, "ui_login_inputname");
+                EvtDispatcher.Dispatch((int)EvtType.ErrorTips, "ui_login_inputname");
                 return;
             }
 
@@ -230,7 +230,7 @@ namespace Lannono.UI.Login
             base.OnDestroy();
             // The handler is removed here to match the Register in Awake, so a destroyed widget is
             // not called back.
-            EvtDispatcher.Remove(10007, RoleCreateSuccess);
+            EvtDispatcher.Remove((int)EvtType.RoleCreateSuccess, RoleCreateSuccess);
             ClearModel();
         }
 
@@ -286,7 +286,7 @@ namespace Lannono.UI.Login
         #endregion
 
         /// <summary>
-        /// Event 10007 closes this screen after the server confirms creation.
+        /// Event RoleCreateSuccess closes this screen after the server confirms creation.
         /// </summary>
         void RoleCreateSuccess(object obj)
         {

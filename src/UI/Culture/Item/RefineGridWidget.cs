@@ -131,19 +131,19 @@ namespace Lannono.UI.Culture.Item
         }
 
         /// <summary>
-        /// Selecting a slot dispatches event 10358 with its refinement info, or null for an empty
+        /// Selecting a slot dispatches event RefineGridClick with its refinement info, or null for an empty
         /// slot, together with a zero id.
         /// </summary>
         protected override void OnTogChanged(bool bOn)
         {
             if (_refineInfo != null)
             {
-                EvtDispatcher.Dispatch(10358, _refineInfo, (ulong)0);
+                EvtDispatcher.Dispatch((int)Logic.EvtType.RefineGridClick, _refineInfo, (ulong)0);
 
             }
             else
             {
-                EvtDispatcher.Dispatch(10358, null, (ulong)0);
+                EvtDispatcher.Dispatch((int)Logic.EvtType.RefineGridClick, null, (ulong)0);
             }
         }
 

@@ -13,10 +13,10 @@ namespace Lannono.UI.Culture.Role
 		protected override Transform LoadModel(ulong roleID)
 		{
 			// Only the main role or an entity present in the scene is loaded; otherwise event
-			// 10190 is dispatched and no model is returned.
+			// RoleOutOfRange is dispatched and no model is returned.
 			if (SingletonBehaviour<View.Fight.Scene>.Instance.GetEntity(roleID) == null && roleID != Helper.MainRole.Id)
 			{
-				EvtDispatcher.Dispatch(10190, null, 0UL);
+				EvtDispatcher.Dispatch((int)Logic.EvtType.RoleOutOfRange, null, 0UL);
 				return null;
 			}
 			return base.LoadModel(roleID);

@@ -43,7 +43,7 @@ namespace Lannono.UI.Culture.Role
 
             // The allocation response re-registers here and is removed in OnDestroy, so the
             // spinners reset to zero once the server applies the points.
-            EvtDispatcher.Register(16006, OnAllocPointsRes);
+            EvtDispatcher.Register((int)Logic.EvtType.AttrPoint, OnAllocPointsRes);
 
             _usePoints.onClick.AddListener(OnAskSubmitPoints);
             _autoPoints.onClick.AddListener(OnClickAutoPoints);
@@ -77,7 +77,7 @@ namespace Lannono.UI.Culture.Role
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EvtDispatcher.Remove(16006, OnAllocPointsRes);
+            EvtDispatcher.Remove((int)Logic.EvtType.AttrPoint, OnAllocPointsRes);
         }
 
         void OnAllocPointsRes(object param)

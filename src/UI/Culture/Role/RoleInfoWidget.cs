@@ -35,7 +35,7 @@ namespace Lannono.UI.Culture.Role
             // entry of type 11 or 12, or 0 if none is found.
             if (RoleId == Helper.MainRole.Id)
             {
-                EvtDispatcher.Register(11204, OnPlayingCount);
+                EvtDispatcher.Register((int)Logic.EvtType.PlayingCount, OnPlayingCount);
                 var type1 = 0;
                 var types = DataMgr.Wrapper.PlayingHash.GetUnits();
                 foreach (var e in types)
@@ -54,7 +54,7 @@ namespace Lannono.UI.Culture.Role
         {
             base.OnDestroy();
             // Removing the handler is harmless even when Start never registered it.
-            EvtDispatcher.Remove(11204, OnPlayingCount);
+            EvtDispatcher.Remove((int)Logic.EvtType.PlayingCount, OnPlayingCount);
         }
 
         void OnPlayingCount(object obj)

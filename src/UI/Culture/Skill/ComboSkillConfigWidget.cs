@@ -138,9 +138,9 @@ namespace Lannono.UI.Culture.Skill
         {
             base.Start();
             _info.onClick.AddListener(OnClickInfo);
-            // Event 16100 re-reads the bar and redraws all five slots; it is removed in OnDestroy
+            // Event ChangeSkillSlot re-reads the bar and redraws all five slots; it is removed in OnDestroy
             // with the same id and handler.
-            EvtDispatcher.Register(16100, OnChangeSkillSlot, 0);
+            EvtDispatcher.Register((int)Logic.EvtType.ChangeSkillSlot, OnChangeSkillSlot, 0);
             Utils.GetGoButton(_imgBlue.gameObject).onClick.AddListener(() =>
             {
                 OnClickSkillBlue(_imgBlue.gameObject);
@@ -207,7 +207,7 @@ namespace Lannono.UI.Culture.Skill
 
         /// <summary>
         /// A click sends the tree's selected skill and this colour's position; the display only
-        /// changes when event 16100 arrives, not here.
+        /// changes when event ChangeSkillSlot arrives, not here.
         /// </summary>
         private void OnClickSkillBlue(GameObject go)
         {
@@ -294,7 +294,7 @@ namespace Lannono.UI.Culture.Skill
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EvtDispatcher.Remove(16100, OnChangeSkillSlot, 0);
+            EvtDispatcher.Remove((int)Logic.EvtType.ChangeSkillSlot, OnChangeSkillSlot, 0);
         }
     }
 }

@@ -138,8 +138,8 @@ namespace Lannono.UI.Culture.Skill
 
             SelectID = 0;
 
-            EvtDispatcher.Register(16005, OnSkillUp, 0);
-            EvtDispatcher.Register(16004, OnSkillLearn, 0);
+            EvtDispatcher.Register((int)Logic.EvtType.UpSkill, OnSkillUp, 0);
+            EvtDispatcher.Register((int)Logic.EvtType.LearnSkill, OnSkillLearn, 0);
         }
 
         public override void Start()
@@ -152,8 +152,8 @@ namespace Lannono.UI.Culture.Skill
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EvtDispatcher.Remove(16005, OnSkillUp, 0);
-            EvtDispatcher.Remove(16004, OnSkillLearn, 0);
+            EvtDispatcher.Remove((int)Logic.EvtType.UpSkill, OnSkillUp, 0);
+            EvtDispatcher.Remove((int)Logic.EvtType.LearnSkill, OnSkillLearn, 0);
         }
 
         /// <summary>

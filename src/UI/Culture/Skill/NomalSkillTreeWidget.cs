@@ -54,8 +54,8 @@ namespace Lannono.UI.Culture.Skill
             _rootConfig = transform.Find("SkillConfigPos");
             _txtSkillPoint = Utils.FindComponent<Text>(transform, "ScrollView/bgSkillPoint/Text");
 
-            EvtDispatcher.Register(16005, OnSkillUp, 0);
-            EvtDispatcher.Register(16004, OnSkillLearn, 0);
+            EvtDispatcher.Register((int)Logic.EvtType.UpSkill, OnSkillUp, 0);
+            EvtDispatcher.Register((int)Logic.EvtType.LearnSkill, OnSkillLearn, 0);
             // Built once in Awake from the main role's class; a class change needs a new widget.
             foreach (SkillData skillData in Lannono.DataMgr.Wrapper.SkillHash.GetUnits())
             {
@@ -103,8 +103,8 @@ namespace Lannono.UI.Culture.Skill
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EvtDispatcher.Remove(16005, OnSkillUp, 0);
-            EvtDispatcher.Remove(16004, OnSkillLearn, 0);
+            EvtDispatcher.Remove((int)Logic.EvtType.UpSkill, OnSkillUp, 0);
+            EvtDispatcher.Remove((int)Logic.EvtType.LearnSkill, OnSkillLearn, 0);
         }
 
         public override void Start()

@@ -67,12 +67,12 @@ namespace Lannono.UI.Culture.Skill
             _txtLimit.text = string.Empty;
             // Registered in Awake rather than Start, so SP changes refresh the panel even before
             // it first starts. It is paired with the removal in OnDestroy.
-            EvtDispatcher.Register(16015, SPRefresh);
+            EvtDispatcher.Register((int)Logic.EvtType.SkillSPRecover, SPRefresh);
         }
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EvtDispatcher.Remove(16015, SPRefresh);
+            EvtDispatcher.Remove((int)Logic.EvtType.SkillSPRecover, SPRefresh);
         }
         private void SPRefresh(object obj)
         {
