@@ -26,21 +26,21 @@ namespace Lannono.UI
         private float _countDown = 30f;
         public RoleMessage()
         {
-            EvtDispatcher.Register(11699, OnNewPlayer);
-            EvtDispatcher.Register(16000, OnAddMoney);
-            EvtDispatcher.Register(16001, OnAddExp);
-            EvtDispatcher.Register(16003, OnLvUp);
-            EvtDispatcher.Register(16002, OnAddItem);
-            EvtDispatcher.Register(16007, OnAddEquip);
-            EvtDispatcher.Register(16004, OnLearnSkill);
-            EvtDispatcher.Register(16005, OnUpSkill);
+            EvtDispatcher.Register((int)Logic.EvtType.FirstGuide, OnNewPlayer);
+            EvtDispatcher.Register((int)Logic.EvtType.AddMoney, OnAddMoney);
+            EvtDispatcher.Register((int)Logic.EvtType.AddExp, OnAddExp);
+            EvtDispatcher.Register((int)Logic.EvtType.LvUp, OnLvUp);
+            EvtDispatcher.Register((int)Logic.EvtType.AddItem, OnAddItem);
+            EvtDispatcher.Register((int)Logic.EvtType.AddEquip, OnAddEquip);
+            EvtDispatcher.Register((int)Logic.EvtType.LearnSkill, OnLearnSkill);
+            EvtDispatcher.Register((int)Logic.EvtType.UpSkill, OnUpSkill);
             // The die event is registered under the main role's id, so this must be built only
             // after Helper.MainRole exists; the finalizer removes with the same key and needs it
             // too.
-            EvtDispatcher.Register(10714, OnFightDie, Helper.MainRole.Id);
-            EvtDispatcher.Register(10110, OnGoldToBindGold);
-            EvtDispatcher.Register(15010, OnFTFSwapTrap);
-            EvtDispatcher.Register(15011, OnFTFSwapOn);
+            EvtDispatcher.Register((int)Logic.EvtType.FightDie, OnFightDie, Helper.MainRole.Id);
+            EvtDispatcher.Register((int)Logic.EvtType.RoleGoldToBindGold, OnGoldToBindGold);
+            EvtDispatcher.Register((int)Logic.EvtType.FTFSwapTrap, OnFTFSwapTrap);
+            EvtDispatcher.Register((int)Logic.EvtType.FTFSwapOn, OnFTFSwapOn);
         }
 
         /// <summary>
@@ -49,18 +49,18 @@ namespace Lannono.UI
         /// </summary>
         ~RoleMessage()
         {
-            EvtDispatcher.Remove(11699, OnNewPlayer);
-            EvtDispatcher.Remove(16000, OnAddMoney);
-            EvtDispatcher.Remove(16001, OnAddExp);
-            EvtDispatcher.Remove(16003, OnLvUp);
-            EvtDispatcher.Remove(16002, OnAddItem);
-            EvtDispatcher.Remove(16007, OnAddEquip);
-            EvtDispatcher.Remove(16004, OnLearnSkill);
-            EvtDispatcher.Remove(16005, OnUpSkill);
-            EvtDispatcher.Remove(10714, OnFightDie, Helper.MainRole.Id);
-            EvtDispatcher.Remove(10110, OnGoldToBindGold);
-            EvtDispatcher.Remove(15010, OnFTFSwapTrap);
-            EvtDispatcher.Remove(15011, OnFTFSwapOn);
+            EvtDispatcher.Remove((int)Logic.EvtType.FirstGuide, OnNewPlayer);
+            EvtDispatcher.Remove((int)Logic.EvtType.AddMoney, OnAddMoney);
+            EvtDispatcher.Remove((int)Logic.EvtType.AddExp, OnAddExp);
+            EvtDispatcher.Remove((int)Logic.EvtType.LvUp, OnLvUp);
+            EvtDispatcher.Remove((int)Logic.EvtType.AddItem, OnAddItem);
+            EvtDispatcher.Remove((int)Logic.EvtType.AddEquip, OnAddEquip);
+            EvtDispatcher.Remove((int)Logic.EvtType.LearnSkill, OnLearnSkill);
+            EvtDispatcher.Remove((int)Logic.EvtType.UpSkill, OnUpSkill);
+            EvtDispatcher.Remove((int)Logic.EvtType.FightDie, OnFightDie, Helper.MainRole.Id);
+            EvtDispatcher.Remove((int)Logic.EvtType.RoleGoldToBindGold, OnGoldToBindGold);
+            EvtDispatcher.Remove((int)Logic.EvtType.FTFSwapTrap, OnFTFSwapTrap);
+            EvtDispatcher.Remove((int)Logic.EvtType.FTFSwapOn, OnFTFSwapOn);
         }
 
         private void OpenDelayedPromptBox(string msg, float time)
@@ -148,7 +148,7 @@ namespace Lannono.UI
             val.type = 10102;
             val.param = 0;
             val.val = (int)Helper.MainRole.RoleInfo.level;
-            EvtDispatcher.Dispatch(10102, val);
+            EvtDispatcher.Dispatch((int)Logic.EvtType.RoleLevelUp, val);
             EffectData unit = EffectHash.GetUnit(50110005, true);
             GameObject gameObject = ResourceMgr.Instantiate("Prefabs/FX/" + unit.path);
             // The level-up effect is attached to the main role's transform so it follows the role,

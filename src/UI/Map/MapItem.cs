@@ -62,7 +62,7 @@ namespace Lannono.UI.Map
                     }
                 }
             }
-            EvtDispatcher.Dispatch(11900);
+            EvtDispatcher.Dispatch((int)Logic.EvtType.PlayerHandling);
             SpaceMapSwitchNtf ntf = new SpaceMapSwitchNtf();
             ntf.portal_id = _map.portal_id;
             // The server does the move; the request carries only the portal id.

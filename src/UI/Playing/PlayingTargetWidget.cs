@@ -53,9 +53,9 @@ namespace Lannono.UI.Playing
             _timer = Helper.TimerHeap.CreateTimer(1000, Update, null, true);
             // These three registrations are paired with the removals in OnDestroy, so the event
             // numbers must stay the same in both places.
-            Lannono.Base.EvtDispatcher.Register(11201, OnPlayingFinish);
-            Lannono.Base.EvtDispatcher.Register(11206, OnPlayingLeave);
-            Lannono.Base.EvtDispatcher.Register(11200, OnPlayingBegin);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.PlayingFinish, OnPlayingFinish);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.PlayingLeave, OnPlayingLeave);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.PlayingBegin, OnPlayingBegin);
         }
 
         public override void Start()
@@ -73,11 +73,11 @@ namespace Lannono.UI.Playing
                     // destroyed text objects.
                     _timer.DeleteTag = true;
                     Destroy(gameObject);
-                    Lannono.Base.EvtDispatcher.Dispatch(11218);
+                    Lannono.Base.EvtDispatcher.Dispatch((int)Logic.EvtType.PlayingAutoExit);
                 }
                 else
                 {
-                    Lannono.Base.EvtDispatcher.Dispatch(11801, Language.GetStr("ui_playing_fighting_no_leave"));
+                    Lannono.Base.EvtDispatcher.Dispatch((int)Logic.EvtType.ErrorTips, Language.GetStr("ui_playing_fighting_no_leave"));
                 }
             });
         }
@@ -186,9 +186,9 @@ namespace Lannono.UI.Playing
         {
             base.OnDestroy();
             _timer.DeleteTag = true;
-            Lannono.Base.EvtDispatcher.Remove(11201, OnPlayingFinish);
-            Lannono.Base.EvtDispatcher.Remove(11206, OnPlayingLeave);
-            Lannono.Base.EvtDispatcher.Remove(11200, OnPlayingBegin);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.PlayingFinish, OnPlayingFinish);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.PlayingLeave, OnPlayingLeave);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.PlayingBegin, OnPlayingBegin);
         }
     }
 }

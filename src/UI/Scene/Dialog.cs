@@ -24,7 +24,7 @@ namespace Lannono.UI.Scene
         {
             // Registration lives for the object's lifetime and is removed only in the finalizer,
             // so the handler can fire until garbage collection.
-            EvtDispatcher.Register(10840, NPCTalk);
+            EvtDispatcher.Register((int)Logic.EvtType.NPCTalk, NPCTalk);
         }
 
         private void NPCTalk(object obj)
@@ -81,7 +81,7 @@ namespace Lannono.UI.Scene
 
         ~Dialog()
         {
-            EvtDispatcher.Remove(10840, NPCTalk);
+            EvtDispatcher.Remove((int)Logic.EvtType.NPCTalk, NPCTalk);
         }
     }
 }

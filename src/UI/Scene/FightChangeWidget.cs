@@ -27,7 +27,7 @@ namespace Lannono.UI.Scene
             _effect = transform.Find("pos/effect");
             _number = transform.Find("pos/number");
             _number.gameObject.SetActive(false);
-            EvtDispatcher.Register(16013,OnFightPowerChange);
+            EvtDispatcher.Register((int)Logic.EvtType.ChangeFightPower,OnFightPowerChange);
             _nums = new List<Image>();
             Utils.GetComponentsInChildren(_number, _nums);
         }
@@ -134,7 +134,7 @@ namespace Lannono.UI.Scene
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EvtDispatcher.Remove(16013, OnFightPowerChange);
+            EvtDispatcher.Remove((int)Logic.EvtType.ChangeFightPower, OnFightPowerChange);
         }
 
     }

@@ -80,16 +80,16 @@ namespace  Lannono.UI.Scene
                 OnAutoPlayClicked(!_autoPlay);
             });
             OnAutoPlayClicked(false);
-            // The auto-dungeon button stays hidden until event 11217 reports that auto dungeon is
+            // The auto-dungeon button stays hidden until event PlayingAutoOpen reports that auto dungeon is
             // open.
             _autoPlayBtn.gameObject.SetActive(false);
 
-            EvtDispatcher.Register(11900, OnPlayerHandling);
-            EvtDispatcher.Register(10759, OnAutoFight);
+            EvtDispatcher.Register((int)Logic.EvtType.PlayerHandling, OnPlayerHandling);
+            EvtDispatcher.Register((int)Logic.EvtType.AutoFight, OnAutoFight);
             // This subscription is keyed to the main role's id, so OnDestroy must remove it with
             // the same key.
-            EvtDispatcher.Register(10714, OnMainRoleDie, MainRole.Id);
-            EvtDispatcher.Register(11217, OnPlayingAutoOpen);
+            EvtDispatcher.Register((int)Logic.EvtType.FightDie, OnMainRoleDie, MainRole.Id);
+            EvtDispatcher.Register((int)Logic.EvtType.PlayingAutoOpen, OnPlayingAutoOpen);
         }
 
         /// <summary>
@@ -152,10 +152,10 @@ namespace  Lannono.UI.Scene
             _autoFight.OnDestroy();
             _autoFight = null;
 
-            EvtDispatcher.Remove(11900, OnPlayerHandling);
-            EvtDispatcher.Remove(10759, OnAutoFight);
-            EvtDispatcher.Remove(10714, OnMainRoleDie, MainRole.Id);
-            EvtDispatcher.Remove(11217, OnPlayingAutoOpen);
+            EvtDispatcher.Remove((int)Logic.EvtType.PlayerHandling, OnPlayerHandling);
+            EvtDispatcher.Remove((int)Logic.EvtType.AutoFight, OnAutoFight);
+            EvtDispatcher.Remove((int)Logic.EvtType.FightDie, OnMainRoleDie, MainRole.Id);
+            EvtDispatcher.Remove((int)Logic.EvtType.PlayingAutoOpen, OnPlayingAutoOpen);
             _skillBoard = null;
             // The letter animation runs on the shared CSHotFixMain behaviour, not on this widget,
             // so it keeps running after destroy unless it is stopped here.
@@ -202,8 +202,8 @@ namespace  Lannono.UI.Scene
             string picName = _autoPlay ? "widgetIcon_auto" : "widgetIcon_handle";
             var picPath = "Scene/Icon/" + picName;
             Utils.FindComponent<Image>(_autoPlayBtn, "btn_autoPlay").sprite = ResourceMgr.LoadSprite(picPath);
-            // Other systems learn the auto-dungeon state through event 11216.
-            EvtDispatcher.Dispatch(11216, isOn);
+            // Other systems learn the auto-dungeon state through event PlayingAutoCallBack.
+            EvtDispatcher.Dispatch((int)Logic.EvtType.PlayingAutoCallBack, isOn);
 
             // Unlike OnAuto, this ignores _inAutoFight, so turning auto dungeon off hides the
             // letters even while auto fight is still on.

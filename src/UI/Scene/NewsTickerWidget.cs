@@ -42,9 +42,9 @@ namespace Lannono.UI.Scene
             _text.rectTransform.anchoredPosition = _startPos;
             _messages = new List<ChatInfoItem>();
 
-            // Only event 10363 feeds the queue. The payload must be a ChatInfoItem, or the cast
+            // Only event RefineFullScaleTip feeds the queue. The payload must be a ChatInfoItem, or the cast
             // throws.
-            EvtDispatcher.Register(10363, OnRefineFullScaleTip, 0);
+            EvtDispatcher.Register((int)Logic.EvtType.RefineFullScaleTip, OnRefineFullScaleTip, 0);
             EvtDispatcher.Register(11353, OnChatBubbleOther, 0);
             // Update is driven by WidgetHotFixMgr rather than by Unity directly, so the ticker
             // only moves after this registration.
@@ -54,7 +54,7 @@ namespace Lannono.UI.Scene
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EvtDispatcher.Remove(10363, OnRefineFullScaleTip, 0);
+            EvtDispatcher.Remove((int)Logic.EvtType.RefineFullScaleTip, OnRefineFullScaleTip, 0);
             EvtDispatcher.Remove(11353, OnChatBubbleOther, 0);
         }
         private void OnChatBubbleOther(object obj)

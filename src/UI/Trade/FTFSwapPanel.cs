@@ -88,7 +88,7 @@ namespace Lannono.UI.Trade
                 }
                 else
                 {
-                    Lannono.Base.EvtDispatcher.Dispatch(11801, Hades.DataMgr.Wrapper.Language.GetStr("ui_ftf_undercoin"));
+                    Lannono.Base.EvtDispatcher.Dispatch((int)Logic.EvtType.ErrorTips, Hades.DataMgr.Wrapper.Language.GetStr("ui_ftf_undercoin"));
                 }
             }
         }

@@ -42,8 +42,8 @@ namespace Lannono.UI.Welfare
             _refreshTipLimit = Utils.FindComponent<Text>(this.transform, "bg/bg2/pray/refreshTip/text");
             _refreshTip.gameObject.SetActive(false);
             _lottoOnce = Utils.FindComponent<Text>(this.transform, "bg/bg2/pray/btn1/text");
-            EvtDispatcher.Register(11550, OnLottoRes);
-            EvtDispatcher.Register(11561, OnLottoInfoRes);
+            EvtDispatcher.Register((int)Logic.EvtType.WelfareLottoRes, OnLottoRes);
+            EvtDispatcher.Register((int)Logic.EvtType.WelfareLottoInfoRes, OnLottoInfoRes);
             // Repeating one-second tick that drives the refresh countdown; _isUpdate starts false
             // so no request goes out until a countdown has run.
             _timer = Helper.TimerHeap.CreateTimer(1000, TimerUpdate, null, true);
@@ -54,8 +54,8 @@ namespace Lannono.UI.Welfare
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EvtDispatcher.Remove(11550, OnLottoRes);
-            EvtDispatcher.Remove(11561, OnLottoInfoRes);
+            EvtDispatcher.Remove((int)Logic.EvtType.WelfareLottoRes, OnLottoRes);
+            EvtDispatcher.Remove((int)Logic.EvtType.WelfareLottoInfoRes, OnLottoInfoRes);
         }
 
         void OnLottoInfoRes(object obj)

@@ -14,15 +14,15 @@ namespace Lannono.View.Fight
         protected override void OnStart()
         {
             base.OnStart();
-            // Event 16003 triggers a recolour; it is unregistered in OnDestroy so a destroyed flag
+            // Event LvUp triggers a recolour; it is unregistered in OnDestroy so a destroyed flag
             // gets no callbacks.
-            EvtDispatcher.Register(16003, OnRoleLevelChange);
+            EvtDispatcher.Register((int)EvtType.LvUp, OnRoleLevelChange);
         }
 
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EvtDispatcher.Remove(16003, OnRoleLevelChange);
+            EvtDispatcher.Remove((int)EvtType.LvUp, OnRoleLevelChange);
         }
 
         void OnRoleLevelChange(object obj)

@@ -43,10 +43,10 @@ namespace Lannono.View.Fight
 
             NavMeshAgent.speed = mdata.value;
 
-            EvtDispatcher.Register(10502, ModifySign, 0);
-            EvtDispatcher.Register(10503, ModifySign, 0);
-            EvtDispatcher.Register(10504, ModifySign, 0);
-            EvtDispatcher.Register(10506, ModifySign, 0);
+            EvtDispatcher.Register((int)EvtType.QuestNew, ModifySign, 0);
+            EvtDispatcher.Register((int)EvtType.QuestAccept, ModifySign, 0);
+            EvtDispatcher.Register((int)EvtType.QuestComplete, ModifySign, 0);
+            EvtDispatcher.Register((int)EvtType.QuestCommit, ModifySign, 0);
 
             // One sign shows when a quest can be accepted here and the other when a quest can be
             // handed in; both are refreshed on each quest event.
@@ -79,10 +79,10 @@ namespace Lannono.View.Fight
 
             Singleton<InputManager>.Instance.Remove(this);
             
-            EvtDispatcher.Remove(10502, ModifySign, 0);
-            EvtDispatcher.Remove(10503, ModifySign, 0);
-            EvtDispatcher.Remove(10504, ModifySign, 0);
-            EvtDispatcher.Remove(10506, ModifySign, 0);
+            EvtDispatcher.Remove((int)EvtType.QuestNew, ModifySign, 0);
+            EvtDispatcher.Remove((int)EvtType.QuestAccept, ModifySign, 0);
+            EvtDispatcher.Remove((int)EvtType.QuestComplete, ModifySign, 0);
+            EvtDispatcher.Remove((int)EvtType.QuestCommit, ModifySign, 0);
         }
 
         protected override string RootName()
@@ -121,7 +121,7 @@ namespace Lannono.View.Fight
                 if (dis < dis2)
                 {
                     QuestHash.SendEvtNtf(EvtType.NPCTalk, FightUnit.DataId, 1);
-                    EvtDispatcher.Dispatch(10840, FightUnit.DataId);
+                    EvtDispatcher.Dispatch((int)EvtType.NPCTalk, FightUnit.DataId);
                     _isSelected = false;
                     _selectedQuestId = -1;
                 }

@@ -40,8 +40,8 @@ namespace Lannono.View.Fight
             // Only the main role entering triggers the portal; other colliders are ignored.
             if (null != ViewHotFixBaseMgr.Instance.GetHotFixComponent<MainRole>(other.gameObject))
             {
-                EvtDispatcher.Dispatch(10871, LogicEntity.DataId);
-                EvtDispatcher.Dispatch(10605, true);
+                EvtDispatcher.Dispatch((int)Logic.EvtType.TriggerEnter, LogicEntity.DataId);
+                EvtDispatcher.Dispatch((int)Logic.EvtType.SceneTransfer, true);
                 LogicEntity.EnterNtf(Singleton<Logic.Fight.Scene>.Instance.MainRole.Id);
             }
         }

@@ -317,7 +317,7 @@ namespace Lannono.UI.Playing.Instance
 		{
 			// Closes the layout before auto-moving the player toward the entry point.
 			PopLayout ();
-            EvtDispatcher.Dispatch(11900);
+            EvtDispatcher.Dispatch((int)Logic.EvtType.PlayerHandling);
 			MoveToTarget.Instance.AutoMove(_curPlay.enter_id);
 		}
 
@@ -358,7 +358,7 @@ namespace Lannono.UI.Playing.Instance
 			if (_iri != null) {
 				_iri.Clear ();
 			}
-            EvtDispatcher.Remove(11204, OnPlayingCount);
+            EvtDispatcher.Remove((int)Logic.EvtType.PlayingCount, OnPlayingCount);
 		}
 	}
 }

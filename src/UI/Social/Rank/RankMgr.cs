@@ -130,8 +130,8 @@ namespace Lannono.UI.Social.Rank
             _pageWidget = Widget<Common.PagingWidget>.Create();
             Utils.SetParent(transform.Find("bg/pagingWidgetPoint"), _pageWidget.transform);
 
-            // Event 10005 redraws only while this widget is active.
-            EvtDispatcher.Register(10005, OnUIRefresh);
+            // Event UIRefresh redraws only while this widget is active.
+            EvtDispatcher.Register((int)Logic.EvtType.UIRefresh, OnUIRefresh);
         }
 
         private void OnUIRefresh(object obj)
@@ -207,7 +207,7 @@ namespace Lannono.UI.Social.Rank
             // again.
             MainRole.RankMgr.ClearList();
             _rankItems.Clear();
-            EvtDispatcher.Remove(10005, OnUIRefresh);
+            EvtDispatcher.Remove((int)Logic.EvtType.UIRefresh, OnUIRefresh);
         }
     }
 

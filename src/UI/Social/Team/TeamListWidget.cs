@@ -42,9 +42,9 @@ namespace Lannono.UI.Social.Team
             AddTitle(Hades.DataMgr.Wrapper.Language.GetStr("ui_team_lv"), false);
             AddTitle(Hades.DataMgr.Wrapper.Language.GetStr("ui_team_status"), true);
             
-            // Event 11408 triggers a refresh; it must be removed in OnDestroy to keep the handler
+            // Event TeamListRefresh triggers a refresh; it must be removed in OnDestroy to keep the handler
             // from outliving the widget.
-            Lannono.Base.EvtDispatcher.Register(11408, EventRefresh);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.TeamListRefresh, EventRefresh);
         }
         
         private void EventRefresh(object obj)
@@ -59,7 +59,7 @@ namespace Lannono.UI.Social.Team
         {
             base.OnDestroy();
             
-            Lannono.Base.EvtDispatcher.Remove(11408, EventRefresh);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.TeamListRefresh, EventRefresh);
             // Clears the team cache on close so a reopened list starts from fresh server data.
             MainRole.Team.ClearTeams();
         }

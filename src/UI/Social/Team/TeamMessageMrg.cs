@@ -10,18 +10,18 @@ namespace Lannono.UI.Social.Team
     {
         public TeamMessageMrg()
         {
-            Lannono.Base.EvtDispatcher.Register(11400, Gather);
-            Lannono.Base.EvtDispatcher.Register(11409, OnTeamOnInvite);
-            Lannono.Base.EvtDispatcher.Register(11411, OnTeamOnApplyTrap);
-            Lannono.Base.EvtDispatcher.Register(11402, TeamLeave);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.TeamMuster, Gather);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.TeamOnInvite, OnTeamOnInvite);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.TeamOnApplyTrap, OnTeamOnApplyTrap);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.TeamLeave, TeamLeave);
         }
 
         public void Destroy()
         {
-            Lannono.Base.EvtDispatcher.Remove(11400, Gather);
-            Lannono.Base.EvtDispatcher.Remove(11409, OnTeamOnInvite);
-            Lannono.Base.EvtDispatcher.Remove(11411, OnTeamOnApplyTrap);
-            Lannono.Base.EvtDispatcher.Remove(11402, TeamLeave);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.TeamMuster, Gather);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.TeamOnInvite, OnTeamOnInvite);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.TeamOnApplyTrap, OnTeamOnApplyTrap);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.TeamLeave, TeamLeave);
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace Lannono.UI.Social.Team
                     }
                 }
             }
-            Lannono.Base.EvtDispatcher.Register(11408, EventOnRefresh);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.TeamListRefresh, EventOnRefresh);
         }
         
         protected override void GetRegisterMsg(List<int> registerCmds)
@@ -53,7 +53,7 @@ namespace Lannono.UI.Social.Team
         {
             base.OnDestroy();
             
-            Lannono.Base.EvtDispatcher.Remove(11408, EventOnRefresh);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.TeamListRefresh, EventOnRefresh);
             foreach (var teamRole in _teamRoles)
             {
                 WidgetHotFixMgr.Instance.Destroy(teamRole);
