@@ -12,15 +12,10 @@ using UnityEngine.UI;
 
 namespace Lannono.UI.Culture.Role
 {
-	// Token: 0x0200006F RID: 111
 	public class AmuletPanelWidget : Widget<AmuletPanelWidget>
 	{
-		// Token: 0x1700012C RID: 300
-		// (get) Token: 0x06000378 RID: 888 RVA: 0x000140B7 File Offset: 0x000122B7
-		// (set) Token: 0x06000379 RID: 889 RVA: 0x000140BF File Offset: 0x000122BF
 		public ulong RoleId { get; set; }
 
-		// Token: 0x0600037A RID: 890 RVA: 0x000140C8 File Offset: 0x000122C8
 		protected override void GetRegisterMsg(List<int> registerCmds)
 		{
 			// Refreshes on these message ids, the same first three that EquipPanelWidget listens
@@ -33,7 +28,6 @@ namespace Lannono.UI.Culture.Role
 			});
 		}
 
-		// Token: 0x0600037B RID: 891 RVA: 0x00014108 File Offset: 0x00012308
 		public override void Awake()
 		{
 			this._itemRoot = base.transform.Find("bg/ScrollView/Viewport/Content");
@@ -57,7 +51,6 @@ namespace Lannono.UI.Culture.Role
 			}
 		}
 
-		// Token: 0x0600037C RID: 892 RVA: 0x000141BC File Offset: 0x000123BC
 		private void ShowAmuletBars()
 		{
 			this._infos.Clear();
@@ -86,35 +79,27 @@ namespace Lannono.UI.Culture.Role
 			}
 		}
 
-		// Token: 0x0600037D RID: 893 RVA: 0x000142C9 File Offset: 0x000124C9
 		protected override void OnRefresh()
 		{
 			this.ShowAmuletBars();
 		}
 
-		// Token: 0x0600037E RID: 894 RVA: 0x000142D1 File Offset: 0x000124D1
 		private void OnClickGrid(ulong uId, int nPos)
 		{
 			// The grid reports its wear position; -1 means no selection yet.
 			this.SelectWearPos = nPos;
 		}
 
-		// Token: 0x0400026A RID: 618
 		private Text _tip;
 
-		// Token: 0x0400026B RID: 619
 		private Transform _itemRoot;
 
-		// Token: 0x0400026C RID: 620
 		private ToggleGroup _togGroup;
 
-		// Token: 0x0400026D RID: 621
 		public int SelectWearPos = -1;
 
-		// Token: 0x0400026F RID: 623
 		private Dictionary<int, EquipGridInfo> _infos = new Dictionary<int, EquipGridInfo>();
 
-		// Token: 0x04000270 RID: 624
 		private Dictionary<int, AmuletBarWidget> _bars = new Dictionary<int, AmuletBarWidget>();
 	}
 }

@@ -11,15 +11,10 @@ using UnityEngine.UI;
 
 namespace Lannono.UI.Culture.Role
 {
-	// Token: 0x02000075 RID: 117
 	public class EquipPanelWidget : Widget<EquipPanelWidget>
 	{
-		// Token: 0x17000135 RID: 309
-		// (get) Token: 0x0600039E RID: 926 RVA: 0x00014A16 File Offset: 0x00012C16
-		// (set) Token: 0x0600039F RID: 927 RVA: 0x00014A1E File Offset: 0x00012C1E
 		public ulong RoleId { get; set; }
 
-		// Token: 0x060003A0 RID: 928 RVA: 0x00014A28 File Offset: 0x00012C28
 		protected override void GetRegisterMsg(List<int> registerCmds)
 		{
 			registerCmds.AddRange(new List<int>
@@ -32,7 +27,6 @@ namespace Lannono.UI.Culture.Role
 			});
 		}
 
-		// Token: 0x060003A1 RID: 929 RVA: 0x00014A70 File Offset: 0x00012C70
 		public override void Awake()
 		{
 			// allowSwitchOff false keeps exactly one equip slot toggled once any is chosen.
@@ -63,7 +57,6 @@ namespace Lannono.UI.Culture.Role
 			}
 		}
 
-		// Token: 0x060003A2 RID: 930 RVA: 0x00014B40 File Offset: 0x00012D40
 		public void SetRoleFont(Transform rawImage)
 		{
 			Utils.SetParent(base.transform, rawImage);
@@ -71,7 +64,6 @@ namespace Lannono.UI.Culture.Role
 			rawImage.localPosition = new Vector3(-131f, 15f, 0f);
 		}
 
-		// Token: 0x060003A3 RID: 931 RVA: 0x00014B68 File Offset: 0x00012D68
 		private void ShowEquipBars()
 		{
 			this._infos.Clear();
@@ -105,7 +97,6 @@ namespace Lannono.UI.Culture.Role
 			}
 		}
 
-		// Token: 0x060003A4 RID: 932 RVA: 0x00014C7E File Offset: 0x00012E7E
 		private void OnClickGrid(ulong id)
 		{
 			// The value is cast straight to the selected position, so the grid must report its
@@ -113,22 +104,17 @@ namespace Lannono.UI.Culture.Role
 			this.SelectWearPos = (int)id;
 		}
 
-		// Token: 0x060003A5 RID: 933 RVA: 0x00014C87 File Offset: 0x00012E87
 		protected override void OnRefresh()
 		{
 			this.ShowEquipBars();
 		}
 
-		// Token: 0x0400027D RID: 637
 		private ToggleGroup _togGroup;
 
-		// Token: 0x0400027F RID: 639
 		public int SelectWearPos;
 
-		// Token: 0x04000280 RID: 640
 		private Dictionary<int, EquipGridInfo> _infos = new Dictionary<int, EquipGridInfo>();
 
-		// Token: 0x04000281 RID: 641
 		private Dictionary<int, EquipBarWidget> _bars = new Dictionary<int, EquipBarWidget>();
 	}
 }

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 
 namespace Lannono.UI.Culture.Role
 {
-	// Token: 0x0200007A RID: 122
 	public class RoleAdvanceAttrWidget : RoleAttrWidget<RoleAdvanceAttrWidget>
 	{
 		private Transform _rootContent;
@@ -32,7 +31,6 @@ namespace Lannono.UI.Culture.Role
 
 		private bool _magicGrid2;
 
-		// Token: 0x060003BC RID: 956 RVA: 0x000151B8 File Offset: 0x000133B8
 		public override void Awake()
 		{
 			this._baseAtrr = base.transform.Find("duanluo_1");
@@ -42,7 +40,6 @@ namespace Lannono.UI.Culture.Role
 			this._rootLine.gameObject.SetActive(false);
 		}
 
-		// Token: 0x060003BD RID: 957 RVA: 0x00015220 File Offset: 0x00013420
 		private bool CreateEmptyLineGrid(string name = "")
 		{
 			// An empty name adds no line, yet the method still returns true and sets the flag.
@@ -57,7 +54,6 @@ namespace Lannono.UI.Culture.Role
 			return true;
 		}
 
-		// Token: 0x060003BE RID: 958 RVA: 0x00015280 File Offset: 0x00013480
 		protected override void ShowAttrs()
 		{
 			// The four base attributes go into the fixed base block; all others go into the
@@ -144,7 +140,6 @@ namespace Lannono.UI.Culture.Role
 			this.CreateAttrGrid((AttrType)56, this._rootContent);
 		}
 
-		// Token: 0x0400028D RID: 653
 		private Dictionary<AttrType, AttrGridWidget> AttrGrids = new Dictionary<AttrType, AttrGridWidget>();
 	}
 }

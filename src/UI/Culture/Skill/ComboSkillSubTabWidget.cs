@@ -8,10 +8,8 @@ using Wrapper = Lannono.DataMgr.Wrapper;
 
 namespace Lannono.UI.Culture.Skill
 {
-	// Token: 0x02000068 RID: 104
 	public class ComboSkillSubTabWidget : SkillSubTabWidget<ComboSkillSubTabWidget>
 	{
-		// Token: 0x060002FC RID: 764 RVA: 0x00011CD8 File Offset: 0x0000FED8
 		protected override void OnGetTitles(List<string> titles)
 		{
 			int num = 0;
@@ -38,7 +36,6 @@ namespace Lannono.UI.Culture.Skill
 			}
 		}
 
-		// Token: 0x060002FD RID: 765 RVA: 0x00011DA8 File Offset: 0x0000FFA8
 		protected override void OnTabWidgets(TabIdx tabIdx, List<MonoBehaviourEx> widgets)
 		{
 			ComboSkillTreeWidget comboSkillTreeWidget = Widget<ComboSkillTreeWidget>.Create("Culture/Skill/ComboSkillTreeWidget");

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 
 namespace Lannono.UI.Culture.Skill
 {
-	// Token: 0x02000062 RID: 98
 	public class NomalSkillInfoWidget : SkillInfoWidget<NomalSkillInfoWidget>
 	{
 		/// <summary>
@@ -16,7 +15,6 @@ namespace Lannono.UI.Culture.Skill
 		/// </summary>
 		public NomalSkillTreeWidget Tree;
 
-		// Token: 0x060002C7 RID: 711 RVA: 0x00010685 File Offset: 0x0000E885
 		protected override void OnClickStudy()
 		{
 			// A skill the role already has is upgraded, and one it lacks is learned, so this
@@ -29,7 +27,6 @@ namespace Lannono.UI.Culture.Skill
 			Helper.MainRole.Skills.ReqLearnSkill((uint)this.Id);
 		}
 
-		// Token: 0x060002C8 RID: 712 RVA: 0x000106C4 File Offset: 0x0000E8C4
 		protected override void OnClickConfig()
 		{
 			Lannono.Logic.Culture.Skill skill = Helper.MainRole.Skills.Get(this.Id, false);
@@ -56,7 +53,6 @@ namespace Lannono.UI.Culture.Skill
 			tree.SetAdvOptChange(true, true);
 		}
 
-		// Token: 0x060002C9 RID: 713 RVA: 0x00010734 File Offset: 0x0000E934
 		protected override void CreateGrid(SkillData dtSkill, Lannono.Logic.Culture.Skill lcSkill)
 		{
 			TipsNormalSkillGridWidget tipsNormalSkillGridWidget = Widget<TipsNormalSkillGridWidget>.Create("Culture/Skill/SkillGridWidget");
@@ -81,7 +77,6 @@ namespace Lannono.UI.Culture.Skill
 			this._btnConfig.gameObject.SetActive(lcSkill.CanBeEquip());
 		}
 
-		// Token: 0x060002CA RID: 714 RVA: 0x000107E4 File Offset: 0x0000E9E4
 		protected override void ShowSkillUpLimit(SkillData dtSkill, Lannono.Logic.Culture.Skill lcSkill)
 		{
 			string value = string.Empty;

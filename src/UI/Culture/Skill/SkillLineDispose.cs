@@ -7,22 +7,16 @@ using UnityEngine.UI;
 
 namespace Lannono.UI.Culture.Skill
 {
-	// Token: 0x02000066 RID: 102
 	public class SkillLineDispose
 	{
-		// Token: 0x170000AE RID: 174
 		public int Space { get; set; }
 
-		// Token: 0x170000AF RID: 175
 		public int GridWidth { get; set; }
 
-		// Token: 0x170000B0 RID: 176
 		public int GridHeight { get; set; }
 
-		// Token: 0x170000B1 RID: 177
 		public bool IsOpen { get; set; }
 
-		// Token: 0x060002F4 RID: 756 RVA: 0x00011814 File Offset: 0x0000FA14
 		public void Init(GameObject curSkillLine)
 		{
 			// Caches the sizes set in the prefab so the resize methods can stretch the line from
@@ -34,7 +28,6 @@ namespace Lannono.UI.Culture.Skill
 			this._widthFore = (int)this._bgFore.rectTransform.rect.width;
 		}
 
-		// Token: 0x060002F5 RID: 757 RVA: 0x000118B4 File Offset: 0x0000FAB4
 		public void VerticalLineResetSize(GameObject curLine)
 		{
 			this._bgFore.gameObject.SetActive(this.IsOpen);
@@ -53,7 +46,6 @@ namespace Lannono.UI.Culture.Skill
 			}
 		}
 
-		// Token: 0x060002F6 RID: 758 RVA: 0x000119B0 File Offset: 0x0000FBB0
 		public void AngleLineResetSize(GameObject curLine)
 		{
 			this._bgFore.gameObject.SetActive(this.IsOpen);
@@ -72,22 +64,16 @@ namespace Lannono.UI.Culture.Skill
 			curLine.transform.localPosition = new Vector3(0f, (float)(-(float)this.GridHeight), 0f);
 		}
 
-		// Token: 0x04000231 RID: 561
 		public int _height;
 
-		// Token: 0x04000232 RID: 562
 		public int _widthBack;
 
-		// Token: 0x04000233 RID: 563
 		public int _widthFore;
 
-		// Token: 0x04000234 RID: 564
 		public Image _bgBack;
 
-		// Token: 0x04000235 RID: 565
 		public Image _bgFore;
 
-		// Token: 0x04000236 RID: 566
 		public int Angle;
 	}
 }
