@@ -153,7 +153,7 @@ namespace Lannono.UI.Common
 			{
 				// Step is ceil(FirstNum*StepPer/10000) per unit, e.g. FirstNum 250, StepPer 300
 				// gives ceil(7.5)=8. The product is int, so large values can overflow.
-				num = (int)((double)nStep * Math.Ceiling((double)(this.FirstNum * this.StepPer) / 10000.0));
+				num = (int)(nStep * Math.Ceiling((this.FirstNum * this.StepPer) / 10000.0));
 			}
 			else if (this.StepValue != 0)
 			{

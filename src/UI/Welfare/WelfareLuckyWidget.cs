@@ -102,7 +102,7 @@ namespace Lannono.UI.Welfare
                     _flushTimer--;
                     // Splits the remaining seconds into h：m：s with a full-width colon, e.g. 3725
                     // becomes "01：02：05"; hours are not capped at 23.
-                    _refreshTip.text = TimeShow((int)(_flushTimer / 3600)) + "：" + TimeShow((int)((int)(_flushTimer % 3600) / 60)) + "：" + TimeShow((int)((int)(_flushTimer % 3600) % 60));
+                    _refreshTip.text = TimeShow((int)(_flushTimer / 3600)) + "：" + TimeShow((int)(_flushTimer % 3600) / 60) + "：" + TimeShow((int)(_flushTimer % 3600) % 60);
                     _refreshTipLimit.gameObject.SetActive(true);
                     if (!_isUpdate)
                     {

@@ -37,31 +37,31 @@ namespace Lannono.UI.Culture.Skill
 				// The length covers Space segments plus the gaps between them, e.g. height 20,
 				// Space 3, GridWidth 50 gives 60 + 100 = 160.
 				int num = this._height * this.Space + (this.Space - 1) * this.GridWidth;
-				this._bgBack.rectTransform.sizeDelta = new Vector2((float)this._widthBack, (float)num);
-				this._bgFore.rectTransform.sizeDelta = new Vector2((float)this._widthFore, (float)num);
+				this._bgBack.rectTransform.sizeDelta = new Vector2(this._widthBack, num);
+				this._bgFore.rectTransform.sizeDelta = new Vector2(this._widthFore, num);
 				// Moves the line down by half the added length so it grows downward from its
 				// start, e.g. -(160 - 20) / 2 = -70.
 				int num2 = -(num - this._height) / 2;
-				curLine.transform.localPosition = new Vector3(curLine.transform.localPosition.x, curLine.transform.localPosition.y + (float)num2, 0f);
+				curLine.transform.localPosition = new Vector3(curLine.transform.localPosition.x, curLine.transform.localPosition.y + num2, 0f);
 			}
 		}
 
 		public void AngleLineResetSize(GameObject curLine)
 		{
 			this._bgFore.gameObject.SetActive(this.IsOpen);
-			curLine.transform.rotation = Quaternion.Euler(0f, 0f, (float)this.Angle);
+			curLine.transform.rotation = Quaternion.Euler(0f, 0f, this.Angle);
 			// Diagonal length across one cell, e.g. 30 and 40 give 50, truncated to an int.
-			int num = (int)Math.Sqrt(Math.Pow((double)this.GridWidth, 2.0) + Math.Pow((double)this.GridHeight, 2.0));
-			this._bgBack.rectTransform.sizeDelta = new Vector2((float)this._widthBack, (float)num);
-			this._bgFore.rectTransform.sizeDelta = new Vector2((float)this._widthFore, (float)num);
+			int num = (int)Math.Sqrt(Math.Pow(this.GridWidth, 2.0) + Math.Pow(this.GridHeight, 2.0));
+			this._bgBack.rectTransform.sizeDelta = new Vector2(this._widthBack, num);
+			this._bgFore.rectTransform.sizeDelta = new Vector2(this._widthFore, num);
 			// A positive angle anchors the line at the right edge of the cell, and otherwise at x
 			// 0.
 			if (this.Angle > 0)
 			{
-				curLine.transform.localPosition = new Vector3((float)this.GridWidth, (float)(-(float)this.GridHeight), 0f);
+				curLine.transform.localPosition = new Vector3(this.GridWidth, -(float)this.GridHeight, 0f);
 				return;
 			}
-			curLine.transform.localPosition = new Vector3(0f, (float)(-(float)this.GridHeight), 0f);
+			curLine.transform.localPosition = new Vector3(0f, -(float)this.GridHeight, 0f);
 		}
 
 		public int _height;

@@ -93,7 +93,7 @@ namespace Lannono.UI.Social.Team
                 
                 // Slots from the member count onwards are closed, which matches since the captain
                 // takes one slot out of the same count.
-                for (int i = (int)members.Count; i < _plane.childCount; ++i)
+                for (int i = members.Count; i < _plane.childCount; ++i)
                 {
                     _teamRoles[i].Close();
                 }
