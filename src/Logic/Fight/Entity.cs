@@ -320,7 +320,7 @@ namespace Lannono.Logic.Fight
             var req = new SpaceEntityEnterNtf();
             req.entity_id = Id;
             req.unit_id = unitId;
-            Channel.Send(4163, req);
+            Channel.Send(MsgNo.SpaceEntityEnterNtf, req);
         }
 
         /// <summary> 发送实体离开场景消息 </summary>
@@ -330,7 +330,7 @@ namespace Lannono.Logic.Fight
             var req = new SpaceEntityExitNtf();
             req.entity_id = Id;
             req.unit_id = unitId;
-            Channel.Send(4168, req);
+            Channel.Send(MsgNo.SpaceEntityExitNtf, req);
         }
 
         /// <summary>

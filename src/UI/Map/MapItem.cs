@@ -66,7 +66,7 @@ namespace Lannono.UI.Map
             SpaceMapSwitchNtf ntf = new SpaceMapSwitchNtf();
             ntf.portal_id = _map.portal_id;
             // The server does the move; the request carries only the portal id.
-            Helper.Channel.Send(4157, ntf);
+            Helper.Channel.Send(MsgNo.SpaceMapSwitchNtf, ntf);
             WidgetMgr.PopLayout();
             // The loading screen shows only when the active scene name equals the target id.
             if (curWidgetName == _map.id.ToString())

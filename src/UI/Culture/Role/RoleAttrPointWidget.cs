@@ -178,7 +178,7 @@ namespace Lannono.UI.Culture.Role
 						RoleAttrPointAddReq msg = roleAttrPointAddReq;
 						// The server's reply arrives on the handler registered in Awake, which
 						// resets the picks.
-						Channel.Send(2031, msg);
+						Channel.Send(MsgNo.RoleAttrPointAddReq, msg);
 					}
 				}, "确认");
             }

@@ -358,7 +358,7 @@ namespace Lannono.UI.Social.Chat
             {
                 var req = new GmCmdExeReq();
                 req.gm_cmd = _inputTextPic.SendText;
-                Channel.Send(7211, req);
+                Channel.Send(MsgNo.GmCmdExeReq, req);
             }
             else
             {
@@ -570,24 +570,24 @@ namespace Lannono.UI.Social.Chat
             //以下是其他GM命令。。。
             var gmgold = new GmCmdExeReq();
             gmgold.gm_cmd = "-AddGold 99999999";
-            Channel.Send(7211, gmgold);
+            Channel.Send(MsgNo.GmCmdExeReq, gmgold);
             yield return new WaitForEndOfFrame();
             var gmGoldBind = new GmCmdExeReq();
             gmGoldBind.gm_cmd = "-AddBindGold 99999999";
-            Channel.Send(7211, gmGoldBind);
+            Channel.Send(MsgNo.GmCmdExeReq, gmGoldBind);
             yield return new WaitForEndOfFrame();
             var gmPoint = new GmCmdExeReq();
             gmPoint.gm_cmd = "-AddPoint 99999999";
-            Channel.Send(7211, gmPoint);
+            Channel.Send(MsgNo.GmCmdExeReq, gmPoint);
             yield return new WaitForEndOfFrame();
             var gmBindPoint = new GmCmdExeReq();
             gmBindPoint.gm_cmd = "-AddBindPoint 99999999";
-            Channel.Send(7211, gmBindPoint);
+            Channel.Send(MsgNo.GmCmdExeReq, gmBindPoint);
             yield return new WaitForEndOfFrame();
 
             var gmLevel = new GmCmdExeReq();
             gmLevel.gm_cmd = "-SetLevel " + level;
-            Channel.Send(7211, gmLevel);
+            Channel.Send(MsgNo.GmCmdExeReq, gmLevel);
 
             foreach (var i in Data.ItemHash.GetUnits())
             {
@@ -604,7 +604,7 @@ namespace Lannono.UI.Social.Chat
                     {
                         var gmItemEquip = new GmCmdExeReq();
                         gmItemEquip.gm_cmd = "-AddItem " + i.id + " " + 9999 + " 0";
-                        Channel.Send(7211, gmItemEquip);
+                        Channel.Send(MsgNo.GmCmdExeReq, gmItemEquip);
                         yield return new WaitForEndOfFrame();
                     }
                 }
@@ -612,27 +612,27 @@ namespace Lannono.UI.Social.Chat
 
             var gmItem = new GmCmdExeReq();
             gmItem.gm_cmd = "-AddItem " + 103007 + " " + 9999 + " 0";
-            Channel.Send(7211, gmItem);
+            Channel.Send(MsgNo.GmCmdExeReq, gmItem);
             yield return new WaitForEndOfFrame();
             var gmItem1 = new GmCmdExeReq();
             gmItem1.gm_cmd = "-AddItem " + 102001 + " " + 9999 + " 0";
-            Channel.Send(7211, gmItem1);
+            Channel.Send(MsgNo.GmCmdExeReq, gmItem1);
             yield return new WaitForEndOfFrame();
             var gmItem2 = new GmCmdExeReq();
             gmItem2.gm_cmd = "-AddItem " + 102002 + " " + 9999 + " 0";
-            Channel.Send(7211, gmItem2);
+            Channel.Send(MsgNo.GmCmdExeReq, gmItem2);
             yield return new WaitForEndOfFrame();
             var gmItem3 = new GmCmdExeReq();
             gmItem3.gm_cmd = "-AddItem " + 102003 + " " + 9999 + " 0";
-            Channel.Send(7211, gmItem3);
+            Channel.Send(MsgNo.GmCmdExeReq, gmItem3);
             yield return new WaitForEndOfFrame();
             var gmItem4 = new GmCmdExeReq();
             gmItem4.gm_cmd = "-AddItem " + 104002 + " " + 9999 + " 0";
-            Channel.Send(7211, gmItem4);
+            Channel.Send(MsgNo.GmCmdExeReq, gmItem4);
             yield return new WaitForEndOfFrame();
             var gmItem5 = new GmCmdExeReq();
             gmItem5.gm_cmd = "-AddItem " + 104003 + " " + 9999 + " 0";
-            Channel.Send(7211, gmItem5);
+            Channel.Send(MsgNo.GmCmdExeReq, gmItem5);
             yield return new WaitForEndOfFrame();
 
             AddPoint();
@@ -648,7 +648,7 @@ namespace Lannono.UI.Social.Chat
                         {
                             gm_cmd = "-AddItem " + e.id + " " + num + " 0"
                         };
-                        Channel.Send(7211, gmEquip);
+                        Channel.Send(MsgNo.GmCmdExeReq, gmEquip);
                         yield return new WaitForEndOfFrame();
                     }
                 }
@@ -660,7 +660,7 @@ namespace Lannono.UI.Social.Chat
             {
                 var skillGM = new GmCmdExeReq();
                 skillGM.gm_cmd = "-AddSkill " + trees[i].id + " 100";
-                Channel.Send(7211, skillGM);
+                Channel.Send(MsgNo.GmCmdExeReq, skillGM);
                 yield return new WaitForEndOfFrame();
             }
         }
@@ -678,7 +678,7 @@ namespace Lannono.UI.Social.Chat
                         {
                             gm_cmd = "-AddItem " + e.id + " " + num + " 0"
                         };
-                        Channel.Send(7211, gmEquip);
+                        Channel.Send(MsgNo.GmCmdExeReq, gmEquip);
                         yield return new WaitForEndOfFrame();
                     }
                 }
@@ -695,7 +695,7 @@ namespace Lannono.UI.Social.Chat
                     {
                         gm_cmd = "-AddItem " + e.id + " " + 1 + " 0"
                     };
-                    Channel.Send(7211, gmEquip);
+                    Channel.Send(MsgNo.GmCmdExeReq, gmEquip);
                     yield return new WaitForEndOfFrame();
                 }
             }
@@ -718,7 +718,7 @@ namespace Lannono.UI.Social.Chat
                     {
                         var gmItemEquip = new GmCmdExeReq();
                         gmItemEquip.gm_cmd = "-AddItem " + i.id + " " + 9999 + " 0";
-                        Channel.Send(7211, gmItemEquip);
+                        Channel.Send(MsgNo.GmCmdExeReq, gmItemEquip);
                         yield return new WaitForEndOfFrame();
                     }
                 }
@@ -730,19 +730,19 @@ namespace Lannono.UI.Social.Chat
             //以下是其他GM命令。。。
             var gmgold = new GmCmdExeReq();
             gmgold.gm_cmd = "-AddGold 99999999";
-            Channel.Send(7211, gmgold);
+            Channel.Send(MsgNo.GmCmdExeReq, gmgold);
             yield return new WaitForEndOfFrame();
             var gmGoldBind = new GmCmdExeReq();
             gmGoldBind.gm_cmd = "-AddBindGold 99999999";
-            Channel.Send(7211, gmGoldBind);
+            Channel.Send(MsgNo.GmCmdExeReq, gmGoldBind);
             yield return new WaitForEndOfFrame();
             var gmPoint = new GmCmdExeReq();
             gmPoint.gm_cmd = "-AddPoint 99999999";
-            Channel.Send(7211, gmPoint);
+            Channel.Send(MsgNo.GmCmdExeReq, gmPoint);
             yield return new WaitForEndOfFrame();
             var gmBindPoint = new GmCmdExeReq();
             gmBindPoint.gm_cmd = "-AddBindPoint 99999999";
-            Channel.Send(7211, gmBindPoint);
+            Channel.Send(MsgNo.GmCmdExeReq, gmBindPoint);
             yield return new WaitForEndOfFrame();
         }
 
@@ -820,7 +820,7 @@ namespace Lannono.UI.Social.Chat
                 spirit = sp,
                 magic = mag
             };
-            Channel.Send(2031, req);
+            Channel.Send(MsgNo.RoleAttrPointAddReq, req);
         }
     }
 
