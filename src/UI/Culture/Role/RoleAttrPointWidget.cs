@@ -175,10 +175,9 @@ namespace Lannono.UI.Culture.Role
 						roleAttrPointAddReq.agility = tmpAgility;
 						roleAttrPointAddReq.spirit = tmpSpirit;
 						roleAttrPointAddReq.magic = tmpMagic;
-						RoleAttrPointAddReq msg = roleAttrPointAddReq;
 						// The server's reply arrives on the handler registered in Awake, which
 						// resets the picks.
-						Channel.Send(MsgNo.RoleAttrPointAddReq, msg);
+						Channel.Send(MsgNo.RoleAttrPointAddReq, roleAttrPointAddReq);
 					}
 				}, "确认");
             }
