@@ -41,9 +41,9 @@ namespace Lannono.Logic.Login
             _channel = channel;
 
             //登录&账户相关
-            _channel.Register(1802, GetLoginRoleListRes);
-            _channel.Register(2014, RoleCreateRes);
-            _channel.Register(2028, RoleNameCreateRes);
+            _channel.Register(MsgNo.LoginListRes, GetLoginRoleListRes);
+            _channel.Register(MsgNo.RoleCreateRes, RoleCreateRes);
+            _channel.Register(MsgNo.RoleRandNameRes, RoleNameCreateRes);
             _channel.Register(1812, OnAntiAddictionInfoRes);
         }
 
@@ -112,7 +112,7 @@ namespace Lannono.Logic.Login
         public void GetLoginRoleListReq()
         {
             var req = new LoginListReq();
-            _channel.Send(1801, req);
+            _channel.Send(MsgNo.LoginListReq, req);
         }
 
         public void AntiAddictionRegisterReq(string name, string id)
@@ -143,7 +143,7 @@ namespace Lannono.Logic.Login
             roleInfo.gender = gender;
             roleInfo.hair = hair;
             req.login_role_info = roleInfo;
-            _channel.Send(2013, req);
+            _channel.Send(MsgNo.RoleCreateReq, req);
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace Lannono.Logic.Login
 
             var req = new RoleRandNameReq();
             req.gender = (int)gender;
-            _channel.Send(2027, req);
+            _channel.Send(MsgNo.RoleRandNameReq, req);
         }
 
         /// <summary>
