@@ -32,7 +32,7 @@ namespace GameServer
     public partial class Server
     {
         // Answer to GuildGetReq for a role in no guild (CSErr.ErrAlreadyInGuild).
-        private const int NoGuild = 1802;
+        private const int NoGuild = (int)CSErr.ErrAlreadyInGuild;
 
         private readonly List<ServerGuild> _guilds = new List<ServerGuild>();
         private readonly Dictionary<ulong, ServerGuild> _guildOf = new Dictionary<ulong, ServerGuild>();

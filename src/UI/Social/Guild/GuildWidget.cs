@@ -33,7 +33,7 @@ namespace Lannono.UI.Social.Guild
         {
             PopLayout();
             // This error code means the player is in no guild, so the join list is opened instead.
-            if (mb.err_code == 1802)
+            if (mb.err_code == (int)Proto.CS.CSErr.ErrAlreadyInGuild)
             {
                 Common.GoldTopWidget.CreateTopAndWidget<GuildListWidget>("ui_text_guild");
             }
