@@ -213,7 +213,7 @@ namespace Lannono.UI.Common
     /// </summary>
     public class GoldTopWidget : BaseTopWidget<GoldTopWidget>
     {
-        private const int EvtSwapGoldAndAddSwap = 15016;
+        private const int EvtSwapGoldAndAddSwap = (int)Logic.EvtType.FTFSwapItemGoldChange;
 
         private int _upCount;
         /// <summary>
@@ -288,7 +288,7 @@ namespace Lannono.UI.Common
         /// </summary>
         private const int SelfGuildContribution = 999;
         private const int MsgGuildContribution = 5003;
-        private const int EvtUpdateMyContribution = 11334;
+        private const int EvtUpdateMyContribution = (int)Logic.EvtType.GuildContributionChange;
 
         /// <summary>
         /// 货币类型范围

@@ -76,9 +76,9 @@ namespace Lannono.UI.Playing
 
         protected override void OnButtonClick(int buttonValue)
         {
-            // Button value 11616 claims the rewards and closes the dialog; every button still goes
+            // Button value DialogGuildRevenue claims the rewards and closes the dialog; every button still goes
             // through the base handling.
-            if (buttonValue == 11616)
+            if (buttonValue == (int)Logic.EvtType.DialogGuildRevenue)
             {
                 MainRole.Playing.GetCityGuildAwardReq();
                 Close();

@@ -16,7 +16,7 @@ namespace Lannono.UI.Culture.Role
     /// </summary>
     public class SmithingTabWidget : MajorTabWidget<SmithingTabWidget>
     {
-        private const int MsgSmithingShowLv = 10364;
+        private const int MsgSmithingShowLv = (int)Logic.EvtType.RefineInitSetID;
 
         public override void Awake()
         {
@@ -144,7 +144,7 @@ namespace Lannono.UI.Culture.Role
     /// </summary>
     public class ComposeBagTabWidget : TabWidget<ComposeBagTabWidget>
     {
-        private const int MsgComposeTabChange = 11952;
+        private const int MsgComposeTabChange = (int)Logic.EvtType.ChangeComposeType;
 
         /// <summary>
         /// The tab index is cast straight to this enum, so member order has to follow the title
@@ -216,7 +216,7 @@ namespace Lannono.UI.Culture.Role
     /// </summary>
     public class DeComposeBagTabWidget : TabWidget<DeComposeBagTabWidget>
     {
-        private const int MsgDecomposeTabChange = 11955;
+        private const int MsgDecomposeTabChange = (int)Logic.EvtType.ChangeDeComposeType;
 
         public enum DeComposeBagTabIdx
         {

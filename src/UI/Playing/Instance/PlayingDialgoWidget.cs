@@ -52,7 +52,7 @@ namespace Lannono.UI.Playing.Instance
 		{
 			// This option value sends the ready request for the stored playing and closes the
 			// dialog; base handling runs for every value.
-			if (buttonValue == 11613)
+			if (buttonValue == (int)Logic.EvtType.DialogPlaying)
 			{
 				Helper.MainRole.Playing.ReadyReq(_playingID);
                 Close();

@@ -65,7 +65,7 @@ namespace Lannono.UI.Playing.Instance
 			InitTab ();
 			// Attempt-count replies arrive on this event; the registration is removed in
 			// OnDestroy.
-			EvtDispatcher.Register (11204,OnPlayingCount,0);
+			EvtDispatcher.Register ((int)Logic.EvtType.PlayingCount,OnPlayingCount,0);
         }
 
 		protected virtual void ShowPlaying()
