@@ -37,16 +37,16 @@ namespace Lannono.UI.Culture.Role
 			// EquipPanelWidget takes the rest.
 			for (EquipWearPos equipWearPos = (EquipWearPos)0; (int)equipWearPos < 27; equipWearPos++)
 			{
-				int num = (int)equipWearPos;
-				if (EquipBarHash.IsValidAmuletPos(num))
+				int pos = (int)equipWearPos;
+				if (EquipBarHash.IsValidAmuletPos(pos))
 				{
 					AmuletBarWidget amuletBarWidget = Widget<AmuletBarWidget>.Create("Culture/Equip/AmuletBarWidget");
 					amuletBarWidget.OnGridClickEvent = new Action<ulong, int>(this.OnClickGrid);
 					amuletBarWidget.Tog.group = this._togGroup;
 					// Starts each bar empty until OnRefresh fills it from the role's equipment.
-					amuletBarWidget.Init(num, 0UL, 0UL);
+					amuletBarWidget.Init(pos, 0UL, 0UL);
 					Utils.SetParent(this._itemRoot, amuletBarWidget.transform);
-					this._bars[num] = amuletBarWidget;
+					this._bars[pos] = amuletBarWidget;
 				}
 			}
 		}
@@ -65,16 +65,16 @@ namespace Lannono.UI.Culture.Role
 					this._infos[equipGridInfo.wear_pos] = equipGridInfo;
 				}
 			}
-			foreach (int num in this._bars.Keys)
+			foreach (int pos in this._bars.Keys)
 			{
-				if (this._infos.ContainsKey(num))
+				if (this._infos.ContainsKey(pos))
 				{
-					this._bars[num].Init(num, this._infos[num].equip_id, this.RoleId);
+					this._bars[pos].Init(pos, this._infos[pos].equip_id, this.RoleId);
 				}
 				else
 				{
 					// A position with nothing worn is reset, so a bar never keeps a previous item.
-					this._bars[num].Init(num, 0UL, 0UL);
+					this._bars[pos].Init(pos, 0UL, 0UL);
 				}
 			}
 		}

@@ -36,22 +36,22 @@ namespace Lannono.UI.Culture.Role
 			// AmuletPanelWidget.
 			for (EquipWearPos equipWearPos = (EquipWearPos)0; (int)equipWearPos < 27; equipWearPos++)
 			{
-				int num = (int)equipWearPos;
-				if (!EquipBarHash.IsValidAmuletPos(num))
+				int pos = (int)equipWearPos;
+				if (!EquipBarHash.IsValidAmuletPos(pos))
 				{
 					// The child transform is named after the enum with its EWP prefix removed and
 					// lowercased, so renaming either side breaks the link.
-					string text = ((EquipWearPos)num).ToString().Replace("EWP", "").ToLower();
+					string text = ((EquipWearPos)pos).ToString().Replace("EWP", "").ToLower();
 					Transform transform = base.transform.Find("panel/" + text) ?? base.transform.Find("panel/" + text);
 					// A position with no matching child under panel gets no bar and is ignored.
 					if (!(transform == null))
 					{
 						EquipBarWidget equipBarWidget = Widget<EquipBarWidget>.Create("Culture/Item/BagGridWidget");
-						equipBarWidget.WearPos = num;
+						equipBarWidget.WearPos = pos;
 						equipBarWidget.Tog.group = this._togGroup;
 						equipBarWidget.OnClickGrid = new System.Action<ulong>(this.OnClickGrid);
 						Utils.SetParent(transform, equipBarWidget.transform);
-						this._bars[num] = equipBarWidget;
+						this._bars[pos] = equipBarWidget;
 					}
 				}
 			}
@@ -81,18 +81,18 @@ namespace Lannono.UI.Culture.Role
 					}
 				}
 			}
-			foreach (int num in this._bars.Keys)
+			foreach (int pos in this._bars.Keys)
 			{
-				if (this._infos.ContainsKey(num))
+				if (this._infos.ContainsKey(pos))
 				{
-					this._bars[num].RoleId = this.RoleId;
-					this._bars[num].Id = this._infos[num].equip_id;
+					this._bars[pos].RoleId = this.RoleId;
+					this._bars[pos].Id = this._infos[pos].equip_id;
 				}
 				else
 				{
 					// Empty slots get both ids zeroed, so no stale item stays shown.
-					this._bars[num].RoleId = 0UL;
-					this._bars[num].Id = 0UL;
+					this._bars[pos].RoleId = 0UL;
+					this._bars[pos].Id = 0UL;
 				}
 			}
 		}

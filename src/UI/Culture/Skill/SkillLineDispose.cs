@@ -36,13 +36,13 @@ namespace Lannono.UI.Culture.Skill
 			{
 				// The length covers Space segments plus the gaps between them, e.g. height 20,
 				// Space 3, GridWidth 50 gives 60 + 100 = 160.
-				int num = this._height * this.Space + (this.Space - 1) * this.GridWidth;
-				this._bgBack.rectTransform.sizeDelta = new Vector2(this._widthBack, num);
-				this._bgFore.rectTransform.sizeDelta = new Vector2(this._widthFore, num);
+				int length = this._height * this.Space + (this.Space - 1) * this.GridWidth;
+				this._bgBack.rectTransform.sizeDelta = new Vector2(this._widthBack, length);
+				this._bgFore.rectTransform.sizeDelta = new Vector2(this._widthFore, length);
 				// Moves the line down by half the added length so it grows downward from its
 				// start, e.g. -(160 - 20) / 2 = -70.
-				int num2 = -(num - this._height) / 2;
-				curLine.transform.localPosition = new Vector3(curLine.transform.localPosition.x, curLine.transform.localPosition.y + num2, 0f);
+				int offset = -(length - this._height) / 2;
+				curLine.transform.localPosition = new Vector3(curLine.transform.localPosition.x, curLine.transform.localPosition.y + offset, 0f);
 			}
 		}
 
@@ -51,9 +51,9 @@ namespace Lannono.UI.Culture.Skill
 			this._bgFore.gameObject.SetActive(this.IsOpen);
 			curLine.transform.rotation = Quaternion.Euler(0f, 0f, this.Angle);
 			// Diagonal length across one cell, e.g. 30 and 40 give 50, truncated to an int.
-			int num = (int)Math.Sqrt(Math.Pow(this.GridWidth, 2.0) + Math.Pow(this.GridHeight, 2.0));
-			this._bgBack.rectTransform.sizeDelta = new Vector2(this._widthBack, num);
-			this._bgFore.rectTransform.sizeDelta = new Vector2(this._widthFore, num);
+			int length = (int)Math.Sqrt(Math.Pow(this.GridWidth, 2.0) + Math.Pow(this.GridHeight, 2.0));
+			this._bgBack.rectTransform.sizeDelta = new Vector2(this._widthBack, length);
+			this._bgFore.rectTransform.sizeDelta = new Vector2(this._widthFore, length);
 			// A positive angle anchors the line at the right edge of the cell, and otherwise at x
 			// 0.
 			if (this.Angle > 0)
