@@ -128,16 +128,16 @@ namespace Lannono.UI.Common
 			var txt = _ok.gameObject.GetComponentInChildren<UnityEngine.UI.Text>();
 			if (txt != null)
 			{
-				int num1 = txt.text.LastIndexOf("(");
-				// Length from the last "(" to the end, e.g. "OK(5)" gives num1 = 2, num2 = 3.
-				int num2 = txt.text.Length - num1;
+				int start = txt.text.LastIndexOf("(");
+				// Length from the last "(" to the end, e.g. "OK(5)" gives start = 2, length = 3.
+				int length = txt.text.Length - start;
 				sb.Length = 0;
 				sb.Append(txt.text);
 
 				// A "(" at index 0 or absent (-1) is not stripped, so a label starting with "("
 				// keeps growing.
-				if (num1 > 0)
-					sb.Remove(num1, num2);
+				if (start > 0)
+					sb.Remove(start, length);
 				// Seconds are rounded, so 4.6 shows "(5)".
 				sb.AppendFormat("({0})", Mathf.RoundToInt(_timer));
 				txt.text = sb.ToString();
