@@ -539,7 +539,7 @@ namespace Lannono.UI.Base
          {
              string starStr = SensitiveWords.HaveSensitiveWords(iput.text, starMask);
              // Any difference between the filtered text and the input counts as a hit. With
-             // starMask the text is replaced in place. Otherwise event 11801 reports it.
+             // starMask the text is replaced in place. Otherwise event ErrorTips reports it.
              if (string.Compare(starStr, iput.text) != 0)
              {
                  if (starMask)
@@ -548,7 +548,7 @@ namespace Lannono.UI.Base
                  }
                  else
                  {
-                     EvtDispatcher.Dispatch(11801, "ui_sensitiveword", 0UL);
+                     EvtDispatcher.Dispatch((int)Logic.EvtType.ErrorTips, "ui_sensitiveword", 0UL);
                  }
                  return true;
              }

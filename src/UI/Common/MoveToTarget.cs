@@ -219,8 +219,8 @@ namespace Lannono.UI.Common
 
 		private void Transfer(LayoutData pointLayoutData)
 		{
-			// Event 10606 is an unnamed event sent with true before the switch request.
-			EvtDispatcher.Dispatch(10606, true);
+			// Event SceneTransitioning is sent with true before the switch request.
+			EvtDispatcher.Dispatch((int)Logic.EvtType.SceneTransitioning, true);
 			PortalData portalData = GetNearestPortal(pointLayoutData);
 			SpaceMapSwitchNtf req = new SpaceMapSwitchNtf();
 			req.portal_id = portalData.id;

@@ -277,10 +277,10 @@ namespace Lannono.UI.Map
             mouseLocalPos.y += start.y;
             // Map y is world z; height is left 0 for the pathing.
             Vector3 point = new Vector3(mouseLocalPos.x, 0f, mouseLocalPos.y);
-            EvtDispatcher.Dispatch(11900);
+            EvtDispatcher.Dispatch((int)Logic.EvtType.PlayerHandling);
             // Events are sent around the move; their ids mean nothing shown here.
             Singleton<MoveToTarget>.Instance.AutoMove(point, _sceneId);
-            EvtDispatcher.Dispatch(10759, false);
+            EvtDispatcher.Dispatch((int)Logic.EvtType.AutoFight, false);
         }
         private void BtnWorldMapClick()
         {

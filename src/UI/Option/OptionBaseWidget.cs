@@ -244,8 +244,8 @@ namespace Lannono.UI.Option
         {
             UIRoot.CloseJoystick(true);
             Singleton<Logic.Login.Login>.Instance.LogoutReq();
-            EvtDispatcher.Dispatch(10012, null);
-            EvtDispatcher.Dispatch(10600, "Login");
+            EvtDispatcher.Dispatch((int)EvtType.LoginReLogin, null);
+            EvtDispatcher.Dispatch((int)EvtType.SceneTransition, "Login");
         }
 
         private void OnCharactorClicked()

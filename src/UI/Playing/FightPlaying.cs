@@ -62,9 +62,9 @@ namespace Lannono.UI.Playing
 
             Lannono.Base.EvtDispatcher.Register(EventDefine.ePlayingFinish, OnPlayingFinish);
             Lannono.Base.EvtDispatcher.Register(EventDefine.ePlayingMemberCount, OnPlayingMemberCount);
-            // Event 10802 carries a FightRoleKillTrap; OnDestroy removes it with the same number,
+            // Event FightRoleKill carries a FightRoleKillTrap; OnDestroy removes it with the same id,
             // so both must change together.
-            EvtDispatcher.Register(10802, OnFightRoleKill);
+            EvtDispatcher.Register((int)EvtType.FightRoleKill, OnFightRoleKill);
         }
 
         public override void Start()
@@ -196,7 +196,7 @@ namespace Lannono.UI.Playing
             _times.DeleteTag = true;
             Lannono.Base.EvtDispatcher.Remove(EventDefine.ePlayingFinish, OnPlayingFinish);
             Lannono.Base.EvtDispatcher.Remove(EventDefine.ePlayingMemberCount, OnPlayingMemberCount);
-            EvtDispatcher.Remove(10802, OnFightRoleKill);
+            EvtDispatcher.Remove((int)EvtType.FightRoleKill, OnFightRoleKill);
             base.OnDestroy();
         }
         #endregion mono

@@ -94,12 +94,12 @@ namespace Lannono.UI.Scene
             _openSuitBtn.onClick.AddListener(OnOpenSuitClicked);
             Utils.FindComponent<Text>(transform, "attrPointTip/Text").text = Language.GetStr("ui_main_intensify");
             Helper.Channel.Register(5233, GuildEnrollTrap);
-            EvtDispatcher.Register(11505, OnFriendAddTrap);
-            EvtDispatcher.Register(11506, OnFriendBeAddNtf);
-            EvtDispatcher.Register(11401, OnTeamInvite);
-            EvtDispatcher.Register(11410, OnTeamApplyTrap);
-            EvtDispatcher.Register(16003, ShowAttrPointTips);     
-            EvtDispatcher.Register(11200, OnPlayingBegin);
+            EvtDispatcher.Register((int)Logic.EvtType.FriendAddTrap, OnFriendAddTrap);
+            EvtDispatcher.Register((int)Logic.EvtType.FriendBeAddNtf, OnFriendBeAddNtf);
+            EvtDispatcher.Register((int)Logic.EvtType.TeamInvite, OnTeamInvite);
+            EvtDispatcher.Register((int)Logic.EvtType.TeamApplyTrap, OnTeamApplyTrap);
+            EvtDispatcher.Register((int)Logic.EvtType.LvUp, ShowAttrPointTips);     
+            EvtDispatcher.Register((int)Logic.EvtType.PlayingBegin, OnPlayingBegin);
             // Registered before the first read so that requests arriving later go through
             // OnFriendAddTrap. Duplicates are filtered by Contains.
             InitFriendBtn();
@@ -114,12 +114,12 @@ namespace Lannono.UI.Scene
             // Each registration in Start is removed here. A handler left registered would fire
             // after the widget's objects are destroyed.
             Helper.Channel.Remove(5233, GuildEnrollTrap);
-            EvtDispatcher.Remove(11505, OnFriendAddTrap);
-            EvtDispatcher.Remove(11506, OnFriendBeAddNtf);
-            EvtDispatcher.Remove(11401, OnTeamInvite);
-            EvtDispatcher.Remove(11410, OnTeamApplyTrap);
-            EvtDispatcher.Remove(16003, ShowAttrPointTips);  
-            EvtDispatcher.Remove(11200, OnPlayingBegin);
+            EvtDispatcher.Remove((int)Logic.EvtType.FriendAddTrap, OnFriendAddTrap);
+            EvtDispatcher.Remove((int)Logic.EvtType.FriendBeAddNtf, OnFriendBeAddNtf);
+            EvtDispatcher.Remove((int)Logic.EvtType.TeamInvite, OnTeamInvite);
+            EvtDispatcher.Remove((int)Logic.EvtType.TeamApplyTrap, OnTeamApplyTrap);
+            EvtDispatcher.Remove((int)Logic.EvtType.LvUp, ShowAttrPointTips);  
+            EvtDispatcher.Remove((int)Logic.EvtType.PlayingBegin, OnPlayingBegin);
         }
 
 
@@ -350,7 +350,7 @@ namespace Lannono.UI.Scene
                 // allowed only because the loop exits right away.
                 foreach (var kv in _teamInviteMSG)
                 {
-                    EvtDispatcher.Dispatch(11409, kv);
+                    EvtDispatcher.Dispatch((int)Logic.EvtType.TeamOnInvite, kv);
                     _teamInviteMSG.Remove(kv.Key);
                     SetTeamMsgCount();
                     break;
@@ -358,7 +358,7 @@ namespace Lannono.UI.Scene
             }
             else if(_teamApplyMSG.Count > 0)
             {
-                EvtDispatcher.Dispatch(11411, _teamApplyMSG[0]);
+                EvtDispatcher.Dispatch((int)Logic.EvtType.TeamOnApplyTrap, _teamApplyMSG[0]);
                 _teamApplyMSG.Remove(_teamApplyMSG[0]);
                 SetTeamMsgCount();
             }

@@ -201,7 +201,7 @@ namespace Lannono.UI.Scene
         /// <summary>
         /// Opens the repair window as soon as one equipped item's durability differs from its base
         /// value, and stops there. If none differ, a "no repair needed" tip is sent through event
-        /// 11801.
+        /// ErrorTips.
         /// </summary>
         private void OpenEquipDurableWidget()
         {
@@ -225,7 +225,7 @@ namespace Lannono.UI.Scene
                     }
                 }
             }
-            EvtDispatcher.Dispatch(11801, Language.GetStr("ui_bag_equip_no_need_repair"));
+            EvtDispatcher.Dispatch((int)EvtType.ErrorTips, Language.GetStr("ui_bag_equip_no_need_repair"));
 
         }
 

@@ -55,9 +55,9 @@ namespace Lannono.View.Fight
             _cultureRole = cultureRole;
             _modelTF = modelTF;
 
-            EvtDispatcher.Register(10304, OnEquipWearEquip, _logicEntity.Id);
-            EvtDispatcher.Register(10305, OnEquipTakeOffEquip, _logicEntity.Id);
-            EvtDispatcher.Register(10303, OnEquipShowEquipEffect, _logicEntity.Id);
+            EvtDispatcher.Register((int)EvtType.EquipWearEquip, OnEquipWearEquip, _logicEntity.Id);
+            EvtDispatcher.Register((int)EvtType.EquipTackOffEquip, OnEquipTakeOffEquip, _logicEntity.Id);
+            EvtDispatcher.Register((int)EvtType.EquipShowEquipEffect, OnEquipShowEquipEffect, _logicEntity.Id);
 
             // A distorted entity shows only the weapon and off-hand from its class and gender
             // distort data, with no hair or worn gear.
@@ -555,9 +555,9 @@ namespace Lannono.View.Fight
         /// </summary>
         public void Destroy()
         {
-            EvtDispatcher.Remove(10304, OnEquipWearEquip, _logicEntity.Id);
-            EvtDispatcher.Remove(10305, OnEquipTakeOffEquip, _logicEntity.Id);
-            EvtDispatcher.Remove(10303, OnEquipShowEquipEffect, _logicEntity.Id);
+            EvtDispatcher.Remove((int)EvtType.EquipWearEquip, OnEquipWearEquip, _logicEntity.Id);
+            EvtDispatcher.Remove((int)EvtType.EquipTackOffEquip, OnEquipTakeOffEquip, _logicEntity.Id);
+            EvtDispatcher.Remove((int)EvtType.EquipShowEquipEffect, OnEquipShowEquipEffect, _logicEntity.Id);
             _logicEntity = null;
             _cultureRole = null;
             _attachedEquips.Clear();

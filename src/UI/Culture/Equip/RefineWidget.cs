@@ -61,10 +61,10 @@ namespace Lannono.UI.Culture.Equip
             CreateRefineGrid();
             // Each handler registered here must be removed with the same ID and callback in
             // OnDestroy.
-            Lannono.Base.EvtDispatcher.Register(10358, new Action<object>(OnGrideChoice), 0ul);
-            Lannono.Base.EvtDispatcher.Register(10359, new Action<object>(SetEquip), 0ul);
-            Lannono.Base.EvtDispatcher.Register(10350, new Action<object>(RefineDelete), 0ul);
-            Lannono.Base.EvtDispatcher.Register(10364, new Action<object>(InitSetID), 0ul);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.RefineGridClick, new Action<object>(OnGrideChoice), 0ul);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.RefineSetID, new Action<object>(SetEquip), 0ul);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.RefineDelete, new Action<object>(RefineDelete), 0ul);
+            Lannono.Base.EvtDispatcher.Register((int)Logic.EvtType.RefineInitSetID, new Action<object>(InitSetID), 0ul);
             WidgetHotFixMgr.Instance.AddToUpdate(this);
         }
 
@@ -72,10 +72,10 @@ namespace Lannono.UI.Culture.Equip
         {
             base.OnDestroy();
             _equipToRawImage.Clear();
-            Lannono.Base.EvtDispatcher.Remove(10358, new Action<object>(OnGrideChoice), 0ul);
-            Lannono.Base.EvtDispatcher.Remove(10359, new Action<object>(SetEquip), 0ul);
-            Lannono.Base.EvtDispatcher.Remove(10350, new Action<object>(RefineDelete), 0ul);
-            Lannono.Base.EvtDispatcher.Remove(10364, new Action<object>(InitSetID), 0ul);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.RefineGridClick, new Action<object>(OnGrideChoice), 0ul);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.RefineSetID, new Action<object>(SetEquip), 0ul);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.RefineDelete, new Action<object>(RefineDelete), 0ul);
+            Lannono.Base.EvtDispatcher.Remove((int)Logic.EvtType.RefineInitSetID, new Action<object>(InitSetID), 0ul);
         }
 
         private void CreateRefineGrid()

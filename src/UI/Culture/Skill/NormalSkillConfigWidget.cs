@@ -55,9 +55,9 @@ namespace Lannono.UI.Culture.Skill
         public override void Start()
         {
             base.Start();
-            // Event 16100 rebuilds the slots. It is unregistered in OnDestroy so no handler
+            // Event ChangeSkillSlot rebuilds the slots. It is unregistered in OnDestroy so no handler
             // outlives the widget.
-            EvtDispatcher.Register(16100, OnChangeSkillSlot);
+            EvtDispatcher.Register((int)Logic.EvtType.ChangeSkillSlot, OnChangeSkillSlot);
             _info.onClick.AddListener(OnClickInfo);
             for (int i = 0; i < _imgSkills.Count; i++)
             {
@@ -124,7 +124,7 @@ namespace Lannono.UI.Culture.Skill
                 Helper.MainRole.Skills.ReqUpdateSkillSlot(SkillSlotType.NORMAL, nLocalId, nCurPos);
             }
             Helper.MainRole.Skills.ReqUpdateSkillSlot(SkillSlotType.NORMAL, nInput, nClickPos);
-            // Redraws from the bar right away. The event 16100 redraw follows whenever that event
+            // Redraws from the bar right away. The event ChangeSkillSlot redraw follows whenever that event
             // is raised.
             SetSkillSlot();
         }
@@ -198,7 +198,7 @@ namespace Lannono.UI.Culture.Skill
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EvtDispatcher.Remove(16100, OnChangeSkillSlot);
+            EvtDispatcher.Remove((int)Logic.EvtType.ChangeSkillSlot, OnChangeSkillSlot);
         }
     }
 }
