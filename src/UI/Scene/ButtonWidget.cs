@@ -93,7 +93,7 @@ namespace Lannono.UI.Scene
             _welfareBtn.onClick.AddListener(OnWelfareClicked);
             _openSuitBtn.onClick.AddListener(OnOpenSuitClicked);
             Utils.FindComponent<Text>(transform, "attrPointTip/Text").text = Language.GetStr("ui_main_intensify");
-            Helper.Channel.Register(5233, GuildEnrollTrap);
+            Helper.Channel.Register(MsgNo.GuildEnrollTrap, GuildEnrollTrap);
             EvtDispatcher.Register((int)Logic.EvtType.FriendAddTrap, OnFriendAddTrap);
             EvtDispatcher.Register((int)Logic.EvtType.FriendBeAddNtf, OnFriendBeAddNtf);
             EvtDispatcher.Register((int)Logic.EvtType.TeamInvite, OnTeamInvite);
@@ -113,7 +113,7 @@ namespace Lannono.UI.Scene
             base.OnDestroy();
             // Each registration in Start is removed here. A handler left registered would fire
             // after the widget's objects are destroyed.
-            Helper.Channel.Remove(5233, GuildEnrollTrap);
+            Helper.Channel.Remove(MsgNo.GuildEnrollTrap, GuildEnrollTrap);
             EvtDispatcher.Remove((int)Logic.EvtType.FriendAddTrap, OnFriendAddTrap);
             EvtDispatcher.Remove((int)Logic.EvtType.FriendBeAddNtf, OnFriendBeAddNtf);
             EvtDispatcher.Remove((int)Logic.EvtType.TeamInvite, OnTeamInvite);
