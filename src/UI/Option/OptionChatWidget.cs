@@ -49,8 +49,7 @@ namespace Lannono.UI.Option
         }
 
         /// <summary>
-        /// Auto-play rows are never set from saved state here, so they keep whatever isOn the
-        /// prefab has.
+        /// As GetChannelToggles, from the saved auto-play channels.
         /// </summary>
         private void GetAutoPlayChannelToggles()
         {
@@ -59,6 +58,10 @@ namespace Lannono.UI.Option
             {
                 ChannelType im = item.Key;
                 GameObject go = ResourceMgr.Instantiate("Prefabs/UI/Option/ChannelToggle");
+                if (!Helper.MainRole.Option.AutoPlayChannel.Contains((int)im))
+                {
+                    Utils.FindComponent<Toggle>(go.transform, "Toggle").isOn = false;
+                }
                 autoCioe.Init(im, go);
                 Utils.SetParent(_playChatContennt, go.transform);
             }
