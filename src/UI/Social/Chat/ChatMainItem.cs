@@ -74,6 +74,8 @@ namespace Lannono.UI.Social.Chat
       _txtName = Utils.FindComponent<Text>(transform, strPath + "/Text_name");
       _txtChannel = Utils.FindComponent<Text>(transform, strPath + "/tag/Text_tag");
       _imgChannel = Utils.FindComponent<Image>(transform, strPath + "/tag");
+      _recordbtn = Utils.FindComponent<Button>(transform, strPath + "/bg_content/btn_Record");
+      _txtRecordLength = Utils.FindComponent<Text>(transform, strPath + "/bg_content/btn_Record/Text_length");
 
       _sender = item.Sender;
 
