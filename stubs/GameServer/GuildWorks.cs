@@ -1,6 +1,7 @@
 // Stand-in for the game server: the guild's works (building levels and skill research, each on a timer or finished
-// at once for points), its shop, its quests and their awards, and the guild names of roles. A refusal comes as the
-// role's money again with the status (RoleInfoTrap): the answers' handlers read no status.
+// at once for points), the members' learning of its skills, its shop, its quests and their awards, and the guild
+// names of roles. A refusal comes as the role's money again with the status (RoleInfoTrap): the answers' handlers
+// read no status (the skills' refusals are the skill requests' own).
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -206,6 +207,36 @@ namespace GameServer
             if (PayFinish(session, work))
             {
                 FinishResearch(guild, row.idx);
+            }
+        }
+
+        // SkillLearnReq and SkillUpReq of a guild skill (GuildSkill) -> SkillLearnRes or SkillUpRes: a member learns it at
+        // level 1, or takes a learned one a level up, up to the level its guild has researched, paid from its contribution
+        // (guild_learn_skill_spend_value plus _add per level, as Guild.OnBuildSkillLearn takes it off). A learned skill
+        // asked again, an unlearned one raised, a level above the guild's or too little contribution is refused as the
+        // class skills are (the error alone, under the request's id).
+        private void LevelGuildSkill(Session session, Role role, GuildSkillData row, SkillInfo skill, bool learn)
+        {
+            ServerGuild guild;
+            int level = skill == null ? 1 : skill.level + 1;
+            int cost = _misc.Value["guild_learn_skill_spend_value"] + level * _misc.Value["guild_learn_skill_spend_add"];
+            RoleInfoAlways always = AlwaysOf(role);
+            if (learn != (skill == null) || !_guildOf.TryGetValue(role.Id, out guild) || level > guild.Info.skill_levels[row.idx] ||
+                always.cur_contribution < cost)
+            {
+                Send(session, learn ? MsgNo.SkillLearnReq : MsgNo.SkillUpReq, null, role.Id, (int)ErrorCode.ERR_SYSTEM);
+                return;
+            }
+            always.cur_contribution -= cost;
+            if (learn)
+            {
+                role.Skills.Add(new SkillInfo { id = row.skill_id, level = level });
+                Send(session, MsgNo.SkillLearnRes, new SkillLearnRes { skill_id = row.skill_id, level = level }, role.Id);
+            }
+            else
+            {
+                skill.level = level;
+                Send(session, MsgNo.SkillUpRes, new SkillUpRes { skill_id = row.skill_id, level = level }, role.Id);
             }
         }
 

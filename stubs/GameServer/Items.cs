@@ -437,7 +437,7 @@ namespace GameServer
         // SkillLearnReq -> SkillInfoTrap and SkillLearnRes: a skill of the role's class, not yet learned, whose
         // level limit and prerequisite skills (skill_limits: skill id, level) the role meets, is learned at level 1
         // for its level-1 cost; any other, or too few of the cost item, is refused: the error alone, under the request's
-        // id (the skill replies are read, the guild's handlers too, as having a body).
+        // id (the skill replies are read, the guild's handlers too, as having a body). A guild skill is LevelGuildSkill's.
         private void OnSkillLearnReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -446,6 +446,12 @@ namespace GameServer
                 return;
             }
             int skillId = mb.GetValue<SkillLearnReq>(MsgNo.SkillLearnReq).skill_id;
+            GuildSkillData guildRow = _guildSkillRows.Value.Find(r => r.skill_id == skillId);
+            if (guildRow != null)
+            {
+                LevelGuildSkill(session, role, guildRow, role.Skills.Find(s => s.id == skillId), true);
+                return;
+            }
             SkillData row;
             if (!_data.Skills.TryGetValue(skillId, out row) || row.classes_limit != role.Info.classes ||
                 row.level_limit > role.Info.level || role.Skills.Exists(s => s.id == skillId) ||
@@ -508,7 +514,8 @@ namespace GameServer
         }
 
         // SkillUpReq -> SkillInfoTrap and SkillUpRes: a learned skill goes one level up for that level's cost; past its
-        // last level, or with too few of the cost item, it is refused (the error alone, under the request's id).
+        // last level, or with too few of the cost item, it is refused (the error alone, under the request's id). A guild
+        // skill is LevelGuildSkill's.
         private void OnSkillUpReq(Session session, MsgBody mb)
         {
             Role role = session.Role;
@@ -518,6 +525,12 @@ namespace GameServer
             }
             int skillId = mb.GetValue<SkillUpReq>(MsgNo.SkillUpReq).skill_id;
             SkillInfo skill = role.Skills.Find(s => s.id == skillId);
+            GuildSkillData guildRow = _guildSkillRows.Value.Find(r => r.skill_id == skillId);
+            if (guildRow != null)
+            {
+                LevelGuildSkill(session, role, guildRow, skill, false);
+                return;
+            }
             if (skill == null || !PayLevel(session, role, _data.Skills[skillId], skill, skill.level + 1))
             {
                 Send(session, MsgNo.SkillUpReq, null, role.Id, (int)ErrorCode.ERR_SYSTEM);

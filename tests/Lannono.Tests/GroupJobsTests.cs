@@ -90,6 +90,7 @@ namespace Lannono.Tests
             const string Award = Top + "/GuildAwardWidget(Clone)/element/ScrollView/Content/DefaultTabLevel2(Clone)";
             const string Quest = Top + "/GuildQuestWidget(Clone)";
             const string Research = Top + "/GuildSkillResearchWidget(Clone)";
+            const string Learn = Top + "/GuildSkillLearnWidget(Clone)/left";
             string[] screens = Play(ToWorld("g3"), Gm("-SetLevel 10", "-AddItem 30006 12 0", "-AddPoint 100"), OpenGuild, CreateGuild("Owls", 60),
                 new[] { "click " + Tabs + "#4", "wait 30", "click " + Award + "#4", "wait 30", "show",
                         "click " + Quest + "/bg/Quest/Button", "wait 20", "click " + Quest + "/bg/Quest/Button", "wait 20",
@@ -100,7 +101,9 @@ namespace Lannono.Tests
                         "click " + Tabs + "#3", "wait 30", "click " + Top + "/GuildBuildWidget(Clone)/Buildings/Building2/btn_levelup", "wait 30", "show",
                         "click " + Tabs + "#4", "wait 30", "click " + Award + "#3", "wait 30",
                         "click " + Top + "/GuildShopWidget(Clone)/ScrollView/Content/GuildShopItem(Clone)/Button", "wait 20", "show",
-                        "click " + Top + "/BuyItemPanel(Clone)/bg/bg_buy/Btn_accept", "wait 30", "show" });
+                        "click " + Top + "/BuyItemPanel(Clone)/bg/bg_buy/Btn_accept", "wait 30", "show",
+                        "click " + Award + "#2", "wait 30", "click " + Learn + "/skill3/btn_lvUp", "wait 30", "show",
+                        "click " + Learn + "/skill3/btn_lvUp", "wait 30", "show" });
             const string Prompt = "Canvas/Top/PromptBox(Clone)";
 
             // Three quests handed in (2, 4 and 6 tokens): the guild has done 3, the role 3 of its 4; the first chest needs 10.
@@ -119,6 +122,12 @@ namespace Lannono.Tests
             // The contribution (300) buys a stone for 20.
             Assert.NotEqual(0, SocialJobsTests.Count(screens[7], Prompt, "Text  \"ui_rolemsg_additem item_strength_stone * 1\""));
             Assert.Contains(Top + "/TopWidget(Clone)/ScrollView/Content/GoldItem(Clone)/text  \"280\"", screens[7]);
+            // The researched skill is learned for 150 of it; the next level, priced 200, waits for the guild's research.
+            Assert.Contains(Learn + "/skill1/skillLevel/Text_value  \"1\"", screens[8]);
+            Assert.Contains(Learn + "/skill3/gold_cash/Text_value  \"200\"", screens[8]);
+            Assert.Contains(Learn + "/skill3/gold_my/Text_value  \"130\"", screens[8]);
+            Assert.Contains(Learn + "/skill1/skillLevel/Text_value  \"1\"", screens[9]);
+            Assert.Contains(Learn + "/skill3/gold_my/Text_value  \"130\"", screens[9]);
         }
 
         private const string TeamTab = Hud + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTabLevel2(Clone)#2";
@@ -225,6 +234,26 @@ namespace Lannono.Tests
                 Assert.Contains(Top + "/TeammateWidget(Clone)/plane/role2/invite", kicked[1]);
                 // bob hears that he left.
                 Assert.Equal(bobId, bob.Receive<TeamLeaveTrap>(MsgNo.TeamLeaveTrap).leaver_id);
+            }
+        }
+
+        [Fact]
+        public async Task J27_ApplyToAllAsksTheRecruitingTeamsShown()
+        {
+            const string Recruit = Top + "/RecruitWidget(Clone)";
+            using (var host = await SocialJobsTests.LiveHost.InWorld("t4"))
+            using (var bob = new SocialJobsTests.OtherPlayer("t4b"))
+            {
+                bob.Send(MsgNo.TeamCreateNtf, new TeamCreateNtf { team_config = new TeamConfig { name = "Wolves", playing_id = 201, is_recruit = true } });
+                bob.Receive<TeamJoinTrap>(MsgNo.TeamJoinTrap);
+                await host.Finish("click " + TeamTab, "wait 30", "click " + HudTeam + "/noTeam/mainTeam", "wait 60",
+                                  "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#3", "wait 60",
+                                  "click " + Recruit + "/element/ScrollView/content/InstanceActivityWidgetBigTab(Clone)#2", "wait 30",
+                                  "click " + Recruit + "/element/ScrollView/content/bigTabList/InstanceActivityWidgetSmallTab(Clone)", "wait 60",
+                                  "click " + Recruit + "/allApply", "wait 30");
+
+                // The cave's list shows bob's team, and its captain is asked.
+                Assert.NotEqual(0UL, bob.Receive<TeamApplyTrap>(MsgNo.TeamApplyTrap).applyer_id);
             }
         }
     }

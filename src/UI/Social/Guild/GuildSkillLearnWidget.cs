@@ -144,6 +144,8 @@ namespace Lannono.UI.Social.Guild
                 (int)Cmd.S2CGuildSkillUpLevelSucceed,
                 (int)Cmd.S2CGuildSkillUpLevelImm,
                 (int)Cmd.S2CGetGuildION,
+                (int)CSAction.cmdCsSkillLearnRes,
+                (int)CSAction.cmdCsSkillUpRes,
             });
         }
 
