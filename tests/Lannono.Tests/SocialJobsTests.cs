@@ -58,6 +58,27 @@ namespace Lannono.Tests
         }
 
         [Fact]
+        public async Task J24_DeletingAllWhileALowerMailIsOpenShowsTheFirstOfThoseLeft()
+        {
+            using (var host = await LiveHost.InWorld("j24m"))
+            using (var bob = new OtherPlayer("j24n"))
+            {
+                // bob writes to the host, whose box then holds the welcome mail and his.
+                bob.Send(MsgNo.SocialMappingIdReq, new SocialMappingIdReq { type = (int)SocialIdType.ROLE_NAME, name = "Hero_j24m" });
+                ulong hostId = bob.Receive<SocialMappingIdRes>(MsgNo.SocialMappingIdRes).id;
+                bob.Send(MsgNo.MailSendReq, new MailSendReq { receiver_id = hostId, mail_info = new Lannono.Proto.Com.MailInfo { title = "hi", content = "hello" } });
+                bob.Receive<object>(MsgNo.MailSendRes);
+                string[] screens = await host.Finish(Open("mail").Concat(new[] { "click " + Mail + "/bg_list/ScrollView/Content/MailListItem(Clone)#2", "wait 20", "show",
+                                                                                   "click " + Mail + "/bg_list/btn_delete", "wait 60", "show" }).ToArray());
+
+                Assert.Contains(Mail + "/bg_detial/Text_title/Text_value  \"hi\"", screens[1]);
+                // His mail, with nothing to claim, is deleted; the welcome mail's items are claimed and it shows.
+                Assert.DoesNotContain("MailListItem(Clone)#2", screens[2]);
+                Assert.Contains(Mail + "/bg_detial/Text_title/Text_value  \"mail_title_welcome\"", screens[2]);
+            }
+        }
+
+        [Fact]
         public async Task J26_FriendRequestsFromOtherPlayersAreAcceptedOrRefusedFromTheHud()
         {
             const string Request = LoginJobsTests.Hud + "/ButtonWidget(Clone)/tips/ButtonWidgetBtn(Clone)";

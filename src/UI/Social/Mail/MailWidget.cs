@@ -148,9 +148,11 @@ namespace Lannono.UI.Social.Mail
                     tempItem.transform.localPosition = Vector3.zero;
                 }
 
-                // Content is shown for _mails[_curIndex], not this row. _curIndex must stay below
-                // the new row count, or the lookup throws.
+                // Content is shown for _mails[_curIndex], not this row. An index past the new row
+                // count goes back to the first row.
                 _curItem = _mails[0];
+                if (_curIndex >= _mails.Count)
+                    _curIndex = 0;
                 ShowMailContent();
             }
             else
