@@ -69,13 +69,10 @@ namespace Lannono.UI.Social.Team
             var text = Lannono.UI.Base.Utils.FindComponent<Text>(allApply, "Text");
             text.text = Hades.DataMgr.Wrapper.Language.GetStr("ui_team_allapply");
 
-            // The list is captured once, when the button is set up, so "apply to all" sends
-            // requests for that page's teams, not the one shown at click time.
-            var teaminfos = new List<TeamInfo>();
-            teaminfos = GetTeamList(_pagingWidget.CurPage());
+            // "Apply to all" sends requests for the teams shown at click time.
             allApply.GetComponent<Button>().onClick.AddListener(() =>
             {
-                _enrolled.AddRange(Helper.MainRole.Team.TeamApplyReq(teaminfos));
+                _enrolled.AddRange(Helper.MainRole.Team.TeamApplyReq(_teamList));
             });
         }
     }
