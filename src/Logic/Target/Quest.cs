@@ -26,7 +26,11 @@ namespace Lannono.Logic.Target
             _channel.Register((int)MID.QuestCondTrap, QuestCondTrapRes);
             _channel.Register((int)MID.QuestAcceptRes, QuestAcceptRes);
         }
-        ~Quest()
+        /// <summary>
+        /// QuestHash.Remove calls this as the quest leaves the hash; the channel holds the
+        /// handlers, so no finalizer would ever run while they stay registered.
+        /// </summary>
+        public void Release()
         {
             _channel.Remove((int)MID.QuestCondTrap, QuestCondTrapRes);
             _channel.Remove((int)MID.QuestAcceptRes, QuestAcceptRes);

@@ -39,6 +39,7 @@ namespace Lannono.Logic.Target
         }
         public void Remove(int id)
         {
+            this.Get(id).Release();
             this.Destroy(id);
         }
     }
