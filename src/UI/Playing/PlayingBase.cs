@@ -19,6 +19,12 @@ namespace Lannono.UI.Playing
             EvtDispatcher.Register(EventDefine.eFightDie, OnFightDie, Helper.MainRole.Id);
         }
 
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            EvtDispatcher.Remove(EventDefine.eFightDie, OnFightDie, Helper.MainRole.Id);
+        }
+
         protected virtual void OnFightDie(object obj)
         {
 
