@@ -46,6 +46,7 @@ namespace Lannono.UI.Welfare
         public override void OnDestroy()
         {
             base.OnDestroy();
+            this._timerClock.DeleteTag = true;
             EvtDispatcher.Remove((int)MsgIDCS.DailyActGetMysteryShopInfoRes, OnWelfareMysticalShopInfoRes);
         }
 

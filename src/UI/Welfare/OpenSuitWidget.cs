@@ -40,6 +40,7 @@ namespace Lannono.UI.Welfare
         public override void OnDestroy()
         {
             base.OnDestroy();
+            _timerClock.DeleteTag = true;
             EvtDispatcher.Remove(GameEvent.PhaseActGetInfoRes, OnPhaseGetInfoRes);
         }
 

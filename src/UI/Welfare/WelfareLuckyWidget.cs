@@ -54,6 +54,7 @@ namespace Lannono.UI.Welfare
         public override void OnDestroy()
         {
             base.OnDestroy();
+            _timer.DeleteTag = true;
             EvtDispatcher.Remove((int)Logic.EvtType.WelfareLottoRes, OnLottoRes);
             EvtDispatcher.Remove((int)Logic.EvtType.WelfareLottoInfoRes, OnLottoInfoRes);
         }
