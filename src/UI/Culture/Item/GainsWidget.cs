@@ -123,11 +123,9 @@ namespace Lannono.UI.Culture.Item
                             Utils.SetParent(_rootContent, gainGridWidget.transform);
                             break;
                         }
-                    // Instance sources reuse the decompose entry type, so they show the same label
-                    // and button behaviour as decompose.
                     case ItemGainType.IGTInstance:
                         {
-                            var gainGridWidget = Widget<DeComposeGainGridWidget>.Create(GainGridPath);
+                            var gainGridWidget = Widget<InstanceGainGridWidget>.Create(GainGridPath);
                             gainGridWidget.DataId = DataId;
                             gainGridWidget.GainInfo = item.gains[i];
                             gainGridWidget.OnClickEvent = OnClickGrid;
