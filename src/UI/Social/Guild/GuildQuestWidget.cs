@@ -38,8 +38,8 @@ namespace Lannono.UI.Social.Guild
                 btn.onClick.AddListener(()  =>
                 {
                     Debug.Log(string.Format("点击了奖励{0}",index));
-                    // A claim request is sent on every click, and the chest tooltip is shown
-                    // whatever the outcome.
+                    // A claim request is sent on every click; the chest's item is shown while the
+                    // chest is not yet reached.
                     Proto.CS.GuildGetAwardReq req = new Proto.CS.GuildGetAwardReq();
                     req.idx = index;
                     Channel.Send((int)CommandDef.CMD_GUILD_GET_AWARD_REQ, req);
@@ -64,8 +64,8 @@ namespace Lannono.UI.Social.Guild
         {
             if (MainRole.Guild.GuildInfo != null)
             {
-                // Chest n needs (n+1)*10 guild quests. The tooltip item is replaced only while
-                // that count is not yet reached; otherwise _equip keeps whatever it last held.
+                // Chest n needs (n+1)*10 guild quests. Its item is shown only while that count is
+                // not yet reached; a reached chest is claimed by the request alone.
                 if (Helper.MainRole.Guild.GuildInfo.quest_count < ((index + 1) * 10))
                 {
                     var dataId = DataWrapper.GuildHash.GetUnit(MainRole.Guild.GuildInfo.level).award[index];
@@ -76,10 +76,9 @@ namespace Lannono.UI.Social.Guild
                         info.data_id = dataId;
                         info.overlap_count = 1;
                         _equip.ItemInfo = info;
+                        Bag.BagTips.Open(_equip, false, true, true, 0);
                     }
                 }
-
-                Bag.BagTips.Open(_equip, false, true, true, 0);
             }
         }
 
