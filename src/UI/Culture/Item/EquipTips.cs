@@ -147,8 +147,9 @@ namespace Lannono.UI.Culture.Item
                             _btns[i].gameObject.SetActive(itemData.classify == (int)EquipClassify.Wing);
                             break;
                         case ETipsBtnType.eTipsBtnType_Wear:
-                            // This slot never hides. Its label switches to take off when the item
-                            // sits in an equip grid.
+                            // This slot always shows, also after a table-only preview hid it. Its
+                            // label switches to take off when the item sits in an equip grid.
+                            _btns[i].gameObject.SetActive(true);
                             _btnTexts[i].text = GetOperateStr(IsEquipGrid ? ETipsBtnType.eTipsBtnType_UnWear : ETipsBtnType.eTipsBtnType_Wear);
                             break;
                         case ETipsBtnType.eTipsBtnType_Resolve:
