@@ -133,6 +133,16 @@ namespace Lannono.Tests
         private const string TeamTab = Hud + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTabLevel2(Clone)#2";
         private const string HudTeam = Hud + "/LeftTabWidget(Clone)/show/TeamWidget(Clone)";
         private const string TeamForm = Top + "/TeamCreateWidget(Clone)/bg";
+        private const string Recruit = Top + "/RecruitWidget(Clone)/element/ScrollView/content";
+
+        // From the HUD's team tab to the recruit list's cave (playing 201) teams.
+        private static readonly string[] OpenCaveRecruits =
+        {
+            "click " + TeamTab, "wait 30", "click " + HudTeam + "/noTeam/mainTeam", "wait 60",
+            "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#3", "wait 60",
+            "click " + Recruit + "/InstanceActivityWidgetBigTab(Clone)#2", "wait 30",
+            "click " + Recruit + "/bigTabList/InstanceActivityWidgetSmallTab(Clone)", "wait 60",
+        };
 
         [Fact]
         public void J27_ATeamIsCreatedFromTheHudRetargetedAndLeft()
@@ -192,7 +202,6 @@ namespace Lannono.Tests
         {
             const string Rows = Hud + "/ChatMainWidget(Clone)/bg/input/content/ScrollView/Content/ChatMainItem(Clone)";
             const string Entries = "Canvas/Top/MenuListWidget(Clone)/root/tabList/MenuListWidgetTab(Clone)";
-            const string Recruit = Top + "/RecruitWidget(Clone)/element/ScrollView/content";
             using (var host = await SocialJobsTests.LiveHost.InWorld("t3"))
             using (var bob = new SocialJobsTests.OtherPlayer("t3b"))
             using (var cid = new SocialJobsTests.OtherPlayer("t3c"))
@@ -200,12 +209,8 @@ namespace Lannono.Tests
                 // bob leads a team that recruits for the cave (playing 201); the host finds it among the cave's recruits.
                 bob.Send(MsgNo.TeamCreateNtf, new TeamCreateNtf { team_config = new TeamConfig { name = "Bears", playing_id = 201, is_recruit = true } });
                 ulong bobId = bob.Receive<TeamJoinTrap>(MsgNo.TeamJoinTrap).joiner_id;
-                string[] listed = await host.Run("click " + TeamTab, "wait 30", "click " + HudTeam + "/noTeam/mainTeam", "wait 60",
-                                                 "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#3", "wait 60",
-                                                 "click " + Recruit + "/InstanceActivityWidgetBigTab(Clone)#2", "wait 30",
-                                                 "click " + Recruit + "/bigTabList/InstanceActivityWidgetSmallTab(Clone)", "wait 60", "show",
-                                                 "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
-                                                 "click " + Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30");
+                string[] listed = await host.Run(OpenCaveRecruits.Concat(new[] { "show", "click " + Top + "/TopWidget(Clone)/ButtonBack", "wait 30",
+                                                 "click " + Hud + "/ChatWidget(Clone)/mask/bg_talk/VerticalScrollRect/openmainchat", "wait 30" }).ToArray());
                 // The host asks to join from the menu of a name in the chat: cid leads no team (refused), bob's team
                 // takes the host once bob agrees.
                 cid.Chat(ChannelType.World, "hello");
@@ -240,17 +245,12 @@ namespace Lannono.Tests
         [Fact]
         public async Task J27_ApplyToAllAsksTheRecruitingTeamsShown()
         {
-            const string Recruit = Top + "/RecruitWidget(Clone)";
             using (var host = await SocialJobsTests.LiveHost.InWorld("t4"))
             using (var bob = new SocialJobsTests.OtherPlayer("t4b"))
             {
                 bob.Send(MsgNo.TeamCreateNtf, new TeamCreateNtf { team_config = new TeamConfig { name = "Wolves", playing_id = 201, is_recruit = true } });
                 bob.Receive<TeamJoinTrap>(MsgNo.TeamJoinTrap);
-                await host.Finish("click " + TeamTab, "wait 30", "click " + HudTeam + "/noTeam/mainTeam", "wait 60",
-                                  "click " + Top + "/LeftTabWidget(Clone)/element/ScrollView/Content/DefaultTab(Clone)#3", "wait 60",
-                                  "click " + Recruit + "/element/ScrollView/content/InstanceActivityWidgetBigTab(Clone)#2", "wait 30",
-                                  "click " + Recruit + "/element/ScrollView/content/bigTabList/InstanceActivityWidgetSmallTab(Clone)", "wait 60",
-                                  "click " + Recruit + "/allApply", "wait 30");
+                await host.Finish(OpenCaveRecruits.Concat(new[] { "click " + Top + "/RecruitWidget(Clone)/allApply", "wait 30" }).ToArray());
 
                 // The cave's list shows bob's team, and its captain is asked.
                 Assert.NotEqual(0UL, bob.Receive<TeamApplyTrap>(MsgNo.TeamApplyTrap).applyer_id);

@@ -64,9 +64,7 @@ namespace Lannono.Tests
             using (var bob = new OtherPlayer("j24n"))
             {
                 // bob writes to the host, whose box then holds the welcome mail and his.
-                bob.Send(MsgNo.SocialMappingIdReq, new SocialMappingIdReq { type = (int)SocialIdType.ROLE_NAME, name = "Hero_j24m" });
-                ulong hostId = bob.Receive<SocialMappingIdRes>(MsgNo.SocialMappingIdRes).id;
-                bob.Send(MsgNo.MailSendReq, new MailSendReq { receiver_id = hostId, mail_info = new Lannono.Proto.Com.MailInfo { title = "hi", content = "hello" } });
+                bob.Send(MsgNo.MailSendReq, new MailSendReq { receiver_id = bob.Find("Hero_j24m"), mail_info = new Lannono.Proto.Com.MailInfo { title = "hi", content = "hello" } });
                 bob.Receive<object>(MsgNo.MailSendRes);
                 string[] screens = await host.Finish(Open("mail").Concat(new[] { "click " + Mail + "/bg_list/ScrollView/Content/MailListItem(Clone)#2", "wait 20", "show",
                                                                                    "click " + Mail + "/bg_list/btn_delete", "wait 60", "show" }).ToArray());
@@ -327,11 +325,17 @@ namespace Lannono.Tests
                 Receive<LoginEnterRes>(MsgNo.LoginEnterRes);
             }
 
-            // Finds the role of that name, as the friend screen's search does, and asks it for friendship.
-            public void AskFriend(string name)
+            // The id of the role of that name, as the friend screen's search finds it.
+            public ulong Find(string name)
             {
                 Send(MsgNo.SocialMappingIdReq, new SocialMappingIdReq { type = (int)SocialIdType.ROLE_NAME, name = name });
-                FoundId = Receive<SocialMappingIdRes>(MsgNo.SocialMappingIdRes).id;
+                return Receive<SocialMappingIdRes>(MsgNo.SocialMappingIdRes).id;
+            }
+
+            // Finds the role of that name and asks it for friendship.
+            public void AskFriend(string name)
+            {
+                FoundId = Find(name);
                 Send(MsgNo.FriendAddNtf, new FriendAddNtf { role_id = FoundId });
             }
 
